@@ -1,0 +1,25 @@
+using System;
+
+[Serializable]
+[GameDataSet.ConfigStructAttr]
+public class HudPanelTemplate : ITemplate<string>
+{
+    public string name;
+
+    [AssetManager.AssetPathAttr]
+    public string assetPath;
+
+    public void Init()
+    {
+    }
+
+    public string GetKey()
+    {
+        return name;
+    }
+}
+
+
+public class HudPanelTemplateData : TemplateDict<string, HudPanelTemplate>
+{
+}

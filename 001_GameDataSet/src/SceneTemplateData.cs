@@ -1,0 +1,3 @@
+public class SceneTemplateData : TemplateDict<int, SceneTemplate>
+{
+}

@@ -1,0 +1,3 @@
+public class SystemSceneTimeTemplateData : TemplateDict<int, SystemSceneTimeTemplate>
+{
+}

@@ -1,0 +1,3 @@
+public class UIEffectTemplateData: TemplateDict<int, UIEffectTemplate>
+{
+}

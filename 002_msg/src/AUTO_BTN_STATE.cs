@@ -1,0 +1,9 @@
+using Galaxy;
+
+public enum AUTO_BTN_STATE
+{
+    Normal,
+    Tournament,
+    Resources,
+    PK,
+}

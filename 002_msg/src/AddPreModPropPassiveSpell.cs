@@ -1,0 +1,54 @@
+using UnityEngine;
+
+public class AddPreModPropPassiveSpell : MultiLevelPassiveSpell
+{
+  private bool checkLowHp;
+  private bool effectActive;
+  public PropModField modField;
+  public FormulaFloat value;
+  private FormulaFloat lastValue;
+
+  public AddPreModPropPassiveSpell()
+  {
+    this.checkLowHp = true;
+    this.value = (FormulaFloat) 0.0f;
+    this.lastValue = (FormulaFloat) 0.0f;
+  }
+
+  public override void Init(GameUnit caster)
+  {
+    base.Init(caster);
+    this.InitFormulaFloat(this.value);
+    this.InitFormulaFloat(this.lastValue);
+  }
+
+  protected override void OnApply()
+  {
+    this.effectActive = true;
+    if ((Object) this.caster == (Object) null)
+      return;
+    GameUnit caster = this.caster;
+    caster.onGetDamage = (System.Action<GetDamageEventParam>) System.Delegate.Combine((System.Delegate) caster.onGetDamage, (System.Delegate) new System.Action<GetDamageEventParam>(this.OnGetDamage));
+  }
+
+  protected override void OnUnapply()
+  {
+    this.effectActive = false;
+    if ((Object) this.caster == (Object) null)
+      return;
+    GameUnit caster = this.caster;
+    caster.onGetDamage = (System.Action<GetDamageEventParam>) System.Delegate.Remove((System.Delegate) caster.onGetDamage, (System.Delegate) new System.Action<GetDamageEventParam>(this.OnGetDamage));
+  }
+
+  public void OnGetDamage(GetDamageEventParam dmgTargetEventParam)
+  {
+    if (!this.effectActive || !this.checkLowHp)
+      return;
+    bool reCalculate = false;
+    this.caster.ChangePropModValue(this.modField, -(float) this.lastValue, reCalculate);
+    float num = (this.caster.maxHp - this.caster.hp) / this.caster.maxHp;
+    float lowValue = num * (float) this.value;
+    this.caster.ChangePropModValue(this.modField, lowValue, reCalculate);
+    this.lastValue = (FormulaFloat) lowValue;
+  }
+}

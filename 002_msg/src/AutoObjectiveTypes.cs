@@ -1,0 +1,9 @@
+using Galaxy;
+
+public enum AutoObjectiveTypes
+{
+    Kill,
+    Move,
+    NoAuto,
+    KillWarrior
+}

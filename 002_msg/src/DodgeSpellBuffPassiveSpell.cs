@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class DodgeSpellBuffPassiveSpell : MultiLevelPassiveSpell
+{
+  private bool effectActive;
+  public SpellEffectBase effect;
+  public PassiveSpellConditionBase dodgeCondition;
+
+  public override void Init(GameUnit caster)
+  {
+    base.Init(caster);
+  }
+
+  protected override void OnApply()
+  {
+    this.effectActive = true;
+    Warrior caster = this.caster as Warrior;
+    if ((Object) caster == (Object) null)
+      return;
+    caster.triggerDodge += new System.Action(this.TriggerDodge);
+  }
+
+  protected override void OnUnapply()
+  {
+    this.effectActive = false;
+  }
+
+  public void TriggerDodge()
+  {
+    if (!this.effectActive || (Object) this.effect == (Object) null)
+      return;
+    if ((Object) this.dodgeCondition != (Object) null && !this.dodgeCondition.Check(this.caster))
+      return;
+    this.effect.DoEffect(this.caster, this.caster);
+  }
+}

@@ -1,0 +1,8 @@
+public class GetGoldEventParam
+{
+	public int gold;
+
+	public GetGoldEventParam()
+	{
+	}
+}

@@ -1,0 +1,8 @@
+public class GetHealEventParam
+{
+	public GameUnit target;
+	public float healAmount;
+
+	public GetHealEventParam(){
+	}
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+using Pathfinding;
+
+public class LerpMovement : MonoBehaviour {
+    private float startTime;
+    private float journeyLength;
+    public float speed = 1f;
+	
+	private Vector3 mvTarget = Vector3.zero;
+	private Vector3 mvStart= Vector3.zero;
+
+	// Use this for initialization
+	void Start ()
+    {
+        startTime = Time.time;
+    }
+
+    public void GoTo(Vector3 vTarget)
+    {
+		mvTarget = vTarget;
+		mvStart = transform.position;
+        journeyLength = Vector3.Distance(mvStart, vTarget);
+    }
+
+	// Update is called once per frame
+	void Update ()
+    {
+
+        float distCovered = (Time.time - startTime) * speed;
+        float fracTime = distCovered / journeyLength;
+		transform.position = Vector3.Lerp(mvStart, mvTarget, fracTime);
+	}
+}

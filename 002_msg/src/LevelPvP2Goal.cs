@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class LevelPvP2Goal : LevelPvP2Building
+{
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class LevelPvP2RecruitingDoodad : MonoBehaviour
+{
+	private void Start()
+	{
+	}
+
+	private void Update()
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using Renvoro.MMO.Interfaces;
+using UnityEngine;
+
+public class LevelTreasureStageScript : LevelPvEScript
+{
+    protected override ControllerPvE InitController()
+    {
+        return base.InitController();
+    }
+}

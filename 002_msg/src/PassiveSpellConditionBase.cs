@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public abstract class PassiveSpellConditionBase : MonoBehaviour
+{
+	public abstract bool Check (GameUnit caster);
+
+}

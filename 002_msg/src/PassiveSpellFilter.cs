@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PassiveSpellFilter : MonoBehaviour
+{
+    public PassiveSpellFilterEntry[] entries;
+
+    public PassiveSpellFilter()
+    {
+    }
+
+    private void Awake()
+    {
+        foreach (PassiveSpellFilterEntry entry in this.entries)
+        {
+            entry.savedPassiveSpell = entry.passiveSpell;
+        }
+    }
+
+    public void ClearUnusable(Dictionary<int, int> levelMap)
+    {
+        int num;
+        foreach (PassiveSpellFilterEntry entry in this.entries)
+        {
+            if (entry.passiveSpell != null)
+            {
+                if (levelMap.TryGetValue(entry.entry, out num) && (num > 0))
+                {
+                    entry.passiveSpell.level = num;
+                    entry.passiveSpell.enablePassiveSpell = true;
+                }
+            }
+            else
+            {
+                entry.passiveSpell = null;
+            }
+        }
+    }
+}
+
+[System.Serializable]
+public class PassiveSpellFilterEntry
+{
+    public int entry;
+    public MultiLevelPassiveSpell passiveSpell;
+    [System.NonSerialized]
+    public MultiLevelPassiveSpell savedPassiveSpell;
+}

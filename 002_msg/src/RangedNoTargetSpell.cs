@@ -1,0 +1,290 @@
+using System;
+using UnityEngine;
+
+public class RangedNoTargetSpell : RangedSpellBase
+{
+	public Vector2 warningSize = new Vector2(1f, 20f);
+
+	public float range = 8f;
+
+	public SpellEffectBase additionalEffect;
+
+	public string stateName = "Spell0";
+
+	public string missileName = "missile_01";
+
+	public float[] shootAngles = new float[1];
+
+	public int hurtEffectId;
+
+	public float vAngle;
+
+	public float MaxDist = 20f;
+
+	public override void Init(GameUnit caster)
+	{
+		base.Init(caster);
+		InitSpellEffectFormulaFloat(additionalEffect);
+	}
+
+	protected override void OnSpellStart()
+	{
+		CrossFadeState(stateName);
+		if (curTarget != null)
+		{
+			caster.FaceToImmediate(curTarget.transform.position);
+		}
+	}
+
+	public override GameUnit SelectTarget(GameUnit tint)
+	{
+		if (tint != null && GameUnit.IsEnemy(caster, tint) && tint.isDead == false)
+		{
+			return tint;
+		}
+		return caster.FindNearestEnemy(100f);
+	}
+
+	public override bool IsTargetInRange(GameUnit target)
+	{
+		return TestInOverlapSphere(target, range);
+	}
+
+	public override void OnShowWarning()
+	{
+		ShowRectWarning(warningSize.x, warningSize.y, SpellWarningType.Hostile);
+	}
+
+	protected override void OnHitBack(float v)
+	{
+		Func<GameUnit, bool> func = delegate(GameUnit other)
+		{
+			if (!GameUnit.IsValidEnemy(caster, other))
+			{
+				return false;
+			}
+			caster.DamageTarget(other, GetStandardDmgAmount());
+			if (additionalEffect != null)
+			{
+				additionalEffect.DoEffect(other, caster);
+			}
+            other.PlayHurt(hurtEffectId);
+            other.PlayBack(caster, v);
+            OnRangedSpellHitTarget(other);
+            if (destroyOnTrigger)
+			{
+				return true;
+			}
+			return false;
+		};
+		float n = 0;
+		float[] array = shootAngles;
+		foreach (float f in array)
+		{
+			n = (float)f;
+			float y = base.transform.rotation.eulerAngles.y + n;
+			Vector3 forward = base.transform.forward;
+			ShootMissile(missileName, GetDefaultMissileStartPosition(), forward * missileSpeed, func, null, MaxDist);
+		}
+	}
+
+	protected override void OnHitTargetFly(float time, float distance, float height, float height2)
+	{
+		Func<GameUnit, bool> func = delegate(GameUnit other)
+		{
+			if (!GameUnit.IsValidEnemy(caster, other))
+			{
+				return false;
+			}
+			caster.DamageTarget(other, GetStandardDmgAmount());
+			if (additionalEffect != null)
+			{
+				additionalEffect.DoEffect(other, caster);
+			}
+			other.PlayHurt(hurtEffectId);
+			other.PlayHitFly(caster, time, distance, height, height2);
+			OnRangedSpellHitTarget(other);
+			if (destroyOnTrigger)
+			{
+				return true;
+			}
+			return false;
+		};
+		float n = 0;
+		float[] array = shootAngles;
+		foreach (float f in array)
+		{
+			n = (float)f;
+			float y = base.transform.rotation.eulerAngles.y + n;
+			Vector3 forward = base.transform.forward;
+			ShootMissile(missileName, GetDefaultMissileStartPosition(), forward * missileSpeed, func, null, MaxDist);
+		}
+	}
+
+	protected override void OnHitBackToDest(float v, float time = 0f, float stiffTime = 0f)
+	{
+		Func<GameUnit, bool> func = delegate(GameUnit other)
+		{
+			if (!GameUnit.IsValidEnemy(caster, other))
+			{
+				return false;
+			}
+			other.BackToDest(caster, v, time, stiffTime);
+			OnRangedSpellHitTarget(other);
+			if (destroyOnTrigger)
+			{
+				return true;
+			}
+			return false;
+		};
+		float n = 0;
+		float[] array = shootAngles;
+		foreach (float f in array)
+		{
+			n = (float)f;
+			float y = base.transform.rotation.eulerAngles.y + n;
+			Vector3 forward = base.transform.forward;
+			ShootMissile(missileName, GetDefaultMissileStartPosition(), forward * missileSpeed, func, null, MaxDist);
+		}
+	}
+	//翻滚位移
+	protected override void OnHitForward(float v)
+	{
+		Func<GameUnit, bool> func = delegate(GameUnit other)
+		{
+			if (!GameUnit.IsValidEnemy(caster, other))
+			{
+				return false;
+			}
+			caster.DamageTarget(other, GetStandardDmgAmount());
+			if (additionalEffect != null)
+			{
+				additionalEffect.DoEffect(other, caster);
+			}
+			other.PlayHurt(hurtEffectId);
+			other.PlayForward(caster, v);
+			OnRangedSpellHitTarget(other);
+			if (destroyOnTrigger)
+			{
+				return true;
+			}
+			return false;
+		};
+		float n = 0;
+		float[] array = shootAngles;
+		foreach (float f in array)
+		{
+			n = (float)f;
+			float y = base.transform.rotation.eulerAngles.y + n;
+			Vector3 forward = base.transform.forward;
+			ShootMissile(missileName, GetDefaultMissileStartPosition(), forward * missileSpeed, func, null, MaxDist);
+		}
+	}
+
+	protected override void OnHitTarget()
+	{
+		Func<GameUnit, bool> func = delegate(GameUnit other)
+		{
+			if (!GameUnit.IsValidEnemy(caster, other))
+			{
+				return false;
+			}
+			caster.DamageTarget(other, GetStandardDmgAmount());
+			if (additionalEffect != null)
+			{
+				additionalEffect.DoEffect(other, caster);
+			}
+			other.PlayHurt(hurtEffectId);
+			OnRangedSpellHitTarget(other);
+			if (destroyOnTrigger)
+			{
+				return true;
+			}
+			return false;
+		};
+		float n = 0;
+		float[] array = shootAngles;
+		foreach (float f in array)
+		{
+			n = (float)f;
+			float y = base.transform.rotation.eulerAngles.y + n;
+			Vector3 forward = caster.transform.forward;
+			forward.y = vAngle;
+		}
+	}
+
+	public override void HitTargetFromServer(msg.SkillDamage[] vecSkillDamage, short hitMode = 0, int param1 = 0, int param2 = 0, int param3 = 0, int param4 = 0)
+	{
+		for (int i = 0; i < vecSkillDamage.Length; i++)
+		{
+			GameUnit unit = FightMgr.Instance.GetUnit(vecSkillDamage[i].idbeattack);
+			if (unit == null)
+			{
+				continue;
+			}
+			unit.GetDamageByServer(caster, vecSkillDamage[i].nDamage, vecSkillDamage[i].hitresult, vecSkillDamage[i].hp);
+			if (hitMode == 1)
+			{
+				float backDist = param1 / 10000.0f;
+				float distance = param2 / 10000.0f;
+				float height = param3 / 10000.0f;
+				float height2 = param4 / 10000.0f;
+				unit.PlayHitFly(caster, backDist, distance, height, height2);
+				if (hurtEffectId != 0)
+					unit.specialEffectTarget.CreateEffect(hurtEffectId, "eff_hurt");
+			}
+			else
+			{
+				unit.PlayHurt(hurtEffectId);
+			}
+		}
+	}
+
+	protected override void HitTargetInServer(short hitMode = 0, int param1 = 0, int param2 = 0, int param3 = 0, int param4 = 0)
+	{
+		Func<GameUnit, bool> func = delegate(GameUnit other)
+		{
+			if (!GameUnit.IsValidEnemy(caster, other))
+			{
+				return false;
+			}
+			if (other.invisible)
+			{
+				return false;
+			}
+			if (additionalEffect != null)
+			{
+				additionalEffect.DoEffect(other, caster);
+			}
+			other.PlayHurt(hurtEffectId);
+			if (hitMode == 1)
+			{
+				other.PlayHitFly(caster, param1, param2, param3, param4);
+			}
+			else if (hitMode == 2)
+			{
+				other.PlayBack(caster, param1);
+			}
+			OnRangedSpellHitTarget(other);
+			int[] dataList = new int[1] { other.pid };
+			msg.MsgSkill msg = new msg.MsgSkill();
+			msg.CreateSKillHit(caster.pid, caster.transform.position, skillentry, dataList, 1, hitMode, param1, param2, param3, param4);
+			msg.SendMsg();
+			if (destroyOnTrigger)
+			{
+				return true;
+			}
+			return false;
+		};
+		float n = 0;
+		float[] array = shootAngles;
+		foreach (float f in array)
+		{
+			n = (float)f;
+			float y = base.transform.rotation.eulerAngles.y + n;
+			Vector3 forward = caster.transform.forward;
+			forward.y = vAngle;
+			ShootMissile(missileName, GetDefaultMissileStartPosition(), forward * missileSpeed, func, null, MaxDist);
+		}
+	}
+}

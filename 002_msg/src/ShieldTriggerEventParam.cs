@@ -1,0 +1,9 @@
+public class ShieldTriggerEventParam
+{
+	public GameUnit source;
+	public float dmgAmount;
+
+	public ShieldTriggerEventParam()
+	{
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ShowTrapEvent : DamageEventBase
+{
+    public GameObject Appearance;
+
+    public override void OnFire()
+    {
+        if (Appearance != null)
+        {
+            Appearance.SetActive(true);
+        }
+    }
+}

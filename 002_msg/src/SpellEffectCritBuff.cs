@@ -1,0 +1,62 @@
+using System;
+using DataConfig;
+using Mathos.Parser;
+using UnityEngine;
+
+public class SpellEffectCritBuff : SpellEffectBase
+{
+    public string appearEffectId;
+    public string effectId;
+    public string effectId2;
+    public string disappearEffectId;
+    public float critIncrease;
+    public FormulaFloat lifetime = 10f;
+
+    public SpellEffectCritBuff()
+    {
+    }
+
+    public override void SetContext(MathParser context)
+    {
+        this.lifetime.SetContext(context);
+    }
+
+    public override void DoEffect(GameUnit effectTarget, GameUnit effectSource)
+    {
+        if (effectTarget.invisible && GameUnit.IsValidEnemy(effectTarget, effectSource))
+        {
+            return;
+        }
+        if (!effectTarget.isWeak && effectTarget.resistStun)
+        {
+            return;
+        }
+        string text = effectSource.name + "SpellEffectCritBuff" + this.id;
+        if (effectTarget.IsBuffExsit(text))
+        {
+            return;
+        }
+        GenericNormalBuff genericNormalBuff = effectTarget.AddBuff<GenericNormalBuff>(effectSource);
+        bool stunApplied = false;
+        Action<GameUnit, GameUnit> acquire = delegate (GameUnit effected, GameUnit source)
+        {
+            stunApplied = true;
+            effected.AcquireCrit(this.critIncrease);
+        };
+        Action<GameUnit, GameUnit> release = delegate (GameUnit effected, GameUnit source)
+        {
+            if (!stunApplied)
+            {
+                return;
+            }
+            effected.ReleaseCrit();
+        };
+        genericNormalBuff.strID = text;
+        genericNormalBuff.appearEffectId = this.appearEffectId;
+        genericNormalBuff.effectId = this.effectId;
+        genericNormalBuff.effectId2 = this.effectId2;
+        genericNormalBuff.disappearEffectId = this.disappearEffectId;
+        genericNormalBuff.ClearType = this.ClearType;
+        genericNormalBuff.Init((float)this.lifetime, acquire, release);
+    }
+}

@@ -1,0 +1,71 @@
+using System;
+
+/// <summary>
+/// 眩晕buff
+/// </summary>
+public class SpellEffectStunBuff : SpellEffectBase {
+    /// <summary>生命周期（秒）</summary>
+    public FormulaFloat lifetime = 10f;
+    /// <summary>特效</summary>
+    public string appearEffectId = null;
+    /// <summary>特效</summary>
+    public string effectId = null;
+    /// <summary>特效2</summary>
+    public string effectId2 = null;
+    /// <summary>特效</summary>
+    public string disappearEffectId = null;
+    /// <summary>
+    /// 设定数学环境
+    /// </summary>
+    /// <param name="context"></param>
+    public override void SetContext(Mathos.Parser.MathParser context) {
+        lifetime.SetContext(context);
+    }
+
+    public override void DoEffect(GameUnit effectTarget, GameUnit effectSource) {
+        if (effectTarget.invisible && GameUnit.IsValidEnemy(effectTarget, effectSource))
+            return;
+
+        if (!effectTarget.isWeak && effectTarget.resistStun)
+            return;
+
+        if (effectTarget.inUltimateSpeed && !isEffectUltimate)
+            return;
+
+        string strID = String.Empty;
+        if (isIndependent) {
+        } else {
+            strID = effectSource.name + "SpellEffectStunBuff" + id;
+            if (id != -1 && effectTarget.IsBuffExsit(strID))
+                return;
+        }
+
+        if (effectTarget.GetetSuperArmorEx(ClearType))
+            return;
+
+
+        GenericNormalBuff buff = effectTarget.AddBuff<GenericNormalBuff>(effectSource);
+
+        bool stunApplied = false;
+        Action<GameUnit, GameUnit> effect = (effected, source) => {
+            if (effected == null)
+                return;
+            if (effected.inUltimateSpeed && !isEffectUltimate)
+                return;
+            stunApplied = true;
+            effected.AcquireStun();
+        };
+        Action<GameUnit, GameUnit> undoEffect = (effecte, source) => {
+            if (!stunApplied)
+                return;            
+            effecte.ReleaseStun();
+        };
+        buff.strID = strID;
+        buff.appearEffectId = appearEffectId;
+        buff.effectId = effectId;
+        buff.effectId2 = effectId2;
+        buff.disappearEffectId = disappearEffectId;
+        buff.ClearType = ClearType;
+        buff.Init(lifetime, effect, undoEffect);
+    }
+}

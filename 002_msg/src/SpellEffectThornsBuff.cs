@@ -1,0 +1,45 @@
+using UnityEngine;
+
+
+
+/// <summary>
+/// 抵挡buff
+/// </summary>
+public class SpellEffectThornsBuff : SpellEffectBase {
+    /// <summary>生命周期（秒）</summary>
+    public FormulaFloat lifetime = 10f;
+    /// <summary>次数</summary>
+    public FormulaFloat thornsAmount = 0;
+    /// <summary>特效</summary>
+    public string appearEffectId = null;
+    /// <summary>特效</summary>
+    public string effectId = null;
+    /// <summary>特效2</summary>
+    public string effectId2 = null;
+    /// <summary>特效</summary>
+    public string disappearEffectId = null;
+    /// <summary>触发原逻辑时出现的特效</summary>
+    public int triggerEffectId = 0;
+    /// <summary>
+    /// 设定数学环境
+    /// </summary>
+    /// <param name="context"></param>
+    public override void SetContext(Mathos.Parser.MathParser context) {
+        lifetime.SetContext(context);
+        thornsAmount.SetContext(context);
+    }
+
+    public override void DoEffect(GameUnit effectTarget, GameUnit effectSource) {
+        if (effectTarget.invisible && GameUnit.IsValidEnemy(effectTarget, effectSource))
+            return;
+
+        ThornsBuff buff = effectTarget.AddBuff<ThornsBuff>(effectSource);
+        buff.appearEffectId = appearEffectId;
+        buff.effectId = effectId;
+        buff.effectId2 = effectId2;
+        buff.disappearEffectId = disappearEffectId;
+        buff.triggerEffectId = triggerEffectId;
+        buff.ClearType = ClearType;
+        buff.Init(lifetime, thornsAmount);
+    }
+}

@@ -1,0 +1,9 @@
+public class ThornsEventParam
+{
+	public GameUnit source;
+	public float dmgAmount;
+
+	public ThornsEventParam()
+	{
+	}
+}

@@ -1,0 +1,41 @@
+using System;
+using UnityEngine;
+public class TriggerEffectOnCritPassiveSpell : TriggerEffectPassiveSpellBase
+{
+	/* Methods */
+	public TriggerEffectOnCritPassiveSpell ()
+	{
+	}
+
+	protected override void OnApply ()
+	{
+		base.OnApply ();
+		if (this.caster != null) {
+			GameUnit unit = this.caster;
+			unit.onDamageTarget = (System.Action<DamageTargetEventParam>)System.Delegate.Combine (unit.onDamageTarget, new System.Action<DamageTargetEventParam> (this.OnDamageTarget));
+		}
+	}
+
+	protected override void OnUnapply ()
+	{
+		base.OnUnapply ();
+		if (this.caster != null) {
+			GameUnit unit = this.caster;
+			unit.onDamageTarget = (System.Action<DamageTargetEventParam>)System.Delegate.Remove (unit.onDamageTarget, new System.Action<DamageTargetEventParam> (this.OnDamageTarget));
+		}
+	}
+
+	protected void OnDamageTarget (DamageTargetEventParam dmgTargetEventParam)
+	{
+		if (!this.effectActive) {
+			return;
+		}
+		if (dmgTargetEventParam.hitResult != HitResult.Crit) {
+			return;
+		}
+		if (dmgTargetEventParam.finalDmgAmount <= 0f) {
+			return;
+		}
+		this.TriggerEffect (dmgTargetEventParam.target);
+	}
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class WingTowerAuraTrap : SimpleAuraTotem 
+{
+    public WingTowerTrapDummy trapDummy;
+
+    protected override void Start()
+    {
+        base.Start();
+        if (trapDummy == null)
+        {
+            Debug.LogWarning("WingTowerTriggerTrap does not assigned an owner.");
+            Destroy(gameObject);
+        }
+
+        source = trapDummy;
+    }
+}

@@ -1,0 +1,11 @@
+using ProtoBuf;
+
+namespace msg
+{
+    public struct GameData
+    {
+        public int score;
+        public string name;
+        public int icon;
+    }
+}

@@ -1,0 +1,13 @@
+using System.Runtime.InteropServices;
+using ProtoBuf;
+
+namespace msg
+{
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]
+	public struct PlayerSoldier
+	{
+		public ushort nNum;
+		[MarshalAsAttribute(UnmanagedType.ByValArray, SizeConst=4)]
+		BattleSoldier[] m_Player;
+	}
+}
