@@ -1,4 +1,3 @@
-using Galaxy;
 
 public enum AUTO_BTN_STATE
 {

@@ -1,4 +1,3 @@
-using com.reign;
 using msg;
 using UnityEngine;
 

@@ -1,5 +1,3 @@
-using ClientServerCommon;
-using WeldaNix;
 using UnityEngine;
 
 

@@ -1,4 +1,3 @@
-using Galaxy;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -6,7 +5,6 @@ using UnityEngine;
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.GZip;
-using UnityEngine.UI;
 
 public class AssetsUpdaterLater : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using Galaxy;
 
 public enum AutoObjectiveTypes
 {

@@ -1,4 +1,3 @@
-using Galaxy;
 
 public enum BORN_TYPE
 {

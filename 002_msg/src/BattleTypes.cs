@@ -183,11 +183,6 @@ public enum HitResult
     Extra,
 }
 
-public interface IAnimatorMove
-{
-    void OnAnimatorMove();
-}
-
 public enum JOB_TYPE
 {
     Physic,
@@ -232,15 +227,6 @@ public enum ObjectiveCmpTypes
     Equal = 3,
     Great = 4,
     GreatEqual = 5,
-}
-
-public enum ObjectiveStatus
-{
-    None,
-    Complete,
-    Doing,
-    Failed,
-    Pending,
 }
 
 public enum ObjectiveTypes

@@ -5,7 +5,6 @@
  * _Amount, are left unchanged.
  */
 using System.Collections;
-using HeroGame.Unit;
 using UnityEngine;
 
 public class DissolveOnDead : MonoBehaviour

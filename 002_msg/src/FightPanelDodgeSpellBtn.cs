@@ -1,6 +1,3 @@
-using CastleDomain;
-using EventSystem;
-using GalaxyMission;
 using UnityEngine;
 
 public class FightPanelDodgeSpellBtn : FightPanelSpellBtn

@@ -5,7 +5,6 @@
  * over the unit's HUD and then destroys itself; it also destroys itself once the target is gone.
  */
 using System;
-using HeroGame.Unit;
 using UnityEngine;
 
 public class FlyingGold : MonoBehaviour

@@ -4,7 +4,6 @@
  * rage and plays an effect there. It destroys itself early if the target is gone.
  */
 using System;
-using HeroGame.Unit;
 using UnityEngine;
 
 public class FlyingRagePoint : MonoBehaviour

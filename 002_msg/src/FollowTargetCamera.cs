@@ -7,7 +7,6 @@
  * camera. Both need Start to have filled targetCamera first.
  */
 using UnityEngine;
-using Galaxy;
 
 public class FollowTargetCamera : MonoBehaviour
 {

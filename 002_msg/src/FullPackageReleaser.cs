@@ -1,4 +1,3 @@
-using Galaxy;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,11 +1,9 @@
 using UnityEngine;
 using System;
 using System.IO;
-using PDefine;
 using System.Text;
 using System.Collections;
 using System.Collections.Generic;
-using ProtoDefine;
 using LitJson;
 
 /// <summary>

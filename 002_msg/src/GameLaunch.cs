@@ -10,7 +10,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Galaxy;
 
 public class GameLaunch : MonoBehaviour
 {

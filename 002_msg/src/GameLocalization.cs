@@ -5,7 +5,6 @@
  * templates.
  */
 using System;
-using Galaxy;
 
 public class GameLocalization
 {

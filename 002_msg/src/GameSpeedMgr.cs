@@ -10,15 +10,6 @@ using System;
 using System.Collections.Generic;
 
 
-public enum GameSpeedLayer {
-	Lowest,
-	Low,
-	Mid,
-	High,
-	Highest,
-	Spell,
-}
-
 public class GameSpeedMgr : MonoBehaviour {
 	private static Dictionary<GameSpeedLayer, float> speedTable = new Dictionary<GameSpeedLayer, float>();
 	private static GameSpeedMgr instance = null;
@@ -127,8 +118,8 @@ public class GameSpeedMgr : MonoBehaviour {
 
 		}
 
-		// With Low at 0.5 and High at 0.2 the scale is 0.2; adding Spell at 0 makes it 0; an empty
-		// table gives 1.
+		// With CameraVibration at 0.5 and System at 0.2 the scale is 0.2; adding Spell at 0 makes it
+		// 0; an empty table gives 1.
 		int maxKey = -1;
 		foreach(GameSpeedLayer key in speedTable.Keys) {
 			if ((int)key > maxKey) {

@@ -5,7 +5,6 @@
  * invokes them from the base class's apply, unapply and DoEffect hooks. Init must therefore run
  * before the buff is applied for those hooks to do anything.
  */
-using GameDataEditor;
 using System;
 using UnityEngine;
 

@@ -2,7 +2,6 @@
  * While applied, scales every heal the unit receives by 1 plus healPercent: a 100 heal with
  * healPercent 0.2 becomes 120, and a negative value shrinks heals.
  */
-using GameDataEditor;
 using UnityEngine;
 
 

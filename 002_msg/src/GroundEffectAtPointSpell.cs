@@ -1,4 +1,3 @@
-using GameAsset;
 using UnityEngine; 
 
 public class GroundEffectAtPointSpell : NormalSpellBase

@@ -1,4 +1,3 @@
-using GameAsset;
 using UnityEngine;
 using System.Collections;
 using System;

@@ -3,7 +3,6 @@
  * chance of healRate to heal itself. The heal is baseAmount plus its own damage stat times
  * dmgRatio plus maxHp times maxHpPerc.
  */
-using GameDataEditor;
 using System;
 using UnityEngine;
 

@@ -4,7 +4,6 @@ using System.Text;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Berry.Json;
 using ICSharpCode.SharpZipLib.GZip;
 using LuaInterface;
 

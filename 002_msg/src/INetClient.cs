@@ -12,7 +12,6 @@ using System.Threading;
 using UnityEngine;
 using System.Net;
 using System.Net.Sockets;
-using ProtoBuf;
 using System.Text.RegularExpressions;
 
 /// <summary>

@@ -3,7 +3,6 @@
  * damage to 0, shows the immune floating text and spawns triggerEffectId if one is set. It then
  * counts down count and marks itself expired when count reaches 0.
  */
-using GameDataEditor;
 using System;
 using UnityEngine;
 

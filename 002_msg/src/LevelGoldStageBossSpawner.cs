@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Renvoro.Cambrian;
-using Renvoro.MMO.Templates;
-using Renvoro.MMO.Interfaces;
 
 public class LevelGoldStageBossSpawner : MonoBehaviour {
 

@@ -1,7 +1,4 @@
-using Renvoro.MMO.Templates;
-using Renvoro.MMO.Interfaces;
 using LuaInterface;
-using UnityEngine.Cambrian;
 using UnityEngine;
 
 public class LevelGoldStageCreatureSpawner : MonoBehaviour {

@@ -1,4 +1,3 @@
-using Motion;
 using UnityEngine;
 
 public class LevelPvERegularUnitSpawner : MonoBehaviour

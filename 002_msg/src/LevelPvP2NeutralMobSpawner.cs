@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Motion;
 using UnityEngine;
 
 public class LevelPvP2NeutralMobSpawner : MonoBehaviour

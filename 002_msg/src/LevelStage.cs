@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Script.Common;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 public class LevelStage : LevelPvE

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using LuaInterface;
-using Renvoro.MMO.Templates;
-using Renvoro.MMO.Definitions;
-using Renvoro.MMO.Interfaces;
 using msg;
 using UnityEngine;
 

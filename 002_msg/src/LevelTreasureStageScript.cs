@@ -1,4 +1,3 @@
-using Renvoro.MMO.Interfaces;
 using UnityEngine;
 
 public class LevelTreasureStageScript : LevelPvEScript

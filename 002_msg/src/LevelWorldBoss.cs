@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using LuaInterface;
-using Renvoro.MMO.Definitions;
-using Renvoro.MMO.Templates;
-using Renvoro.MMO.Interfaces;
 using UnityEngine;
 
 public class LevelWorldBoss : LevelBase

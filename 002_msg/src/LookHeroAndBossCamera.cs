@@ -9,7 +9,6 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
-using Galaxy;
 using System.Collections;
 
 public class LookHeroAndBossCamera : LookTargetCamera

@@ -7,8 +7,6 @@ using msg;
 using System.Diagnostics;
 using System.Collections;
 using Debug = UnityEngine.Debug ;
-using GameAsset;
-using tsf.q6.lsl;
 using UnityEngine;
 using Spine;
 using Spine.Unity;

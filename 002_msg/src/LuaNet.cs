@@ -1,5 +1,4 @@
 using UnityEngine;
-using GNET;
 
 class LuaNet
 {

@@ -2,7 +2,6 @@
  * Gives each aura target a GenericNormalBuff of unlimited lifetime that adds value to modField on
  * apply and subtracts the same amount on unapply.
  */
-using GameDataEditor;
 using System;
 using UnityEngine;
 

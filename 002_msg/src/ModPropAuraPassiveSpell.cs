@@ -1,5 +1,4 @@
 using UnityEngine;
-using ResData;
 public class ModPropAuraPassiveSpell : MultiLevelPassiveSpell
 {
 	/* Fields */

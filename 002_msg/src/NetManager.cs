@@ -1,8 +1,5 @@
 using UnityEngine;
 using System;
-using GNET;
-using ProtoBuf;
-using ProtoDisplay;
 using msg;
 using System.Collections.Generic;
 

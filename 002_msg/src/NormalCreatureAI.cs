@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using Galaxy;
 
 [RequireComponent(typeof(Creature))]
 public class NormalCreatureAI : MonoBehaviour

@@ -1,4 +1,3 @@
-using Galaxy;
 using System;
 using UnityEngine;
 

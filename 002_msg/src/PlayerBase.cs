@@ -1,7 +1,6 @@
 using UnityEngine;
 using LuaInterface;
 using System.Collections.Generic;
-using com.evtanix.game;
 
 public class PlayerBase
 {

@@ -59,12 +59,12 @@ public class PostPanel : PanelLogic
 
 	IEnumerator readText()
 	{
-		if(GameConfig.GameConfig.Instance == null || string.IsNullOrEmpty(GameConfig.GameConfig.Instance.gameConfigData.noticeServer))
+		if(GameConfig.Instance == null || string.IsNullOrEmpty(GameConfig.Instance.gameConfigData.noticeServer))
 		{
 			OnClickClose();
 			yield break;
 		}
-		string url = GameConfig.GameConfig.Instance.gameConfigData.noticeServer + "?" + GameConfig.GameConfig.Instance.urlConfigParam;
+		string url = GameConfig.Instance.gameConfigData.noticeServer + "?" + GameConfig.Instance.urlConfigParam;
 		Debug.Log(url);
 		var www = new WWW(url);
 		while (!www.isDone)
@@ -81,7 +81,7 @@ public class PostPanel : PanelLogic
         }
         if (!string.IsNullOrEmpty(www.error))
 		{
-			Debug.LogError("Connection Error : " + GameConfig.GameConfig.Instance.gameConfigData.noticeServer);
+			Debug.LogError("Connection Error : " + GameConfig.Instance.gameConfigData.noticeServer);
 			yield break;
 		}
 		

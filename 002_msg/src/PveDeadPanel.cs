@@ -1,4 +1,3 @@
-using NetworkProtocol;
 
 public class PveDeadPanel : PanelLogic
 {

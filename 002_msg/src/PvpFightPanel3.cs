@@ -1,10 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Assets.Sources.CJY.CS_Game_Code.Mgr;
-using Assets.Sources.CJY.CS_Game_Code.Controller.PvPWarTurnController;
-using Google.ProtocolBuffers.Collections;
-using Assets.Sources.CJY.CS_Game_Code.Controller.Pk;
 public class PvpFightPanel3 : PanelLogic
 {
     public static PvpFightPanel3 Instance;

@@ -1,10 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Assets.Sources.CJY.CS_Game_Code.Mgr;
-using ProtoBuf;
-using Assets.Sources.CJY.CS_Game_Code.Controller.PvPWarTurnController;
-using Google.ProtocolBuffers.Collections;
 
 public class PvpMercenaryFightPanel : PanelLogic
 {

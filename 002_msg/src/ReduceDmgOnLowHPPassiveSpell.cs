@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using ResData;
 public class ReduceDmgOnLowHPPassiveSpell : MultiLevelPassiveSpell
 {
 	/* Fields */

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using GameConfig;
+using static GameConfig;
 
 public class ServerListItem : MonoBehaviour {
 

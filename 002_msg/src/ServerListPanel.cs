@@ -1,5 +1,5 @@
 using UnityEngine;
-using GameConfig;
+using static GameConfig;
 using System;
 
 public class ServerListPanel : MonoBehaviour {
@@ -25,9 +25,9 @@ public class ServerListPanel : MonoBehaviour {
 
 	public void Show()
 	{
-		if(GameConfig.GameConfig.Instance.serverListConfigData == null)
+		if(GameConfig.Instance.serverListConfigData == null)
 		{
-			GameConfig.GameConfig.Instance.InitServerList(isOk => {
+			GameConfig.Instance.InitServerList(isOk => {
 				if(isOk)
 				{
 					UIUpdate ();
@@ -60,23 +60,23 @@ public class ServerListPanel : MonoBehaviour {
 			ServerListItem itm = obj.GetComponent<ServerListItem>();
 			switch(btnState){
 			case ServerListState.RECOMMEND:
-				if(index >= GameConfig.GameConfig.Instance.serverListConfigData.recommond.Count)
+				if(index >= GameConfig.Instance.serverListConfigData.recommond.Count)
 				{
 					itm.SetData(null);
 					return false;
 				}
-				string serverId = GameConfig.GameConfig.Instance.serverListConfigData.recommond[index];
+				string serverId = GameConfig.Instance.serverListConfigData.recommond[index];
 				ServerConfigData srvData = null;
-				GameConfig.GameConfig.Instance.serverListConfigData.serverList.TryGetValue(serverId, out srvData);
+				GameConfig.Instance.serverListConfigData.serverList.TryGetValue(serverId, out srvData);
 				itm.SetData(srvData, true);
 				return true;
 			case ServerListState.NORMAL:
-				if(index >= GameConfig.GameConfig.Instance.serverListConfigData.serverList.Count)
+				if(index >= GameConfig.Instance.serverListConfigData.serverList.Count)
 				{
 					itm.SetData(null);
 					return false;
 				}
-				ServerConfigData srvData2 = GameConfig.GameConfig.Instance.serverListConfigData.list[index];
+				ServerConfigData srvData2 = GameConfig.Instance.serverListConfigData.list[index];
 				itm.SetData(srvData2);
 				return true;
 			}
@@ -111,7 +111,7 @@ public class ServerListPanel : MonoBehaviour {
 			serverItem.SetData(null);
 		}
 
-		GameConfig.GameConfig.Instance.InitServerList(isOk => {
+		GameConfig.Instance.InitServerList(isOk => {
 			if(isOk)
 			{
 				UIUpdate ();

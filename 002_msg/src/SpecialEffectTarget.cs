@@ -5,7 +5,6 @@
  * effect before the caller's callback runs: it scales particles to animator speed, mirrors the
  * effect, or fixes its lifetime. PK battles that hide effects drop some spawns before they start.
  */
-using GameDataEditor;
 using System;
 using System.Collections.Generic;
 using System.Linq;

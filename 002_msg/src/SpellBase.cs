@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Mathos.Parser;
-using MiscUtil.Conversion;
 using UnityEngine;
 
 // this class defines the characters' spell.

@@ -1,5 +1,4 @@
 using System;
-using DataConfig;
 using Mathos.Parser;
 using UnityEngine;
 

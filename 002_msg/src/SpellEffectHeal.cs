@@ -1,4 +1,3 @@
-using DataConfig;
 using Mathos.Parser;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using Mathos.Parser;
-using UnityEngine.UI;
 public class SpellEffectHealingBuff : SpellEffectBase
 {
 	public string appearEffectId;

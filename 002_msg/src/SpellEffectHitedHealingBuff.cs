@@ -1,6 +1,5 @@
 using UnityEngine;
 using Mathos.Parser;
-using UnityEngine.UI;
 public class SpellEffectHitedHealingBuff : SpellEffectBase
 {
 	public string appearEffectId;

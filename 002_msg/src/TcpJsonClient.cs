@@ -8,7 +8,6 @@ using System.IO;
 using System.Text;
 
 using ICSharpCode.SharpZipLib.GZip;
-using Galaxy;
 using LitJson;
 
 

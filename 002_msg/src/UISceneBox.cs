@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using ProtoBuf;
-using Data;
-using Games;
 
 public class UISceneBox : MonoBehaviour {
     public UITexture Target;

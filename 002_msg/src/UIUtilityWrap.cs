@@ -9,11 +9,7 @@
  */
 using LuaInterface;
 using System;
-using GCGame;
 using UnityEngine;
-using GCGame.Utility;
-using GameDefines;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Has no state besides the cached type object; every entry point is static and receives the Lua

@@ -6,7 +6,6 @@
  */
 using System;
 using System.Linq.Expressions;
-using GameDataEditor;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Games.GlobalDefine;
-using Games.LogicObj;
 public class WarriorAutoObjectiveHandler : MonoBehaviour
 {
     private bool _pause = false;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Games.GlobalDefine;
-using GSDefine = Games.GlobalDefine;
 public class WarriorAutoPvpHandler : MonoBehaviour
 {
     private bool _pause = false;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DataConfig;
 
 public class WarriorPvPAutoSpellRule : SpellCastRuleBase
 {

@@ -1,11 +1,8 @@
 using System;
 using System.Collections;
 using System.Runtime.InteropServices;
-using Cross;
 using msg;
 using UnityEngine;
-using SDKID2200;
-using MyTimer;
 
 namespace msg
 {

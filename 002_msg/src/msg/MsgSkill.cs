@@ -1,4 +1,3 @@
-using nord;
 using UnityEngine;
 using System;
 using System.Collections.Generic;

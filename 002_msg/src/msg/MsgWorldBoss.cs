@@ -1,9 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using GNET;
 using UnityEngine;
-using ProtoBuf;
-using ProtoDisplay;
 
 namespace msg
 {

@@ -1,0 +1,67 @@
+// Stand-in for the Unity engine (UnityEngine.Application): this desktop player's paths and platform,
+// and level loading (scenes are not written: loading one clears every object that DontDestroyOnLoad
+// does not keep).
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+
+    public static class Application
+    {
+        internal static int s_LoadedLevel;
+        internal static string s_LoadedLevelName = "";
+        static string s_DataPath;
+
+        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        public static bool isEditor { get { return false; } }
+        public static bool isPlaying { get { return true; } }
+        public static bool isMobilePlatform { get { return false; } }
+        public static int loadedLevel { get { return s_LoadedLevel; } }
+        public static string loadedLevelName { get { return s_LoadedLevelName; } }
+        public static int targetFrameRate { get; set; } = -1;
+        public static bool runInBackground { get; set; }
+        public static bool quitRequested { get; private set; }
+
+        // the project's Assets folder: UNITY_DATA_PATH, or the nearest Assets folder above the program
+        public static string dataPath
+        {
+            get
+            {
+                if (s_DataPath != null) return s_DataPath;
+                string path = Environment.GetEnvironmentVariable("UNITY_DATA_PATH");
+                for (string dir = AppContext.BaseDirectory; path == null && dir != null; dir = Path.GetDirectoryName(dir.TrimEnd('/')))
+                    if (Directory.Exists(Path.Combine(dir, "Assets"))) path = Path.Combine(dir, "Assets");
+                return s_DataPath = path ?? Path.Combine(Directory.GetCurrentDirectory(), "Assets");
+            }
+        }
+        public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
+        // UNITY_PERSISTENT_DATA_PATH, or a folder of the user's local data
+        public static string persistentDataPath
+        {
+            get
+            {
+                string path = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH")
+                    ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GameClient");
+                Directory.CreateDirectory(path);
+                return path;
+            }
+        }
+        public static string temporaryCachePath { get { return Path.Combine(Path.GetTempPath(), "GameClient"); } }
+
+        public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
+        public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
+
+        public static void LoadLevel(string name) { PlayerLoop.LoadScene(0, name); }
+        public static void LoadLevel(int index) { PlayerLoop.LoadScene(index, index.ToString()); }
+        public static AsyncOperation LoadLevelAsync(string name) { return LoadAsync(0, name); }
+        public static AsyncOperation LoadLevelAsync(int index) { return LoadAsync(index, index.ToString()); }
+        static AsyncOperation LoadAsync(int index, string name)
+        {
+            var op = new AsyncOperation();
+            PlayerLoop.NextFrame(() => { PlayerLoop.LoadScene(index, name); op.m_Done = true; });
+            return op;
+        }
+    }
+}
