@@ -108,7 +108,7 @@ public class ApplyEffectSpell : NormalSpellBase
     //发送扇形攻击指定范围
     protected override void HitTargetInServer(short hitMode = 0, int param1 = 0, int param2 = 0, int param3 = 0, int param4 = 0)
     {
-        if (hitMode == (short)SKILL_HIT_MODE.SKILL_HIT_MODE_FLY)
+        if (hitMode == (short)HIT_MODE.FLY)
         {
             GameUnit[] units = caster.FindEnemiesInSector(range, angle);
             if (units.Length > 0)
@@ -149,7 +149,7 @@ public class ApplyEffectSpell : NormalSpellBase
                 continue;
             }
             target.GetDamageByServer(caster, vecSkillDamage[i].nDamage, vecSkillDamage[i].hitresult, vecSkillDamage[i].hp);
-            if (hitMode == (short)SKILL_HIT_MODE.SKILL_HIT_MODE_FLY)
+            if (hitMode == (short)HIT_MODE.FLY)
             {
                 float fFirstHeight = param1 / 10000.0f;
                 float fSecondHeight = param2 / 10000.0f;

@@ -57,7 +57,7 @@ public class AreaApplyEffectAtSelfPointSpell : NormalSpellBase
 
     public override void OnShowWarning()
     {
-        ShowCircleWarning(range);
+        ShowCircleWarning(range, SpellWarningType.Hostile);
     }
 
     protected override void OnHitTarget()

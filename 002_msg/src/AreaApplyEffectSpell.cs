@@ -55,7 +55,7 @@ public class AreaApplyEffectSpell : NormalSpellBase
     {
         if (curTarget != null)
         {
-            ShowCircleWarning(applyEffectRadius);
+            ShowCircleWarning(applyEffectRadius, SpellWarningType.Hostile);
         }
     }
     protected override void OnHitTarget()

@@ -171,9 +171,9 @@ public class AreaDamageAtForwardOffset : NormalSpellBase
     {
         if (judgeHighType == JudgeHighType.Default || judgeHighType == JudgeHighType.Judge)
         {
-            return caster.FindEnemiesInRadiusJudgeHigh(range - NormalSpellBase.RANGE_FIX);
+            return caster.FindEnemiesInRadiusJudgeHigh(range - RANGE_FIX);
         }
-        return caster.FindEnemiesInRadius(range - NormalSpellBase.RANGE_FIX);
+        return caster.FindEnemiesInRadius(range - RANGE_FIX);
     }
 
     public override bool IsTargetInRange(GameUnit target)
@@ -184,7 +184,7 @@ public class AreaDamageAtForwardOffset : NormalSpellBase
         
         if (target.IsBoss || target.IsElite)
         {
-            if (Vector3.Distance(target.transform.position, caster.transform.position) < range - NormalSpellBase.RANGE_FIX)
+            if (Vector3.Distance(target.transform.position, caster.transform.position) < range - RANGE_FIX)
             {
                 return true;
             }
@@ -448,7 +448,7 @@ public class AreaDamageAtForwardOffset : NormalSpellBase
                 additionalEffect.DoEffect(target,caster);
             }
 
-            if (hitMode == (short)SKILL_HIT_MODE.SKILL_HIT_MODE_FLY)
+            if (hitMode == (short)HIT_MODE.FLY)
             {
                 float fFirstHeight = param1 / 10000.0f;
                 float fSecondHeight = param2 / 10000.0f;
@@ -512,7 +512,7 @@ public class AreaDamageAtForwardOffset : NormalSpellBase
 
     protected override void HitTargetInServer(short hitMode = 0, int param1 = 0, int param2 = 0, int param3 = 0, int param4 = 0)
     {
-        if (hitMode == (short)SKILL_HIT_MODE.SKILL_HIT_MODE_FLY)
+        if (hitMode == (short)HIT_MODE.FLY)
         {
             vTargetPos = base.transform.position + base.transform.forward.normalized * forwardoffset;
             if (groundEffectId != 0)

@@ -70,7 +70,7 @@ public class AreaDamageAtTargetSpell : NormalSpellBase
 	{
 		if (curTarget != null)
 		{
-			ShowCircleWarningAtTarget(damageCircleRadius, SpellWarningType.Hostile, curTarget, doesRotate: true);
+			ShowCircleWarningAtTarget(damageCircleRadius, SpellWarningType.Hostile, curTarget, isFollow: true);
 		}
 	}
 

@@ -71,7 +71,7 @@ public class AreaDamageRushToTargetSpell : NormalSpellBase
 	{
 		if (curTarget != null && isShowWarning)
 		{
-			ShowCircleWarningAtTarget(damageCircleRadius, SpellWarningType.Hostile, curTarget, doesRotate: false);
+			ShowCircleWarningAtTarget(damageCircleRadius, SpellWarningType.Hostile, curTarget, isFollow: false);
 		}
 	}
 

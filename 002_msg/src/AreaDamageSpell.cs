@@ -164,7 +164,7 @@ public class AreaDamageSpell : NormalSpellBase
             this.EffectOnCaster.DoEffect(this.caster, this.caster);
             if (FightMgr.IsDamageCalcByServer || ControllerPKBattle.Instance != null)
             {
-                msg.MsgSkill.SendEffectBuff(this.caster.pid, this.skillentry, this.EffectOnCaster.id);
+                msg.MsgSkill.SendEffectBuff(this.caster.pid, this.skillentry, this.EffectOnCaster.id, null, 0);
             }
         }
 

@@ -167,7 +167,7 @@ public class AssetBundleLoader : MonoBehaviour
     {
         // try load main asset
         UnityEngine.Object asset = null;
-        if (assetType == GameAsset.AssetTypes.Prefab)
+        if (assetType == GameAsset.AssetTypes.Object)
         {
             if (bundle.mainAsset != null)
                 asset = bundle.mainAsset;
@@ -183,7 +183,7 @@ public class AssetBundleLoader : MonoBehaviour
         yield return null;
 
         UnityEngine.Object asset = null;
-        if (li.assetType == GameAsset.AssetTypes.Prefab)
+        if (li.assetType == GameAsset.AssetTypes.Object)
         {
             asset = Resources.LoadAssetAtPath(li.assetName, typeof(UnityEngine.Object));
         }

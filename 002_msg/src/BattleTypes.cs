@@ -194,6 +194,10 @@ public enum JudgeHighType
     Default,
     Judge,
     NotJudge,
+    TooHigh,
+    Local,
+    Server,
+    Judge_NON,
 }
 
 public enum MovementTypes

@@ -305,7 +305,7 @@ public class BossGoldLootItem : Doodad {
             // 加字动画
             var hud = unit.hudTarget;
             if (hud != null) {
-                hud.hudPanel.AddFloatingText("+" + amount.ToString(), FloadingTextType.gold);
+                hud.hudPanel.AddFloatingText("+" + amount.ToString(), (int)GameUnitFloatingTextStyles.Gold);
             }
         }
 

@@ -244,7 +244,7 @@ public class ControllerGvE : MonoBehaviour
 
         warrior.EnablePassiveSpells();
         warrior.friendlyHpBar = true;
-        warrior.team = Warrior.Team.Self;
+        warrior.team = (int)CombatUnitTeams.MainPlayer;
 
         SpawnWarriorNum ++;
         if (isReviveFriend)

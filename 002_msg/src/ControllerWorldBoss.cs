@@ -175,7 +175,7 @@ public class ControllerWorldBoss : MonoBehaviour
             int activeIndex = FightMgr.Instance.listSelfTeamEx.IndexOf(warriorCard);
             if (activeIndex >= 0)
             {
-                var panel = UIUtility.GetPanelScript<WorldBossFightPanel>(UIPanelLayer.Bottom, "WorldBossFightPanel");
+                var panel = UIUtility.GetPanelScript<WorldBossFightPanel>(UIUtility.RESERVED_SCREEN, "WorldBossFightPanel");
                 if (panel != null)
                 {
                     var slider = panel.GetComponentInChildren<TeamChange>();
@@ -225,7 +225,7 @@ public class ControllerWorldBoss : MonoBehaviour
         warrior.EnablePassiveSpells();
         warrior.friendlyHpBar = true;
 
-        warrior.team = (int)UnitCamp.eSelf;
+        warrior.team = (int)CombatUnitTeams.MainPlayer;
 
         SpawnWarriorNum++;
         if (warrior.spellFilter != null && warrior.spellFilter.ultimateSpell)
@@ -386,7 +386,7 @@ public class ControllerWorldBoss : MonoBehaviour
             warrior.spellFilter.prologueSpell.Cast(null);
         }
 
-        warrior.team = (int)UnitCamp.eSelf;
+        warrior.team = (int)CombatUnitTeams.MainPlayer;
     }
     public virtual void OnGameOver(bool IsCouldRevive, float Waiting = 1.0f)
     {

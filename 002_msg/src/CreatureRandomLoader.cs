@@ -66,8 +66,8 @@ public class CreatureRandomLoader : MonoBehaviour
 								);
 							};
 
-							creature.team = CombatUnitTeams.Creature;
-							creature.friendlyHpBar = creature.team == CombatUnitTeams.Player;
+							creature.team = (int)CombatUnitTeams.Creature;
+							creature.friendlyHpBar = creature.team == (int)CombatUnitTeams.MainPlayer;
 							creature.alwaysHideHpBar = true;
 						});
 				}

@@ -12,7 +12,7 @@ public class FullPackageReleaser : MonoBehaviour {
 
 	static public bool CheckAndReleaseAssetbundleFromApp()
   	{
-  		if (GameConfig.Instance.ResourceLoadMode == ResourceLoadMode.AssetBundle)
+  		if (GameConfig.Instance.ResourceLoadMode == GameConfig.ResourceMode.WwwAssetbundles)
   			return false; // Now Don't decomposite assetbundle from fullpackage
 
 		if (isRunning) return false;
@@ -172,7 +172,7 @@ public class FullPackageReleaser : MonoBehaviour {
             || Path.GetExtension(asset.AssetName) == ".lua")
         {
             var lua = Path.GetExtension(asset.AssetName) == ".lua";
-            string destFile = lua ? Path.Combine(GameAssetConfig.luaRoot, asset.AssetName) :
+            string destFile = lua ? Path.Combine(GameAssetConfig.assetLuaRoot, asset.AssetName) :
                 Path.Combine(GameAssetConfig.assetBundleRoot, asset.AssetName);            
             if (File.Exists(destFile))
                 File.Delete(destFile);

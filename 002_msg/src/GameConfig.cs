@@ -94,6 +94,12 @@ public class GameConfig : MonoBehaviour
         GUAJI_FZYX,
         GUAJI_MHYX,
         GUAJI_LMSHZ,
+        TIANTI,
+        PKGlory,
+        PD_JianZhaoJingShu,
+        NewComer,
+        GVE,
+        GUAJI,
     }
     public enum ResourceMode
     {

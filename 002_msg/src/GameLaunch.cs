@@ -136,7 +136,7 @@ public class GameLaunch : MonoBehaviour
 
         // On mobile, the no-network alert repeats until the network is reachable. Any answer just
         // re-checks.
-        while (PlatformUtils.IsMobilePlatform && PlatformUtils.GetNetworkStatus() == PlatformNetworkStatus.NotReachable)
+        while (PlatformUtils.IsMobilePlatform && PlatformUtils.GetNetworkStatus() == PlatformUtils.NetworkStatus.NotReachable)
         {
             yield return StartCoroutine(ShowMobileAlert(null, string.Empty, GetErrorText("NotReachable"), GetErrorText("Retry"), string.Empty));
         }
@@ -175,7 +175,7 @@ public class GameLaunch : MonoBehaviour
         // Bundled asset bundles are unpacked from the app package unless assets load from the
         // server, and the loop waits while the releaser runs. Progress passes sub divided by main,
         // plus a random value between 0.4 and 0.9.
-        if (GameConfig.Instance.ResourceLoadMode != GameConfig.AssetBundleLoadMode.FromServer) // 屏蔽不需要的东西
+        if (GameConfig.Instance.ResourceLoadMode != GameConfig.ResourceMode.WwwAssetbundles) // 屏蔽不需要的东西
         {
             FullPackageReleaser.CheckAndReleaseAssetbundleFromApp();
             FullPackageReleaser.onProcess = (sub,main,msg) =>
@@ -192,7 +192,7 @@ public class GameLaunch : MonoBehaviour
             var isPreUpdate = GameConfig.Instance.EnableAssetPreUpdate;
             AssetsUpdater.Current.handleUpdateProgress = (mainP, subP, fname) =>
              {
-                 updatePanel.SetDownloadProgress(mainP, subP);
+                 updatePanel.SetDownloadProgress(mainP, subP, fname);
              };
 
             // Each failed update shows the error and a retry alert, then runs the whole update
@@ -200,14 +200,14 @@ public class GameLaunch : MonoBehaviour
             while (true)
             {
                 yield return StartCoroutine(AssetsUpdater.Current.StartUpdate(isPreUpdate));
-                if (AssetsUpdater.Current.error == AssetsUpdater.ErrorCode.None)
+                if (AssetsUpdater.Current.error == AssetsUpdater.UpdateError.NoError)
                     break;
 
                 updatePanel.ShowError(AssetsUpdater.Current.errorMsg);
                 yield return StartCoroutine(ShowMobileAlert(null, string.Empty, GetErrorText("ErrConnectResServer"), GetErrorText("Retry"), string.Empty));
             }
 
-            if (AssetsUpdater.Current.error != AssetsUpdater.ErrorCode.None)
+            if (AssetsUpdater.Current.error != AssetsUpdater.UpdateError.NoError)
             {
                 updatePanel.ShowError(AssetsUpdater.Current.errorMsg);
                 yield break;

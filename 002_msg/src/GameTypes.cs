@@ -24,6 +24,7 @@ public enum ChatChannelType
     Team,
     Universe,
     UniServer,
+    ServerGroup,
 }
 
 public enum CityBuildingType : byte
@@ -199,6 +200,7 @@ public enum REP_CMD
     FAIL = 5,
     ACTIVITY_INFO = 7,
     ENTER_MULTI_REP = 17,
+    ASK_WIN,
 }
 
 public enum SEX

@@ -75,7 +75,7 @@ public class ImmuneToDamageShieldBuff : NormalBuff
         {
             HudTarget ht = effected.hudTarget;
             if (null != ht)
-                ht.hudPanel.AddFloatingText(GameLocalization.GetValue("FloatText_Immune"), (int)FloatType.IMMUNE);
+                ht.hudPanel.AddFloatingText(GameLocalization.GetValue("FloatText_Immune"), (int)GameUnitFloatingTextStyles.Immune);
         }
 
         // With count 2, the second blocked hit expires the buff; a count of 0 becomes -1 on the

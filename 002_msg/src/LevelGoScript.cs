@@ -68,14 +68,14 @@ public class LevelGoScript : LevelPvEScript
 		{
 			for (int i = 0; i < vecEnemyTower.Length; i++)
 			{
-				vecEnemyTower[i].team = (int)TEAM.INVADER;
+				vecEnemyTower[i].team = (int)CombatUnitTeams.Creature;
 			}
 		}
 		if (vecSelfTower != null)
 		{
 			for (int i = 0; i < vecSelfTower.Length; i++)
 			{
-				vecSelfTower[i].team = (int)TEAM.DEFENCER;
+				vecSelfTower[i].team = (int)CombatUnitTeams.MainPlayer;
 			}
 		}
 

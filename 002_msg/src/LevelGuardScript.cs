@@ -35,14 +35,14 @@ public class LevelGuardScript : LevelPvEScript
 		{
 			for (int i = 0; i < vecEnemyTower.Length; i++)
 			{
-				vecEnemyTower[i].team = (int)TEAM.INVADER;
+				vecEnemyTower[i].team = (int)CombatUnitTeams.Creature;
 			}
 		}
 		if (vecSelfTower != null)
 		{
 			for (int i = 0; i < vecSelfTower.Length; i++)
 			{
-				vecSelfTower[i].team = (int)TEAM.DEFENCER;
+				vecSelfTower[i].team = (int)CombatUnitTeams.MainPlayer;
 				SlowMotionOnDead script = NGUITools.AddMissingComponent<SlowMotionOnDead>(vecSelfTower[i].gameObject);
 				script.vibrate = "vibrate_09";
 			}

@@ -41,7 +41,7 @@ public class LevelGvEGoScript : LevelGvEScript
         {
             for (int i = 0; i < vecEnemyTower.Length; ++i)
             {
-                vecEnemyTower[i].team = Team.TeamBlueWarriors;
+                vecEnemyTower[i].team = (int)CombatUnitTeams.Creature;
             }
         }
 
@@ -49,7 +49,7 @@ public class LevelGvEGoScript : LevelGvEScript
         {
             for (int i = 0; i < vecSelfTower.Length; ++i)
             {
-                vecSelfTower[i].team = Team.TeamRedWarriors;
+                vecSelfTower[i].team = (int)CombatUnitTeams.MainPlayer;
             }
         }
 

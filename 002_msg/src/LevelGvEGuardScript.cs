@@ -24,7 +24,7 @@ public class LevelGvEGuardScript : LevelPvEScript
         {
             for (int i = 0; i < vecEnemyTower.Length; ++i)
             {
-                vecEnemyTower[i].team = Team.TeamBlueWarriors;
+                vecEnemyTower[i].team = (int)CombatUnitTeams.Creature;
             }
         }
 
@@ -32,7 +32,7 @@ public class LevelGvEGuardScript : LevelPvEScript
         {
             for (int i = 0; i < vecSelfTower.Length; ++i)
             {
-                vecSelfTower[i].team = Team.TeamRedWarriors;
+                vecSelfTower[i].team = (int)CombatUnitTeams.MainPlayer;
                 var comp = NGUITools.AddMissingComponent<SlowMotionOnDead>(vecSelfTower[i].gameObject);
                 comp.vibrate = "vibrate_09";
             }

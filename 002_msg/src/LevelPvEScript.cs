@@ -34,7 +34,7 @@ public class LevelPvEScript : LevelScript
         controllerPve.spawnRotation = spawnPoint.rotation;
         controllerPve.yAngle = yAngle;
         controllerPve.isEnableFight = isEnableFight;
-        controllerPve.bIsExpedition = (bool)LuaInterface.LuaSystem.Instance().CacheCall("IsExpeditionFight")[0];
+        controllerPve.bIsExpedition = (bool)LuaSystem.Instance().CacheCall("IsExpeditionFight")[0];
         return controllerPve;
     }
 

@@ -131,7 +131,7 @@ public class LevelPvP2NeutralMobAI : MonoBehaviour
 
 	private void CallHelp(GameUnit target)
 	{
-		List<GameUnit> list = gameunit.FindFriendsInRadius(callHelpRadius);
+		GameUnit[] list = gameunit.FindFriendsInRadius(callHelpRadius);
 		foreach (GameUnit item in list)
 		{
 			item.SendMessage("HandleCallingHelp", target, SendMessageOptions.DontRequireReceiver);

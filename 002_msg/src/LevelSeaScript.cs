@@ -362,11 +362,11 @@ public class LevelSeaScript : MonoBehaviour
 
             if (bSelf)
             {
-                warrior.team = (int)Team.Self;              
+                warrior.team = (int)CombatUnitTeams.MainPlayer;              
             }
             else
             {
-                warrior.team = (int)Team.Enemy;
+                warrior.team = (int)CombatUnitTeams.PvpTargetPlayer;
             }
 
             var pvp_handler = GetWarriorAutoPvpHanlder(warrior);

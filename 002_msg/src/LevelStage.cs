@@ -178,7 +178,7 @@ public class LevelStage : LevelPvE
         {
             case LeaveTypes.Leave:
                 break;
-            case LeaveTypes.Replay:
+            case LeaveTypes.Retry:
                 break;
         }
 

@@ -93,7 +93,7 @@ public class LevelTournament : LevelBase
 
     protected override void OnDestroy(object param)
     {
-        Scene.LoadScene(Scene.CITY_ID, null);
+        Scene.LoadScene(Scene.CITY_ID, (Action)null);
     }
 
     bool LoadLevel(Action onLoaded = null)

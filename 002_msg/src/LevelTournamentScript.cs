@@ -67,7 +67,7 @@ public class LevelTournamentScript : LevelScript
                 int idx = UnityEngine.Random.Range(0, buffDataBases.Length);
                 if(buffDataBases[idx] != null && buffTraps[i] == null)
                 {
-                    buffTraps[i] = UnityEngine.Instantiate(buffDataBases[idx], buffPoints[i].position, buffPoints[i].rotation) as GameObject;
+                    buffTraps[i] = UnityEngine.Object.Instantiate(buffDataBases[idx], buffPoints[i].position, buffPoints[i].rotation) as GameObject;
                 }
             }
             yield return new WaitForSeconds(buffRefreshIntarval);

@@ -117,7 +117,7 @@ public class LevelTreasureStage : LevelPvE
 
     protected override void OnDestroy(object param)
     {
-        LevelBase.LeaveTypes t = (param == null) ? LevelBase.LeaveTypes.Back : (LevelBase.LeaveTypes)param;
+        LevelBase.LeaveTypes t = (param == null) ? LevelBase.LeaveTypes.Leave : (LevelBase.LeaveTypes)param;
         Scene.LoadScene(Scene.CITY_ID, () =>
         {
         });

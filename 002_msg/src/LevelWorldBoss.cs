@@ -52,7 +52,7 @@ public class LevelWorldBoss : LevelBase
 
     public LevelWorldBoss(int entry, bool manualUltimateSpell, System.Action onFinish, System.Action<bool, float, LevelWorldBoss> onFinishAfterDelay, System.Func<PlayerBase, List<WarriorCard>> getTeam = null)
     {
-        levelType = LevelBase.LevelTypes.WorldBoss;
+        levelType = LevelTypes.WorldBoss;
         entryLevelID = entry;
         this.getTeamFunc = getTeam;
         this.manualUltimateSpell = manualUltimateSpell;

@@ -98,7 +98,7 @@ public class LevelWorldBossScript : LevelScript
 
         HideUI();
 
-        UIScreen screen = UIUtility.GetScreen(UIManager.ScreenId.Screen3);
+        UIScreen screen = UIUtility.GetScreen(UIUtility.DEFAULT_SCREEN);
         if(screen != null){
             screen.Destroy();
         }

@@ -90,7 +90,7 @@ public class LightningChainMissileSpell : NormalSpellBase {
 
 			DoEnemyHitInLocalEnd(gameunit);
 
-            if (hitMode == HitMode.Host_HitFly)
+            if (hitMode == (short)HIT_MODE.FLY)
             {
                 float nTime = (float)param1 / 10000f;
                 float nDistance = (float)param2 / 10000f;

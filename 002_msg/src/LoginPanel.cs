@@ -296,7 +296,7 @@ public class LoginPanel : PanelLogic
             return;
         }
 
-        if (LuaHelp.CheckQuickClickTime())
+        if (LuaHelp.CheckQuickClickTime(0.5f))
         {
             return;
         }
@@ -823,7 +823,7 @@ public class LoginPanel : PanelLogic
             return;
         }
 
-        if (LuaHelp.CheckQuickClickTime())
+        if (LuaHelp.CheckQuickClickTime(0.5f))
         {
             return;
         }

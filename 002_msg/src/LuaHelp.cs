@@ -121,7 +121,7 @@ public static class LuaHelp
 	{
 		if (func == null)
 		{
-			EffectCreator.CreateEffectAt(effectId, pos, rot);
+			EffectCreator.CreateEffectAt(effectId, pos, rot, null);
 		}
 		else
 		{
@@ -138,7 +138,7 @@ public static class LuaHelp
 	{
 		if (func == null)
 		{
-			EffectCreator.CreateEffectAt(effectId, target, bp);
+			EffectCreator.CreateEffectAt(effectId, target, bp, null);
 		}
 		else
 		{
@@ -419,7 +419,7 @@ public static class LuaHelp
 
 	public static void Request(string url, string data, bool isTrivial)
 	{
-		msg.WebRequest.Request(url + WWW.EscapeURL(data), isTrivial);
+		WebRequest.Request(url + WWW.EscapeURL(data), isTrivial);
 	}
 	public static void SendToCPP(string data)
 	{
@@ -878,13 +878,13 @@ public static class LuaHelp
 
 	public static void EnterTournamentStage(int tournamentStageEntry)
 	{
-		LevelLoader.Instance.CreateLevel(LevelTournament.Create(tournamentStageEntry,false));
+		LevelLoader.Instance.CreateLevel(LevelTournament.Create(tournamentStageEntry,false,null,null));
 		LevelLoader.Instance.StartLevel();
 	}
 
 	public static void EnterWorldBoss()
 	{
-		LevelLoader.Instance.CreateLevel(LevelWorldBoss.Create(Scene.WBOSS_ID,false));
+		LevelLoader.Instance.CreateLevel(LevelWorldBoss.Create(Scene.WBOSS_ID,false,null,null));
 		LevelLoader.Instance.StartLevel();
 	}
 
@@ -907,14 +907,14 @@ public static class LuaHelp
         if (null != ControllerPK.hasAllReady)
             ControllerPK.hasAllReady.Clear();
 
-        LevelLoader.Instance.CreateLevel(LevelPK.Create(stageEntry));
+        LevelLoader.Instance.CreateLevel(LevelPK.Create(stageEntry, null, null));
 
         LevelLoader.Instance.StartLevel();
     }
 
     public static void EnterPKBattle(int stageEntry)
     {
-        LevelLoader.Instance.CreateLevel(LevelPKBattle.Create(stageEntry));
+        LevelLoader.Instance.CreateLevel(LevelPKBattle.Create(stageEntry, null));
 
         LevelLoader.Instance.StartLevel();
     }
@@ -1301,7 +1301,7 @@ public static class LuaHelp
                 {
                     NetManager.Instance().Close();
                     LuaSystem.Instance().CacheCall("OnLogout");
-                    msg.WebRequest.Clear();
+                    WebRequest.Clear();
                     Scene.LoadScene(Scene.LOGIN_ID);
                     PlatformUtils.LogoutSDK();
                 }
@@ -1579,7 +1579,7 @@ public static class LuaHelp
     public static void LeaveWorldBattle()
     {
         if (null != ControllerPKBattle.Instance)
-            LeaveFight((int)(LevelBase.LeaveTypes.NORMAL));
+            LeaveFight((int)(LevelBase.LeaveTypes.Leave));
     }
     private static float lastCheckClickTime = 0;
 

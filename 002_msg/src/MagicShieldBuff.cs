@@ -42,7 +42,7 @@ public class MagicShieldBuff : NormalBuff
 		if(eventParam.source is Warrior)
 		{
 			Warrior warrior = eventParam.source as Warrior;
-			if(warrior.warriorCard.job == WarriorCard.Job.STR)
+			if(warrior.warriorCard.job == (int)JOB_TYPE.Magic)
 			{
 				if(triggerEffectId != 0)
 				{
@@ -58,7 +58,7 @@ public class MagicShieldBuff : NormalBuff
 					
 					if(hudTarget != null)
 					{
-						hudTarget.hudPanel.AddFloatingText(TemplateLuaData.GetMessageFromLua("Magic_immune"), FloatingTextDefine.DamageBlockStatus);
+						hudTarget.hudPanel.AddFloatingText(TemplateLuaData.GetMessageFromLua("Magic_immune"), (int)GameUnitFloatingTextStyles.Absorb);
 					}
 
 					sheildAmount = 0;

@@ -110,7 +110,7 @@ public class MultiHitsSpell : NormalSpellBase {
 
             gameunit.GetDamageByServer(caster, vecSkillDamage[i].nDamage, vecSkillDamage[i].hitresult, vecSkillDamage[i].hp);
 
-            if (hitMode == HitMode.Host_HitFly)
+            if (hitMode == (short)HIT_MODE.FLY)
             {
                 float nTime = (float)param1 / 10000f;
                 float nDistance = (float)param2 / 10000f;
@@ -141,11 +141,11 @@ public class MultiHitsSpell : NormalSpellBase {
                 {
                     effected.PlayHurt(hurtEffectId);
 
-                    if (hitMode == HitMode.Host_HitFly)
+                    if (hitMode == (short)HIT_MODE.FLY)
                     {
                         effected.PlayHitFly(caster, param1, param2, param3, param4);
                     }
-                    else if (hitMode == HitMode.Host_HitBack)
+                    else if (hitMode == (short)HIT_MODE.BACK)
                     {
                         effected.HitBack(caster, param1);
                     }

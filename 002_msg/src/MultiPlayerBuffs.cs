@@ -161,7 +161,7 @@ public class MultiPlayerBuffs : MonoBehaviour
                 HudTarget target = effected.hudTarget;
                 if (target != null && target.hudPanel != null)
                 {
-                    target.hudPanel.AddFloatingText(GameLocalization.GetValue("FloatText_Frozen"), FloatingTextDefine.Frozen);
+                    target.hudPanel.AddFloatingText(GameLocalization.GetValue("FloatText_Frozen"), (int)GameUnitFloatingTextStyles.Frozen);
                 }
             };
 
@@ -212,7 +212,7 @@ public class MultiPlayerBuffs : MonoBehaviour
                 HudTarget target = effected.hudTarget;
                 if (target != null && target.hudPanel != null)
                 {
-                    target.hudPanel.AddFloatingText(GameLocalization.GetValue("FloatText_Entangling"), FloatingTextDefine.Entangling);
+                    target.hudPanel.AddFloatingText(GameLocalization.GetValue("FloatText_Entangling"), (int)GameUnitFloatingTextStyles.Entangling);
                 }
             };
 

@@ -216,7 +216,7 @@ public class NormalBossAI : MonoBehaviour
 					}
 				}
 			}
-			else if (patrolType == PatrolTypes.Lop)
+			else if (patrolType == PatrolTypes.Loop)
 			{
 				if (inverted)
 				{

@@ -533,7 +533,7 @@ public class NormalCreatureAI : MonoBehaviour
     IEnumerator PatrolState()
     {
         yield return null;
-        PatrolTypes patrolType = PatrolTypes.Cycle;
+        PatrolTypes patrolType = PatrolTypes.Loop;
         RuntimePatrolPathPoint[] path = null;
         patrolPath.GetPatrolPath(out patrolType, out path);
         int nearestIndex = -1;
@@ -582,7 +582,7 @@ public class NormalCreatureAI : MonoBehaviour
                     }
                 }
             }
-            else if (PatrolTypes.Cycle == patrolType)
+            else if (PatrolTypes.Loop == patrolType)
             {
                 if (inverted)
                 {

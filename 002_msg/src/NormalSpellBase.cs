@@ -1012,6 +1012,16 @@ public abstract class NormalSpellBase : SpellBase {
         return false;
     }
 
+    // The fill colour of a warning marker, the colour its fill pulses to, and its outline: red for
+    // a hostile spell, green for a friendly one, white for none.
+    public static void GetDefaultWarningColor(SpellWarningType warningType, out Color color0, out Color color1, out Color outlineColor)
+    {
+        outlineColor = warningType == SpellWarningType.Hostile ? new Color(1f, 0f, 0f, 1f)
+            : warningType == SpellWarningType.Friendly ? new Color(0f, 1f, 0f, 1f) : new Color(1f, 1f, 1f, 1f);
+        color0 = new Color(outlineColor.r, outlineColor.g, outlineColor.b, 0.2f);
+        color1 = new Color(outlineColor.r, outlineColor.g, outlineColor.b, 0.5f);
+    }
+
     // 显示扇形警告效果
     protected void ShowSectorWarning(float radius, float angle, SpellWarningType warningType)
     {

@@ -210,7 +210,7 @@ public class PanelLogic : MonoBehaviour {
         this.passiveCall = false;
     }
 	
-	public void Close(bool passiveCall)
+	public void Close(bool passiveCall = false)
 	{
         this.passiveCall = passiveCall;
 

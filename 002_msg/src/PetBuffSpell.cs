@@ -27,7 +27,7 @@ public class PetBuffSpell : NormalSpellBase
 			return;
 		}
 		if (!(LevelScript.Instance is LevelWorldStageGoScript || LevelScript.Instance is LevelTournamentScript)
-			&& GameMode.fightMode == FightMode.Arena)
+			&& GameMode.fightMode == Fight_Mode.PVP)
 		{
 			curTarget = FightMgr.Instance.activeWarrior;
 		}

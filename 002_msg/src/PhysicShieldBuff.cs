@@ -38,7 +38,7 @@ public class PhysicShieldBuff : NormalBuff
 		if(eventParam.source is Warrior)
 		{
 			Warrior warrior = eventParam.source as Warrior;
-			if(warrior.warriorCard.job == WarriorCard.Job.AGI)
+			if(warrior.warriorCard.job == (int)JOB_TYPE.Physic)
 			{
 				if(triggerEffectId != 0)
 				{
@@ -54,7 +54,7 @@ public class PhysicShieldBuff : NormalBuff
 					
 					if(hudTarget != null)
 					{
-						hudTarget.hudPanel.AddFloatingText(TemplateLuaData.GetMessageFromLua("Physic_immune"), FloatingTextDefine.DamageBlockStatus);
+						hudTarget.hudPanel.AddFloatingText(TemplateLuaData.GetMessageFromLua("Physic_immune"), (int)GameUnitFloatingTextStyles.Absorb);
 					}
 					
 					return;

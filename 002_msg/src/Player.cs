@@ -238,7 +238,7 @@ public class Player: PlayerBase
 		public int rank;
 	};
 	
-	public WBOSS_RANK_NODE[] vecWBRank = new WBOSS_RANK_NODE [MAX_WBRANK];
+	public global::WBOSS_RANK_NODE[] vecWBRank = new global::WBOSS_RANK_NODE [MAX_WBRANK];
 	public short WBRank;
 	public float WBDmg;//本次副本累计伤害
 	public int WBBOSSLV;//blevel(玩家BOSS等级)is different with level here.

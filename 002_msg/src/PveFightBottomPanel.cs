@@ -486,7 +486,7 @@ public class PveFightBottomPanel : PanelLogic
 
     public void OnClickHangUp()
     {
-        if (LuaHelp.CheckQuickClickTime() == true)
+        if (LuaHelp.CheckQuickClickTime(0.5f) == true)
         {
             return;
         }
@@ -657,7 +657,7 @@ public class PveFightBottomPanel : PanelLogic
                 spellBtns[i].SetOnClickPro(onclickForq);
 
                 //设置提按处理
-                var ev = spellBtns[i].spellBtn.gameObject.GetComponent<UIPressContinueEvent>();
+                var ev = spellBtns[i].btnSkill.gameObject.GetComponent<UIPressContinueEvent>();
                 if (ev != null)
                 {
                     ev.OnPressRelease = () =>

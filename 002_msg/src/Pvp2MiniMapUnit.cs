@@ -18,7 +18,7 @@ public class Pvp2MiniMapUnit : MonoBehaviour
     {
         get
         {
-            return unit != null && unit.team == UnitTeams.Friendly;
+            return unit != null && unit.team == (int)CombatUnitTeams.MainPlayer;
         }
     }
     public bool isControlled

@@ -66,7 +66,7 @@ public class RangedParabolicSpell : RangedSpellBase
         {
             if (groundEffectId != 0)
             {
-                EffectCreator.CreateEffectAt(groundEffectId, other);
+                EffectCreator.CreateEffectAt(groundEffectId, other.position, Vector3.zero, null);
             }
             GameUnit[] units = caster.FindEnemiesInRadius(other.position, damageCircleRadius);
             foreach (GameUnit unit in units)
@@ -99,7 +99,7 @@ public class RangedParabolicSpell : RangedSpellBase
         {
             if (groundEffectId != 0)
             {
-                EffectCreator.CreateEffectAt(groundEffectId, other);
+                EffectCreator.CreateEffectAt(groundEffectId, other.position, Vector3.zero, null);
             }
             GameUnit[] units = caster.FindEnemiesInRadius(other.position, damageCircleRadius);
             foreach (GameUnit unit in units)
@@ -132,7 +132,7 @@ public class RangedParabolicSpell : RangedSpellBase
         {
             if (groundEffectId != 0)
             {
-                EffectCreator.CreateEffectAt(groundEffectId, other);
+                EffectCreator.CreateEffectAt(groundEffectId, other.position, Vector3.zero, null);
             }
             GameUnit[] units = caster.FindEnemiesInRadius(other.position, damageCircleRadius);
             foreach (GameUnit unit in units)
@@ -158,7 +158,7 @@ public class RangedParabolicSpell : RangedSpellBase
         {
             if (groundEffectId != 0)
             {
-                EffectCreator.CreateEffectAt(groundEffectId, other);
+                EffectCreator.CreateEffectAt(groundEffectId, other.position, Vector3.zero, null);
             }
             GameUnit[] units = caster.FindEnemiesInRadius(other.position, damageCircleRadius);
             foreach (GameUnit unit in units)
@@ -191,7 +191,7 @@ public class RangedParabolicSpell : RangedSpellBase
         {
             if (groundEffectId != 0)
             {
-                EffectCreator.CreateEffectAt(groundEffectId, other);
+                EffectCreator.CreateEffectAt(groundEffectId, other.position, Vector3.zero, null);
             }
             GameUnit[] units = caster.FindEnemiesInRadius(other.position, damageCircleRadius);
             foreach (GameUnit unit in units)
@@ -251,7 +251,7 @@ public class RangedParabolicSpell : RangedSpellBase
         {
             if (groundEffectId != 0)
             {
-                EffectCreator.CreateEffectAt(groundEffectId, other);
+                EffectCreator.CreateEffectAt(groundEffectId, other.position, Vector3.zero, null);
             }
             GameUnit[] units = caster.FindEnemiesInRadius(other.position, damageCircleRadius);
             if (units.Length > 0)

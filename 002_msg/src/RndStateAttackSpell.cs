@@ -93,7 +93,7 @@ public class RndStateAttackSpell : NormalSpellBase {
 			
 			target.GetDamageByServer(caster, vecSkillDamage[i].nDamage, (byte)vecSkillDamage[i].hitresult, vecSkillDamage[i].hp);
 
-			if(hitMode == (short)GameHitMode.HitFly)
+			if(hitMode == (short)HIT_MODE.FLY)
 			{
 				float time = (float)param1/10000;
 				float distance = (float)param2/10000;
@@ -127,11 +127,11 @@ public class RndStateAttackSpell : NormalSpellBase {
 					
 					enemys[i].PlayHurt(subSpellConfig[index].hurEffectId);
 					//特殊效果
-					if(hitMode == (short)GameHitMode.HitFly)
+					if(hitMode == (short)HIT_MODE.FLY)
 					{
 						enemys[i].PlayHitFly(caster, param1, param2, param3, param4);
 					}
-					else if(hitMode == (short)GameHitMode.HitBack)
+					else if(hitMode == (short)HIT_MODE.BACK)
 					{
 						enemys[i].PlayBack(caster,param1);
 					}

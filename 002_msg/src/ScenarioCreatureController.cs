@@ -359,15 +359,15 @@ public class ScenarioCreatureController : ScenarioController
 
 	}
     public void SCENARIO_CreateEffect1(int id, Vector3 targetPos) {
-		EffectCreator.CreateEffectAt(id, targetPos, Vector3.zero);
+		EffectCreator.CreateEffectAt(id, targetPos, Vector3.zero, null);
 	}
 
     public void SCENARIO_CreateEffect2(int id, Transform target) {
-		EffectCreator.CreateEffectAt(id, target.position, target.eulerAngles);
+		EffectCreator.CreateEffectAt(id, target.position, target.eulerAngles, null);
 	}
 
     public void SCENARIO_CreateEffect3(int id, string bp) {
-		EffectCreator.CreateEffectAt(id, transform, bp);
+		EffectCreator.CreateEffectAt(id, transform, bp, null);
 	}
 
     public void SCENARIO_Show(bool bShow) { 

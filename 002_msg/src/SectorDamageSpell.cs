@@ -62,7 +62,7 @@ public class SectorDamageSpell : NormalSpellBase {
 
 			DoEnemyHitInLocalEnd(target);
 			
-			if(hitMode == (short)GameHitMode.HitFly)
+			if(hitMode == (short)HIT_MODE.FLY)
 			{
 				float time = (float)param1/10000;
 				float distance = (float)param2/10000;
@@ -81,7 +81,7 @@ public class SectorDamageSpell : NormalSpellBase {
 		}
 	}
 	
-	protected override void HitTargetInServer(short hitMode = (short)GameHitMode.None, int param1 = 0, int param2 = 0, int param3 = 0, int param4 = 0)
+	protected override void HitTargetInServer(short hitMode = (short)HIT_MODE.NORMAL, int param1 = 0, int param2 = 0, int param3 = 0, int param4 = 0)
 	{
 		GameUnit[] enemys = caster.FindEnemiesInSector(sectorRadius, sectorAngle);
 		
@@ -97,7 +97,7 @@ public class SectorDamageSpell : NormalSpellBase {
 		
 		for (int i = 0; i < enemys.Length; i++)
 		{				
-			if(hitMode != (short)GameHitMode.HitFly && enemys[i].IsTooHigh()){
+			if(hitMode != (short)HIT_MODE.FLY && enemys[i].IsTooHigh()){
 				continue;
 			}
 			
@@ -124,11 +124,11 @@ public class SectorDamageSpell : NormalSpellBase {
 		msgSkill.SendMsg();
 	}
 	
-	protected override void HitTargetInLocal(short hitMode = (short)GameHitMode.None, float param1 = 0, float param2 = 0, float param3 = 0, float param4 = 0)
+	protected override void HitTargetInLocal(short hitMode = (short)HIT_MODE.NORMAL, float param1 = 0, float param2 = 0, float param3 = 0, float param4 = 0)
 	{
 		foreach(GameUnit enemy in caster.FindEnemiesInSector(sectorRadius,sectorAngle))
 		{
-			if(hitMode != (short)GameHitMode.HitFly && enemy.IsTooHigh()){
+			if(hitMode != (short)HIT_MODE.FLY && enemy.IsTooHigh()){
 				continue;
 			}
 			
@@ -138,7 +138,7 @@ public class SectorDamageSpell : NormalSpellBase {
 				additionalEffect.DoEffect(enemy, caster);
 			}
 			
-			if(hitMode == (short)GameHitMode.HitFly)
+			if(hitMode == (short)HIT_MODE.FLY)
 			{
 				enemy.PlayHitFly(caster, param1, param2, param3, param4);
 				if(hurtEffectId > 0){

@@ -88,7 +88,7 @@ public class SectorStompSpell : NormalSpellBase
 			
 			target.GetDamageByServer(caster, vecSkillDamage[i].nDamage, (byte)vecSkillDamage[i].hitresult, vecSkillDamage[i].hp);
 			
-			if(hitMode == (short)GameHitMode.HitFly)
+			if(hitMode == (short)HIT_MODE.FLY)
 			{
 				float time = (float)param1/10000;
 				float distance = (float)param2/10000;
@@ -107,7 +107,7 @@ public class SectorStompSpell : NormalSpellBase
 		}
 	}
 	
-	protected override void HitTargetInServer(short hitMode = (short)GameHitMode.None, int param1 = 0, int param2 = 0, int param3 = 0, int param4 = 0)
+	protected override void HitTargetInServer(short hitMode = (short)HIT_MODE.NORMAL, int param1 = 0, int param2 = 0, int param3 = 0, int param4 = 0)
 	{
 		GameUnit[] enemys = caster.FindEnemiesInSector(stompRadius, sectorAngle);
 		if(enemys.Length <= 0)

@@ -97,7 +97,7 @@ public class SeqStatesAttackSpell : NormalSpellBase {
 			
 			target.GetDamageByServer(caster, vecSkillDamage[i].nDamage, (byte)vecSkillDamage[i].hitresult, vecSkillDamage[i].hp);
 
-			if(hitMode == (short)GameHitMode.HitFly)
+			if(hitMode == (short)HIT_MODE.FLY)
 			{
 				float time = (float)param1/10000;
 				float distance = (float)param2/10000;

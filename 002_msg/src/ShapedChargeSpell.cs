@@ -94,7 +94,7 @@ public class ShapedChargeSpell : NormalSpellBase
        {
            EffectOnCaster.DoEffect(caster,caster);
 
-           MsgSkill.SendEffectBuff(caster.pid, this.skillentry, EffectOnCaster.id);
+           MsgSkill.SendEffectBuff(caster.pid, this.skillentry, EffectOnCaster.id, null, 0);
        }
 
       while (true)

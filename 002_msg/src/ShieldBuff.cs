@@ -53,7 +53,7 @@ public class ShieldBuff : NormalBuff
 			{
 				if(hudTarget != null && hudTarget.hudPanel != null)
 				{
-					hudTarget.hudPanel.AddFloatingText(GameLocalization.GetValue("FloatText_Absorb") + (int)(sheildAmount), FloatingTextDefine.DamageBlockStatus);
+					hudTarget.hudPanel.AddFloatingText(GameLocalization.GetValue("FloatText_Absorb") + (int)(sheildAmount), (int)GameUnitFloatingTextStyles.Absorb);
 				}
 									
 				eventParam.dmgAmount -= sheildAmount;
@@ -67,7 +67,7 @@ public class ShieldBuff : NormalBuff
 			{
 				if(hudTarget != null && hudTarget.hudPanel != null)
 				{
-					hudTarget.hudPanel.AddFloatingText(GameLocalization.GetValue("FloatText_Absorb") + (int)(eventParam.dmgAmount), FloatingTextDefine.DamageBlockStatus);
+					hudTarget.hudPanel.AddFloatingText(GameLocalization.GetValue("FloatText_Absorb") + (int)(eventParam.dmgAmount), (int)GameUnitFloatingTextStyles.Absorb);
 				}
 					
 				

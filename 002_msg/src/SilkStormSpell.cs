@@ -20,7 +20,7 @@ public class SilkStormSpell : AreaDamageSpell
 
             if (FightMgr.IsDamageCalcByServer)
             {
-                MsgSkill.SendEffectBuff(caster.pid, this.skillentry, EffectOnCaster.id);
+                MsgSkill.SendEffectBuff(caster.pid, this.skillentry, EffectOnCaster.id, null, 0);
             }
         }
 

@@ -18,7 +18,7 @@ public class SleepBuff : NormalBuff
 		
 		if(hudTarget != null && hudTarget.hudPanel != null)
 		{
-			hudTarget.hudPanel.AddFloatingText(GameLocalization.GetValue("FloatText_Sleep"), FloatingTextDefine.Sleepdizziness);
+			hudTarget.hudPanel.AddFloatingText(GameLocalization.GetValue("FloatText_Sleep"), (int)GameUnitFloatingTextStyles.Sleep);
 		}
 
         if (effected != null)

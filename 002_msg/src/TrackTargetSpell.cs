@@ -259,7 +259,7 @@ public class TrackTargetSpell : NormalSpellBase
             { 
                 if (hurtEffectId > 0)
                 {
-                    EffectCreator.CreateEffectAt(hurtEffectId, pos, Vector3.zero);
+                    EffectCreator.CreateEffectAt(hurtEffectId, pos, Vector3.zero, null);
                 }
             };
             StartCoroutine(ShootGameUnitMissle(onTriggered, triggerNone));
@@ -331,7 +331,7 @@ public class TrackTargetSpell : NormalSpellBase
             {
                 if (hurtEffectId > 0)
                 {
-                    EffectCreator.CreateEffectAt(hurtEffectId, pos, Vector3.zero);
+                    EffectCreator.CreateEffectAt(hurtEffectId, pos, Vector3.zero, null);
                 }
             };
             StartCoroutine(ShootGameUnitMissle(onTriggered, triggerNone));

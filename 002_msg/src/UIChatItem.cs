@@ -298,7 +298,7 @@ public class UIChatItem : MonoBehaviour
 
         if (message.senderInfo.pid == 0 )
         {
-            txt = LuaHelp.ReplaceHideWords(message.text.text, true);
+            txt = LuaHelp.ReplaceHideWords(message.text.text, true, false);
         }
         else
         {
@@ -418,7 +418,7 @@ public class UIChatItem : MonoBehaviour
         {
             receiver = ChatReceiver.create(chatPanel.currentChannel);
         }
-        else if (chatPanel.currentChannel == ChatChannelType.WhisperMe)
+        else if (chatPanel.currentChannel == ChatChannelType.Whisper)
         {
             receiver = ChatReceiver.create(ChatClient.instance.currentForceActivePlayer.playerId);
         }

@@ -683,6 +683,22 @@ public class UIUtility : MonoBehaviour {
 		return null;
 	}
 
+    // Where the line from the viewport's centre towards viewportPos meets the viewport's side: one
+    // coordinate is exactly 0 or 1. False for the centre itself, which points nowhere.
+    public static bool GetViewportSidePoint(Vector2 viewportPos, out Vector2 sidePoint)
+    {
+        float dx = viewportPos.x - 0.5f;
+        float dy = viewportPos.y - 0.5f;
+        float reach = Mathf.Max(Mathf.Abs(dx), Mathf.Abs(dy)) * 2f;
+        if (reach == 0f)
+        {
+            sidePoint = viewportPos;
+            return false;
+        }
+        sidePoint = new Vector2(0.5f + dx / reach, 0.5f + dy / reach);
+        return true;
+    }
+
 	public static bool IsOverUI(Vector3 vec)
 	{
         UICamera uicamera = GetUICamera();

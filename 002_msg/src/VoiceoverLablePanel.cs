@@ -16,7 +16,7 @@ public class VoiceoverLablePanel : PanelLogic
 
     private float timer;
 
-    public static void ShowForSeconds(string text, float duration, Action onFinish)
+    public static void ShowForSeconds(string text, float duration, Action onFinish = null)
     {
         VoiceoverLablePanel.text = text;
         VoiceoverLablePanel.duration = duration;

@@ -66,7 +66,7 @@ public class WarriorSlot
             spawnRotation,
             (warrior) =>
             {
-                CombatData combatData = LevelLoader.Instance.CurLevel.GetWarriorCombatData(nextCard, 1);
+                GameUnitCombatData combatData = LevelLoader.Instance.CurLevel.GetWarriorCombatData(nextCard, 1);
                 warrior.BindCombatData(combatData);  
 
                 SpellFilter spellFilter = warrior.spellFilter;

@@ -101,16 +101,16 @@ public class WebRequest : MonoBehaviour
 		while (!request.isDone)
 		{
 			requestTimer += Time.deltaTime;
-			if (requestTimer >= ShowLoadingPanelDelay && !UIUtility.IsPanelShowing(PanelGroupType.TOP, "WaitPanel"))
+			if (requestTimer >= ShowLoadingPanelDelay && !UIUtility.IsPanelShowing(UIUtility.RESERVED_SCREEN, "WaitPanel"))
 			{
-				UIUtility.ShowPanel(PanelGroupType.TOP, "WaitPanel");
+				UIUtility.ShowPanel(UIUtility.RESERVED_SCREEN, "WaitPanel");
 			}
 			yield return null;
 		}
 
-		if (UIUtility.IsPanelShowing(PanelGroupType.TOP, "WaitPanel"))
+		if (UIUtility.IsPanelShowing(UIUtility.RESERVED_SCREEN, "WaitPanel"))
 		{
-			UIUtility.HidePanel(PanelGroupType.TOP, "WaitPanel");
+			UIUtility.HidePanel(UIUtility.RESERVED_SCREEN, "WaitPanel");
 		}
 
 		bool requestRetry = false;
@@ -175,7 +175,7 @@ public class WebRequest : MonoBehaviour
 	{
 		while (true)
 		{
-			if (PlatformUtils.IsMobilePlatform && PlatformUtils.GetNetworkStatus() == NetworkStatus.NotReachable)
+			if (PlatformUtils.IsMobilePlatform && PlatformUtils.GetNetworkStatus() == PlatformUtils.NetworkStatus.NotReachable)
 			{
 				MessageBoxPanel.ShowMessage(GameLaunch.GetErrorText("NotReachable"), false);
 			}
@@ -197,7 +197,7 @@ public class WebRequest : MonoBehaviour
 
 		MessageBoxPanel.Show(sysError, string.Empty, MessageBoxButtonTypes.Retry, (result)=>
 			{
-			if (PlatformUtils.IsMobilePlatform && PlatformUtils.GetNetworkStatus() == NetworkStatus.NotReachable)
+			if (PlatformUtils.IsMobilePlatform && PlatformUtils.GetNetworkStatus() == PlatformUtils.NetworkStatus.NotReachable)
 				{
 					StartCoroutine(CheckNetworkCoroute());
 				}
@@ -262,9 +262,9 @@ public class WebRequest : MonoBehaviour
 		while (!request.isDone)
 		{
 			requestTimer += Time.deltaTime;
-			if (requestTimer >= ShowLoadingPanelDelay && !UIUtility.IsPanelShowing(PanelGroupType.TOP, "WaitPanel"))
+			if (requestTimer >= ShowLoadingPanelDelay && !UIUtility.IsPanelShowing(UIUtility.RESERVED_SCREEN, "WaitPanel"))
 			{
-				UIUtility.ShowPanel(PanelGroupType.TOP, "WaitPanel");
+				UIUtility.ShowPanel(UIUtility.RESERVED_SCREEN, "WaitPanel");
 			}
 
 			if (requestTimer >= (ShowLoadingPanelDelay + 5.0f))
@@ -277,9 +277,9 @@ public class WebRequest : MonoBehaviour
 			yield return null;
 		}
 
-		if (UIUtility.IsPanelShowing(PanelGroupType.TOP, "WaitPanel"))
+		if (UIUtility.IsPanelShowing(UIUtility.RESERVED_SCREEN, "WaitPanel"))
 		{
-			UIUtility.HidePanel(PanelGroupType.TOP, "WaitPanel");
+			UIUtility.HidePanel(UIUtility.RESERVED_SCREEN, "WaitPanel");
 		}
 
         if (request.isDone)

@@ -151,7 +151,7 @@ public class WorldBossFightPanel : PanelLogic
         }
         else
         {
-            LuaSystem.Instance().RunUIScript("GetUIClass('TeamManagementPanel'):Open()");
+            LuaSystem.Instance().RunUIScript("GetUIClass('TeamManagementPanel'):Open()", this);
         }
     }
 

@@ -29,7 +29,8 @@ namespace msg
        CAST_NEW=17,
        CMD_FUNNEL=18,
        CMD_DIE_FLAY =20, //死亡
-        SPECIAL_DAMAGE=25
+        SPECIAL_DAMAGE=25,
+        SPECIAL_BUFF,
     };
 
     [Serializable]

@@ -16,7 +16,7 @@ namespace msg
 
         public bool CreateSkillDamageList(long pid, int idxskill)
         {
-            listSkillDamage.msgHead.usType = (ushort)PACKAGE_TYPE_ID.PACKET_CS_SYNC;
+            listSkillDamage.msgHead.usType = (ushort)MsgType.SKILL_CMD;
             listSkillDamage.msgHead.usSize = (ushort)Marshal.SizeOf(listSkillDamage);
             listSkillDamage.usAction = (ushort)SKILL_CMD.DAMAGE;
             listSkillDamage.idskillcaster = pid;
@@ -32,7 +32,7 @@ namespace msg
         {
             SPECIAL_BUFF_DATA req;
             req = new SPECIAL_BUFF_DATA();
-            req.msgHead.usType = (ushort)PACKAGE_TYPE_ID.PACKET_CS_SYNC;
+            req.msgHead.usType = (ushort)MsgType.SKILL_CMD;
             req.msgHead.usSize = (ushort)Marshal.SizeOf(req);
             req.usAction = (ushort)SKILL_CMD.SPECIAL_BUFF;
             req.pid = pid;
@@ -77,7 +77,7 @@ namespace msg
         public void CreateAliveObj()
         {
             ALIVE_OBJ_ID aliveObj = new ALIVE_OBJ_ID();
-            aliveObj.msgHead.usType = (ushort)PACKAGE_TYPE_ID.PACKET_CS_SYNC;
+            aliveObj.msgHead.usType = (ushort)MsgType.SKILL_CMD;
             aliveObj.msgHead.usSize = (ushort)Marshal.SizeOf(aliveObj);
             aliveObj.usAction = (ushort)SKILL_CMD.ALIVE_OBJ;
             List<long> vec = FightMgr.Instance.GetAliveObj();
@@ -113,9 +113,9 @@ namespace msg
         public bool CreateEffectBuff(long pid, int idxskill, int idSpelleffect, int[] vecHits, int num)
         {
             SKILLEFFECTBUFF_HIT req = new SKILLEFFECTBUFF_HIT();
-            req.msgHead.usType = (ushort)PACKAGE_TYPE_ID.PACKET_CS_SYNC;
+            req.msgHead.usType = (ushort)MsgType.SKILL_CMD;
             req.msgHead.usSize = (ushort)Marshal.SizeOf(req);
-            req.usAction = (ushort)SKILL_CMD.SKILLEFFECTBUFF_HIT;
+            req.usAction = (ushort)SKILL_CMD.EFFECTBUFF;
             req.idUser = pid;
             req.idSkill = idxskill;
             req.idSpellEffect = idSpelleffect;
@@ -142,7 +142,7 @@ namespace msg
         public bool CreateSKillCast(long pid, long creatureID, int idxskill, Vector3 vPos, Vector3 vForward, long pidTarget, byte isSubSpell = 0)
         {
             SKILL_CAST req = new SKILL_CAST();
-            req.msgHead.usType = (ushort)PACKAGE_TYPE_ID.PACKET_CS_SYNC;
+            req.msgHead.usType = (ushort)MsgType.SKILL_CMD;
             req.msgHead.usSize = (ushort)Marshal.SizeOf(req);
             req.usAction = (ushort)SKILL_CMD.CAST;
             req.userID = pid;
@@ -168,7 +168,7 @@ namespace msg
                                   short hitmode = 0, int param1 = 0, int param2 = 0, int param3 = 0, int param4 = 0)
         {
             SKILL_HIT req = new SKILL_HIT();
-            req.msgHead.usType = (ushort)PACKAGE_TYPE_ID.PACKET_CS_SYNC;
+            req.msgHead.usType = (ushort)MsgType.SKILL_CMD;
             req.msgHead.usSize = (ushort)Marshal.SizeOf(req);
             req.usAction = (ushort)SKILL_CMD.HIT;
             req.idUser = pid;
@@ -199,7 +199,7 @@ namespace msg
         public bool CreateSKillHitBack(long pid, Vector3 vPos, Vector3 vForward, float time, float dis)
         {
             SKILL_HIT_BACK req = new SKILL_HIT_BACK();
-            req.msgHead.usType = (ushort)PACKAGE_TYPE_ID.PACKET_CS_SYNC;
+            req.msgHead.usType = (ushort)MsgType.SKILL_CMD;
             req.msgHead.usSize = (ushort)Marshal.SizeOf(req);
             req.usAction = (ushort)SKILL_CMD.HITBACK;
             req.idUser = pid;
@@ -223,7 +223,7 @@ namespace msg
         public bool CreateSkillBreak(long creatureID, int skillID)
         {
             SKILL_BUFF_BREAK req = new SKILL_BUFF_BREAK();
-            req.msgHead.usType = (ushort)PACKAGE_TYPE_ID.PACKET_CS_SYNC;
+            req.msgHead.usType = (ushort)MsgType.SKILL_CMD;
             req.msgHead.usSize = (ushort)Marshal.SizeOf(req);
             req.usAction = (ushort)SKILL_CMD.BUFF_BREAK;
             req.creatureID = creatureID;
@@ -239,9 +239,9 @@ namespace msg
         public bool CreateSkillCDOrRemainChange(long pid, int skillID, int remain, int CD)
         {
             SKILL_CD_DATA req = new SKILL_CD_DATA();
-            req.msgHead.usType = (ushort)PACKAGE_TYPE_ID.PACKET_CS_SYNC;
+            req.msgHead.usType = (ushort)MsgType.SKILL_CMD;
             req.msgHead.usSize = (ushort)Marshal.SizeOf(req);
-            req.usAction = (ushort)SKILL_CMD.CD_DATA;
+            req.usAction = (ushort)SKILL_CMD.SKIL_CD;
             req.pid = pid;
             req.idSkill = skillID;
             req.CD = CD;
@@ -313,7 +313,7 @@ namespace msg
                         return;
                     HudTarget hudTarget = unit.hudTarget;
                     if(hudTarget != null && hudTarget.hudPanel != null)
-                        hudTarget.hudPanel.AddFloatingText(GameLocalization.GetValue("FloatText_Absorb") + value, (int)FloatPanel.FloatType.HEAL);
+                        hudTarget.hudPanel.AddFloatingText(GameLocalization.GetValue("FloatText_Absorb") + value, (int)GameUnitFloatingTextStyles.Heal);
                 }
                     break;
                 case SKILL_CMD.SKILL_BUFF:

@@ -3,6 +3,7 @@ using System.Net.Sockets;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 namespace msg
 {
@@ -27,7 +28,7 @@ namespace msg
         public bool CreateChangeScene(int entry)
         {
             MSG_ACTION_WALK_CHANGE_SCENE send = new MSG_ACTION_WALK_CHANGE_SCENE();
-            send.msgHead.usType = (ushort)CMsgType.MST_ACTION_WALK;
+            send.msgHead.usType = (ushort)MsgType.WALK;
             send.msgHead.usSize = (ushort)Marshal.SizeOf(send);
 
             send.usAction = (ushort)WALK_CMD.WALK_CMD_WALK_CHANGE_SCENE;
@@ -81,10 +82,10 @@ namespace msg
         {
             MSG_ACTION_WALK_POS send = new MSG_ACTION_WALK_POS();
 
-            send.msgHead.usType = (ushort)CMsgType.MST_ACTION_WALK;
+            send.msgHead.usType = (ushort)MsgType.WALK;
             send.msgHead.usSize = (ushort)Marshal.SizeOf(send);
 
-            send.usAction = (ushort)WALK_CMD.WALK_SYN_POS;
+            send.usAction = (ushort)WALK_CMD.SYN_POS_TOSERVER;
 
             send.userID = pid;
 
@@ -109,10 +110,10 @@ namespace msg
         {
             MSG_ACTION_WALK_POS send = new MSG_ACTION_WALK_POS();
 
-            send.msgHead.usType = (ushort)CMsgType.MST_ACTION_WALK;
+            send.msgHead.usType = (ushort)MsgType.WALK;
             send.msgHead.usSize = (ushort)Marshal.SizeOf(send);
 
-            send.usAction = (ushort)WALK_CMD.WALK_SKILL;
+            send.usAction = (ushort)WALK_CMD.TANSLATE_POS;
 
             send.userID = pid;
             send.creatureID = creatureID;
@@ -128,10 +129,10 @@ namespace msg
         {
             MSG_ACTION_WALK_POS send = new MSG_ACTION_WALK_POS();
 
-            send.msgHead.usType = (ushort)CMsgType.MST_ACTION_WALK;
+            send.msgHead.usType = (ushort)MsgType.WALK;
             send.msgHead.usSize = (ushort)Marshal.SizeOf(send);
 
-            send.usAction = (ushort)WALK_CMD.ROLE_WALK;
+            send.usAction = (ushort)WALK_CMD.ROLE_WALKTO;
 
             send.userID = pid;
             send.creatureID = creatureID;
@@ -161,7 +162,7 @@ namespace msg
         {
             MSG_ACTION_WALK_POS send = new MSG_ACTION_WALK_POS();
 
-            send.msgHead.usType = (ushort)CMsgType.MST_ACTION_WALK;
+            send.msgHead.usType = (ushort)MsgType.WALK;
             send.msgHead.usSize = (ushort)Marshal.SizeOf(send);
 
             send.usAction = (ushort)WALK_CMD.WALK_CMD_SKILL_MOVE;
@@ -181,10 +182,10 @@ namespace msg
         public void CreateSkillFace(long pid, long creatureID, Vector3 pos, Vector3 rot)
         {
             MSG_ACTION_WALK_POS_EX send = new MSG_ACTION_WALK_POS_EX();
-            send.msgHead.usType = (ushort)CMsgType.MST_ACTION_WALK;
+            send.msgHead.usType = (ushort)MsgType.WALK;
             send.msgHead.usSize = (ushort)Marshal.SizeOf(send);
 
-            send.usAction = (ushort)WALK_CMD.WALK_CMD_SKILL_FACE;
+            send.usAction = (ushort)WALK_CMD.WALK_CMD_SKILL_STOP_IMMEDIATLY;
 
             send.userID = pid;
             send.creatureID = creatureID;
@@ -228,7 +229,7 @@ namespace msg
             MSG_ACTION_WALK_POS send = new MSG_ACTION_WALK_POS();
 
 
-            send.msgHead.usType = (ushort)CMsgType.MST_ACTION_WALK;
+            send.msgHead.usType = (ushort)MsgType.WALK;
             send.msgHead.usSize = (ushort)Marshal.SizeOf(send);
 
             send.usAction = (ushort)WALK_CMD.ROLE_STOP;
@@ -257,7 +258,7 @@ namespace msg
         {
             MSG_ACTION_WALK_POS_EX send = new MSG_ACTION_WALK_POS_EX();
 
-            send.msgHead.usType = (ushort)CMsgType.MST_ACTION_WALK;
+            send.msgHead.usType = (ushort)MsgType.WALK;
             send.msgHead.usSize = (ushort)Marshal.SizeOf(send);
 
             send.usAction = (ushort)WALK_CMD.ROLE_STOP_IMMEDIATLY;
@@ -280,7 +281,7 @@ namespace msg
         {
             MSG_ACTION_WALK_POS_PLAYER send = new MSG_ACTION_WALK_POS_PLAYER();
 
-            send.msgHead.usType = (ushort)CMsgType.MST_ACTION_WALK;
+            send.msgHead.usType = (ushort)MsgType.WALK;
             send.msgHead.usSize = (ushort)Marshal.SizeOf(send);
 
             send.usAction = (ushort)WALK_CMD.WALK_CMD_WALK_PLAYER;

@@ -13,7 +13,7 @@ namespace msg
         public bool CreateWBHold(byte bSwtich)
         {
             WB_HOLD hold = new WB_HOLD();
-            hold.msgHead.usType = (ushort)CMsgType.MST_WORLD_BATTLE;
+            hold.msgHead.usType = (ushort)MsgType.MSG_WORLD_BATTLE;
             hold.msgHead.usSize = (ushort)Marshal.SizeOf(hold);
 
             hold.usAction = (ushort)WB_ACTION_CMD.WB_CMD_HOLD;

@@ -20,7 +20,7 @@ namespace msg
         public bool CreateMimeOccupy(int id)
         {
             WM_MINE_OCCUPY hold = new WM_MINE_OCCUPY();
-            hold.msgHead.usType = (ushort)CMsgType.MST_WORLD_BATTLE_MIME;
+            hold.msgHead.usType = (ushort)MsgType.MSG_WORLD_BATTLE_MIME;
             hold.msgHead.usSize = (ushort)Marshal.SizeOf(hold);
 
             hold.usAction = (ushort)WBMIME_ACTION_CMD.WMINE_CMD_OCCUPY;
@@ -41,7 +41,7 @@ namespace msg
         public bool CreateMimeList()
         {
             WM_MINE_LIST hold = new WM_MINE_LIST();
-            hold.msgHead.usType = (ushort)CMsgType.MST_WORLD_BATTLE_MIME;
+            hold.msgHead.usType = (ushort)MsgType.MSG_WORLD_BATTLE_MIME;
             hold.msgHead.usSize = (ushort)Marshal.SizeOf(hold);
 
             hold.usAction = (ushort)WBMIME_ACTION_CMD.WMINE_CMD_MINE_LIST;

@@ -29,7 +29,7 @@ namespace msg
         public static void SendReEnterFight()
         {
             MsgWorldBoss msg = new MsgWorldBoss();
-            msg.CreateFight((UInt16)WBOSS_CMD.REENTER_FIGHT);
+            msg.CreateFight((UInt16)WBOSS_CMD.REENTER);
             msg.SendMsg();
         }
 

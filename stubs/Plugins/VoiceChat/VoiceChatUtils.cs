@@ -65,4 +65,17 @@ public static class VoiceChatUtils
         length = count * 2;
         return output;
     }
+
+    // The inverse of SpeexCompress: length bytes of 16-bit PCM into a frame from
+    // VoiceChatFloatPool; samples past the data are silent.
+    public static float[] SpeexDecompress(byte[] data, int length)
+    {
+        float[] output = VoiceChatFloatPool.Instance.Get();
+        int count = Math.Min(length / 2, output.Length);
+        for (int i = 0; i < output.Length; i++)
+        {
+            output[i] = i < count ? (short)(data[2 * i] | data[2 * i + 1] << 8) / (float)short.MaxValue : 0f;
+        }
+        return output;
+    }
 }

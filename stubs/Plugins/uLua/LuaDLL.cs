@@ -43,9 +43,9 @@ namespace LuaInterface
 
 		// Never jumps out of a managed frame: the exception reaches the guard every C# function runs
 		// behind, which hands the message to Lua as an error.
-		public static int luaL_error(IntPtr L, string message)
+		public static int luaL_error(IntPtr L, string message, params object[] args)
 		{
-			throw new LuaScriptException(message);
+			throw new LuaScriptException(args.Length == 0 ? message : string.Format(message, args));
 		}
 	}
 

@@ -1,5 +1,7 @@
 // Stand-in for the uLua runtime (LuaInterface): C# handles on Lua functions and tables, held as registry references of the KeraLua state.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using KeraLua;
 
 namespace LuaInterface
@@ -71,7 +73,7 @@ namespace LuaInterface
 			object[] values = new object[last - top - 1];
 
 			for (int i = 0; i < values.Length; i++)
-				values[i] = LuaScriptMgr.GetLuaObject(L, top + 2 + i);
+				values[i] = LuaScriptMgr.GetVarObject(L, top + 2 + i);
 
 			return values;
 		}
@@ -104,14 +106,29 @@ namespace LuaInterface
 		}
 
 		// Indexing honours the table's metatable, so it runs inside a protected call.
-		public object this[string key]
+		public object this[object key]
 		{
 			get { return Index(key); }
 		}
 
-		public object this[int index]
+		public ICollection Keys
 		{
-			get { return Index(index); }
+			get
+			{
+				Lua lua = LuaScriptMgr.S(L);
+				List<object> keys = new List<object>();
+				Push(lua);
+				lua.PushNil();
+
+				while (lua.Next(-2))
+				{
+					lua.Pop(1);
+					keys.Add(LuaScriptMgr.GetVarObject(L, -1));
+				}
+
+				lua.Pop(1);
+				return keys;
+			}
 		}
 
 		public int Count
@@ -132,7 +149,7 @@ namespace LuaInterface
 			Push(lua);
 			lua.PushString(key);
 			lua.RawGet(-2);
-			object value = LuaScriptMgr.GetLuaObject(L, -1);
+			object value = LuaScriptMgr.GetVarObject(L, -1);
 			lua.Pop(2);
 			return value;
 		}
@@ -143,7 +160,7 @@ namespace LuaInterface
 			Push(lua);
 			lua.PushString(key);
 			lua.RawGet(-2);
-			LuaFunction func = lua.Type(-1) == LuaType.Function ? (LuaFunction)LuaScriptMgr.GetLuaObject(L, -1) : null;
+			LuaFunction func = lua.Type(-1) == LuaType.Function ? (LuaFunction)LuaScriptMgr.GetVarObject(L, -1) : null;
 			lua.Pop(2);
 			return func;
 		}
@@ -166,7 +183,7 @@ namespace LuaInterface
 			Push(lua);
 			LuaScriptMgr.Push(L, key);
 			mgr.ProtectedCall(lua, 2, 1, 0, top);
-			object value = LuaScriptMgr.GetLuaObject(L, -1);
+			object value = LuaScriptMgr.GetVarObject(L, -1);
 			lua.SetTop(top);
 			return value;
 		}

@@ -68,8 +68,14 @@ public partial class LuaScriptMgr
 		}
 	}
 
-	// nil, number (as double), string, bool, table (LuaTable), function (LuaFunction) or the C# object of a userdata.
+	// The C# object of a userdata, null for any other Lua value: the wraps read self and object arguments this way.
 	public static object GetLuaObject(IntPtr L, int index)
+	{
+		return Get(L).ObjectAt(S(L), index);
+	}
+
+	// Any Lua value: nil, number (as double), string, bool, table (LuaTable), function (LuaFunction) or the C# object of a userdata.
+	public static object GetVarObject(IntPtr L, int index)
 	{
 		Lua lua = S(L);
 
@@ -78,16 +84,11 @@ public partial class LuaScriptMgr
 			case LuaType.Number: return lua.ToNumber(index);
 			case LuaType.String: return lua.ToString(index, false);
 			case LuaType.Boolean: return lua.ToBoolean(index);
-			case LuaType.Table: lua.PushCopy(index); return new LuaTable(L, lua.Ref(LuaRegistry.Index));
-			case LuaType.Function: lua.PushCopy(index); return new LuaFunction(L, lua.Ref(LuaRegistry.Index));
+			case LuaType.Table: return new LuaTable(L, Reference(lua, index));
+			case LuaType.Function: return new LuaFunction(L, Reference(lua, index));
 			case LuaType.UserData: return Get(L).ObjectAt(lua, index);
 			default: return null;
 		}
-	}
-
-	public static object GetVarObject(IntPtr L, int index)
-	{
-		return GetLuaObject(L, index);
 	}
 
 	public static double GetNumber(IntPtr L, int index)
@@ -143,9 +144,9 @@ public partial class LuaScriptMgr
 		return o;
 	}
 
-	public static object GetUnityObject(IntPtr L, int index, Type type)
+	public static UnityEngine.Object GetUnityObject(IntPtr L, int index, Type type)
 	{
-		return GetNetObject(L, index, type);
+		return (UnityEngine.Object)GetNetObject(L, index, type);
 	}
 
 	public static object GetNetObjectSelf(IntPtr L, int index, string type)
@@ -265,7 +266,7 @@ public partial class LuaScriptMgr
 		for (int i = 0; i < array.Length; i++)
 		{
 			lua.RawGetInteger(index, i + 1);
-			object value = GetLuaObject(L, -1);
+			object value = GetVarObject(L, -1);
 			lua.Pop(1);
 
 			if (value is double && typeof(T).IsEnum)
@@ -286,7 +287,7 @@ public partial class LuaScriptMgr
 		if (luaType != type && luaType != LuaType.Nil)
 			TypeError(L, index, expected);
 
-		return GetLuaObject(L, index);
+		return GetVarObject(L, index);
 	}
 
 	static float[] GetFields(IntPtr L, int index, string names, string expected)
@@ -329,6 +330,13 @@ public partial class LuaScriptMgr
 			lua.PushInteger((long)d);
 		else
 			lua.PushNumber(d);
+	}
+
+	static int Reference(Lua lua, int index)
+	{
+		lua.CheckStack(1);
+		lua.PushCopy(index);
+		return lua.Ref(LuaRegistry.Index);
 	}
 
 	static void TypeError(IntPtr L, int index, string expected)

@@ -284,7 +284,7 @@ end })
 			object[] values = new object[count];
 
 			for (int i = 0; i < count; i++)
-				values[i] = GetLuaObject(L, top + 2 + i);
+				values[i] = GetVarObject(L, top + 2 + i);
 
 			return values;
 		}
@@ -305,7 +305,7 @@ end })
 		PushHelper(lua, "path");
 		lua.PushString(name);
 		ProtectedCall(lua, 1, 1, 0, top);
-		object value = GetLuaObject(L, -1);
+		object value = GetVarObject(L, -1);
 		lua.SetTop(top);
 		return value;
 	}

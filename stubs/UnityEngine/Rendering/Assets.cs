@@ -21,6 +21,13 @@ namespace UnityEngine
             for (int i = 0; i < data.Length; i++) data[i] = m_Data[(offsetSamples * channels + i) % m_Data.Length];
             return true;
         }
+        // keeps the samples from offsetSamples on, wrapping round the end of the clip
+        public bool SetData(float[] data, int offsetSamples)
+        {
+            if (m_Data.Length == 0) return false;
+            for (int i = 0; i < data.Length; i++) m_Data[(offsetSamples * channels + i) % m_Data.Length] = data[i];
+            return true;
+        }
     }
 
     public sealed class AnimationClip : Object

@@ -1,0 +1,33 @@
+/*
+ * Hands the guide over to Lua: it runs luaFunction and waits, busy, until Lua clears waitRun
+ * (LuaHelp.SetAction6Finish(false)).
+ */
+using System.Collections;
+using UnityEngine;
+
+public class Action6 : SceneActionBase
+{
+    public string luaFunction = string.Empty;
+
+    static public bool waitRun = true;
+
+    public override void DoAction()
+    {
+        isBusy = true;
+        waitRun = true;
+        if (!string.IsNullOrEmpty(luaFunction))
+        {
+            LuaSystem.Instance().RunScript(luaFunction);
+        }
+        StartCoroutine(Wait());
+    }
+
+    IEnumerator Wait()
+    {
+        while (waitRun)
+        {
+            yield return null;
+        }
+        isBusy = false;
+    }
+}

@@ -1,0 +1,39 @@
+/*
+ * Plays a list of stages by itself, as Lua's StartAutoStage gives it: from the city it enters the
+ * stage autoStages[curIndex] with auto battle on, waits until that level is over and the city is
+ * back, and goes on with the next entry until the list is done.
+ */
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class AutoStage : MonoBehaviour
+{
+    public static List<int> autoStages = new List<int>();
+
+    public int curIndex;
+
+    public void StartAutoStage()
+    {
+        StopAllCoroutines();
+        StartCoroutine(PlayStages());
+    }
+
+    IEnumerator PlayStages()
+    {
+        while (curIndex < autoStages.Count)
+        {
+            while (!Scene.IsInCity() || LevelLoader.Instance.CurLevel != null)
+            {
+                yield return null;
+            }
+            FightMgr.autoObjectiveWorking = true;
+            LuaHelp.EnterStage(autoStages[curIndex], 0, string.Empty);
+            while (LevelLoader.Instance.CurLevel == null)
+            {
+                yield return null;
+            }
+            curIndex++;
+        }
+    }
+}

@@ -1,0 +1,40 @@
+/*
+ * Removes an effect's GameObject lifetime seconds after it starts (never, when lifetime is not
+ * positive). existAutoEffect counts the effects that wait for it; enableBreak lets a broken spell
+ * take its effect away early.
+ */
+using UnityEngine;
+
+public class EffectAutoDestruct : MonoBehaviour
+{
+    public static int existAutoEffect = 0;
+
+    public float lifetime = 0f;
+    public bool enableBreak = false;
+
+    private float elapsed;
+    private bool counted;
+
+    void Start()
+    {
+        existAutoEffect++;
+        counted = true;
+    }
+
+    void Update()
+    {
+        elapsed += Time.deltaTime;
+        if (lifetime > 0f && elapsed >= lifetime)
+        {
+            Destroy(gameObject);
+        }
+    }
+
+    void OnDestroy()
+    {
+        if (counted && existAutoEffect > 0)
+        {
+            existAutoEffect--;
+        }
+    }
+}

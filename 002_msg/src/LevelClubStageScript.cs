@@ -1,0 +1,37 @@
+/*
+ * The club boss stage's scene script: it starts the fight's controller at spawnPoint, brings in the
+ * boss the server announced, and ends the level when the boss (clubBoss) dies.
+ */
+using UnityEngine;
+
+public class LevelClubStageScript : LevelScript
+{
+    public static Creature clubBoss;
+
+    public Transform spawnPoint;
+
+    public override void Init()
+    {
+        base.Init();
+        clubBoss = null;
+        ControllerClubStage controller = gameObject.AddComponent<ControllerClubStage>();
+        controller.spawnPosition = spawnPoint != null ? spawnPoint.position : transform.position;
+        controller.spawnRotation = spawnPoint != null ? spawnPoint.rotation : transform.rotation;
+        PveFightPanel.controller = controller;
+        UIUtility.ShowPanel("PveFightPanel");
+        PveFightBottomPanel.Show(() => controller.enabled, () => FightMgr.Instance.activeWarrior, v => FightMgr.autoObjectiveWorking = v, () => FightMgr.autoObjectiveWorking, true);
+        if (LevelClubStage.current != null)
+        {
+            LevelClubStage.current.SpawnBoss();
+        }
+    }
+
+    public override void OnGameUnitDead(GameUnit unit)
+    {
+        base.OnGameUnitDead(unit);
+        if (unit != null && unit == clubBoss)
+        {
+            LevelLoader.Instance.EndLevel();
+        }
+    }
+}

@@ -1,0 +1,34 @@
+/*
+ * A spell another client cast: the unit takes the caster's place and facing, then casts the spell
+ * by its skill id at the unit pidTarget names; the command is over when no spell runs any more.
+ */
+using UnityEngine;
+
+public class SkillCastCmds : BaseCmds
+{
+    public int idSkill;
+    public long pidTarget;
+    public Vector3 vTargetPos;
+    public Quaternion targetRotation;
+
+    public SkillCastCmds()
+    {
+        eCMD = UNITCMD.SKILL;
+    }
+
+    public override bool Execute()
+    {
+        if (owner == null || owner.isDead)
+        {
+            return true;
+        }
+        owner.RunImmediate(vTargetPos, targetRotation);
+        owner.CastSyn(idSkill, FightMgr.Instance.GetUnit(pidTarget));
+        return !owner.isSpellProcessing;
+    }
+
+    public override bool CheckOver()
+    {
+        return owner == null || !owner.isSpellProcessing;
+    }
+}

@@ -1,0 +1,19 @@
+/*
+ * Hands the NGUI press of its object to onPressEvent and its release to onReleaseEvent.
+ * onHoverOver and onHoverOut hold the Lua text run when a dragged card hovers in and out.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIEventLuaTrigger : MonoBehaviour
+{
+    public List<EventDelegate> onPressEvent = new List<EventDelegate>();
+    public List<EventDelegate> onReleaseEvent = new List<EventDelegate>();
+    public string onHoverOver;
+    public string onHoverOut;
+
+    void OnPress(bool pressed)
+    {
+        EventDelegate.Execute(pressed ? onPressEvent : onReleaseEvent);
+    }
+}

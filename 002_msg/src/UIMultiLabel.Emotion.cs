@@ -1,0 +1,36 @@
+/*
+ * Places the emotion sprites that ShowEmotionLabel laid out: each shown one sits at its place in
+ * the text, centred on its line and raised by the scene's offset (6.3 in the world chat, or the
+ * offset the caller gave), at its scale. Fight talk keeps them still; elsewhere they animate.
+ */
+using UnityEngine;
+
+public partial class UIMultiLabel
+{
+    const float defaultEmojiOffset = 6.3f;
+
+    private void SetAllEmotion(bool isFightTalk)
+    {
+        float offsetY = emojiOffset > 0 ? emojiOffset : defaultEmojiOffset;
+        for (int i = 0; i < m_spriteList.size; i++)
+        {
+            EmotionData data = m_spriteList[i];
+            if (data.SpriteObj == null)
+            {
+                continue;
+            }
+            data.SpriteObj.SetActive(data.bShow);
+            if (!data.bShow)
+            {
+                continue;
+            }
+            data.SpriteObj.transform.localPosition = new Vector3(data.position.x, data.position.y - NGUIText.finalLineHeight / 2f + offsetY, 0f);
+            data.SpriteObj.transform.localScale = data.scale;
+            UISpriteAnimation anim = data.SpriteObj.GetComponent<UISpriteAnimation>();
+            if (anim != null && !isFightTalk)
+            {
+                anim.Play();
+            }
+        }
+    }
+}

@@ -1,0 +1,28 @@
+/*
+ * Put on a widget that shows tips when pressed: while it is held, its collider is the one the
+ * tips panel places itself beside.
+ */
+using UnityEngine;
+
+public class UITipsTrigger : MonoBehaviour
+{
+    static Collider triggerCollider;
+
+    public static Collider GetTriggerCollider()
+    {
+        return triggerCollider;
+    }
+
+    void OnPress(bool pressed)
+    {
+        Collider c = GetComponent<Collider>();
+        if (pressed)
+        {
+            triggerCollider = c;
+        }
+        else if (triggerCollider == c)
+        {
+            triggerCollider = null;
+        }
+    }
+}

@@ -1,0 +1,54 @@
+/*
+ * Chat over the game connection, in MSG_ACTION_CHAT_DATA. The action is the channel (CHAT_CMD);
+ * target is the whisper partner on the way up and the sender on the way down; name is the sender's
+ * nickname; channel is 0 for text, else the media type; sendTime is in Unix seconds; sendIndex is
+ * the sender's running number, which comes back with the server's copy; len bytes of content hold
+ * the UTF-8 text, for media the play length, a space and the url.
+ */
+using System;
+using System.Runtime.InteropServices;
+using System.Text;
+
+namespace msg
+{
+    public class MsgChat : CMsg
+    {
+        public bool CreateChat(CHAT_CMD cmd, long target, string name, byte channel, int sendIndex, string content)
+        {
+            MSG_ACTION_CHAT_DATA chat = new MSG_ACTION_CHAT_DATA();
+            chat.content = new byte[512];
+            byte[] bytes = Encoding.UTF8.GetBytes(content);
+            if (bytes.Length > chat.content.Length)
+                return false;
+
+            chat.msgHead.usType = (ushort)MsgType.CHAT;
+            chat.msgHead.usSize = (ushort)Marshal.SizeOf(chat);
+            chat.usAction = (ushort)cmd;
+            chat.target = target;
+            chat.name = name;
+            chat.channel = channel;
+            chat.sendTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            chat.sendIndex = sendIndex;
+            chat.len = (ushort)bytes.Length;
+            bytes.CopyTo(chat.content, 0);
+
+            return ConvertStruct(chat);
+        }
+
+        public override void Process()
+        {
+            ParseShort();
+            ParseShort();
+            CHAT_CMD cmd = (CHAT_CMD)ParseShort();
+            long sender = ParseInt64();
+            string name = ParseString(32);
+            byte channel = ParseByte();
+            int sendTime = ParseInt();
+            int sendIndex = ParseInt();
+            ushort len = (ushort)ParseShort();
+            string content = Encoding.UTF8.GetString(GetBytes(len));
+
+            ChatClient.instance.OnReceiveMessage(cmd, sender, name, channel, sendTime, sendIndex, content);
+        }
+    }
+}

@@ -1,0 +1,243 @@
+/*
+ * Stand-in for the game's servers, on this machine only. HTTP: the game config, the server list,
+ * the login token, the notice, the /v1/ API's login with its signed requests, and the voice
+ * uploads of the chat. TCP: the binary protocol's login, keep-alive ping and chat (TcpServer).
+ * Settings: --host (127.0.0.1), --http-port (18080), --tcp-port (18081), --data (data.json beside
+ * the program). The config it serves points every address at these settings. It prints
+ * "GameServer ready" once both ports listen.
+ */
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
+using System.Net;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Threading.Tasks;
+using System.Web;
+
+namespace GameServer
+{
+    public static class Program
+    {
+        static string host = "127.0.0.1";
+        static int httpPort = 18080;
+        static int tcpPort = 18081;
+        static JsonNode data;
+
+        static readonly object sync = new object();
+        static readonly Dictionary<string, long> pids = new Dictionary<string, long>();
+        static readonly Dictionary<string, long> httpSessions = new Dictionary<string, long>();
+        static readonly Dictionary<string, byte[]> voices = new Dictionary<string, byte[]>();
+        static long lastPid = 10000;
+
+        // the token the last login gave each account; the TCP login must show it
+        public static readonly Dictionary<string, string> Tokens = new Dictionary<string, string>();
+
+        public static int Main(string[] args)
+        {
+            string dataPath = Path.Combine(AppContext.BaseDirectory, "data.json");
+            for (int i = 0; i + 1 < args.Length; i += 2)
+            {
+                switch (args[i])
+                {
+                    case "--host": host = args[i + 1]; break;
+                    case "--http-port": httpPort = int.Parse(args[i + 1]); break;
+                    case "--tcp-port": tcpPort = int.Parse(args[i + 1]); break;
+                    case "--data": dataPath = args[i + 1]; break;
+                    default: Console.Error.WriteLine("unknown setting " + args[i]); return 1;
+                }
+            }
+            data = JsonNode.Parse(File.ReadAllText(dataPath));
+
+            HttpListener http = new HttpListener();
+            http.Prefixes.Add(string.Format("http://{0}:{1}/", host, httpPort));
+            http.Start();
+            TcpServer tcp = new TcpServer(host, tcpPort, (int)data["maxPlayers"]);
+            Task tcpTask = tcp.Run();
+            Console.WriteLine("GameServer ready http://{0}:{1}/ tcp {0}:{2}", host, httpPort, tcpPort);
+
+            while (http.IsListening)
+            {
+                HttpListenerContext context = http.GetContext();
+                Task.Run(() => Serve(context));
+            }
+            return 0;
+        }
+
+        public static long PidOf(string account)
+        {
+            lock (sync)
+            {
+                long pid;
+                if (!pids.TryGetValue(account, out pid))
+                    pids[account] = pid = ++lastPid;
+                return pid;
+            }
+        }
+
+        static void Serve(HttpListenerContext context)
+        {
+            HttpListenerRequest request = context.Request;
+            HttpListenerResponse response = context.Response;
+            int status = 200;
+            byte[] body;
+            try
+            {
+                body = Answer(request.Url.AbsolutePath, request.QueryString, request.HttpMethod == "POST" ? ReadForm(request) : null, ref status);
+            }
+            catch (Exception e)
+            {
+                status = 500;
+                body = Encoding.UTF8.GetBytes(e.Message);
+            }
+            response.StatusCode = status;
+            response.ContentLength64 = body.Length;
+            response.OutputStream.Write(body, 0, body.Length);
+            response.Close();
+        }
+
+        static NameValueCollection ReadForm(HttpListenerRequest request)
+        {
+            using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
+            {
+                return HttpUtility.ParseQueryString(reader.ReadToEnd());
+            }
+        }
+
+        static byte[] Answer(string path, NameValueCollection query, NameValueCollection form, ref int status)
+        {
+            string http = string.Format("http://{0}:{1}", host, httpPort);
+            if (path == "/gameconfig.php")
+            {
+                JsonObject version = new JsonObject { ["version"] = "1.0", ["url"] = http + "/assets" };
+                return Json(new JsonObject
+                {
+                    ["channelId"] = "0",
+                    ["appVersion"] = new JsonObject { ["Android"] = version.DeepClone(), ["IPhonePlayer"] = version.DeepClone() },
+                    ["assetVersion"] = version,
+                    ["noticeServer"] = http + "/notice.php",
+                    ["serverList"] = http + "/serverlist.php",
+                    ["login"] = http + "/login.php",
+                    ["itunesFlag"] = "1",
+                    ["minAssetVersion"] = "1.0",
+                });
+            }
+            if (path == "/serverlist.php")
+            {
+                JsonArray list = new JsonArray();
+                foreach (JsonNode server in data["servers"].AsArray())
+                {
+                    JsonNode entry = server.DeepClone();
+                    entry["url"] = string.Format("{0}:{1}", host, httpPort);
+                    entry["chatServer"] = string.Format("{0}:{1}", host, tcpPort);
+                    entry["uploadServer"] = string.Format("{0}:{1}", host, httpPort);
+                    entry["version"] = "1.0";
+                    if ((string)entry["id"] == query["id"])
+                        return Json(entry);
+                    list.Add(entry);
+                }
+                if (query["id"] != "-1")
+                {
+                    status = 404;
+                    return new byte[0];
+                }
+                return Json(new JsonObject { ["recommond"] = data["recommond"].DeepClone(), ["list"] = list });
+            }
+            if (path == "/login.php")
+            {
+                string uid = query["uid"];
+                if (string.IsNullOrEmpty(uid))
+                    return Json(new JsonObject { ["code"] = 1, ["token"] = "" });
+                string token = Guid.NewGuid().ToString("N");
+                lock (sync)
+                {
+                    Tokens[uid] = token;
+                }
+                return Json(new JsonObject { ["code"] = 0, ["token"] = token, ["account"] = new JsonObject { ["name"] = uid, ["pid"] = PidOf(uid) } });
+            }
+            if (path == "/notice.php")
+                return Json(data["notice"].DeepClone());
+            if (path == "/v1/ProcessHttpRequest.php")
+                return Encoding.UTF8.GetBytes(ProcessHttpRequest(query));
+            if (path.StartsWith("/voice/"))
+            {
+                string name = path.Substring("/voice/".Length);
+                lock (sync)
+                {
+                    if (form != null && form["d"] != null)
+                    {
+                        voices[name] = Convert.FromBase64String(form["d"]);
+                        return Encoding.UTF8.GetBytes("0-ok-");
+                    }
+                    byte[] voice;
+                    if (voices.TryGetValue(name, out voice))
+                        return voice;
+                }
+            }
+            status = 404;
+            return new byte[0];
+        }
+
+        // the replies are "code-message-data"; a request with a session carries msgsign, the md5 of
+        // its lower-cased key+value pairs with sessionid and uid, sorted and joined
+        static string ProcessHttpRequest(NameValueCollection query)
+        {
+            string session = query["sessionid"];
+            if (!string.IsNullOrEmpty(session))
+            {
+                List<string> values = new List<string>();
+                foreach (string key in query.AllKeys)
+                {
+                    if (key != "sessionid" && key != "uid" && key != "msgsign")
+                        values.Add(key.ToLower() + query[key]);
+                }
+                values.Add("sessionid" + session);
+                values.Add("uid" + query["uid"]);
+                values.Sort();
+                string sign = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(string.Concat(values)))).ToLower();
+                lock (sync)
+                {
+                    long pid;
+                    if (!httpSessions.TryGetValue(session, out pid) || pid.ToString() != query["uid"])
+                        return "2-unknown session-";
+                }
+                if (sign != query["msgsign"])
+                    return "3-bad sign-";
+            }
+
+            int msgType, action;
+            int.TryParse(query["MsgType"], out msgType);
+            int.TryParse(query["Action"], out action);
+            JsonObject reply = new JsonObject { ["MsgType"] = msgType, ["Action"] = action };
+            if (msgType == 1 && action == 1)
+            {
+                string account = query["account"];
+                if (string.IsNullOrEmpty(account))
+                    return "1-no account-";
+                long pid = PidOf(account);
+                string sessionId = Guid.NewGuid().ToString("N");
+                string token;
+                lock (sync)
+                {
+                    httpSessions[sessionId] = pid;
+                    if (!Tokens.TryGetValue(account, out token))
+                        Tokens[account] = token = Guid.NewGuid().ToString("N");
+                }
+                reply["sessionid"] = sessionId;
+                reply["id"] = pid.ToString();
+                reply["pid"] = pid;
+                reply["token"] = token;
+                reply["nickname"] = account;
+            }
+            return "0-ok-" + reply.ToJsonString();
+        }
+
+        static byte[] Json(JsonNode node)
+        {
+            return Encoding.UTF8.GetBytes(node.ToJsonString());
+        }
+    }
+}

@@ -1,0 +1,177 @@
+/*
+ * The binary protocol of the stand-in: frames of [u16 size][u16 type][u16 action] and the packed
+ * fields after them, little-endian, strings as fixed UTF-8 byte fields. Login (type 1) checks the
+ * verify field against the token the HTTP login gave the account and answers [ret byte][pid i64]:
+ * 0 success, 1 full, 2 illegal; a second login of an account sends the first connection CLASH.
+ * Ping (type 19, action 2) comes back as it is. Chat (type 10) goes, with the sender's pid put in
+ * its target field, to the whisper partner and the sender, or to every player on a channel.
+ */
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace GameServer
+{
+    public class TcpServer
+    {
+        const ushort TYPE_LOGIN = 1, TYPE_CHAT = 10, TYPE_KEEPLIFE = 19;
+        const ushort LOGIN_LOGIN = 1, LOGIN_RELOGIN = 2, LOGIN_CLASH = 11, KEEPLIFE_PING = 2, CHAT_PRIVATE = 2;
+        const byte LOGIN_SUCCESS = 0, LOGIN_FULL = 1, LOGIN_ILLEGAL = 2;
+
+        class Session
+        {
+            public NetworkStream stream;
+            public string account;
+            public long pid;
+        }
+
+        readonly TcpListener listener;
+        readonly int maxPlayers;
+        readonly List<Session> players = new List<Session>();
+
+        public TcpServer(string host, int port, int maxPlayers)
+        {
+            listener = new TcpListener(IPAddress.Parse(host), port);
+            this.maxPlayers = maxPlayers;
+            listener.Start();
+        }
+
+        public async Task Run()
+        {
+            while (true)
+            {
+                TcpClient client = await listener.AcceptTcpClientAsync();
+                _ = Task.Run(() => Serve(client));
+            }
+        }
+
+        async Task Serve(TcpClient client)
+        {
+            Session session = new Session { stream = client.GetStream() };
+            try
+            {
+                byte[] size = new byte[2];
+                while (true)
+                {
+                    await session.stream.ReadExactlyAsync(size, 0, 2);
+                    int len = BitConverter.ToUInt16(size, 0);
+                    if (len < 6)
+                        break;
+                    byte[] frame = new byte[len];
+                    size.CopyTo(frame, 0);
+                    await session.stream.ReadExactlyAsync(frame, 2, len - 2);
+                    Handle(session, frame);
+                }
+            }
+            catch (IOException)
+            {
+            }
+            lock (players)
+            {
+                players.Remove(session);
+            }
+            client.Close();
+        }
+
+        void Handle(Session session, byte[] frame)
+        {
+            ushort type = BitConverter.ToUInt16(frame, 2);
+            ushort action = BitConverter.ToUInt16(frame, 4);
+            if (type == TYPE_LOGIN && (action == LOGIN_LOGIN || action == LOGIN_RELOGIN) && frame.Length >= 142)
+            {
+                Login(session, Text(frame, 6, 64), Text(frame, 70, 64));
+            }
+            else if (type == TYPE_KEEPLIFE && action == KEEPLIFE_PING)
+            {
+                Send(session, frame);
+            }
+            else if (type == TYPE_CHAT && session.account != null && frame.Length >= 57)
+            {
+                long target = BitConverter.ToInt64(frame, 6);
+                BitConverter.GetBytes(session.pid).CopyTo(frame, 6);
+                foreach (Session player in Players())
+                {
+                    if (action != CHAT_PRIVATE || player == session || player.pid == target)
+                        Send(player, frame);
+                }
+            }
+        }
+
+        void Login(Session session, string account, string verify)
+        {
+            string token;
+            lock (Program.Tokens)
+            {
+                Program.Tokens.TryGetValue(account, out token);
+            }
+            byte ret = LOGIN_SUCCESS;
+            Session old = null;
+            lock (players)
+            {
+                old = players.Find(p => p.account == account && p != session);
+                if (token == null || token != verify)
+                    ret = LOGIN_ILLEGAL;
+                else if (old == null && !players.Contains(session) && players.Count >= maxPlayers)
+                    ret = LOGIN_FULL;
+                else
+                {
+                    players.Remove(old);
+                    if (!players.Contains(session))
+                        players.Add(session);
+                    session.account = account;
+                    session.pid = Program.PidOf(account);
+                }
+            }
+            if (ret == LOGIN_SUCCESS && old != null)
+            {
+                Send(old, Frame(TYPE_LOGIN, LOGIN_CLASH, new byte[0]));
+            }
+            byte[] body = new byte[9];
+            body[0] = ret;
+            BitConverter.GetBytes(ret == LOGIN_SUCCESS ? session.pid : 0L).CopyTo(body, 1);
+            Send(session, Frame(TYPE_LOGIN, LOGIN_LOGIN, body));
+        }
+
+        List<Session> Players()
+        {
+            lock (players)
+            {
+                return new List<Session>(players);
+            }
+        }
+
+        static string Text(byte[] frame, int offset, int len)
+        {
+            int end = Array.IndexOf(frame, (byte)0, offset, len);
+            return Encoding.UTF8.GetString(frame, offset, (end < 0 ? offset + len : end) - offset);
+        }
+
+        static byte[] Frame(ushort type, ushort action, byte[] body)
+        {
+            byte[] frame = new byte[6 + body.Length];
+            BitConverter.GetBytes((ushort)frame.Length).CopyTo(frame, 0);
+            BitConverter.GetBytes(type).CopyTo(frame, 2);
+            BitConverter.GetBytes(action).CopyTo(frame, 4);
+            body.CopyTo(frame, 6);
+            return frame;
+        }
+
+        static void Send(Session session, byte[] frame)
+        {
+            try
+            {
+                lock (session)
+                {
+                    session.stream.Write(frame, 0, frame.Length);
+                }
+            }
+            catch (Exception e) when (e is IOException || e is ObjectDisposedException)
+            {
+            }
+        }
+    }
+}
