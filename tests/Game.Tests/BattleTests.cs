@@ -1,0 +1,124 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("PlayerLoop")]
+public class BattleTests
+{
+    static GameUnitCombatData Data(float hp, float damage)
+    {
+        var data = new GameUnitCombatData();
+        data.hp = hp;
+        data.maxHp = hp;
+        data.damage = damage;
+        data.critDmgRatio = 1.5f;
+        return data;
+    }
+
+    // a unit as a prefab brings it: the unit component (with its required agent and controller), its team and combat data
+    // the boot scene's loader, kept over every scene
+    static void Boot()
+    {
+        PlayerLoop.Reset();
+        new GameObject("LevelLoader").AddComponent<LevelLoader>();
+    }
+
+    static T Unit<T>(string name, CombatUnitTeams team, Vector3 pos, float hp, float damage) where T : GameUnit
+    {
+        var go = new GameObject(name);
+        go.transform.position = pos;
+        T unit = go.AddComponent<T>();
+        unit.team = (int)team;
+        unit.BindCombatData(Data(hp, damage));
+        return unit;
+    }
+
+    [Fact]
+    public void DamageLowersHpAndALethalHitKillsOnce()
+    {
+        Boot();
+        Warrior hero = Unit<Warrior>("hero", CombatUnitTeams.MainPlayer, Vector3.zero, 100, 30);
+        Creature wolf = Unit<Creature>("wolf", CombatUnitTeams.Creature, new Vector3(2, 0, 0), 50, 5);
+        int deaths = 0;
+        wolf.gameObject.AddComponent<GameUnitMessageProxy>().onDeadEvent += () => deaths++;
+        GameUnit killed = null;
+        hero.onKillTarget += u => killed = u;
+        PlayerLoop.Step();
+
+        hero.DamageTarget(wolf, 30);
+        Assert.Equal(20f, wolf.hp);
+        Assert.False(wolf.isDead);
+
+        hero.DamageTarget(wolf, 30);
+        Assert.Equal(0f, wolf.hp);
+        Assert.True(wolf.isDead);
+        Assert.Equal(1, deaths);
+        Assert.Same(wolf, killed);
+
+        hero.DamageTarget(wolf, 30);
+        Assert.Equal(1, deaths);
+    }
+
+    [Fact]
+    public void ArmorAndInvincibilityShieldTheTarget()
+    {
+        Boot();
+        Warrior hero = Unit<Warrior>("hero", CombatUnitTeams.MainPlayer, Vector3.zero, 100, 30);
+        Creature golem = Unit<Creature>("golem", CombatUnitTeams.Creature, new Vector3(2, 0, 0), 100, 5);
+        golem.bindingData.armor = 100;
+        PlayerLoop.Step();
+
+        hero.DamageTarget(golem, 40);
+        Assert.Equal(80f, golem.hp);
+
+        golem.invincible = true;
+        hero.DamageTarget(golem, 40);
+        Assert.Equal(80f, golem.hp);
+    }
+
+    [Fact]
+    public void NearestEnemyIsTheClosestLivingUnitOfAnotherTeam()
+    {
+        Boot();
+        Warrior hero = Unit<Warrior>("hero", CombatUnitTeams.MainPlayer, Vector3.zero, 100, 30);
+        Warrior friend = Unit<Warrior>("friend", CombatUnitTeams.MainPlayer, new Vector3(1, 0, 0), 100, 30);
+        Creature near = Unit<Creature>("near", CombatUnitTeams.Creature, new Vector3(3, 0, 0), 10, 5);
+        Creature far = Unit<Creature>("far", CombatUnitTeams.Creature, new Vector3(6, 0, 0), 10, 5);
+        Unit<Creature>("beyond", CombatUnitTeams.Creature, new Vector3(60, 0, 0), 10, 5);
+        PlayerLoop.Step();
+
+        Assert.Same(near, hero.FindNearestEnemy(20));
+        Assert.Same(friend, near.FindNearestEnemy(20));
+
+        hero.DamageTarget(near, 100);
+        Assert.Same(far, hero.FindNearestEnemy(20));
+        far.invincible = true;
+        Assert.Null(hero.FindNearestEnemy(20));
+    }
+
+    [Fact]
+    public void CastSpellHitsItsTargetOnTheAnimationsHitEvent()
+    {
+        Boot();
+        Warrior hero = Unit<Warrior>("hero", CombatUnitTeams.MainPlayer, Vector3.zero, 100, 30);
+        Creature wolf = Unit<Creature>("wolf", CombatUnitTeams.Creature, new Vector3(1.5f, 0, 0), 100, 5);
+        // the model's animator sends the hit event half way through the attack state
+        Animator animator = hero.gameObject.AddComponent<Animator>();
+        var events = hero.gameObject.AddComponent<MecanimEventData>();
+        var hit = new MecanimEvent { functionName = "HitTarget", normalizedTime = 0.5f };
+        events.data = new[] { new MecanimEventDataEntry { stateNameHash = Animator.StringToHash("Base Layer.Spell0"), events = new[] { hit } } };
+        var emitter = hero.gameObject.AddComponent<MecanimEventEmitterWithData>();
+        emitter.animator = animator;
+        emitter.data = events;
+        SimpleAttackSpell attack = hero.gameObject.AddComponent<SimpleAttackSpell>();
+        attack.dmgBase = 10f;
+        attack.dmgRatio = 2f;
+        PlayerLoop.Step();
+
+        Assert.True(hero.Cast(0, wolf));
+        Assert.True(PlayerLoop.RunUntil(() => wolf.hp < 100, 60));
+        Assert.Equal(30f, wolf.hp);
+        Assert.True(hero.isSpellProcessing);
+    }
+}

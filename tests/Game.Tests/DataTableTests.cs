@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection("PlayerLoop")]
+public class DataTableTests
+{
+    static StageTemplate Stage(int entry, int campaign, int type, string scenes)
+    {
+        return new StageTemplate { entry = entry, campaignEntry = campaign, stageType = type, sceneEntries = scenes };
+    }
+
+    [Fact]
+    public void DataSetFillsItsTableWhenItWakes()
+    {
+        PlayerLoop.Reset();
+        var dataSet = new GameObject("StageData");
+        dataSet.SetActive(false);
+        var table = dataSet.AddComponent<StageTemplateData>();
+        table.rows = new List<StageTemplate>
+        {
+            Stage(97003, 9700, 1, "700001;700002"), Stage(97001, 9700, 1, ""), Stage(97002, 9700, 2, ""),
+            Stage(97001, 9799, 1, "")
+        };
+        Assert.False(StageTemplateData.HasTemplate(97001));
+
+        dataSet.SetActive(true);
+
+        Assert.Equal(new[] { 700001, 700002 }, StageTemplateData.GetTemplate(97003).sceneEntryList);
+        Assert.Equal(9700, TemplateDict<int, StageTemplate>.GetTemplate(97001).campaignEntry);
+        Assert.Null(StageTemplateData.GetTemplate(97999));
+        Assert.Equal(new[] { 97001, 97003 }, StageTemplateData.GetStages(9700, 1).Select(s => s.entry));
+        Assert.Empty(StageTemplateData.GetStages(9799, 1));
+    }
+}
