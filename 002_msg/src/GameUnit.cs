@@ -559,7 +559,9 @@ public class GameUnit : MonoBehaviour
         {
             onGetKilled(killer);
         }
-        // OnDead goes to every component: this unit's own handler, its AI, its proxies
+        // OnDeadImmediate and OnDead go to every component: this unit's own handler, its AI, its
+        // proxies, and the death triggers and effects on it
+        SendMessage("OnDeadImmediate", SendMessageOptions.DontRequireReceiver);
         SendMessage("OnDead", SendMessageOptions.DontRequireReceiver);
     }
 

@@ -121,4 +121,96 @@ public class BattleTests
         Assert.Equal(30f, wolf.hp);
         Assert.True(hero.isSpellProcessing);
     }
+
+    const string Main = @"
+results = {}
+function StageRow() return { rewardGold = 0, isTrivial = 0, timeLimit = -1, scoreTimeList = { '1' } } end
+function OnFinishStage(entry) results.finished = entry end
+function OnBattleWin(secs, stars, starResult) results.win = stars .. ':' .. starResult end
+function OnBattleLose(canRevive) results.lose = canRevive end
+function Result(name) return results[name] end
+";
+
+    static LuaSystem StartLua()
+    {
+        string root = Path.Combine(Path.GetTempPath(), "battle-" + Guid.NewGuid().ToString("N")) + "/";
+        Directory.CreateDirectory(root);
+        File.WriteAllText(root + "mainandroid.lua", Main);
+        GameAssetConfig.assetLuaRoot = root;
+        return LuaSystem.Instance();
+    }
+
+    // the stage as LevelLoader holds it, and the scene's logic prefab: a LevelSelector with the stage's LevelScript
+    static LevelStage EnterStage(LuaSystem lua)
+    {
+        FightMgr.Instance.Clear();
+        var stage = new LevelStage(101, 0, new int[0], null);
+        stage.luatemplate = (LuaInterface.LuaTable)lua.CacheCall("StageRow")[0];
+        LevelLoader.Instance.CreateLevel(stage);
+        stage.InitStartTime();
+        stage.IsStart = true;
+        FightMgr.pause = false;
+        var logic = new GameObject("Logic");
+        logic.SetActive(false);
+        var script = new GameObject("Stage101").AddComponent<LevelScript>();
+        script.transform.parent = logic.transform;
+        logic.AddComponent<LevelSelector>().levels = new[] { new LevelSelector.LevelEntry { type = LevelTypes.Stage, entry = 101, level = script } };
+        logic.SetActive(true);
+        PlayerLoop.Step();
+        return stage;
+    }
+
+    [Fact]
+    public void KillingTheLastTargetEndsTheStageWithTheWinHook()
+    {
+        Boot();
+        LuaSystem lua = StartLua();
+        LevelStage stage = EnterStage(lua);
+        Warrior hero = Unit<Warrior>("hero", CombatUnitTeams.MainPlayer, Vector3.zero, 100, 30);
+        Creature boss = Unit<Creature>("boss", CombatUnitTeams.Creature, new Vector3(2, 0, 0), 50, 5);
+        var camera = new GameObject("Camera").AddComponent<Camera>();
+        camera.tag = "MainCamera";
+        new GameObject("PveFightBottomPanel").AddComponent<PveFightBottomPanel>();
+        var terminator = new GameObject("Terminator");
+        terminator.SetActive(false);
+        terminator.AddComponent<Terminator>().KillTargetListByRef = new GameUnit[] { boss };
+        terminator.SetActive(true);
+        PlayerLoop.Step();
+        Assert.True(LevelSelector.CurLevelSript.gameObject.activeSelf);
+
+        hero.DamageTarget(boss, 60);
+        Assert.True(stage.missionComplete);
+        Assert.True(PlayerLoop.RunUntil(() => lua.CacheCall("Result", "win")[0] != null, 200));
+        Assert.Equal("1:1,", lua.CacheCall("Result", "win")[0]);
+        Assert.Equal(101.0, Convert.ToDouble(lua.CacheCall("Result", "finished")[0]));
+        Assert.False(stage.IsStart);
+    }
+
+    [Fact]
+    public void LosingTheLastHeroTakesTheLossPath()
+    {
+        Boot();
+        LuaSystem lua = StartLua();
+        EnterStage(lua);
+        var camera = new GameObject("Camera").AddComponent<Camera>();
+        camera.tag = "MainCamera";
+        ControllerPvE controller = LevelSelector.CurLevelSript.gameObject.AddComponent<ControllerPvE>();
+        PlayerLoop.Step();
+        // the team of one hero, as the spawn leaves it
+        var card = new WarriorCard();
+        var player = new FightPlayer();
+        player._warriors = new System.Collections.Generic.List<WarriorCard> { card };
+        FightMgr.Instance.listSelfTeam = new System.Collections.Generic.List<FightPlayer> { player };
+        Warrior hero = Unit<Warrior>("hero", CombatUnitTeams.MainPlayer, Vector3.zero, 100, 30);
+        hero.warriorCard = card;
+        FightMgr.Instance.activeWarrior = hero;
+        Creature wolf = Unit<Creature>("wolf", CombatUnitTeams.Creature, new Vector3(2, 0, 0), 50, 500);
+        PlayerLoop.Step();
+
+        wolf.DamageTarget(hero, 500);
+        Assert.True(PlayerLoop.RunUntil(() => lua.CacheCall("Result", "lose")[0] != null, 200));
+        Assert.Equal(true, lua.CacheCall("Result", "lose")[0]);
+        Assert.True(FightMgr.pause);
+        Assert.Null(lua.CacheCall("Result", "win")[0]);
+    }
 }

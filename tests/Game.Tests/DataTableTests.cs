@@ -20,7 +20,7 @@ public class DataTableTests
         var table = dataSet.AddComponent<StageTemplateData>();
         table.rows = new List<StageTemplate>
         {
-            Stage(97003, 9700, 1, "700001;700002"), Stage(97001, 9700, 1, ""), Stage(97002, 9700, 2, ""),
+            Stage(97003, 9700, 1, "700001;700002"), Stage(97001, 9700, 1, "700001;x"), Stage(97002, 9700, 2, ""),
             Stage(97001, 9799, 1, "")
         };
         Assert.False(StageTemplateData.HasTemplate(97001));
@@ -29,6 +29,7 @@ public class DataTableTests
 
         Assert.Equal(new[] { 700001, 700002 }, StageTemplateData.GetTemplate(97003).sceneEntryList);
         Assert.Equal(9700, TemplateDict<int, StageTemplate>.GetTemplate(97001).campaignEntry);
+        Assert.Equal(new[] { 700001, 0 }, StageTemplateData.GetTemplate(97001).sceneEntryList);
         Assert.Null(StageTemplateData.GetTemplate(97999));
         Assert.Equal(new[] { 97001, 97003 }, StageTemplateData.GetStages(9700, 1).Select(s => s.entry));
         Assert.Empty(StageTemplateData.GetStages(9799, 1));

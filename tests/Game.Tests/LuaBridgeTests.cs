@@ -12,6 +12,8 @@ function OpenWnd(name) return 'opened ' .. name end
 function UseSetting(q) GameSetting.SetQuality(q) return GameSetting.Quality end
 function WrongArgs() local ok, err = pcall(GameSetting.SetQuality) return ok, err end
 function Uncaught() GameSetting.SetQuality() end
+ConstantTemplate = { MaxLevel = 80, PvpOpen = true }
+function FindTitle(root) return LuaHelp.FindChild(root, 'Title') end
 function SetLabel(label, text) label.text = text; label.depth = label.depth + 1 return label.text end
 function BadWidget(label) return pcall(function() label:MakePixelPerfect(1) end) end
 ";
@@ -44,6 +46,8 @@ function BadWidget(label) return pcall(function() label:MakePixelPerfect(1) end)
         object[] quality = lua.Call("UseSetting", 3);
         Assert.Equal(3, GameSetting.Quality);
         Assert.Equal(3.0, Convert.ToDouble(quality[0]));
+        Assert.Equal(80f, TemplateLuaData.GetConstFromLua("MaxLevel"));
+        Assert.True(TemplateLuaData.GetConstBoolFromLua("PvpOpen"));
     }
 
     [Fact]
@@ -76,6 +80,7 @@ function BadWidget(label) return pcall(function() label:MakePixelPerfect(1) end)
         UILabel label = title.AddComponent<UILabel>();
         label.depth = 4;
 
+        Assert.Same(title.transform, lua.CacheCall("FindTitle", panel)[0]);
         Assert.Equal(new object[] { "Start" }, lua.CacheCall("SetLabel", label, "Start"));
         Assert.Equal("Start", label.text);
         Assert.Equal(5, label.depth);
