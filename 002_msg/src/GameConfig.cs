@@ -365,7 +365,7 @@ public class GameConfig : MonoBehaviour
     {
         GameObject.DontDestroyOnLoad(this);
 
-        var urlType = AndroidUtils.instance._GetAppMeta("GameConfigUrlType");
+        var urlType = PlatformUtils.GetServerConfig("GameConfigUrlType", string.Empty, string.Empty);
         if (!string.IsNullOrEmpty(urlType))
         {
             ConfigFileUrl = new string[2];

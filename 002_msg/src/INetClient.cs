@@ -309,9 +309,10 @@ public class INetClient : MonoBehaviour
         {
             return;
         }
+        Socket sock = (Socket)ar.AsyncState;
         try
         {
-            int nRead = m_sock.EndReceive(ar);
+            int nRead = sock.EndReceive(ar);
             if (nRead > 0)
             {
                 if (!m_objCircularBuffer.Write(m_byBuff, nRead))
@@ -320,13 +321,13 @@ public class INetClient : MonoBehaviour
                 }
 
                 Process();
-                SetupRecieveCallback(m_sock);
+                SetupRecieveCallback(sock);
             }
             else
             {
-                Debug.LogWarning(string.Format("Client {0}, disconnected", m_sock.RemoteEndPoint));
-                m_sock.Shutdown(SocketShutdown.Both);
-                m_sock.Close();
+                Debug.LogWarning(string.Format("Client {0}, disconnected", sock.RemoteEndPoint));
+                sock.Shutdown(SocketShutdown.Both);
+                sock.Close();
                 m_b_connected = false;
             }
         }
@@ -335,13 +336,13 @@ public class INetClient : MonoBehaviour
             Debug.LogWarning("Unusual error druing Recieve!" + e.Message);
             try
             {
-                m_sock.Shutdown(SocketShutdown.Both);
+                sock.Shutdown(SocketShutdown.Both);
             }
             catch (Exception e1)
             {
                 Debug.LogWarning("Shutdown error:" + e1.Message);
             }
-            m_sock.Close();
+            sock.Close();
             m_b_connected = false;
             m_b_connecting = false;
         }

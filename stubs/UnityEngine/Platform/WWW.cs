@@ -34,8 +34,12 @@ namespace UnityEngine
             {
                 try
                 {
-                    if (scheme != "file") throw new NotSupportedException("unsupported URL");
-                    m_Bytes = File.ReadAllBytes(Uri.UnescapeDataString(url.Substring(end + 3)));
+                    // a file inside the app package (jar:file://<dataPath>!/assets/...) is one of the StreamingAssets
+                    int package = url.IndexOf("!/assets/", StringComparison.Ordinal);
+                    if (scheme.StartsWith("jar:") && package >= 0)
+                        m_Bytes = File.ReadAllBytes(Path.Combine(Application.streamingAssetsPath, url.Substring(package + 9)));
+                    else if (scheme != "file") throw new NotSupportedException("unsupported URL");
+                    else m_Bytes = File.ReadAllBytes(Uri.UnescapeDataString(url.Substring(end + 3)));
                 }
                 catch (Exception e) { m_Error = e.Message; }
                 m_Done = true;

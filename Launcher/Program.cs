@@ -1,0 +1,100 @@
+/*
+ * The start of the game on this machine. It does the Unity player's part and no more: it builds the
+ * boot scene, the GameObject that carries GameLaunch with the inspector fields the editor gave it
+ * (prefabs, asset paths and text assets under Assets/Resources), then runs frames through the
+ * engine stand-in's player loop until the game quits. Its standard input is the player's hand: a line
+ * "click PATH" sends OnClick to the GameObject at that hierarchy path, as NGUI does for a tap; once
+ * Lua is up, any other line is run by LuaSystem, as the game's scripts call the C# side.
+ * "--script FILE" hands in the lines of FILE the same way, ahead of standard input.
+ */
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+
+namespace Launcher
+{
+    public static class Program
+    {
+        static readonly ConcurrentQueue<string> hand = new ConcurrentQueue<string>();
+
+        public static int Main(string[] args)
+        {
+            for (int i = 0; i + 1 < args.Length; i++)
+            {
+                if (args[i] == "--script")
+                {
+                    foreach (string line in File.ReadAllLines(args[i + 1]))
+                        hand.Enqueue(line);
+                }
+            }
+            Thread input = new Thread(() =>
+            {
+                string line;
+                while ((line = Console.In.ReadLine()) != null)
+                    hand.Enqueue(line);
+            });
+            input.IsBackground = true;
+            input.Start();
+
+            PlayerLoop.realTime = true;
+            BuildBootScene();
+            while (!Application.quitRequested)
+            {
+                PlayerLoop.Step();
+                string line;
+                while (hand.TryPeek(out line) && (IsClick(line) || LuaSystem.IsInit()))
+                {
+                    hand.TryDequeue(out line);
+                    Touch(line);
+                }
+            }
+            return 0;
+        }
+
+        // The boot scene as the editor saved it: GameLaunch and its inspector fields.
+        public static GameLaunch BuildBootScene()
+        {
+            GameObject go = new GameObject("GameLaunch");
+            go.SetActive(false);
+            GameLaunch launch = go.AddComponent<GameLaunch>();
+            launch.ConfigPrefab = (GameObject)Resources.Load("Boot/ConfigPrefab", typeof(GameObject));
+            launch.SystemPrefab = (GameObject)Resources.Load("Boot/SystemPrefab", typeof(GameObject));
+            launch.UIRootPrefab = (GameObject)Resources.Load("Boot/UIRootPrefab", typeof(GameObject));
+            launch.SharedData = "Assets/Resources/Boot/SharedData.prefab";
+            launch.DataSets = new string[] { "Assets/Resources/DataSets/SceneTemplateData.prefab" };
+            launch.txtErrorMessage = (TextAsset)Resources.Load("Boot/ErrorMessage", typeof(TextAsset));
+            launch.txtMessage = (TextAsset)Resources.Load("Boot/Message", typeof(TextAsset));
+            go.SetActive(true);
+            return launch;
+        }
+
+        static bool IsClick(string line)
+        {
+            return line.StartsWith("click ", StringComparison.Ordinal);
+        }
+
+        static void Touch(string line)
+        {
+            if (IsClick(line))
+            {
+                string path = line.Substring("click ".Length).Trim();
+                GameObject target = GameObject.Find(path);
+                if (target == null)
+                    Debug.LogWarning("Nothing to click at " + path);
+                else
+                    target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                return;
+            }
+            try
+            {
+                LuaSystem.Instance().RunScript(line);
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e.Message);
+            }
+        }
+    }
+}

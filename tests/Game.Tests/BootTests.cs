@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+[Collection("PlayerLoop")]
+public class BootTests
+{
+    // A fresh install: no data unpacked yet.
+    static void ResetPlayer()
+    {
+        string persistent = Path.Combine(Path.GetTempPath(), "GameBootTests");
+        if (Directory.Exists(persistent))
+            Directory.Delete(persistent, true);
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistent);
+        PlayerLoop.Reset();
+        MessageBoxPanel.Hide();
+    }
+
+    [Fact]
+    public void BootRunsTheLaunchStepsInOrderAndOpensTheLoginScene()
+    {
+        ResetPlayer();
+        GameLaunch launch = Launcher.Program.BuildBootScene();
+        List<string> shown = new List<string>();
+
+        bool loggedIn = PlayerLoop.RunUntil(() =>
+        {
+            if (launch && launch.updatePanel != null && (shown.Count == 0 || shown[shown.Count - 1] != launch.updatePanel.lblTips.text))
+                shown.Add(launch.updatePanel.lblTips.text);
+            return UIUtility.IsPanelShowing(UIUtility.DEFAULT_SCREEN, "LoginPanel") && !LoadingPanel.isLoading;
+        }, 3000);
+
+        Assert.True(loggedIn);
+        string[] steps = { launch.GetText("InitNet"), launch.GetText("CheckUpdate"), launch.GetText("LoadRes") };
+        int next = 0;
+        foreach (string text in shown)
+            if (next < steps.Length && text == steps[next]) next++;
+        Assert.Equal(steps.Length, next);
+        Assert.NotNull(TemplateDict<int, SceneTemplate>.GetTemplate(Scene.LOGIN_ID));
+        Assert.True(UIUtility.IsInitFinished());
+        Assert.Equal(Scene.LOGIN_ID, Scene.entry);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<LoginScript>());
+        Assert.False(launch);
+    }
+
+    [Fact]
+    public void AConfigThatDoesNotParseShowsTheLaunchErrorAlertInstead()
+    {
+        ResetPlayer();
+        GameConfig config = ((GameObject)Resources.Load("Boot/ConfigPrefab", typeof(GameObject))).GetComponent<GameConfig>();
+        TextAsset configFile = config.ConfigFile;
+        config.ConfigFile = (TextAsset)typeof(TextAsset).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(byte[]) }, null)
+            .Invoke(new object[] { Encoding.UTF8.GetBytes("{\"assetVersion\":{\"version\":\"1.0\"},\"serverList\":[") });
+        try
+        {
+            GameLaunch launch = Launcher.Program.BuildBootScene();
+            PlayerLoop.Run(100);
+
+            Assert.Equal(GameConfig.ConfigErrorType.Err_invalid_gameconfig, GameConfig.Instance.errorType);
+            Assert.True(MessageBoxPanel.IsShowing());
+            Assert.Equal(launch.GetText("InitNet"), launch.updatePanel.lblTips.text);
+            Assert.False(LuaSystem.IsInit());
+        }
+        finally
+        {
+            config.ConfigFile = configFile;
+        }
+    }
+}
