@@ -70,4 +70,27 @@ public class BootTests
             config.ConfigFile = configFile;
         }
     }
+
+    [Fact]
+    public void PanelsOpenAndCloseAndTheMessageBoxHandsOnTheAnswer()
+    {
+        ResetPlayer();
+        Launcher.Program.BuildBootScene();
+        Assert.True(PlayerLoop.RunUntil(() => UIUtility.IsPanelShowing(UIUtility.DEFAULT_SCREEN, "LoginPanel") && !LoadingPanel.isLoading, 3000));
+
+        UIUtility.HidePanel(UIUtility.DEFAULT_SCREEN, "LoginPanel");
+        PlayerLoop.Step();
+        Assert.False(UIUtility.IsPanelShowing(UIUtility.DEFAULT_SCREEN, "LoginPanel"));
+        UIUtility.ShowPanel(UIUtility.DEFAULT_SCREEN, "LoginPanel");
+        Assert.True(PlayerLoop.RunUntil(() => UIUtility.IsPanelShowing(UIUtility.DEFAULT_SCREEN, "LoginPanel"), 300));
+
+        var answers = new List<MessageBoxResultTypes>();
+        MessageBoxPanel.Show("Leave?", "", MessageBoxButtonTypes.OKCancel, answer => answers.Add(answer));
+        PlayerLoop.Step();
+        Assert.True(MessageBoxPanel.IsShowing());
+        GameObject.Find("_UIRoot/ResidentScreen/MessageBoxPanel/Box/btnCancel").SendMessage("OnClick");
+        PlayerLoop.Step();
+        Assert.Equal(new[] { MessageBoxResultTypes.Cancel }, answers);
+        Assert.False(MessageBoxPanel.IsShowing());
+    }
 }

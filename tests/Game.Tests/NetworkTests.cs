@@ -48,32 +48,41 @@ public class NetworkTests : IDisposable
         return port;
     }
 
-    // the account's token from the login server, as the login panel asks for it
-    string LoginToken(string account)
+    // the login server's reply for the account, as the login panel asks for it
+    JsonElement LoginServer(string account)
     {
         using (var http = new HttpClient())
         {
             string reply = http.GetStringAsync(string.Format("http://127.0.0.1:{0}/login.php?uid={1}", httpPort, account)).Result;
-            return JsonDocument.Parse(reply).RootElement.GetProperty("token").GetString();
+            return JsonDocument.Parse(reply).RootElement;
         }
     }
 
-    // starts the game objects the network runs on and logs in over TCP; the log lines come back
-    List<string> LoginOverTcp(string account, string token)
+    // the objects the network runs on, and a Lua script that notes the messages handed to it
+    static GameObject StartGame()
     {
         PlayerLoop.Reset();
+        var game = new GameObject("game");
+        game.AddComponent<GameConfig>();
+        game.AddComponent<GameProcedure>();
+        game.AddComponent<HttpManager>();
+        game.AddComponent<NetManager>();
         string root = Path.Combine(Path.GetTempPath(), "lua-" + Guid.NewGuid().ToString("N")) + "/";
         Directory.CreateDirectory(root);
-        File.WriteAllText(root + "mainandroid.lua", "function OnLogout() end");
+        File.WriteAllText(root + "mainandroid.lua",
+            "handled = {} function OnLogout() end function ProcessHttpMsg(t) table.insert(handled, t) end function Handled() return table.concat(handled, ',') end");
         GameAssetConfig.assetLuaRoot = root;
+        return game;
+    }
+
+    // logs in over TCP through the Lua entry; the log lines come back
+    List<string> LoginOverTcp(string account, string token)
+    {
+        StartGame();
         GameClient.isLogin = false;
         GameClient.account.name = account;
         GameClient.token = token;
         Player.mainPlayer = new Player { idServer = 1 };
-        var net = new GameObject("net");
-        net.AddComponent<GameProcedure>();
-        net.AddComponent<HttpManager>();
-        net.AddComponent<NetManager>();
 
         var log = new List<string>();
         Action<string, LogType> listen = (text, type) => { lock (log) log.Add(text); };
@@ -96,10 +105,11 @@ public class NetworkTests : IDisposable
     public void TheBinaryLoginWithTheServersTokenLogsThePlayerIn()
     {
         string account = "player" + tcpPort;
-        LoginOverTcp(account, LoginToken(account));
+        JsonElement login = LoginServer(account);
+        LoginOverTcp(account, login.GetProperty("token").GetString());
 
         Assert.True(GameClient.isLogin);
-        Assert.True(GameProcedure.GetUserID() > 0);
+        Assert.Equal(login.GetProperty("account").GetProperty("pid").GetInt64(), GameProcedure.GetUserID());
         Assert.False(NetManager.Instance().IsClose());
     }
 
@@ -107,11 +117,41 @@ public class NetworkTests : IDisposable
     public void AWrongTokenTakesTheLoginFailPath()
     {
         string account = "player" + tcpPort;
-        LoginToken(account);
+        LoginServer(account);
         List<string> log = LoginOverTcp(account, "wrong");
 
         Assert.False(GameClient.isLogin);
         Assert.Contains("OnLoginFail:error_login_illegal,LOGIN_ILLEGAL", log);
         Assert.True(NetManager.Instance().IsClose());
+    }
+
+    [Fact]
+    public void TheApiLoginSetsTheSessionThatSignsTheNextRequest()
+    {
+        StartGame();
+        GameConfig.SetCurrentServer(new GameConfig.ServerConfigData { url = "127.0.0.1:" + httpPort });
+        HttpManager http = HttpManager.Instance();
+        http.strSessionID = string.Empty;
+        http.AddSendData("MsgType", "1");
+        http.AddSendData("Action", "1");
+        http.AddSendData("account", "player" + tcpPort);
+        http.SendMsg(false);
+        http.AddSendData("MsgType", "2");
+        http.AddSendData("Action", "5");
+        http.SendMsg(false);
+
+        PlayerLoop.realTime = true;
+        try
+        {
+            PlayerLoop.RunUntil(() => http.GetTobeSendCount() == 0 && !http.IsWaitReturn() && LuaSystem.Instance().CacheCall("Handled")[0].ToString() == "1,2", 300);
+        }
+        finally
+        {
+            PlayerLoop.realTime = false;
+        }
+
+        Assert.Equal(32, http.strSessionID.Length);
+        Assert.Equal(LoginServer("player" + tcpPort).GetProperty("account").GetProperty("pid").GetInt64(), http.idUser);
+        Assert.Equal("1,2", LuaSystem.Instance().CacheCall("Handled")[0]);
     }
 }
