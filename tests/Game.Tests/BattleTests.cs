@@ -97,29 +97,74 @@ public class BattleTests
         Assert.Null(hero.FindNearestEnemy(20));
     }
 
+    // the model's animator sends the hit event half way through the attack state
+    static SimpleAttackSpell Attack(GameUnit unit, float dmgBase, float dmgRatio)
+    {
+        Animator animator = unit.gameObject.AddComponent<Animator>();
+        var events = unit.gameObject.AddComponent<MecanimEventData>();
+        var hit = new MecanimEvent { functionName = "HitTarget", normalizedTime = 0.5f };
+        events.data = new[] { new MecanimEventDataEntry { stateNameHash = Animator.StringToHash("Base Layer.Spell0"), events = new[] { hit } } };
+        var emitter = unit.gameObject.AddComponent<MecanimEventEmitterWithData>();
+        emitter.animator = animator;
+        emitter.data = events;
+        SimpleAttackSpell attack = unit.gameObject.AddComponent<SimpleAttackSpell>();
+        attack.dmgBase = dmgBase;
+        attack.dmgRatio = dmgRatio;
+        return attack;
+    }
+
     [Fact]
     public void CastSpellHitsItsTargetOnTheAnimationsHitEvent()
     {
         Boot();
         Warrior hero = Unit<Warrior>("hero", CombatUnitTeams.MainPlayer, Vector3.zero, 100, 30);
         Creature wolf = Unit<Creature>("wolf", CombatUnitTeams.Creature, new Vector3(1.5f, 0, 0), 100, 5);
-        // the model's animator sends the hit event half way through the attack state
-        Animator animator = hero.gameObject.AddComponent<Animator>();
-        var events = hero.gameObject.AddComponent<MecanimEventData>();
-        var hit = new MecanimEvent { functionName = "HitTarget", normalizedTime = 0.5f };
-        events.data = new[] { new MecanimEventDataEntry { stateNameHash = Animator.StringToHash("Base Layer.Spell0"), events = new[] { hit } } };
-        var emitter = hero.gameObject.AddComponent<MecanimEventEmitterWithData>();
-        emitter.animator = animator;
-        emitter.data = events;
-        SimpleAttackSpell attack = hero.gameObject.AddComponent<SimpleAttackSpell>();
-        attack.dmgBase = 10f;
-        attack.dmgRatio = 2f;
+        Attack(hero, 10f, 2f);
         PlayerLoop.Step();
 
         Assert.True(hero.Cast(0, wolf));
         Assert.True(PlayerLoop.RunUntil(() => wolf.hp < 100, 60));
         Assert.Equal(30f, wolf.hp);
         Assert.True(hero.isSpellProcessing);
+    }
+
+    [Fact]
+    public void SleepStunsTheUnitUntilItsTimeRunsOut()
+    {
+        Boot();
+        Warrior hero = Unit<Warrior>("hero", CombatUnitTeams.MainPlayer, Vector3.zero, 100, 30);
+        Creature wolf = Unit<Creature>("wolf", CombatUnitTeams.Creature, new Vector3(2, 0, 0), 100, 5);
+        PlayerLoop.Step();
+
+        SleepBuff sleep = wolf.AddBuff<SleepBuff>(hero);
+        sleep.Init(1f);
+        Assert.True(wolf.stun);
+        PlayerLoop.Run(15);
+        Assert.True(wolf.stun);
+
+        Assert.True(PlayerLoop.RunUntil(() => !wolf.stun, 30));
+        Assert.True(sleep.expired);
+    }
+
+    [Fact]
+    public void CreatureAIWalksToItsTargetAndAttacksIt()
+    {
+        Boot();
+        Warrior hero = Unit<Warrior>("hero", CombatUnitTeams.MainPlayer, Vector3.zero, 100, 30);
+        Creature wolf = Unit<Creature>("wolf", CombatUnitTeams.Creature, new Vector3(5.05f, 0, 0), 100, 10);
+        FightMgr.Instance.activeWarrior = hero;
+        FightMgr.pause = false;
+        Attack(wolf, 5f, 1f);
+        // the stand-in animator has no root motion to close the last steps: a stride of 0.2 stops it inside the hit range
+        var ai = wolf.gameObject.AddComponent<NormalCreatureAI>();
+        ai.ChaseRate = 100;
+        ai.moveSpeed = 6f;
+        PlayerLoop.Step();
+
+        Assert.True(PlayerLoop.RunUntil(() => wolf.transform.position.x < 4f, 200));
+        Assert.Equal(100f, hero.hp);
+        Assert.True(PlayerLoop.RunUntil(() => hero.hp < 100, 300));
+        Assert.Equal(85f, hero.hp);
     }
 
     const string Main = @"

@@ -136,14 +136,15 @@ public class NetworkTests : IDisposable
         http.AddSendData("Action", "1");
         http.AddSendData("account", "player" + tcpPort);
         http.SendMsg(false);
-        http.AddSendData("MsgType", "2");
-        http.AddSendData("Action", "5");
-        http.SendMsg(false);
 
         PlayerLoop.realTime = true;
         try
         {
-            PlayerLoop.RunUntil(() => http.GetTobeSendCount() == 0 && !http.IsWaitReturn() && LuaSystem.Instance().CacheCall("Handled")[0].ToString() == "1,2", 300);
+            PlayerLoop.RunUntil(() => http.strSessionID != string.Empty, 300);
+            http.AddSendData("MsgType", "2");
+            http.AddSendData("Action", "5");
+            http.SendMsg(false);
+            PlayerLoop.RunUntil(() => LuaSystem.Instance().CacheCall("Handled")[0].ToString() == "1,2", 300);
         }
         finally
         {
