@@ -72,7 +72,7 @@ public class BootTests
     }
 
     [Fact]
-    public void PanelsOpenAndCloseAndTheMessageBoxHandsOnTheAnswer()
+    public void PanelsOpenAndCloseAndTheMessageBoxAndAlertHandOnTheAnswer()
     {
         ResetPlayer();
         Launcher.Program.BuildBootScene();
@@ -92,5 +92,13 @@ public class BootTests
         PlayerLoop.Step();
         Assert.Equal(new[] { MessageBoxResultTypes.Cancel }, answers);
         Assert.False(MessageBoxPanel.IsShowing());
+
+        int chosen = -1;
+        new GameObject("alert").AddComponent<MessageCounter>().StartCoroutine(GameLaunch.ShowMobileAlert(c => chosen = c, "", "Retry?", "OK", "Cancel"));
+        PlayerLoop.Run(3);
+        Assert.Equal(-1, chosen);
+        GameObject.Find("_UIRoot/ResidentScreen/MessageBoxPanel/Box/btnOK").SendMessage("OnClick");
+        Assert.True(PlayerLoop.RunUntil(() => chosen != -1, 10));
+        Assert.Equal(1, chosen);
     }
 }
