@@ -10,18 +10,11 @@ namespace UnityEngine
 
     public static class Application
     {
-        internal static int s_LoadedLevel;
-        internal static string s_LoadedLevelName = "";
         static string s_DataPath;
 
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static int loadedLevel { get { return s_LoadedLevel; } }
-        public static string loadedLevelName { get { return s_LoadedLevelName; } }
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static bool quitRequested { get; private set; }
 
         // the project's Assets folder: UNITY_DATA_PATH, or the nearest Assets folder above the program
@@ -48,19 +41,15 @@ namespace UnityEngine
                 return path;
             }
         }
-        public static string temporaryCachePath { get { return Path.Combine(Path.GetTempPath(), "GameClient"); } }
 
         public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
 
-        public static void LoadLevel(string name) { PlayerLoop.LoadScene(0, name); }
-        public static void LoadLevel(int index) { PlayerLoop.LoadScene(index, index.ToString()); }
-        public static AsyncOperation LoadLevelAsync(string name) { return LoadAsync(0, name); }
-        public static AsyncOperation LoadLevelAsync(int index) { return LoadAsync(index, index.ToString()); }
-        static AsyncOperation LoadAsync(int index, string name)
+        public static AsyncOperation LoadLevelAsync(int index) { return LoadLevelAsync(index.ToString()); }
+        public static AsyncOperation LoadLevelAsync(string name)
         {
             var op = new AsyncOperation();
-            PlayerLoop.NextFrame(() => { PlayerLoop.LoadScene(index, name); op.m_Done = true; });
+            PlayerLoop.NextFrame(() => { PlayerLoop.LoadScene(); op.m_Done = true; });
             return op;
         }
     }

@@ -34,7 +34,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public bool isStatic { get; set; }
         public bool activeSelf { get { return m_ActiveSelf; } }
         public bool activeInHierarchy
         {
@@ -77,7 +76,7 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return m_Components.FirstOrDefault(c => !c.m_Destroyed && type.IsInstanceOfType(c)); }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(string type) { return m_Components.FirstOrDefault(c => !c.m_Destroyed && c.GetType().Name == type); }
-        public Component[] GetComponents(Type type)
+        internal Component[] GetComponents(Type type)
         {
             Component[] found = m_Components.Where(c => !c.m_Destroyed && type.IsInstanceOfType(c)).ToArray();
             var typed = (Component[])Array.CreateInstance(type.IsSubclassOf(typeof(Component)) ? type : typeof(Component), found.Length);
@@ -104,12 +103,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
         public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            foreach (Transform t in m_Transform.FindInChildren(typeof(Transform), false).Cast<Transform>()) received |= PlayerLoop.Send(t.gameObject, methodName, parameter);
-            if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
 
         // name or path ("a/b/c") of an active object of the scene
         public static GameObject Find(string name)
@@ -135,7 +128,6 @@ namespace UnityEngine
             return PlayerLoop.AllSceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
         }
         public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
         internal override void DestroyNow() { PlayerLoop.DestroyGameObject(this); }
 

@@ -211,7 +211,6 @@ namespace UnityEngine
         {
             object w = r.wait;
             if (w is WaitForEndOfFrame) return phase == 2;
-            if (w is WaitForFixedUpdate) return phase == 0;
             if (phase != 1) return false;
             if (w is WaitForSeconds) return Time.time >= r.until;
             if (w is Coroutine c) return c.m_Done;
@@ -307,15 +306,12 @@ namespace UnityEngine
         }
 
         // Application.LoadLevel: every object not kept by DontDestroyOnLoad goes, then OnLevelWasLoaded
-        internal static void LoadScene(int index, string name)
+        internal static void LoadScene()
         {
             foreach (GameObject root in Roots())
                 if (!root.m_DontDestroyOnLoad) DestroyGameObject(root);
-            Application.s_LoadedLevel = index;
-            Application.s_LoadedLevelName = name;
-            Time.s_LevelLoadTime = Time.time;
             foreach (GameObject go in AllSceneObjects())
-                foreach (MonoBehaviour b in Behaviours(go)) if (go.activeInHierarchy) Call(b, "OnLevelWasLoaded", index, true);
+                foreach (MonoBehaviour b in Behaviours(go)) if (go.activeInHierarchy) Call(b, "OnLevelWasLoaded", 0, true);
         }
 
         // leaves an empty scene at time zero

@@ -7,8 +7,6 @@ namespace UnityEngine
     {
         static readonly Stopwatch s_Clock = Stopwatch.StartNew();
         static float s_Time, s_Unscaled, s_Delta, s_UnscaledDelta;
-        static int s_Frame;
-        internal static float s_LevelLoadTime;
 
         public static float timeScale { get; set; } = 1f;
         public static float time { get { return s_Time; } }
@@ -17,14 +15,10 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get { return s_UnscaledDelta; } }
         public static float smoothDeltaTime { get { return s_Delta; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime { get { return s_Time; } }
-        public static int frameCount { get { return s_Frame; } }
-        public static float timeSinceLevelLoad { get { return s_Time - s_LevelLoadTime; } }
         public static float realtimeSinceStartup { get { return (float)s_Clock.Elapsed.TotalSeconds; } }
 
         internal static void Advance(float frame)
         {
-            s_Frame++;
             s_UnscaledDelta = frame;
             s_Delta = frame * timeScale;
             s_Unscaled += frame;
@@ -32,8 +26,7 @@ namespace UnityEngine
         }
         internal static void Reset()
         {
-            s_Time = s_Unscaled = s_Delta = s_UnscaledDelta = s_LevelLoadTime = 0f;
-            s_Frame = 0;
+            s_Time = s_Unscaled = s_Delta = s_UnscaledDelta = 0f;
             timeScale = 1f;
         }
     }
