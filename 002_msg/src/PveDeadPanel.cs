@@ -73,7 +73,7 @@ public class PveDeadPanel : PanelLogic
     {
         string message = GameLocalization.GetValue("ui_stage_restart");
         string title = string.Empty;
-        MessageBoxButtonTypes buttonType = MessageBoxButtonTypes.OKCancel;
+        MessageBoxButtonTypes buttonType = MessageBoxButtonTypes.YesNo;
 
         if (_handleRestart == null)
         {
@@ -95,7 +95,7 @@ public class PveDeadPanel : PanelLogic
     {
         string message = GameLocalization.GetValue("ui_stage_abort");
         string title = string.Empty;
-        MessageBoxButtonTypes buttonType = MessageBoxButtonTypes.OKCancel;
+        MessageBoxButtonTypes buttonType = MessageBoxButtonTypes.YesNo;
 
         if (_handleAbort == null)
         {
