@@ -5,6 +5,10 @@
  * 0 success, 1 full, 2 illegal; a second login of an account sends the first connection CLASH.
  * Ping (type 19, action 2) comes back as it is. Chat (type 10) goes, with the sender's pid put in
  * its target field, to the whisper partner and the sender, or to every player on a channel.
+ * Walk (3) and skill (15) go to the other players of the sender's scene, which a walk change-scene
+ * (action 4, entry at byte 14) sets; PK (18) and GvE (16) go to the whole scene, the sender too,
+ * with the sender's pid put after the action. A world boss (20) or world battle (21) request comes
+ * back to the sender as taken: the fight begins, the hold switch is set. Lua data gets no answer.
  */
 using System;
 using System.Collections.Generic;
@@ -18,8 +22,8 @@ namespace GameServer
 {
     public class TcpServer
     {
-        const ushort TYPE_LOGIN = 1, TYPE_CHAT = 10, TYPE_KEEPLIFE = 19;
-        const ushort LOGIN_LOGIN = 1, LOGIN_RELOGIN = 2, LOGIN_CLASH = 11, KEEPLIFE_PING = 2, CHAT_PRIVATE = 2;
+        const ushort TYPE_LOGIN = 1, TYPE_WALK = 3, TYPE_CHAT = 10, TYPE_SKILL = 15, TYPE_GVE = 16, TYPE_PK = 18, TYPE_KEEPLIFE = 19, TYPE_WBOSS = 20, TYPE_WBATTLE = 21;
+        const ushort LOGIN_LOGIN = 1, LOGIN_RELOGIN = 2, LOGIN_CLASH = 11, KEEPLIFE_PING = 2, CHAT_PRIVATE = 2, WALK_CHANGE_SCENE = 4;
         const byte LOGIN_SUCCESS = 0, LOGIN_FULL = 1, LOGIN_ILLEGAL = 2;
 
         class Session
@@ -27,6 +31,7 @@ namespace GameServer
             public NetworkStream stream;
             public string account;
             public long pid;
+            public int scene;
         }
 
         readonly TcpListener listener;
@@ -99,6 +104,34 @@ namespace GameServer
                         Send(player, frame);
                 }
             }
+            else if (session.account != null && (type == TYPE_WALK || type == TYPE_SKILL || type == TYPE_GVE || type == TYPE_PK))
+            {
+                Relay(session, type, action, frame);
+            }
+            else if (session.account != null && (type == TYPE_WBOSS || type == TYPE_WBATTLE))
+            {
+                Send(session, frame);
+            }
+        }
+
+        // a scene's move or fight step: the others of the scene see it, and both sides of a PK or GvE
+        void Relay(Session session, ushort type, ushort action, byte[] frame)
+        {
+            bool toSender = type == TYPE_PK || type == TYPE_GVE;
+            if (toSender)
+            {
+                byte[] body = new byte[Math.Max(8, frame.Length - 6)];
+                Array.Copy(frame, 6, body, 0, frame.Length - 6);
+                BitConverter.GetBytes(session.pid).CopyTo(body, 0);
+                frame = Frame(type, action, body);
+            }
+            foreach (Session player in Players())
+            {
+                if (player.scene == session.scene && (player != session || toSender))
+                    Send(player, frame);
+            }
+            if (type == TYPE_WALK && action == WALK_CHANGE_SCENE && frame.Length >= 18)
+                session.scene = BitConverter.ToInt32(frame, 14);
         }
 
         void Login(Session session, string account, string verify)

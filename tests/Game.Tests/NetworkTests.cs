@@ -126,6 +126,34 @@ public class NetworkTests : IDisposable
     }
 
     [Fact]
+    public void AChatMessageComesBackThroughTheServerToTheChannel()
+    {
+        string account = "player" + tcpPort;
+        JsonElement login = LoginServer(account);
+        LoginOverTcp(account, login.GetProperty("token").GetString());
+        // the main player as the login server's account gives it, as PlayerUtility.CreatePlayer sets it up
+        GameClient.pid = Player.mainPlayer.pid = login.GetProperty("account").GetProperty("pid").GetInt32();
+        ChatClient.instance.SetupChat();
+        ChatClientMessage message = ChatClientMessage.createTextMessage();
+        message.text.text = "hello";
+        ChatClient.instance.SendChatMessage(ChatReceiver.create(ChatChannelType.World), message);
+        Assert.Equal(ChatClientMessage.Status.Sending, message.status);
+
+        PlayerLoop.realTime = true;
+        try
+        {
+            PlayerLoop.RunUntil(() => message.status == ChatClientMessage.Status.Sended, 300);
+        }
+        finally
+        {
+            PlayerLoop.realTime = false;
+        }
+
+        Assert.Equal(ChatClientMessage.Status.Sended, message.status);
+        Assert.Same(message, Assert.Single(ChatClient.instance.GetChannelMessages(ChatChannelType.World).Values));
+    }
+
+    [Fact]
     public void TheApiLoginSetsTheSessionThatSignsTheNextRequest()
     {
         StartGame();
