@@ -63,7 +63,9 @@ namespace Launcher
             launch.SystemPrefab = (GameObject)Resources.Load("Boot/SystemPrefab", typeof(GameObject));
             launch.UIRootPrefab = (GameObject)Resources.Load("Boot/UIRootPrefab", typeof(GameObject));
             launch.SharedData = "Assets/Resources/Boot/SharedData.prefab";
-            launch.DataSets = new string[] { "Assets/Resources/DataSets/SceneTemplateData.prefab" };
+            launch.DataSets = new string[] { "Assets/Resources/DataSets/SceneTemplateData.prefab", "Assets/Resources/DataSets/AvatarTemplateData.prefab",
+                "Assets/Resources/DataSets/CreatureTemplateData.prefab", "Assets/Resources/DataSets/CreatureCombatPropTemplateData.prefab",
+                "Assets/Resources/DataSets/WarriorCardTemplateData.prefab" };
             launch.txtErrorMessage = (TextAsset)Resources.Load("Boot/ErrorMessage", typeof(TextAsset));
             launch.txtMessage = (TextAsset)Resources.Load("Boot/Message", typeof(TextAsset));
             go.SetActive(true);

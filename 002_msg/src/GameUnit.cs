@@ -460,6 +460,14 @@ public class GameUnit : MonoBehaviour
         {
             SetMovementType(MovementTypes.Normal);
         }
+        // the model's animation events reach the unit, as AvatarLoader hooks them for a unit it is given
+        MecanimEventEmitterWithData emitter = animator == null ? null : animator.GetComponent<MecanimEventEmitterWithData>();
+        if (emitter != null && emitter.callForUnit == null)
+        {
+            emitter.bNotForUnitTarget = false;
+            emitter.callForUnit = CheckUnitMessage;
+            eventEmitter = emitter;
+        }
         CreateHud();
     }
 

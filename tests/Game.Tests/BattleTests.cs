@@ -258,4 +258,37 @@ function Result(name) return results[name] end
         Assert.True(FightMgr.pause);
         Assert.Null(lua.CacheCall("Result", "win")[0]);
     }
+
+    // the stage as the game's Lua enters it after login: the team, then LuaHelp.EnterStage; the stage scene's
+    // logic prefab spawns the hero and the wave's wolf, and auto fight lets the hero kill it
+    [Fact]
+    public void AStageEnteredFromLuaSpawnsTheTeamAndTheWaveAndEndsWithTheWinHook()
+    {
+        string persistent = Path.Combine(Path.GetTempPath(), "GameBattleTests");
+        if (Directory.Exists(persistent))
+            Directory.Delete(persistent, true);
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistent);
+        PlayerLoop.Reset();
+        Launcher.Program.BuildBootScene();
+        Assert.True(PlayerLoop.RunUntil(() => UIUtility.IsPanelShowing(UIUtility.DEFAULT_SCREEN, "LoginPanel") && !LoadingPanel.isLoading, 3000));
+        Player.mainPlayer = new Player { pid = 1 };
+        LuaHelp.SetFightPlayers("{\"leaderid\":1,\"_FightPlayers\":[{\"pid\":1,\"_warriors\":[{\"entry\":1}]," +
+            "\"_warriorsproperty\":[{\"HP\":500,\"Damage\":40,\"CritDmg\":1500}]}]}");
+
+        LuaHelp.EnterStage(101, 0, "");
+        Creature wolf = null;
+        Assert.True(PlayerLoop.RunUntil(() => FightMgr.Instance.activeWarrior != null && (wolf = UnityEngine.Object.FindObjectOfType<Creature>()) != null, 600));
+        Warrior hero = FightMgr.Instance.activeWarrior;
+        Assert.Equal(500f, hero.hp);
+        Assert.Equal(60f, wolf.hp);
+        LuaHelp.SetAutoFight(true);
+
+        LuaInterface.LuaTable result = LuaSystem.GetTable("BattleResult");
+        Assert.True(PlayerLoop.RunUntil(() => result["win"] != null, 3000));
+        Assert.True(wolf.isDead);
+        Assert.False(hero.isDead);
+        Assert.True(LevelStage.current.missionComplete);
+        Assert.Equal(101.0, Convert.ToDouble(result["finished"]));
+        Assert.Null(result["lose"]);
+    }
 }
