@@ -8,11 +8,13 @@
  * Walk (3) and skill (15) go to the other players of the sender's scene, which a walk change-scene
  * (action 4, entry at byte 14) sets; PK (18) and GvE (16) go to the whole scene, the sender too,
  * with the sender's pid put after the action. A world boss (20) or world battle (21) request comes
- * back to the sender as taken: the fight begins, the hold switch is set. Lua data gets no answer.
+ * back to the sender as taken: the fight begins, the hold switch is set. Lua data (14) comes back
+ * to its sender as the gateway's reply to Lua (action 11): its content gzip'd after a u16 length.
  */
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -22,8 +24,8 @@ namespace GameServer
 {
     public class TcpServer
     {
-        const ushort TYPE_LOGIN = 1, TYPE_WALK = 3, TYPE_CHAT = 10, TYPE_SKILL = 15, TYPE_GVE = 16, TYPE_PK = 18, TYPE_KEEPLIFE = 19, TYPE_WBOSS = 20, TYPE_WBATTLE = 21;
-        const ushort LOGIN_LOGIN = 1, LOGIN_RELOGIN = 2, LOGIN_CLASH = 11, KEEPLIFE_PING = 2, CHAT_PRIVATE = 2, WALK_CHANGE_SCENE = 4;
+        const ushort TYPE_LOGIN = 1, TYPE_WALK = 3, TYPE_CHAT = 10, TYPE_SKILL = 15, TYPE_GVE = 16, TYPE_PK = 18, TYPE_KEEPLIFE = 19, TYPE_WBOSS = 20, TYPE_WBATTLE = 21, TYPE_LUA = 14;
+        const ushort LOGIN_LOGIN = 1, LOGIN_RELOGIN = 2, LOGIN_CLASH = 11, KEEPLIFE_PING = 2, CHAT_PRIVATE = 2, WALK_CHANGE_SCENE = 4, LUA_TCPJSON = 11;
         const byte LOGIN_SUCCESS = 0, LOGIN_FULL = 1, LOGIN_ILLEGAL = 2;
 
         class Session
@@ -112,6 +114,15 @@ namespace GameServer
             {
                 Send(session, frame);
             }
+            else if (type == TYPE_LUA && frame.Length >= 8)
+            {
+                int len = Math.Min(BitConverter.ToUInt16(frame, 6), frame.Length - 8);
+                byte[] content = Gzip(frame, 8, len);
+                byte[] body = new byte[2 + content.Length];
+                BitConverter.GetBytes((ushort)content.Length).CopyTo(body, 0);
+                content.CopyTo(body, 2);
+                Send(session, Frame(TYPE_LUA, LUA_TCPJSON, body));
+            }
         }
 
         // a scene's move or fight step: the others of the scene see it, and both sides of a PK or GvE
@@ -181,6 +192,16 @@ namespace GameServer
         {
             int end = Array.IndexOf(frame, (byte)0, offset, len);
             return Encoding.UTF8.GetString(frame, offset, (end < 0 ? offset + len : end) - offset);
+        }
+
+        public static byte[] Gzip(byte[] data, int offset, int len)
+        {
+            MemoryStream zipped = new MemoryStream();
+            using (GZipStream gzip = new GZipStream(zipped, CompressionLevel.Optimal))
+            {
+                gzip.Write(data, offset, len);
+            }
+            return zipped.ToArray();
         }
 
         static byte[] Frame(ushort type, ushort action, byte[] body)

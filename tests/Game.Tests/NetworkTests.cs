@@ -70,7 +70,7 @@ public class NetworkTests : IDisposable
         string root = Path.Combine(Path.GetTempPath(), "lua-" + Guid.NewGuid().ToString("N")) + "/";
         Directory.CreateDirectory(root);
         File.WriteAllText(root + "mainandroid.lua",
-            "handled = {} function OnLogout() end function ProcessHttpMsg(t) table.insert(handled, t) end function Handled() return table.concat(handled, ',') end");
+            "handled = {} function OnLogout() end function ProcessHttpMsg(t) table.insert(handled, t) end function ProcessTcpJsonMsg(t) table.insert(handled, t) end function Handled() return table.concat(handled, ',') end");
         GameAssetConfig.assetLuaRoot = root;
         return game;
     }
@@ -151,6 +151,26 @@ public class NetworkTests : IDisposable
 
         Assert.Equal(ChatClientMessage.Status.Sended, message.status);
         Assert.Same(message, Assert.Single(ChatClient.instance.GetChannelMessages(ChatChannelType.World).Values));
+    }
+
+    [Fact]
+    public void LuaDataSentToTheServerComesBackToLua()
+    {
+        string account = "player" + tcpPort;
+        LoginOverTcp(account, LoginServer(account).GetProperty("token").GetString());
+        LuaHelp.SendToCPP("{\"MsgType\":7}");
+
+        PlayerLoop.realTime = true;
+        try
+        {
+            PlayerLoop.RunUntil(() => LuaSystem.Instance().CacheCall("Handled")[0].ToString() != "", 300);
+        }
+        finally
+        {
+            PlayerLoop.realTime = false;
+        }
+
+        Assert.Equal("{\"MsgType\":7}", LuaSystem.Instance().CacheCall("Handled")[0]);
     }
 
     [Fact]
