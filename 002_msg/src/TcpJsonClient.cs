@@ -166,7 +166,7 @@ public class TcpJsonClient : MonoBehaviour
 
         if (null != thread)
         {
-            thread.Abort();
+            thread = null;
         }
     }
 
@@ -249,6 +249,11 @@ public class TcpJsonClient : MonoBehaviour
 
     private void OnRecievedData(IAsyncResult ar)
     {
+        if (IsClose())
+        {
+            return;
+        }
+
         try
         {
             int bytesRead = m_sock.EndReceive(ar);
@@ -396,7 +401,7 @@ public class TcpJsonClient : MonoBehaviour
 
         while (true)
         {
-            if (tcpClient.m_needExit)
+            if (tcpClient.m_needExit || tcpClient.thread != Thread.CurrentThread)
             {
                 break;
             }

@@ -10,6 +10,9 @@
  * with the sender's pid put after the action. A world boss (20) or world battle (21) request comes
  * back to the sender as taken: the fight begins, the hold switch is set. Lua data (14) comes back
  * to its sender as the gateway's reply to Lua (action 11): its content gzip'd after a u16 length.
+ * The JSON gateway shares the port: a connection whose first two bytes read as a size of 8 KB or
+ * more (JSON text) sends URL-escaped JSON messages ending with "\www"; each comes back gzip'd and
+ * ending with "\www", but the {"MsgType":1000} ping, which gets no answer.
  */
 using System;
 using System.Collections.Generic;
@@ -18,7 +21,9 @@ using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.Json.Nodes;
 using System.Threading.Tasks;
+using System.Web;
 
 namespace GameServer
 {
@@ -26,6 +31,8 @@ namespace GameServer
     {
         const ushort TYPE_LOGIN = 1, TYPE_WALK = 3, TYPE_CHAT = 10, TYPE_SKILL = 15, TYPE_GVE = 16, TYPE_PK = 18, TYPE_KEEPLIFE = 19, TYPE_WBOSS = 20, TYPE_WBATTLE = 21, TYPE_LUA = 14;
         const ushort LOGIN_LOGIN = 1, LOGIN_RELOGIN = 2, LOGIN_CLASH = 11, KEEPLIFE_PING = 2, CHAT_PRIVATE = 2, WALK_CHANGE_SCENE = 4, LUA_TCPJSON = 11;
+        const int JSON_SIZE = 8192, JSON_PING = 1000;
+        const string JSON_END = "\\www";
         const byte LOGIN_SUCCESS = 0, LOGIN_FULL = 1, LOGIN_ILLEGAL = 2;
 
         class Session
@@ -66,6 +73,11 @@ namespace GameServer
                 {
                     await session.stream.ReadExactlyAsync(size, 0, 2);
                     int len = BitConverter.ToUInt16(size, 0);
+                    if (len >= JSON_SIZE)
+                    {
+                        await ServeJson(session, size);
+                        break;
+                    }
                     if (len < 6)
                         break;
                     byte[] frame = new byte[len];
@@ -82,6 +94,33 @@ namespace GameServer
                 players.Remove(session);
             }
             client.Close();
+        }
+
+        // the JSON gateway: the text read so far begins with the first bytes
+        async Task ServeJson(Session session, byte[] first)
+        {
+            List<byte> text = new List<byte>(first);
+            byte[] chunk = new byte[4096];
+            int read;
+            while ((read = await session.stream.ReadAsync(chunk, 0, chunk.Length)) > 0)
+            {
+                text.AddRange(new ArraySegment<byte>(chunk, 0, read));
+                string all = Encoding.UTF8.GetString(text.ToArray());
+                int end;
+                while ((end = all.IndexOf(JSON_END)) >= 0)
+                {
+                    string message = HttpUtility.UrlDecode(all.Substring(0, end));
+                    all = all.Substring(end + JSON_END.Length);
+                    JsonNode json = JsonNode.Parse(message);
+                    if ((int)json["MsgType"] == JSON_PING)
+                        continue;
+                    byte[] reply = Encoding.UTF8.GetBytes(message);
+                    List<byte> zipped = new List<byte>(Gzip(reply, 0, reply.Length));
+                    zipped.AddRange(Encoding.UTF8.GetBytes(JSON_END));
+                    Send(session, zipped.ToArray());
+                }
+                text = new List<byte>(Encoding.UTF8.GetBytes(all));
+            }
         }
 
         void Handle(Session session, byte[] frame)

@@ -59,11 +59,11 @@ public class NetworkTests : IDisposable
     }
 
     // the objects the network runs on, and a Lua script that notes the messages handed to it
-    static GameObject StartGame()
+    static GameObject StartGame(GameConfig.GameType gameType = GameConfig.GameType.CJYX_2)
     {
         PlayerLoop.Reset();
         var game = new GameObject("game");
-        game.AddComponent<GameConfig>();
+        game.AddComponent<GameConfig>().gameType = gameType;
         game.AddComponent<GameProcedure>();
         game.AddComponent<HttpManager>();
         game.AddComponent<NetManager>();
@@ -72,6 +72,7 @@ public class NetworkTests : IDisposable
         File.WriteAllText(root + "mainandroid.lua",
             "handled = {} function OnLogout() end function ProcessHttpMsg(t) table.insert(handled, t) end function ProcessTcpJsonMsg(t) table.insert(handled, t) end function Handled() return table.concat(handled, ',') end");
         GameAssetConfig.assetLuaRoot = root;
+        PlayerLoop.Step();
         return game;
     }
 
@@ -87,18 +88,24 @@ public class NetworkTests : IDisposable
         var log = new List<string>();
         Action<string, LogType> listen = (text, type) => { lock (log) log.Add(text); };
         Debug.logged += listen;
+        LuaHelp.ConnectTcp("127.0.0.1", tcpPort);
+        RunInRealTime(() => GameClient.isLogin || log.Exists(l => l.StartsWith("OnLoginFail")));
+        Debug.logged -= listen;
+        return log;
+    }
+
+    // frames in real time, as the network's threads answer, until done
+    static void RunInRealTime(Func<bool> done)
+    {
         PlayerLoop.realTime = true;
         try
         {
-            LuaHelp.ConnectTcp("127.0.0.1", tcpPort);
-            PlayerLoop.RunUntil(() => GameClient.isLogin || log.Exists(l => l.StartsWith("OnLoginFail")), 300);
+            PlayerLoop.RunUntil(done, 300);
         }
         finally
         {
             PlayerLoop.realTime = false;
-            Debug.logged -= listen;
         }
-        return log;
     }
 
     [Fact]
@@ -139,15 +146,7 @@ public class NetworkTests : IDisposable
         ChatClient.instance.SendChatMessage(ChatReceiver.create(ChatChannelType.World), message);
         Assert.Equal(ChatClientMessage.Status.Sending, message.status);
 
-        PlayerLoop.realTime = true;
-        try
-        {
-            PlayerLoop.RunUntil(() => message.status == ChatClientMessage.Status.Sended, 300);
-        }
-        finally
-        {
-            PlayerLoop.realTime = false;
-        }
+        RunInRealTime(() => message.status == ChatClientMessage.Status.Sended);
 
         Assert.Equal(ChatClientMessage.Status.Sended, message.status);
         Assert.Same(message, Assert.Single(ChatClient.instance.GetChannelMessages(ChatChannelType.World).Values));
@@ -160,15 +159,38 @@ public class NetworkTests : IDisposable
         LoginOverTcp(account, LoginServer(account).GetProperty("token").GetString());
         LuaHelp.SendToCPP("{\"MsgType\":7}");
 
-        PlayerLoop.realTime = true;
-        try
-        {
-            PlayerLoop.RunUntil(() => LuaSystem.Instance().CacheCall("Handled")[0].ToString() != "", 300);
-        }
-        finally
-        {
-            PlayerLoop.realTime = false;
-        }
+        RunInRealTime(() => LuaSystem.Instance().CacheCall("Handled")[0].ToString() != "");
+
+        Assert.Equal("{\"MsgType\":7}", LuaSystem.Instance().CacheCall("Handled")[0]);
+    }
+
+    [Fact]
+    public void InJsonModeLuasFirstMessageConnectsAndItsReplyLogsIn()
+    {
+        StartGame(GameConfig.GameType.HANGHAI);
+        GameConfig.SetCurrentServer(new GameConfig.ServerConfigData { url = "127.0.0.1:" + tcpPort });
+        GameClient.isLogin = false;
+        LuaHelp.SendTcpJsonMsg("{\"MsgType\":7}");
+
+        RunInRealTime(() => LuaSystem.Instance().CacheCall("Handled")[0].ToString() != "");
+
+        Assert.True(GameClient.isLogin);
+        Assert.Equal("{\"MsgType\":7}", LuaSystem.Instance().CacheCall("Handled")[0]);
+    }
+
+    [Fact]
+    public void TheJsonGatewaysGzipdReplyReachesLua()
+    {
+        StartGame();
+        GameConfig.SetCurrentServer(new GameConfig.ServerConfigData { url = "127.0.0.1:" + tcpPort });
+        LuaHelp.AddTcpJsonClient();
+
+        RunInRealTime(() => TcpJsonClient.Instance != null && TcpJsonClient.Instance.isConnect);
+        // a second add reconnects the client it finds
+        LuaHelp.AddTcpJsonClient();
+        RunInRealTime(() => TcpJsonClient.Instance.isConnect);
+        TcpJsonClient.SendMsg("{\"MsgType\":7}");
+        RunInRealTime(() => LuaSystem.Instance().CacheCall("Handled")[0].ToString() != "");
 
         Assert.Equal("{\"MsgType\":7}", LuaSystem.Instance().CacheCall("Handled")[0]);
     }
@@ -185,19 +207,11 @@ public class NetworkTests : IDisposable
         http.AddSendData("account", "player" + tcpPort);
         http.SendMsg(false);
 
-        PlayerLoop.realTime = true;
-        try
-        {
-            PlayerLoop.RunUntil(() => http.strSessionID != string.Empty, 300);
-            http.AddSendData("MsgType", "2");
-            http.AddSendData("Action", "5");
-            http.SendMsg(false);
-            PlayerLoop.RunUntil(() => LuaSystem.Instance().CacheCall("Handled")[0].ToString() == "1,2", 300);
-        }
-        finally
-        {
-            PlayerLoop.realTime = false;
-        }
+        RunInRealTime(() => http.strSessionID != string.Empty);
+        http.AddSendData("MsgType", "2");
+        http.AddSendData("Action", "5");
+        http.SendMsg(false);
+        RunInRealTime(() => LuaSystem.Instance().CacheCall("Handled")[0].ToString() == "1,2");
 
         Assert.Equal(32, http.strSessionID.Length);
         Assert.Equal(LoginServer("player" + tcpPort).GetProperty("account").GetProperty("pid").GetInt64(), http.idUser);

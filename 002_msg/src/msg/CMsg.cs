@@ -1,7 +1,7 @@
 /*
  * The buffer of one binary message. Sending: ConvertStruct lays a packed struct out in the buffer
  * as Marshal does, [u16 size][u16 type][u16 action] first; the size to send is the one the head
- * declares, and NetManager.SendMsg takes it when none was set. Receiving: Create copies the bytes
+ * declares. Receiving: Create copies the bytes
  * NetManager cut off the stream, and the Parse methods read them in order from the first byte on,
  * little-endian as BitConverter gives. Reading past the end gives 0 or an empty string.
  */
@@ -87,7 +87,7 @@ namespace msg
             {
                 Marshal.FreeHGlobal(ptr);
             }
-            m_nSize = 0;
+            m_nSize = GetSendSize();
             m_nPos = 0;
             return true;
         }

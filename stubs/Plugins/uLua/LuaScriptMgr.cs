@@ -147,7 +147,6 @@ end })
 	{
 		string root = GameAssetConfig.assetLuaRoot;
 		root = root.EndsWith("/") ? root : root + "/";
-		foreach (LuaFunction cached in functions.Values) cached.Dispose();
 		functions.Clear();
 		int top = lua.GetTop();
 		PushHelper(lua, "root");
