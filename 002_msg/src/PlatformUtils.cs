@@ -1,9 +1,9 @@
 /*
  * The game's one door to the platform it runs on. On Android it hands each call to AndroidUtils,
  * on iOS to IOSUtils; elsewhere (the desktop) it answers itself: the network is reachable, the
- * free space is that of the drive holding the saved data, the account and token are the ones the
- * third-party login kept in the player prefs, alerts show as message boxes, links open in the
- * browser, and there is no store: a charge is not made. Analytics calls send nothing.
+ * free space is that of the drive holding the saved data, the account and token are taken from the
+ * sign-in bridge QUICKSDKConnector as AndroidUtils takes them, alerts show as message boxes, links
+ * open in the browser, and there is no store: a charge is not made. Analytics calls send nothing.
  */
 using System;
 using System.Collections;
@@ -19,11 +19,11 @@ public static class PlatformUtils
         ReachableViaLAN = 2,
     }
 
-    const string ACCOUNT_KEY = "accountThirdParty";
-    const string TOKEN_KEY = "tokenThirdParty";
     const string DEVICE_ID_KEY = "DeviceID";
 
     static string clipboard = string.Empty;
+    static string account = string.Empty;
+    static string token = string.Empty;
 
     static bool IsAndroid
     {
@@ -82,20 +82,26 @@ public static class PlatformUtils
     {
         if (IsAndroid) AndroidUtils.StartLogin();
         else if (IsIOS) IOSUtils.StartLogin();
+        else
+        {
+            QUICKSDKConnector.DoQUICKLogin();
+            account = QUICKSDKConnector.GetQUICKAccount();
+            token = QUICKSDKConnector.GetQUICKToken();
+        }
     }
 
     public static string GetAcountName()
     {
         if (IsAndroid) return AndroidUtils.instance.account;
         if (IsIOS) return IOSUtils.instance != null ? IOSUtils.instance.account : string.Empty;
-        return PlayerPrefs.GetString(ACCOUNT_KEY, string.Empty);
+        return account;
     }
 
     public static string GetToken()
     {
         if (IsAndroid) return AndroidUtils.instance.token;
         if (IsIOS) return IOSUtils.instance != null ? IOSUtils.instance.token : string.Empty;
-        return PlayerPrefs.GetString(TOKEN_KEY, string.Empty);
+        return token;
     }
 
     public static void ClearAcountName()
@@ -104,8 +110,8 @@ public static class PlatformUtils
         else if (IsIOS) IOSUtils.ClearAcountName();
         else
         {
-            PlayerPrefs.SetString(ACCOUNT_KEY, string.Empty);
-            PlayerPrefs.SetString(TOKEN_KEY, string.Empty);
+            account = string.Empty;
+            token = string.Empty;
         }
     }
 
@@ -132,7 +138,11 @@ public static class PlatformUtils
     {
         if (IsAndroid) AndroidUtils.instance.LogoutSDK();
         else if (IsIOS && IOSUtils.instance != null) IOSUtils.instance.LogoutSDK();
-        else ClearAcountName();
+        else
+        {
+            QUICKSDKConnector.DoQUICKLogout();
+            ClearAcountName();
+        }
     }
 
     public static void LoginTencentSDK()

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the game's servers, on this machine only. HTTP: the game config, the server list,
- * the login token, the notice, the /v1/ API's login with its signed requests, and the voice
- * uploads of the chat. TCP: the binary protocol's login, keep-alive ping and chat (TcpServer).
+ * the login token, the notice, the /v1/ API's login with its signed requests, its Lua form's login
+ * and role creation, and the voice uploads of the chat. TCP: the binary protocol's login, keep-alive ping and chat (TcpServer).
  * Settings: --host (127.0.0.1), --http-port (18080), --tcp-port (18081), --data (data.json beside
  * the program). The config it serves points every address at these settings. It prints
  * "GameServer ready" once both ports listen.
@@ -13,6 +13,7 @@ using System.IO;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
@@ -31,6 +32,7 @@ namespace GameServer
         static readonly Dictionary<string, long> pids = new Dictionary<string, long>();
         static readonly Dictionary<string, long> httpSessions = new Dictionary<string, long>();
         static readonly Dictionary<string, byte[]> voices = new Dictionary<string, byte[]>();
+        static readonly Dictionary<string, JsonObject> roles = new Dictionary<string, JsonObject>();
         static long lastPid = 10000;
 
         // the token the last login gave each account; the TCP login must show it
@@ -160,6 +162,11 @@ namespace GameServer
             }
             if (path == "/notice.php")
                 return Json(data["notice"].DeepClone());
+            if (path == "/v1/ProcessHttpRequest.php" && query["d"] != null)
+            {
+                byte[] lua = Encoding.UTF8.GetBytes(ProcessLuaRequest(HttpUtility.ParseQueryString(query["d"])));
+                return TcpServer.Gzip(lua, 0, lua.Length);
+            }
             if (path == "/v1/ProcessHttpRequest.php")
                 return Encoding.UTF8.GetBytes(ProcessHttpRequest(query));
             if (path.StartsWith("/voice/"))
@@ -233,6 +240,58 @@ namespace GameServer
                 reply["nickname"] = account;
             }
             return "0-ok-" + reply.ToJsonString();
+        }
+
+        // The Lua form: d holds the request as a query; the reply is a Lua chunk that returns the message. The login
+        // (1, 1) with the login server's token gives the player's data and the game server's address; the data has no
+        // name until the account's role is made (1, 21: name, role).
+        static string ProcessLuaRequest(NameValueCollection query)
+        {
+            int msgType, action, icon, server;
+            int.TryParse(query["MsgType"], out msgType);
+            int.TryParse(query["Action"], out action);
+            int.TryParse(query["role"], out icon);
+            int.TryParse(query["serverid"], out server);
+            string account = query["account"] ?? string.Empty;
+            string token;
+            JsonObject reply = new JsonObject { ["MsgType"] = msgType, ["Action"] = action };
+            lock (sync)
+            {
+                if (msgType != 1 || (action != 1 && action != 21))
+                    return Lua(new JsonObject { ["code"] = 1 });
+                if (!Tokens.TryGetValue(account, out token) || token != query["token"])
+                    return Lua(new JsonObject { ["code"] = 2 });
+                JsonObject role;
+                if (action == 21)
+                    roles[account] = new JsonObject { ["name"] = query["name"], ["icon"] = icon, ["createTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") };
+                if (!roles.TryGetValue(account, out role))
+                    role = new JsonObject { ["name"] = "", ["icon"] = 0, ["createTime"] = "" };
+                foreach (var field in role)
+                    reply[field.Key] = field.Value.DeepClone();
+            }
+            reply["uid"] = PidOf(account);
+            reply["token"] = token;
+            reply["idservice"] = server;
+            reply["wbid"] = server;
+            reply["title"] = 0;
+            reply["level"] = 1;
+            reply["exp"] = 0;
+            reply["viplv"] = 0;
+            reply["diamond"] = 0;
+            reply["gold"] = 0;
+            reply["clubname"] = "";
+            reply["ip"] = host;
+            reply["port"] = tcpPort;
+            return Lua(reply);
+        }
+
+        static string Lua(JsonObject message)
+        {
+            JsonSerializerOptions options = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+            List<string> fields = new List<string>();
+            foreach (var field in message)
+                fields.Add(field.Key + " = " + field.Value.ToJsonString(options));
+            return "return { " + string.Join(", ", fields) + " }";
         }
 
         static byte[] Json(JsonNode node)

@@ -8,6 +8,8 @@ UIPanelTemplate = {
 	MessageBoxPanel = { assetPath = "Assets/Resources/UI/MessageBoxPanel.prefab", panelLayer = 10, gcFlag = -1 },
 	FlyIconPanel = { assetPath = "Assets/Resources/UI/FlyIconPanel.prefab", panelLayer = 10, gcFlag = -1 },
 	LoginPanel = { assetPath = "Assets/Resources/UI/LoginPanel.prefab", panelLayer = 0, gcFlag = 1 },
+	PostPanel = { assetPath = "Assets/Resources/UI/PostPanel.prefab", panelLayer = 0, gcFlag = 1 },
+	WaitPanel = { assetPath = "Assets/Resources/UI/WaitPanel.prefab", panelLayer = 10, gcFlag = -1 },
 	PveFightPanel = { assetPath = "Assets/Resources/UI/PveFightPanel.prefab", panelLayer = 0, gcFlag = 1 },
 	PveFightBottomPanel = { assetPath = "Assets/Resources/UI/PveFightBottomPanel.prefab", panelLayer = 0, gcFlag = 1 },
 	PveFightRightTopPanel = { assetPath = "Assets/Resources/UI/PveFightRightTopPanel.prefab", panelLayer = 0, gcFlag = 1 },
@@ -33,6 +35,102 @@ end
 -- The logo prefab of a channel on the login panel; no channel has one.
 function GetLogoPath(channel)
 	return nil
+end
+
+-- The login. OnLoginBegin asks the game server's HTTP API (the Lua form of ProcessHttpRequest.php: the request as a
+-- query in d, the reply a Lua chunk that returns the message) for the player; an account without a role makes it in
+-- the registration scene first. Then the player is created, the game server logged in over TCP and the city entered.
+LoginData = {}
+
+function OnLoginBegin(name, serverToken, sdkToken)
+	LoginData = { account = name, token = serverToken, sdkToken = sdkToken, role = 1 }
+	SendLoginRequest(1, "")
+end
+
+function SendLoginRequest(action, params)
+	LuaHelp.Request("http://" .. LuaHelp.serverUrl .. "/v1/ProcessHttpRequest.php?d=", "MsgType=1&Action=" .. action ..
+		"&account=" .. LuaHelp.EscapeURL(LoginData.account) .. "&token=" .. LuaHelp.EscapeURL(LoginData.token) ..
+		"&serverid=" .. LuaHelp.ServerID .. params, false)
+end
+
+-- The handlers of the server's messages by "MsgType_Action".
+HttpMsgHandlers = {}
+
+-- The player's data (uid, token, idservice, wbid, title, the HeroData fields) and the game server's ip and port; it
+-- has no name while the account has no role.
+HttpMsgHandlers["1_1"] = function(msg)
+	if msg.name == "" then
+		RoleCreate.luaFunction = "OnRoleTurned"
+		Scene.LoadScene(Scene.REGIST_ID, function() end)
+		return
+	end
+	PlayerUtility.CreatePlayer(msg)
+	LoginData.loggedIn = true
+	LuaHelp.ConnectTcp(msg.ip, msg.port)
+	Scene.LoadScene(Scene.CITY_ID, function() end)
+end
+
+HttpMsgHandlers["1_21"] = HttpMsgHandlers["1_1"]
+
+-- The registration scene's carousel reports the role in front (1-based).
+function OnRoleTurned(slot)
+	LoginData.role = slot
+end
+
+-- Makes the role with the chosen name; the server answers with the player's data.
+function CreateRole(name)
+	SendLoginRequest(21, "&name=" .. LuaHelp.EscapeURL(name) .. "&role=" .. LoginData.role)
+end
+
+-- A message of the server for Lua (a Lua chunk); WebRequest reads the result as the error code, 0 for none.
+-- HttpManager hands the MsgType of a message its own class took: nothing is left for Lua.
+function ProcessHttpMsg(content)
+	if type(content) ~= "string" then
+		return 0
+	end
+	local chunk, err = load(content)
+	if chunk == nil then
+		LuaHelp.LogError(err)
+		return 1001
+	end
+	local msg = chunk()
+	if msg.code ~= nil and msg.code ~= 0 then
+		return msg.code
+	end
+	local handler = HttpMsgHandlers[msg.MsgType .. "_" .. msg.Action]
+	if handler ~= nil then
+		handler(msg)
+	end
+	return 0
+end
+
+-- A message of the JSON gateway; no message of it is handled yet.
+function ProcessTcpJsonMsg(text)
+	LuaHelp.Log(text)
+end
+
+-- Whether a dropped gateway connection asks to log in again: once a player is in.
+function GetLoginFlag()
+	return LoginData.loggedIn == true
+end
+
+-- The gateway's login again, on the player's retry.
+function SendReLogin()
+	LuaHelp.SendTcpJsonMsg(string.format('{"MsgType":1,"Action":2,"account":"%s","token":"%s"}', LoginData.account, LoginData.token))
+end
+
+function OnServerReLogin()
+	LuaHelp.Log("The game server took the login again.")
+end
+
+-- The C# side leaves for the login scene; the session ends.
+function OnLogout()
+	LoginData = {}
+end
+
+-- The login panel's own server list is used.
+function OnClickLoginServer()
+	return false
 end
 
 -- The scene that the C# side entered last.

@@ -1,4 +1,7 @@
-// Stand-in for the QuickSDK sign-in and billing bridge: the bridge initializes, but no account is ever signed in and every charge is refused unpaid.
+// Stand-in for the QuickSDK sign-in and billing bridge. A login signs in at once the account that the setting
+// QUICKSDK_ACCOUNT (an environment variable; "player" when unset) names, with a token made for that login; a logout
+// signs it out. Every charge is refused unpaid.
+using System;
 using UnityEngine;
 
 public class QUICKSDKConnector : MonoBehaviour
@@ -10,24 +13,32 @@ public class QUICKSDKConnector : MonoBehaviour
         isInited = true;
     }
 
-    // Sign-in is not available here: the account and token stay empty, as before a user signs in.
+    static string account = string.Empty;
+    static string token = string.Empty;
+
     public static void DoQUICKLogin()
     {
-        Debug.LogWarning("QuickSDK: sign-in is not available; no account is signed in.");
+        account = Environment.GetEnvironmentVariable("QUICKSDK_ACCOUNT");
+        if (string.IsNullOrEmpty(account))
+            account = "player";
+        token = Guid.NewGuid().ToString("N");
+        Debug.Log("QuickSDK: signed in " + account);
     }
 
     public static string GetQUICKAccount()
     {
-        return string.Empty;
+        return account;
     }
 
     public static string GetQUICKToken()
     {
-        return string.Empty;
+        return token;
     }
 
     public static void DoQUICKLogout()
     {
+        account = string.Empty;
+        token = string.Empty;
     }
 
     // Billing is not available here: nothing is charged and no payment is reported.
