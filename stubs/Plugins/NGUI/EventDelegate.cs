@@ -1,15 +1,19 @@
 // Stands in for NGUI's EventDelegate: a callback, or a method named on a MonoBehaviour, kept in the event lists of widgets and tweens.
+// The target and method are serialized, as the inspector saves them in a prefab.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
+[System.Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
 
-	MonoBehaviour mTarget;
-	string mMethodName;
+	[SerializeField] MonoBehaviour mTarget;
+	[SerializeField] string mMethodName;
 	Callback mCallback;
+
+	EventDelegate() { }
 
 	public EventDelegate(Callback call) { mCallback = call; }
 

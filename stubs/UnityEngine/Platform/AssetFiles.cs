@@ -8,7 +8,9 @@
 // A field value is a JSON number, bool or string for a primitive; a name or number for an enum; an array for T[]
 // or List<T>; numbers [x,y,(z,w)] for Vector2/3/4, [r,g,b,(a)] for Color, Euler degrees for Quaternion; an object
 // for a [Serializable] class or struct; "@res:Some/Path" for Resources.Load("Some/Path", field type); and
-// "@path:child/grand" for that object of the same prefab or its component of the field type ("@path:" = root).
+// "@path:child/grand" for that object of the same prefab or its component of the field type ("@path:" = root);
+// "@path:child/grand#TypeName" for its component of that type. A UIButton's onClick list holds EventDelegates
+// written as { "mTarget": "@path:...#TypeName", "mMethodName": "Handler" }, as the inspector saves them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -136,8 +138,10 @@ namespace UnityEngine
                 return Resources.Load(v.GetString().Substring(5), t);
             if (v.ValueKind == JsonValueKind.String && v.GetString().StartsWith("@path:", StringComparison.Ordinal))
             {
-                Transform found = root.transform.Find(v.GetString().Substring(6));
+                string[] link = v.GetString().Substring(6).Split('#');
+                Transform found = root.transform.Find(link[0]);
                 if (found == null) return null;
+                if (link.Length > 1) return found.GetComponent(ComponentType(link[1]));
                 return t.IsAssignableFrom(typeof(GameObject)) ? (object)found.gameObject : found.GetComponent(t);
             }
             if (t == typeof(string)) return v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetRawText();
