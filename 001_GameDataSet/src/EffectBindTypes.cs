@@ -1,7 +1,4 @@
-/*
- * How an effect made from an EffectTemplate follows the unit it is made on (EffectCreator): by
- * position only, by position and yaw, or wholly.
- */
+// How an effect made from an EffectTemplate follows the unit it is made on (EffectCreator).
 public enum EffectBindTypes
 {
     BindPosition,

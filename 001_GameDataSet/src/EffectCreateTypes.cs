@@ -1,7 +1,4 @@
-/*
- * Where an effect made from an EffectTemplate is placed (EffectCreator): at the position with no
- * rotation, or at the position with the given rotation.
- */
+// Where an effect made from an EffectTemplate is placed (EffectCreator).
 public enum EffectCreateTypes
 {
     CreateOnPositionWithIdentity,

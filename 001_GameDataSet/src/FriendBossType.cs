@@ -1,6 +1,4 @@
-/*
- * The kind of a friend boss: the fbType column of FriendBossTemplate.
- */
+// The kind of a friend boss.
 public enum FriendBossType
 {
 }

@@ -1,6 +1,4 @@
-/*
- * A game system that opens at a level: the system column of SystemRequestTemplate.
- */
+// A game system that opens at a level.
 public enum SystemType
 {
 }

@@ -1,6 +1,4 @@
-/*
- * The prefab that holds the data-set components; the asset bundle build settings point at it.
- */
+// The prefab that holds the data-set components.
 using UnityEngine;
 
 public class TemplateDataAssets : MonoBehaviour

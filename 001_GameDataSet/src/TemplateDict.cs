@@ -1,10 +1,4 @@
-/*
- * A data table: the component that a data-set prefab carries, with its rows in the serialized list
- * rows. When the component wakes, each row runs Init and is filed under its key in a table that is
- * shared by every component of the same key and row type; a key already filed keeps its first row.
- * OnRowFinished then sees each filed row, and OnFinished runs once. The static methods read the
- * table, in row order where order matters.
- */
+// A data table.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,4 @@
-/*
- * Hands the guide over to Lua: it runs luaFunction and waits, busy, until Lua clears waitRun
- * (LuaHelp.SetAction6Finish(false)).
- */
+// Hands the guide over to Lua.
 using System.Collections;
 using UnityEngine;
 

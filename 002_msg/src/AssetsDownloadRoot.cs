@@ -1,7 +1,4 @@
-/*
- * Where an asset bundle is downloaded: None (tid 0) comes with the first update; other tids are
- * fetched later.
- */
+// Where an asset bundle is downloaded.
 public enum AssetsDownloadRoot
 {
     None = 0,

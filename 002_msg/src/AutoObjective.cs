@@ -1,9 +1,4 @@
-/*
- * Marks an object as a goal of the auto battle: a unit to kill (Kill, or KillWarrior for the tower
- * defence creatures that hunt heroes), a place to walk to (Move), or an object that auto battle
- * leaves alone (NoAuto). Higher priority goes first. The goal is done once SetComplete is called
- * or its unit dies.
- */
+// Marks an object as a goal of the auto battle.
 using UnityEngine;
 
 public class AutoObjective : MonoBehaviour

@@ -1,9 +1,4 @@
-/*
- * The auto-battle goals of a level, in the order they were added. GetNext gives the open goal of
- * the highest priority (the earliest added among equals) and forgets goals that are done or gone.
- * While auto battle works and nothing interrupts it, the controlled hero that has no enemy within
- * reach walks to that goal; on reaching a Move goal it completes it.
- */
+// The auto-battle goals of a level, in the order they were added.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,8 +1,4 @@
-/*
- * Plays a list of stages by itself, as Lua's StartAutoStage gives it: from the city it enters the
- * stage autoStages[curIndex] with auto battle on, waits until that level is over and the city is
- * back, and goes on with the next entry until the list is done.
- */
+// Plays a list of stages by itself, as Lua's StartAutoStage gives it.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,4 @@
-/*
- * A command queued on a unit's GameUnitCmds: Execute starts it and says whether it is already
- * done; otherwise CheckOver is asked each frame until it is.
- */
+// A command queued on a unit's GameUnitCmds.
 public abstract class BaseCmds
 {
     public UNITCMD eCMD = UNITCMD.NONE;

@@ -1,6 +1,4 @@
-/*
- * A boss the fight panel shows a bar for, with the priority that picks which bar comes first.
- */
+// A boss the fight panel shows a bar for, with the priority that picks which bar comes first.
 public class BossCreature
 {
     public Creature creature;

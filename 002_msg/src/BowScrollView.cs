@@ -1,11 +1,4 @@
-/*
- * A scroll view that lays its items on a bow around anchorItem: the item at the centre stands
- * upright at scaleMax, the others lean along the arc and shrink towards scaleMin. It holds
- * itemCount items (firstItem and its copies) and shows through them a window of the data, the
- * centre one at the scroll position; dragging turns the bow (rotateSpeed times the drag), items
- * that pass an end come back at the other with the next data. Past the first or the last data
- * the drag meets resistance, and Stretch brings the nearest data item back to the centre.
- */
+// A scroll view that lays its items on a bow around anchorItem.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,8 +1,4 @@
-/*
- * A spell that Lua shapes: SetProperty sets any of its public fields by name from text (a
- * formula for the formula fields), PlayCast plays its cast state and SetOver ends the cast.
- * On its own it casts stateName on the chosen enemy and hits it when it stands within range.
- */
+// A spell that Lua shapes.
 using System;
 using System.Reflection;
 using UnityEngine;

@@ -1,11 +1,4 @@
-/*
- * The main player's chat. It keeps the messages of each channel and of each whisper partner in the
- * order they came, with what is unread, and sends through the game connection (MsgChat). A message
- * sent is kept at once as Sending; the server's copy, known by the sender and sendIndex, makes it
- * Sended, and a send the connection refuses makes it SendFaild. A voice is first posted to the
- * server's upload address and then goes out as its url. onReady hears the ready flag, and
- * onReceiveMessage hears the ChatMessageTarget of every message that comes or goes.
- */
+// The main player's chat.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,5 +1,4 @@
-// One chat message as the chat views show it: its text or its media, who sent it, and how far its
-// sending, upload or download has come.
+// One chat message as the chat views show it.
 public class ChatClientMessage
 {
     public enum Status

@@ -1,5 +1,4 @@
-// The media part of a chat message: a recorded voice, its url and its length in tenths of a second.
-// Audio and Voice are one type under two names.
+// The media part of a chat message.
 public class ChatMediaData
 {
     public enum MediaType

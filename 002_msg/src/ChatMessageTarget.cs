@@ -1,4 +1,4 @@
-// What a received chat message belongs to: a channel, or a whisper conversation.
+// What a received chat message belongs to.
 public enum ChatMessageTarget
 {
     CHANNEL,

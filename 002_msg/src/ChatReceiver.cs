@@ -1,4 +1,4 @@
-// Whom a chat message goes to: everyone on a channel, or one player by whisper.
+// Whom a chat message goes to.
 public class ChatReceiver
 {
     public ChatChannelType channel { get; private set; }

@@ -1,10 +1,4 @@
-/*
- * A building of the city. Its HUD target shows the building's marker. Clicking it, or walking
- * the city hero into it while checkInside is set, hands the building to Lua OnClickCityBuilding.
- * StopCheckInside pauses that walking-in check for a second (for all buildings).
- * PlayFunctionOpenEffect shows the building when one of its functions opens: the camera moves to
- * cameraPosOnFunctionOpen, the effect plays out, the camera goes back and onFinish runs.
- */
+// A building of the city.
 using System;
 using System.Collections;
 using System.Collections.Generic;

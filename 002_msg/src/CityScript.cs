@@ -1,9 +1,4 @@
-/*
- * The city scene's script: it brings the player's captain into the city at spawnPoint, with the
- * CityWarriorController that the joystick, the camera and the walk sync go through, and brings
- * the new captain in where the old one stood when the captain changes. The city is ready once the
- * captain stands in it.
- */
+// The city scene's script.
 using UnityEngine;
 
 public class CityScript : MonoBehaviour

@@ -1,8 +1,4 @@
-/*
- * The player's hero in the city (and the one static handle the city's panels have on it): the
- * camera follows it, its position is kept in warriorPosition and sent to the server as it walks,
- * so that other players see it, and WalkTo walks it to an object and then calls Lua.
- */
+// The player's hero in the city (and the one static handle the city's panels have on it).
 using System.Collections;
 using LuaInterface;
 using UnityEngine;

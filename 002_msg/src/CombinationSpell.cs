@@ -1,7 +1,4 @@
-/*
- * A combo: the spells of vecSpells are cast one after the other at the same target, each when the
- * one before has finished. While it runs the caster's curCombiSpells is this spell.
- */
+// A combo.
 using System.Collections;
 using UnityEngine;
 

@@ -1,7 +1,4 @@
-/*
- * The club boss stage's fight: a PvE fight of the player's team against the club's boss, whose hp
- * the server keeps for all club members. It marks the fight as a club stage (Instance).
- */
+// The club boss stage's fight.
 public class ControllerClubStage : ControllerPvE
 {
     public static new ControllerClubStage Instance;

@@ -1,9 +1,4 @@
-/*
- * A fight of the player's heroes against a friend's boss: the heroes come in slot by slot as in
- * the arena, the boss is the FriendBossCreature of the scene, and the panel shows the damage done
- * since the boss came in (bossOriginHp). The boss's death wins, the loss of all heroes loses;
- * either goes to Lua (OnBattleWin, OnBattleLose).
- */
+// A fight of the player's heroes against a friend's boss.
 using System.Collections.Generic;
 
 public class ControllerFriendBoss : ControllerPvP

@@ -1,8 +1,4 @@
-/*
- * The guide stage's fight: a PvE fight whose team starts at warriorSpawnPoint, and whose
- * teleporter, unless the scene gave it a target, takes the team on to warriorNextSpawnPoint. The
- * guide level and its panels reach it through LevelGuideStage.controller.
- */
+// The guide stage's fight.
 using UnityEngine;
 
 public class ControllerGuideStage : ControllerPvE

@@ -1,13 +1,4 @@
-/*
- * Runs a real-time PK fight. The fight's two team lists stand left (selfSpawnPoints) and right
- * (enemySpawnPoints); isTeamLeft tells on which side the player is. Each player's captain comes in
- * at a spawn point of its side and is known to the fight by the player's id: the player's own is
- * steered here, a robot (a negative id) fights by the PvP AI, and the other players' move as the
- * server tells. Once its own heroes stand the client tells the server it has started; the fight
- * runs when every player has (hasAllReady keeps the starts heard before the scene was up). A side
- * left without a standing hero reports the finish; the server's result (OnPKFinish) ends the fight
- * and goes to the level. When the rival quits, its heroes fight on by the AI (isRobot).
- */
+// Runs a real-time PK fight.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,13 +1,4 @@
-/*
- * Runs the world battle (camp war, mine war, 3v3) as the server drives it. The player's captain
- * comes in as the server placed it (its battle info), in the player's camp, and is steered here;
- * the other players' heroes come from the server (MsgPlayerInfo) under warriorRoot. The server's
- * messages fill the camp, damage, boss, mine and 3v3 figures that the panels show. Auto fight
- * (hang-up) goes through the server: a click asks for it and the server's answer turns it on or
- * off; walking by order or leaving the hang-up zone ends it. The minimap and the arrows show the
- * enemies and friends the server reports. When the player's hero falls, Lua's OnBattleLose hears
- * that it may come back; ReviveSelfUnit and ReliveUnit bring heroes back.
- */
+// Runs the world battle (camp war, mine war, 3v3) as the server drives it.
 using System;
 using System.Collections;
 using System.Collections.Generic;

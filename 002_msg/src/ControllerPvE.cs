@@ -1,13 +1,4 @@
-/*
- * Runs a PvE fight as the level scripts set it up: it spawns the player's team from the spawn
- * point (or the given spawn points), makes the first hero the controlled one and gives the others
- * the warrior AI, follows the controlled hero with the camera, marks its target, leads it to the
- * auto objectives while auto battle works, and ticks the fight timers. When the controlled hero
- * falls the next living one is switched in; when none is left (or switching is off) the fight is
- * lost: Lua's OnBattleLose hears whether a revive may follow, and Revive respawns the team where
- * the controlled hero fell. A time-out goes to Lua's OnGameTimeOut once. An invited friend's
- * captain fights beside the team until the invite time runs out.
- */
+// Runs a PvE fight as the level scripts set it up.
 using System;
 using System.Collections;
 using System.Collections.Generic;

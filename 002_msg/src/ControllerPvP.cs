@@ -1,12 +1,4 @@
-/*
- * Runs an arena fight of the tournament between the player's team and the rival's copy: each side
- * has one slot per spawn point, and a slot whose hero falls brings in the side's next card. The
- * heroes fight by the PvP AI against the nearest enemy; the player steers the hero of the first
- * slot and, with manualUltimateSpell, fires the ultimates from the panel. A side whose slots are
- * all empty with no card left loses; when leftSecs runs out the player loses. The level hears the
- * result (Lua's OnTournamentResult), and again two seconds later. The fight starts after the
- * camera has flown from cameraStartPoint to cameraStopPoint.
- */
+// Runs an arena fight of the tournament between the player's team and the rival's copy.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,9 +1,4 @@
-/*
- * The player's side of the PvP2 (MOBA) map: the level script spawns and respawns the heroes, and
- * this controller lets the player steer one of them (activeIndex), switching on the panel's
- * buttons, while the others keep their AI. A hero the level brings back in the steered place is
- * taken over again. The camera follows the steered hero at distance.
- */
+// The player's side of the PvP2 (MOBA) map.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,9 +1,4 @@
-/*
- * The team arena (ZYZD): all heroes of both sides are on the field at once, one per card, each on
- * its own team of its side's camp (11.. for the player, 21.. for the rival), so that the enemy
- * rules and the heal and control spells go by camp. A fallen hero stays down; the player steers
- * the first hero and then the next one standing.
- */
+// The team arena (ZYZD).
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,7 +1,4 @@
-/*
- * The arena (JJC): fought as the team arena, all heroes of both sides at once, each on its own
- * team of its side's camp; the panel shows both teams' heroes.
- */
+// The arena (JJC).
 public class ControllerPvP4 : ControllerPvP3
 {
     public static new ControllerPvP4 Instance;

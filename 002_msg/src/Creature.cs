@@ -1,9 +1,4 @@
-/*
- * A monster, boss or building of a level: a GameUnit made from a CreatureTemplate. Its rank says
- * what it is (0 normal, 1 elite, 2 boss, 3 invincible, 4 building), its combat data comes from a
- * CreatureCombatPropTemplate, and its AI (NormalCreatureAI and its kin) reads the turn settings
- * kept here. Its passive spells work from the start.
- */
+// A monster, boss or building of a level.
 using System;
 using UnityEngine;
 
@@ -62,10 +57,6 @@ public class Creature : GameUnit
     public override bool IsBuilding
     {
         get { return rank == 4; }
-    }
-    public override int job
-    {
-        get { return templateData == null ? 0 : templateData.job; }
     }
 
     protected override void Awake()

@@ -1,7 +1,4 @@
-/*
- * A waypoint of the stage: while one is active, the controlled hero in auto battle runs to it
- * (LevelPveWarriorAI). Once the controlled hero gets there, the waypoint is used up and goes away.
- */
+// A waypoint of the stage.
 using UnityEngine;
 
 public class CreatureDirectTrigger : MonoBehaviour

@@ -1,6 +1,4 @@
-/*
- * The AI of a battle pet: it fights as a creature does, for the team it is given.
- */
+// The AI of a battle pet.
 public class CreaturePetAI : NormalCreatureAI
 {
 }

@@ -1,8 +1,4 @@
-/*
- * Removes an effect's GameObject lifetime seconds after it starts (never, when lifetime is not
- * positive). existAutoEffect counts the effects that wait for it; enableBreak lets a broken spell
- * take its effect away early.
- */
+// Removes an effect's GameObject lifetime seconds after it starts (never, when lifetime is not positive).
 using UnityEngine;
 
 public class EffectAutoDestruct : MonoBehaviour

@@ -1,7 +1,4 @@
-/*
- * The buffs a multiplayer buff message names (MultiPlayerBuffs), and Show, the state that applies
- * an effect: 1, as FightMgr.ProcessFromTarget reads it.
- */
+// The buffs a multiplayer buff message names (MultiPlayerBuffs), and Show, the state that applies an effect.
 public enum EnumBuf
 {
     Stunned,

@@ -1,7 +1,4 @@
-/*
- * The button of a helper hero of the team: it shows the helper's ultimate spell and its
- * cool-down, is locked while the helper is dead, and a click has the helper cast it.
- */
+// The button of a helper hero of the team.
 public class FightPanelHelperSpellBtn : FightPanelSpellBtn
 {
     public void UpdateByWarrior(Warrior war)

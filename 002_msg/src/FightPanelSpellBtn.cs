@@ -1,9 +1,4 @@
-/*
- * A spell button of the fight panel. A click runs the action set by SetOnClickPro unless the
- * button is locked. It shows the spell's icons and whether it is selected, the cool-down left as
- * the SldCountDown slider, and ObjEffectDownOver once the cool-down ends; a spell above the
- * hero's level locks the button and shows the level it needs.
- */
+// A spell button of the fight panel.
 using System;
 using UnityEngine;
 

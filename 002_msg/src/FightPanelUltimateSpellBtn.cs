@@ -1,6 +1,4 @@
-/*
- * The fight panel's button for the active hero's ultimate spell.
- */
+// The fight panel's button for the active hero's ultimate spell.
 public class FightPanelUltimateSpellBtn : FightPanelSpellBtn
 {
 }

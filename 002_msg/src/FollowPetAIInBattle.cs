@@ -1,8 +1,4 @@
-/*
- * Keeps a hero's battle pet beside its owner (targetParent): it runs back behind the owner when
- * it falls more than followDistance behind, and is put there at once when farther than
- * teleportDistance.
- */
+// Keeps a hero's battle pet beside its owner (targetParent).
 using UnityEngine;
 
 public class FollowPetAIInBattle : MonoBehaviour

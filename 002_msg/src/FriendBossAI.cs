@@ -1,7 +1,4 @@
-/*
- * The AI of a friend's boss: it fights as a creature does, with the spell cast rule its prefab
- * gives it.
- */
+// The AI of a friend's boss.
 public class FriendBossAI : NormalCreatureAI
 {
 }

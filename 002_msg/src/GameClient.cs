@@ -1,5 +1,4 @@
-// The session of the signed-in player: the account, the player id and token the login server gave,
-// and whether the game server has taken the login.
+// The session of the signed-in player.
 public static class GameClient
 {
     public static Account account = new Account();

@@ -1,10 +1,4 @@
-/*
- * The battle scene's mode: one GameMode sits in each battle scene (s_Instance) and keeps the
- * scene's view (side view along x, or free 360 view), whether heroes may be switched in PvE,
- * whether heroes join one after the other, and the sound distances. The static flags are the
- * process-wide state of the running fight: a scene action playing or moving the camera, the side
- * view's borders, the fight mode the controllers set and the PvE MOBA view.
- */
+// The battle scene's mode.
 using UnityEngine;
 
 public class GameMode : MonoBehaviour

@@ -1,9 +1,4 @@
-/*
- * The player's options. Quality, anti-aliasing, camera effects, volumes, mute and the last game
- * server are kept in PlayerPrefs: Init loads and applies them, and each Set method applies and saves
- * one. Mute and MuteAudioTemp silence SoundManager without losing the volumes; MuteAudioTemp saves
- * nothing. ShowFps, PushOnOff and DisplayCount last for the session.
- */
+// The player's options.
 using System.Collections.Generic;
 using UnityEngine;
 

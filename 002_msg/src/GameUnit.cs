@@ -1,17 +1,4 @@
-/*
- * A unit of the battle: hero, creature, building, summon or mount. It keeps the combat data bound
- * to it (hp and the properties, with the modifiers of buffs on top), its team, its spells and
- * buffs, the statuses that buffs lay on it (stun, silence, invisibility ...), its movement through
- * an IMovementController, its knock reactions and its hud. Units are found by their collider on
- * the GameUnit layer, through FightMgr's area queries.
- *
- * Damage taken from a source: unless the result is given, the source misses with the chance
- * dodge + source.extraBlinding and crits with the chance source.crit (a crit multiplies by
- * source.critDmgRatio). A hit that is not pure is then multiplied by (1 + source.dmgPower +
- * source.extraDamageRate + source.finaldmgUp - finaldmgDown), by (1 - dmgReduction +
- * getExtraDamageRate) and by 100 / (100 + armor * (1 - source.armorReduction)). Shields and thorns
- * see it next; what is left is taken from hp.
- */
+// A unit of the battle.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -1548,14 +1535,6 @@ public class GameUnit : MonoBehaviour
         }
         SendMessage(functionName, parameter, SendMessageOptions.DontRequireReceiver);
         return true;
-    }
-
-    void FireNext()
-    {
-        if (onFireNext != null)
-        {
-            onFireNext();
-        }
     }
 
     // ================= animation =================

@@ -1,8 +1,4 @@
-/*
- * Registers the guide's fight triggers that Lua asks for: the target object gets a GuideOnTrigger
- * of the given type that runs the Lua call when the controlled hero walks into it or when its unit
- * dies.
- */
+// Registers the guide's fight triggers that Lua asks for.
 using UnityEngine;
 
 public class GuideFightTriggerMgr : Singleton<GuideFightTriggerMgr>

@@ -1,8 +1,4 @@
-/*
- * The club boss stage: it loads the stage's scene, keeps the boss that the server announces until
- * the scene's script can bring it in, and on its end tells Lua the stage is won (OnBattleWin with
- * the time taken). Leaving goes back to the city.
- */
+// The club boss stage.
 using LuaInterface;
 using UnityEngine;
 

@@ -1,7 +1,4 @@
-/*
- * The club boss stage's scene script: it starts the fight's controller at spawnPoint, brings in the
- * boss the server announced, and ends the level when the boss (clubBoss) dies.
- */
+// The club boss stage's scene script.
 using UnityEngine;
 
 public class LevelClubStageScript : LevelScript

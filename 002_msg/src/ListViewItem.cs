@@ -1,8 +1,4 @@
-/*
- * The data of one row of a UIListViewGroup, joined to the view that shows it. Subclasses fill
- * Initialize; FlushEnableCard shows the view only while it lies inside the clip area that the
- * group hands over (x from clipScope.y to clipScope.x, y from clipScope2.y to clipScope2.x).
- */
+// The data of one row of a UIListViewGroup, joined to the view that shows it.
 using UnityEngine;
 
 public class ListViewItem

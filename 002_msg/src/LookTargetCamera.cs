@@ -1,9 +1,4 @@
-/*
- * The battle camera: it looks down at viewAngle degrees, turned yAngle degrees about the vertical,
- * from distance units behind targetPosition (raised by heightOffset). The anchor it looks at eases
- * toward targetPosition at dampSpeed, and a change of viewAngle eases in through lastviewAngle.
- * Unless IsBreakLimit is set, the anchor stays inside boxbound on the ground plane.
- */
+// The battle camera.
 using UnityEngine;
 
 public class LookTargetCamera : MonoBehaviour

@@ -1,6 +1,4 @@
-/*
- * Names of the Lua functions that the C# side calls at fixed points of a scene load.
- */
+// Names of the Lua functions that the C# side calls at fixed points of a scene load.
 public static class LuaFunctions
 {
     public const string OnSceneLoaded = "OnSceneLoaded";

@@ -1,10 +1,4 @@
-/*
- * The resident panel for message boxes and short messages. Show queues a box: its text, its title
- * and the buttons of its button type, one at a time; the chosen button is handed to the box's
- * handler. ShowMessage shows a line of text for a while, queued behind the others, or in place of
- * the one showing. The requests are kept while the panel is not loaded and shown once it is.
- * The prefab names a button for each result "btn" + the result's name (btnOK, btnCancel ...).
- */
+// The resident panel for message boxes and short messages.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -153,14 +147,7 @@ public class MessageBoxPanel : PanelLogic
     void Awake()
     {
         instance = this;
-        if (lblMessage != null)
-        {
-            messageOrigin = lblMessage.transform.localPosition;
-        }
-        if (goBox == null)
-        {
-            return;
-        }
+        messageOrigin = lblMessage.transform.localPosition;
         foreach (MessageBoxResultTypes result in System.Enum.GetValues(typeof(MessageBoxResultTypes)))
         {
             Transform t = NGUITools.FindChild(goBox, "btn" + result);
@@ -169,12 +156,8 @@ public class MessageBoxPanel : PanelLogic
                 continue;
             }
             buttonMap[result] = t.gameObject;
-            UIButton btn = t.GetComponent<UIButton>();
-            if (btn != null)
-            {
-                MessageBoxResultTypes chosen = result;
-                btn.onClick.Add(new EventDelegate(() => OnClickButton(chosen)));
-            }
+            MessageBoxResultTypes chosen = result;
+            t.GetComponent<UIButton>().onClick.Add(new EventDelegate(() => OnClickButton(chosen)));
         }
     }
 
@@ -207,22 +190,13 @@ public class MessageBoxPanel : PanelLogic
 
     void ShowBox()
     {
-        if (goBox != null)
-        {
-            goBox.SetActive(currentBox != null);
-        }
+        goBox.SetActive(currentBox != null);
         if (currentBox == null)
         {
             return;
         }
-        if (lblTitle != null)
-        {
-            lblTitle.text = currentBox.title;
-        }
-        if (lblText != null)
-        {
-            lblText.text = currentBox.text;
-        }
+        lblTitle.text = currentBox.title;
+        lblText.text = currentBox.text;
         List<MessageBoxResultTypes> results = new List<MessageBoxResultTypes>(ResultsOf(currentBox.buttons));
         foreach (KeyValuePair<MessageBoxResultTypes, GameObject> kv in buttonMap)
         {
@@ -232,11 +206,8 @@ public class MessageBoxPanel : PanelLogic
 
     void ShowCurrentMessage()
     {
-        if (goMessage != null)
-        {
-            goMessage.SetActive(currentMessage != null);
-        }
-        if (currentMessage == null || lblMessage == null)
+        goMessage.SetActive(currentMessage != null);
+        if (currentMessage == null)
         {
             return;
         }

@@ -1,6 +1,4 @@
-/*
- * The button of a message box that the player chose.
- */
+// The button of a message box that the player chose.
 public enum MessageBoxResultTypes
 {
     OK,

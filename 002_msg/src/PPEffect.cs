@@ -1,10 +1,4 @@
-/*
- * Base of the post-process effects on the camera (FocusEffect, HighlightEffect, MotionBlurEffect).
- * It keeps the objects that take part: each one's renderers, a property block the effect fills in
- * OnObjAdded from the arguments it was added with, and the layers that SetLayer moves the renderers
- * to while the effect draws them and RestoreLayer puts back. The effect runs only while it has
- * objects. FourTapCone and DownSample4x are the blur passes the effects share.
- */
+// Base of the post-process effects on the camera (FocusEffect, HighlightEffect, MotionBlurEffect).
 using System.Collections.Generic;
 using UnityEngine;
 

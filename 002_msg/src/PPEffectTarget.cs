@@ -1,10 +1,4 @@
-/*
- * Puts its object into a post-process effect of the main camera: an outline of color and width
- * (FocusEffect), a highlight against the darkened scene (HighlightEffect) or a motion blur
- * (MotionBlurEffect). The effect is taken up on the next frame after effectType changes, so the
- * color and width set together with it apply. A positive lifetime ends the effect after that many
- * seconds; a lifetime of zero or less keeps it until effectType goes back to None.
- */
+// Puts its object into a post-process effect of the main camera.
 using UnityEngine;
 
 public class PPEffectTarget : MonoBehaviour

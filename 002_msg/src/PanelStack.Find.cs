@@ -1,7 +1,4 @@
-/*
- * Lookups in the panel stack: the top entry, and the entry just below a named panel. An entry is
- * a panel name and the handle of its screen.
- */
+// Lookups in the panel stack.
 using System.Collections.Generic;
 
 public partial class PanelStack

@@ -1,10 +1,4 @@
-/*
- * The damaging ground of a spell effect: every interval seconds, for duration seconds, the
- * caster's enemies within radius take damageRate times the casting spell's standard damage and
- * play the hurt effect. In a fight whose damage the server works out (SetSeverType was called),
- * each tick instead reports the enemies hit to the server with the spell's hit mode, leaving out
- * those too high or unseen, as the spells themselves do.
- */
+// The damaging ground of a spell effect.
 using UnityEngine;
 
 public class PeriodicAreaDamageTrap : MonoBehaviour

@@ -1,8 +1,4 @@
-/*
- * The healing ground of a spell effect: every interval seconds, for duration seconds, the living
- * friends of the caster within radius are healed by healRate times the casting spell's standard
- * amount.
- */
+// The healing ground of a spell effect.
 using UnityEngine;
 
 public class PeriodicAreaHealTrap : MonoBehaviour

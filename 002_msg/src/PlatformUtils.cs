@@ -1,10 +1,4 @@
-/*
- * The game's one door to the platform it runs on. On Android it hands each call to AndroidUtils,
- * on iOS to IOSUtils; elsewhere (the desktop) it answers itself: the network is reachable, the
- * free space is that of the drive holding the saved data, the account and token are the ones the
- * third-party login kept in the player prefs, alerts show as message boxes, links open in the
- * browser, and there is no store: a charge is not made. Analytics calls send nothing.
- */
+// The game's one door to the platform it runs on.
 using System;
 using System.Collections;
 using System.IO;

@@ -1,4 +1,4 @@
-// Errors a request meets before the server answers; above the codes 1 to 999 that servers send.
+// Errors a request meets before the server answers.
 public enum SYSTEM_ERROR
 {
     NETWORK_UNREACHABLE = 1000,

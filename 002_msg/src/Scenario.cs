@@ -1,10 +1,4 @@
-/*
- * A scenario (a story scene) as its asset holds it: stages played one after the other (narration,
- * dialog, animation, idle), each given StageTimeOut seconds once its action is done. Play starts
- * the first stage, each stage goes on to the next when it ends, and after the last one the
- * scenario stops. onStateChanged hears every change of NowState. It is an asset, played by the
- * ScenarioPlayer that drives it.
- */
+// A scenario (a story scene) as its asset holds it.
 using System;
 using UnityEngine;
 

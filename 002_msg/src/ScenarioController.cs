@@ -1,7 +1,4 @@
-/*
- * Base of the actors that a scenario moves about (ScenarioCreatureController); it holds nothing
- * of its own.
- */
+// Base of the actors that a scenario moves about (ScenarioCreatureController).
 using UnityEngine;
 
 public class ScenarioController : MonoBehaviour

@@ -1,9 +1,4 @@
-/*
- * What the stages of a scenario do. A narration shows the lines of its text one a second, LineCount
- * at a time; a dialog types the talker's words out at CharPerSecond under the talker's name; an
- * animation brings in the avatar avatarEntry playing TakeName for AnimationTime seconds; an idle
- * stage only waits AnimationTime seconds.
- */
+// What the stages of a scenario do.
 using UnityEngine;
 
 public class ScenarioNarratage : ScenarioStageAction

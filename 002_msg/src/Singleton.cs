@@ -1,6 +1,4 @@
-/*
- * One shared instance of a plain class, made on first use with its parameterless constructor.
- */
+// One shared instance of a plain class, made on first use with its parameterless constructor.
 public class Singleton<T> where T : class, new()
 {
     private static T _instance;

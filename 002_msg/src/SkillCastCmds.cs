@@ -1,7 +1,4 @@
-/*
- * A spell another client cast: the unit takes the caster's place and facing, then casts the spell
- * by its skill id at the unit pidTarget names; the command is over when no spell runs any more.
- */
+// A spell another client cast.
 using UnityEngine;
 
 public class SkillCastCmds : BaseCmds

@@ -1,8 +1,4 @@
-/*
- * A door of a stage: when the controlled hero walks in, the level script hears
- * OnTeleporterGoStart, the living heroes of the team are put at target, and the level script hears
- * OnTeleporterGoFinished.
- */
+// A door of a stage.
 using UnityEngine;
 
 public class Teleporter : Doodad

@@ -1,9 +1,4 @@
-/*
- * Reads the data tables that the Lua scripts define as globals. A row table such as StageTemplate
- * maps an entry or name to its row table; MessageTemplate and SpellLocalizationTemplate map a key to
- * its text, and ConstantTemplate maps a name to a number, a boolean or a table. A missing table or
- * row gives null, a missing text gives its key, and a missing constant gives 0 or false.
- */
+// Reads the data tables that the Lua scripts define as globals.
 using LuaInterface;
 
 public static class TemplateLuaData

@@ -1,7 +1,4 @@
-/*
- * Gives the UI texture that an entry of the UI texture table names, to be loaded when a widget
- * shows it; null when the table has no such entry.
- */
+// Gives the UI texture that an entry of the UI texture table names, to be loaded when a widget shows it.
 public static class TextureLoader
 {
     public static TextureEx LoadUITexture(string entry)

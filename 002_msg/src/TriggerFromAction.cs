@@ -1,8 +1,4 @@
-/*
- * A trigger that a scene action starts (Action3's FocusTrigger): StartTrigger runs its scene
- * actions one after the other, each once the one before is no longer busy, and isTriggerFinished
- * turns true when the last one is done.
- */
+// A trigger that a scene action starts (Action3's FocusTrigger).
 using System.Collections;
 using UnityEngine;
 

@@ -1,7 +1,4 @@
-/*
- * Tweens a float of its renderer's material, such as a dissolve amount, from one value to
- * another.
- */
+// Tweens a float of its renderer's material, such as a dissolve amount, from one value to another.
 using UnityEngine;
 
 public class TweenMaterial : UITweener

@@ -1,7 +1,4 @@
-/*
- * Extension helpers: null tests that also see destroyed engine objects as null, setting a layer or
- * a tag on a whole hierarchy, finding a child by name at any depth, and comparing colours.
- */
+// Extension helpers.
 using UnityEngine;
 
 public static class TypeExtention

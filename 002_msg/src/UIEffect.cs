@@ -1,13 +1,4 @@
-/*
- * Plays UI effects by UIEffectTemplate id. Each effect is the template's prefab (or the prefab
- * handed in) made under a parent: a given transform, or for a type the UI effect node (type 0)
- * or the screen with that handle. The callback gets the new object. Effects belong to a group:
- * PlayAt replaces a live effect of the same id in the group, PlayAtNew adds one beside it, and
- * PlayQueue plays its effects one after another, the next when the last one is gone. A bullet
- * flies from its parent to a target at a speed, offset along the way by its curves (x, y, z),
- * and is removed on arrival after its callback. Clear removes them all and drops the queues.
- * This component marks each effect made here.
- */
+// Plays UI effects by UIEffectTemplate id.
 using System;
 using System.Collections.Generic;
 using LuaInterface;

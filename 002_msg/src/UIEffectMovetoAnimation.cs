@@ -1,8 +1,4 @@
-/*
- * Moves a UI effect to a point and then removes it. CreateUIEffectAndMovetoPosition plays the
- * effect of resID under parentTrans and sends it towards target's position at moveSpeed (UI units
- * a second), turned along its way when asked. On arrival onFinish runs and the effect goes.
- */
+// Moves a UI effect to a point and then removes it.
 using System;
 using LuaInterface;
 using UnityEngine;

@@ -1,7 +1,5 @@
-/*
- * Sits on a UI effect and sets how fast its particle systems play, as a multiple of the speeds
- * they were made with.
- */
+// Sits on a UI effect and sets how fast its particle systems play, as a multiple of the speeds they were made
+// with.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,7 +1,4 @@
-/*
- * Hands the NGUI press of its object to onPressEvent and its release to onReleaseEvent.
- * onHoverOver and onHoverOut hold the Lua text run when a dragged card hovers in and out.
- */
+// Hands the NGUI press of its object to onPressEvent and its release to onReleaseEvent.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,7 +1,5 @@
-/*
- * Names of the atlas sprites that frame a card of a quality or mark a career, and the colours of
- * a quality and of a server status, read from the colour constants (QUALITY_n, SERVER_STATUS_n).
- */
+// Names of the atlas sprites that frame a card of a quality or mark a career, and the colours of a quality and
+// of a server status, read from the colour constants (QUALITY_n, SERVER_STATUS_n).
 using UnityEngine;
 
 public static class UIHelper

@@ -1,9 +1,4 @@
-/*
- * Counts a number on a label towards a target over duration seconds. SetToNumber counts from the
- * number shown, SetNumber2 from the last target, SetNowNumber and SetNumber show a number at once
- * (SetNumber also makes it the target). Format 1 shortens large numbers as GameLocalization does;
- * 0 shows them whole.
- */
+// Counts a number on a label towards a target over duration seconds.
 using UnityEngine;
 
 public class UILabelNumberAnimation : MonoBehaviour

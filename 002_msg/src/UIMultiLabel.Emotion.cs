@@ -1,8 +1,4 @@
-/*
- * Places the emotion sprites that ShowEmotionLabel laid out: each shown one sits at its place in
- * the text, centred on its line and raised by the scene's offset (6.3 in the world chat, or the
- * offset the caller gave), at its scale. Fight talk keeps them still; elsewhere they animate.
- */
+// Places the emotion sprites that ShowEmotionLabel laid out.
 using UnityEngine;
 
 public partial class UIMultiLabel

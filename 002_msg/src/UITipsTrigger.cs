@@ -1,7 +1,4 @@
-/*
- * Put on a widget that shows tips when pressed: while it is held, its collider is the one the
- * tips panel places itself beside.
- */
+// Put on a widget that shows tips when pressed.
 using UnityEngine;
 
 public class UITipsTrigger : MonoBehaviour

@@ -1,7 +1,4 @@
-/*
- * Handles of the UI screens that the city shows: MAIN is the default screen of the main panels;
- * FUNCTION and GUIDE are the first two screens made by UIUtility.CreateScreen.
- */
+// Handles of the UI screens that the city shows.
 public enum UI_SCREEN
 {
     MAIN = UIUtility.DEFAULT_SCREEN,

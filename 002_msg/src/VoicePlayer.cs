@@ -1,9 +1,4 @@
-/*
- * Plays the voice of a chat message. The file is fetched from the message's url once and kept
- * where ChatClient.GetMediaLocalPath says. A recording is Speex blocks of one size, then that size
- * (int) and the peak volume (float), as VoiceRecorder writes it; each block decodes to one frame
- * of 16 kHz samples. currentPlayingUrl is the url playing, and null once the clip has run out.
- */
+// Plays the voice of a chat message.
 using System;
 using System.Collections;
 using System.IO;

@@ -1,9 +1,4 @@
-/*
- * A hero: a GameUnit made from a WarriorCard. The card gives its id, level and owner; its spells
- * sit in slots of the SpellFilter beside it and its player input comes through the
- * WarriorController. It keeps up to three dodge points that come back one per dodgeCd seconds,
- * can ride the player's mount, and can be sent far away and brought back when heroes take turns.
- */
+// A hero.
 using System;
 using UnityEngine;
 

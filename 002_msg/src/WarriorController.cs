@@ -1,12 +1,4 @@
-/*
- * Drives one hero from commands: the joystick (RunAtDirByJoystick, StopRun, and FaceTo and MoveTo
- * inside a spell's turn and move windows), a destination (SetDestPoint: with onlyMove false it is
- * an attack move that takes on the first enemy met on the way and fights it with the spell cast
- * rule until it dies), the normal attack button (NormalSpell) and spell buttons (SetSpell). A spell
- * set while another one runs waits as selectedSpell and goes off when that one ends, unless it is
- * forced or immediate, which breaks the running one. WalkTo and WalkToPos walk the hero and end
- * when it arrives, when it stops short, or when the joystick takes over.
- */
+// Drives one hero from commands.
 using System;
 using System.Collections;
 using LuaInterface;

@@ -1,8 +1,5 @@
-/*
- * A mine of the world-battle mine war, numbered mimeId from 1 (the minimap and the info panel keep
- * one mark per mine). Touching it with the controlled hero asks the server to occupy it; the
- * server's answer goes on to Lua's CWorldBattleMgr.
- */
+// A mine of the world-battle mine war, numbered mimeId from 1 (the minimap and the info panel keep one mark
+// per mine).
 using UnityEngine;
 
 public class WorldBattleMime : Doodad

@@ -1,8 +1,4 @@
-/*
- * The player's hero in the world boss hall before the fight: the joystick steers it along the
- * hall's line z = zPosition, the camera follows it, and its walk is sent to the server so that the
- * other players in the hall see it.
- */
+// The player's hero in the world boss hall before the fight.
 using UnityEngine;
 
 public class WorldBossWarriorController : MonoBehaviour

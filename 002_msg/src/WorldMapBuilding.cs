@@ -1,8 +1,4 @@
-/*
- * A chapter of the world map standing in the city as a building, with its HUD marker. Clicking it
- * runs its luaFunction text. ShowAllWorldMapBuilding shows or hides every one of them with its
- * marker.
- */
+// A chapter of the world map standing in the city as a building, with its HUD marker.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,8 +1,4 @@
-/*
- * Turns XML into lists of Hashtables and back. Each element becomes a Hashtable holding its
- * attributes by name, its tag under NODE_NAME, its child elements (an ArrayList of the same form)
- * under NODES and its text, when it has any, under CONTENT.
- */
+// Turns XML into lists of Hashtables and back.
 using System.Collections;
 using System.Text;
 using System.Xml;

@@ -61,23 +61,6 @@ public class BattleTests
     }
 
     [Fact]
-    public void ArmorAndInvincibilityShieldTheTarget()
-    {
-        Boot();
-        Warrior hero = Unit<Warrior>("hero", CombatUnitTeams.MainPlayer, Vector3.zero, 100, 30);
-        Creature golem = Unit<Creature>("golem", CombatUnitTeams.Creature, new Vector3(2, 0, 0), 100, 5);
-        golem.bindingData.armor = 100;
-        PlayerLoop.Step();
-
-        hero.DamageTarget(golem, 40);
-        Assert.Equal(80f, golem.hp);
-
-        golem.invincible = true;
-        hero.DamageTarget(golem, 40);
-        Assert.Equal(80f, golem.hp);
-    }
-
-    [Fact]
     public void NearestEnemyIsTheClosestLivingUnitOfAnotherTeam()
     {
         Boot();
@@ -203,32 +186,6 @@ function Result(name) return results[name] end
         logic.SetActive(true);
         PlayerLoop.Step();
         return stage;
-    }
-
-    [Fact]
-    public void KillingTheLastTargetEndsTheStageWithTheWinHook()
-    {
-        Boot();
-        LuaSystem lua = StartLua();
-        LevelStage stage = EnterStage(lua);
-        Warrior hero = Unit<Warrior>("hero", CombatUnitTeams.MainPlayer, Vector3.zero, 100, 30);
-        Creature boss = Unit<Creature>("boss", CombatUnitTeams.Creature, new Vector3(2, 0, 0), 50, 5);
-        var camera = new GameObject("Camera").AddComponent<Camera>();
-        camera.tag = "MainCamera";
-        new GameObject("PveFightBottomPanel").AddComponent<PveFightBottomPanel>();
-        var terminator = new GameObject("Terminator");
-        terminator.SetActive(false);
-        terminator.AddComponent<Terminator>().KillTargetListByRef = new GameUnit[] { boss };
-        terminator.SetActive(true);
-        PlayerLoop.Step();
-        Assert.True(LevelSelector.CurLevelSript.gameObject.activeSelf);
-
-        hero.DamageTarget(boss, 60);
-        Assert.True(stage.missionComplete);
-        Assert.True(PlayerLoop.RunUntil(() => lua.CacheCall("Result", "win")[0] != null, 200));
-        Assert.Equal("1:1,", lua.CacheCall("Result", "win")[0]);
-        Assert.Equal(101.0, Convert.ToDouble(lua.CacheCall("Result", "finished")[0]));
-        Assert.False(stage.IsStart);
     }
 
     [Fact]

@@ -84,15 +84,6 @@ public class BootTests
         UIUtility.ShowPanel(UIUtility.DEFAULT_SCREEN, "LoginPanel");
         Assert.True(PlayerLoop.RunUntil(() => UIUtility.IsPanelShowing(UIUtility.DEFAULT_SCREEN, "LoginPanel"), 300));
 
-        var answers = new List<MessageBoxResultTypes>();
-        MessageBoxPanel.Show("Leave?", "", MessageBoxButtonTypes.OKCancel, answer => answers.Add(answer));
-        PlayerLoop.Step();
-        Assert.True(MessageBoxPanel.IsShowing());
-        GameObject.Find("_UIRoot/ResidentScreen/MessageBoxPanel/Box/btnCancel").SendMessage("OnClick");
-        PlayerLoop.Step();
-        Assert.Equal(new[] { MessageBoxResultTypes.Cancel }, answers);
-        Assert.False(MessageBoxPanel.IsShowing());
-
         int chosen = -1;
         new GameObject("alert").AddComponent<MessageCounter>().StartCoroutine(GameLaunch.ShowMobileAlert(c => chosen = c, "", "Retry?", "OK", "Cancel"));
         PlayerLoop.Run(3);

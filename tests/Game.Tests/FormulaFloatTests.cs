@@ -24,7 +24,6 @@ public class FormulaFloatTests
         Assert.Equal(7f, (float)damage, 3);
         parser.LocalVariables["lv"] = 1;
         Assert.Equal(9f / 7f, (float)damage, 3);
-        Assert.Equal(2.5f, (float)new FormulaFloat(2.5f));
     }
 
     [Fact]

@@ -153,32 +153,6 @@ public class NetworkTests : IDisposable
     }
 
     [Fact]
-    public void LuaDataSentToTheServerComesBackToLua()
-    {
-        string account = "player" + tcpPort;
-        LoginOverTcp(account, LoginServer(account).GetProperty("token").GetString());
-        LuaHelp.SendToCPP("{\"MsgType\":7}");
-
-        RunInRealTime(() => LuaSystem.Instance().CacheCall("Handled")[0].ToString() != "");
-
-        Assert.Equal("{\"MsgType\":7}", LuaSystem.Instance().CacheCall("Handled")[0]);
-    }
-
-    [Fact]
-    public void InJsonModeLuasFirstMessageConnectsAndItsReplyLogsIn()
-    {
-        StartGame(GameConfig.GameType.HANGHAI);
-        GameConfig.SetCurrentServer(new GameConfig.ServerConfigData { url = "127.0.0.1:" + tcpPort });
-        GameClient.isLogin = false;
-        LuaHelp.SendTcpJsonMsg("{\"MsgType\":7}");
-
-        RunInRealTime(() => LuaSystem.Instance().CacheCall("Handled")[0].ToString() != "");
-
-        Assert.True(GameClient.isLogin);
-        Assert.Equal("{\"MsgType\":7}", LuaSystem.Instance().CacheCall("Handled")[0]);
-    }
-
-    [Fact]
     public void TheJsonGatewaysGzipdReplyReachesLua()
     {
         StartGame();

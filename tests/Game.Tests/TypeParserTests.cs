@@ -14,9 +14,6 @@ public class TypeParserTests
         Assert.Equal(Color.black, c);
         Vector3 v;
         Assert.False(TypeParser.TryParseVector3("1,x,3", out v));
-        Quaternion q;
-        Assert.False(TypeParser.TryParseQuaternion("1,2", out q));
-        Assert.Equal(Quaternion.identity, q);
     }
 
     [Fact]

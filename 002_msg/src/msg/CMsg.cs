@@ -1,10 +1,4 @@
-/*
- * The buffer of one binary message. Sending: ConvertStruct lays a packed struct out in the buffer
- * as Marshal does, [u16 size][u16 type][u16 action] first; the size to send is the one the head
- * declares. Receiving: Create copies the bytes NetManager cut off the stream, and the Parse
- * methods read them in order from the first byte on, little-endian as BitConverter gives. Reading
- * past the end gives 0 or an empty string.
- */
+// The buffer of one binary message.
 using System;
 using System.Runtime.InteropServices;
 using System.Text;

@@ -1,5 +1,4 @@
-// 3v3 arena messages: the camps' scores, the time left, the start, and the final scores that the
-// summary panel shows.
+// 3v3 arena messages.
 namespace msg
 {
     public class Msg3v3PK : CMsg

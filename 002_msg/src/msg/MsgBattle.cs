@@ -1,5 +1,4 @@
-// Battle-room messages (BATTLE_CMD). No part of this client reads them: they are taken off the
-// stream and dropped.
+// Battle-room messages (BATTLE_CMD).
 namespace msg
 {
     public class MsgBattle : CMsg

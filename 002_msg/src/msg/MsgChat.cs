@@ -1,10 +1,4 @@
-/*
- * Chat over the game connection, in MSG_ACTION_CHAT_DATA. The action is the channel (CHAT_CMD);
- * target is the whisper partner on the way up and the sender on the way down; name is the sender's
- * nickname; channel is 0 for text, else the media type; sendTime is in Unix seconds; sendIndex is
- * the sender's running number, which comes back with the server's copy; len bytes of content hold
- * the UTF-8 text, for media the play length, a space and the url.
- */
+// Chat over the game connection, in MSG_ACTION_CHAT_DATA.
 using System;
 using System.Runtime.InteropServices;
 using System.Text;

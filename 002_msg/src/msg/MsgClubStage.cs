@@ -1,5 +1,4 @@
-// Club boss stage messages: the request to leave, the boss's hp, and the server's leave that ends
-// the stage.
+// Club boss stage messages.
 using System;
 using System.Runtime.InteropServices;
 

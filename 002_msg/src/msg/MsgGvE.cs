@@ -1,5 +1,4 @@
-// Team stage (GvE) messages: ready, start and quit requests, and the server's notices of who is
-// ready or started, the stage reached, the result and the leader.
+// Team stage (GvE) messages.
 using System;
 using System.Runtime.InteropServices;
 

@@ -1,4 +1,4 @@
-// The head of every binary message: its whole size in bytes, then its type (MsgType).
+// The head of every binary message.
 using System.Runtime.InteropServices;
 
 namespace msg

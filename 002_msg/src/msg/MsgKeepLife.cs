@@ -1,4 +1,4 @@
-// Keep-alive messages: the client's ping, and the server's answer that ends the ping in GuiShowFps.
+// Keep-alive messages.
 using System.Runtime.InteropServices;
 
 namespace msg

@@ -1,6 +1,4 @@
-// Message types of the binary protocol: the usType of MsgHead. ACTIVE (login) 1, LUAINTER 14 and
-// MSG_PK 18 are the numbers the message classes write, CHAT 10 the one TcpProcess reads; the
-// others follow in NetManager's order.
+// Message types of the binary protocol.
 namespace msg
 {
     public enum MsgType

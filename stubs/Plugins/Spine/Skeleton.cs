@@ -1,44 +1,30 @@
 // Stand-in for the spine-csharp runtime: the skeleton, bones and list types that the project's own RotateTimeline and ScaleTimeline animate.
-using System;
-
 namespace Spine
 {
     public class ExposedList<T>
     {
         public T[] Items;
-        public int Count;
 
         public ExposedList(int capacity = 4)
         {
             Items = new T[capacity];
-        }
-
-        public void Add(T item)
-        {
-            if (Count == Items.Length)
-            {
-                Array.Resize(ref Items, Math.Max(4, Count * 2));
-            }
-            Items[Count++] = item;
         }
     }
 
     // Setup pose of a bone; timelines key their values against it.
     public class BoneData
     {
-        public float x, y, rotation, scaleX = 1, scaleY = 1;
+        public float rotation, scaleX = 1, scaleY = 1;
     }
 
     public class Bone
     {
         internal BoneData data;
-        internal float x, y, rotation, scaleX, scaleY;
+        internal float rotation, scaleX, scaleY;
 
         public Bone(BoneData data)
         {
             this.data = data;
-            x = data.x;
-            y = data.y;
             rotation = data.rotation;
             scaleX = data.scaleX;
             scaleY = data.scaleY;

@@ -2,7 +2,7 @@
 // settings; nothing sounds.
 namespace UnityEngine
 {
-    public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
+    public enum AudioRolloffMode { Linear = 1 }
 
     public sealed class AudioSource : Behaviour
     {

@@ -4,9 +4,9 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-    public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2 }
-    public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2 }
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2 }
+    public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1 }
+    public enum DepthTextureMode { None = 0, Depth = 1 }
 
     public sealed class Camera : Behaviour
     {

@@ -2,7 +2,7 @@
 // jumps where it is warped and plans paths through NavMesh; the obstacle carves nothing.
 namespace UnityEngine
 {
-    public enum ObstacleAvoidanceType { NoObstacleAvoidance = 0, LowQualityObstacleAvoidance = 1, MedQualityObstacleAvoidance = 2, GoodQualityObstacleAvoidance = 3, HighQualityObstacleAvoidance = 4 }
+    public enum ObstacleAvoidanceType { NoObstacleAvoidance = 0, HighQualityObstacleAvoidance = 4 }
 
     public sealed class NavMeshAgent : Behaviour
     {

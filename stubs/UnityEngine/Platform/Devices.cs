@@ -2,7 +2,7 @@
 // no microphone and no movie player, so no device is listed and no movie plays.
 namespace UnityEngine
 {
-    public enum FullScreenMovieControlMode { Full = 0, Minimal = 1, CancelOnInput = 2, Hidden = 3 }
+    public enum FullScreenMovieControlMode { Hidden = 3 }
 
     public static class Microphone
     {

@@ -23,7 +23,6 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
 
         // the first asset of the given type whose file, without extension, is named by path under Assets/Resources
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type systemTypeInstance)
         {
             foreach (string file in Files(Path.Combine(Application.dataPath, "Resources"), path, false))

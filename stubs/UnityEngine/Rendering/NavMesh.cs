@@ -2,7 +2,7 @@
 // baked, so every point lies on it and every path is the straight line between its ends.
 namespace UnityEngine
 {
-    public enum NavMeshPathStatus { PathComplete = 0, PathPartial = 1, PathInvalid = 2 }
+    public enum NavMeshPathStatus { PathComplete = 0, PathInvalid = 2 }
 
     public struct NavMeshHit
     {
