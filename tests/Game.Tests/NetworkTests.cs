@@ -18,8 +18,14 @@ public class NetworkTests : IDisposable
 
     public NetworkTests()
     {
+        server = StartServer(httpPort, tcpPort);
+    }
+
+    // the server stand-in on these ports, once it listens
+    internal static Process StartServer(int httpPort, int tcpPort)
+    {
         string dll = typeof(GameServer.Program).Assembly.Location;
-        server = Process.Start(new ProcessStartInfo("dotnet")
+        Process server = Process.Start(new ProcessStartInfo("dotnet")
         {
             ArgumentList = { dll, "--http-port", httpPort.ToString(), "--tcp-port", tcpPort.ToString() },
             RedirectStandardOutput = true,
@@ -28,6 +34,7 @@ public class NetworkTests : IDisposable
         string line;
         while ((line = server.StandardOutput.ReadLine()) != null && !line.StartsWith("GameServer ready")) { }
         Assert.NotNull(line);
+        return server;
     }
 
     public void Dispose()
@@ -39,7 +46,7 @@ public class NetworkTests : IDisposable
         server.Dispose();
     }
 
-    static int FreePort()
+    internal static int FreePort()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
