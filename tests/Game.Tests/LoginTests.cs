@@ -42,8 +42,8 @@ public class LoginTests : IDisposable
         GameObject.Find(path).SendMessage("OnClick");
     }
 
-    // A fresh install boots with the stand-in's config, signs in, taps login and makes its role.
-    void LogInFromTheTap()
+    // A fresh install boots with the stand-in's config and signs in; the login panel has the server token.
+    void BootToTheLoginPanel()
     {
         string persistent = Path.Combine(Path.GetTempPath(), "GameLoginTests");
         if (Directory.Exists(persistent))
@@ -58,6 +58,12 @@ public class LoginTests : IDisposable
 
         Run(() => LoginPanel.Instance != null && LoginPanel.Instance.ServerToken != string.Empty);
         PlayerLoop.Step();
+    }
+
+    // Then taps login and makes the role of the new account.
+    void LogInFromTheTap()
+    {
+        BootToTheLoginPanel();
         Tap(LoginButton);
         Run(() => Scene.entry == Scene.REGIST_ID && !Scene.isLoading);
         Assert.False(GameClient.isLogin);
@@ -74,6 +80,24 @@ public class LoginTests : IDisposable
         Assert.Equal(GameClient.pid, GameProcedure.GetUserID());
         Assert.Equal("player", GameClient.account.name);
         Assert.False(NetManager.Instance().IsClose());
+    }
+
+    [Fact]
+    public void TheNoticeShowsAndTheServerUnderMaintenanceSaysSo()
+    {
+        BootToTheLoginPanel();
+        Assert.Equal("The servers are open.", UnityEngine.Object.FindObjectOfType<PostPanel>().lblText.text);
+        const string serverList = "_UIRoot/DefaultScreen/LoginPanel/ServerList/Background/";
+        Tap("_UIRoot/DefaultScreen/LoginPanel/ThirdParty/LoginChoose");
+        Tap(serverList + "Listing");
+        // the whole list, by id from the highest: server 2 first
+        Tap(serverList + "List/Item/0");
+        Tap(LoginButton);
+        Run(() => MessageBoxPanel.IsShowing());
+
+        Assert.Equal(GameLocalization.GetValue("ui_server_status_maintenance_time"), UnityEngine.Object.FindObjectOfType<MessageBoxPanel>().lblText.text);
+        Assert.Equal(Scene.LOGIN_ID, Scene.entry);
+        Tap("_UIRoot/ResidentScreen/MessageBoxPanel/Box/btnOK");
     }
 
     [Fact]
