@@ -1,7 +1,8 @@
 /*
  * Stand-in for the game's servers, on this machine only. HTTP: the game config, the server list,
  * the login token, the notice, the /v1/ API's login with its signed requests, its Lua form's login
- * and role creation, and the voice uploads of the chat. TCP: the binary protocol's login, keep-alive ping and chat (TcpServer).
+ * and role creation, and the voice uploads of the chat. TCP: the binary protocol's login,
+ * keep-alive ping and chat (TcpServer).
  * Settings: --host (127.0.0.1), --http-port (18080), --tcp-port (18081), --data (data.json beside
  * the program). The config it serves points every address at these settings. It prints
  * "GameServer ready" once both ports listen.
