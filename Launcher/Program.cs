@@ -5,7 +5,8 @@
  * engine stand-in's player loop until the game quits. Its standard input is the player's hand: a line
  * "click PATH" sends OnClick to the GameObject at that hierarchy path, as NGUI does for a tap; once
  * Lua is up, any other line is run by LuaSystem, as the game's scripts call the C# side.
- * "--script FILE" hands in the lines of FILE the same way, ahead of standard input.
+ * "--script FILE" hands in the lines of FILE the same way, ahead of standard input. "--config-url URL"
+ * has the game load its config from URL (GameConfig's WwwConfigFile mode), as a build for the servers does.
  */
 using System;
 using System.Collections.Concurrent;
@@ -21,6 +22,7 @@ namespace Launcher
 
         public static int Main(string[] args)
         {
+            string configUrl = null;
             for (int i = 0; i + 1 < args.Length; i++)
             {
                 if (args[i] == "--script")
@@ -28,6 +30,8 @@ namespace Launcher
                     foreach (string line in File.ReadAllLines(args[i + 1]))
                         hand.Enqueue(line);
                 }
+                if (args[i] == "--config-url")
+                    configUrl = args[i + 1];
             }
             Thread input = new Thread(() =>
             {
@@ -39,7 +43,7 @@ namespace Launcher
             input.Start();
 
             PlayerLoop.realTime = true;
-            BuildBootScene();
+            BuildBootScene(configUrl);
             while (!Application.quitRequested)
             {
                 PlayerLoop.Step();
@@ -53,14 +57,21 @@ namespace Launcher
             return 0;
         }
 
-        // The boot scene as the editor saved it: GameLaunch and its inspector fields.
-        public static GameLaunch BuildBootScene()
+        // The boot scene as the editor saved it: GameLaunch and its inspector fields; a config URL
+        // is set on the config prefab.
+        public static GameLaunch BuildBootScene(string configUrl = null)
         {
             GameObject go = new GameObject("GameLaunch");
             go.SetActive(false);
             GameLaunch launch = go.AddComponent<GameLaunch>();
             launch.ConfigPrefab = (GameObject)Resources.Load("Boot/ConfigPrefab", typeof(GameObject));
             launch.SystemPrefab = (GameObject)Resources.Load("Boot/SystemPrefab", typeof(GameObject));
+            if (configUrl != null)
+            {
+                GameConfig config = launch.ConfigPrefab.GetComponent<GameConfig>();
+                config.ConfigLoadMode = GameConfig.ConfigMode.WwwConfigFile;
+                config.ConfigFileUrl = new string[] { configUrl };
+            }
             launch.UIRootPrefab = (GameObject)Resources.Load("Boot/UIRootPrefab", typeof(GameObject));
             launch.SharedData = "Assets/Resources/Boot/SharedData.prefab";
             launch.DataSets = new string[] { "Assets/Resources/DataSets/SceneTemplateData.prefab", "Assets/Resources/DataSets/AvatarTemplateData.prefab",

@@ -267,7 +267,7 @@ public class AssetsUpdater : MonoBehaviour
         yield return null;
         dicDownloadBytes.Add(url, 0);
         //保存路径
-        string destFile = Path.Combine(GameAssetConfig.assetBundleRoot, assetNode.AssetName);
+        string destFile = Path.Combine(Path.GetExtension(assetNode.AssetName) == ".lua" ? GameAssetConfig.assetLuaRoot : GameAssetConfig.assetBundleRoot, assetNode.AssetName);
         if (!IsUnderAssetRoot(destFile))
         {
             LogError(UpdateError.Unknown, "Invalid asset path: " + assetNode.AssetName, Path.GetFileName(assetNode.AssetName));

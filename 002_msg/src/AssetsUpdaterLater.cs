@@ -226,7 +226,7 @@ public class AssetsUpdaterLater : MonoBehaviour
         yield return null;        
         dicDownloadBytes.Add(url, 0);
 
-        string destFile = Path.Combine(GameAssetConfig.assetBundleRoot, assetNode.AssetName);
+        string destFile = Path.Combine(Path.GetExtension(assetNode.AssetName) == ".lua" ? GameAssetConfig.assetLuaRoot : GameAssetConfig.assetBundleRoot, assetNode.AssetName);
         string dir = Path.GetDirectoryName(destFile);
         if (!Directory.Exists(dir))
         {

@@ -3,7 +3,9 @@
  * the login token, the notice, the /v1/ API's login with its signed requests, and the voice
  * uploads of the chat. TCP: the binary protocol's login, keep-alive ping and chat (TcpServer).
  * Settings: --host (127.0.0.1), --http-port (18080), --tcp-port (18081), --data (data.json beside
- * the program). The config it serves points every address at these settings. It prints
+ * the program), --assets (a folder: /assets/{version}.xml is its file {version}.xml, the asset
+ * catalog, and /assets/{version}/{name} its file {version}/{name}). The config it serves is the data's
+ * "config", read at each request, with every address pointed at these settings. It prints
  * "GameServer ready" once both ports listen.
  */
 using System;
@@ -26,6 +28,8 @@ namespace GameServer
         static int httpPort = 18080;
         static int tcpPort = 18081;
         static JsonNode data;
+        static string dataPath;
+        static string assetsFolder;
 
         static readonly object sync = new object();
         static readonly Dictionary<string, long> pids = new Dictionary<string, long>();
@@ -38,7 +42,7 @@ namespace GameServer
 
         public static int Main(string[] args)
         {
-            string dataPath = Path.Combine(AppContext.BaseDirectory, "data.json");
+            dataPath = Path.Combine(AppContext.BaseDirectory, "data.json");
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
@@ -47,6 +51,7 @@ namespace GameServer
                     case "--http-port": httpPort = int.Parse(args[i + 1]); break;
                     case "--tcp-port": tcpPort = int.Parse(args[i + 1]); break;
                     case "--data": dataPath = args[i + 1]; break;
+                    case "--assets": assetsFolder = Path.GetFullPath(args[i + 1]); break;
                     default: Console.Error.WriteLine("unknown setting " + args[i]); return 1;
                 }
             }
@@ -112,18 +117,25 @@ namespace GameServer
             string http = string.Format("http://{0}:{1}", host, httpPort);
             if (path == "/gameconfig.php")
             {
-                JsonObject version = new JsonObject { ["version"] = "1.0", ["url"] = http + "/assets" };
+                JsonNode config = JsonNode.Parse(File.ReadAllText(dataPath))["config"];
+                JsonObject appVersion = new JsonObject { ["version"] = (string)config["appVersion"], ["url"] = http + "/app/{0}.apk" };
                 return Json(new JsonObject
                 {
                     ["channelId"] = "0",
-                    ["appVersion"] = new JsonObject { ["Android"] = version.DeepClone(), ["IPhonePlayer"] = version.DeepClone() },
-                    ["assetVersion"] = version,
+                    ["appVersion"] = new JsonObject { ["Android"] = appVersion.DeepClone(), ["IPhonePlayer"] = appVersion },
+                    ["assetVersion"] = new JsonObject { ["version"] = (string)config["assetVersion"], ["url"] = http + "/assets" },
                     ["noticeServer"] = http + "/notice.php",
                     ["serverList"] = http + "/serverlist.php",
                     ["login"] = http + "/login.php",
                     ["itunesFlag"] = "1",
-                    ["minAssetVersion"] = "1.0",
+                    ["minAssetVersion"] = (string)config["minAssetVersion"],
                 });
+            }
+            if (path.StartsWith("/assets/") && assetsFolder != null)
+            {
+                string file = Path.GetFullPath(Path.Combine(assetsFolder, path.Substring("/assets/".Length)));
+                if (file.StartsWith(assetsFolder + Path.DirectorySeparatorChar) && File.Exists(file))
+                    return File.ReadAllBytes(file);
             }
             if (path == "/serverlist.php")
             {
