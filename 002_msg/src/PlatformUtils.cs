@@ -287,10 +287,36 @@ public static class PlatformUtils
 
     #region application
     // onCallback gets 1 for ok and 0 for cancel.
+    // The alert of this desktop while no message box panel is loaded: its text goes to the log and
+    // its buttons, btnOK (1) and btnCancel (0), wait under _Alert for a tap.
+    static void ShowDesktopAlert(string title, string msg, string ok, string cancel, Action<int> onCallback)
+    {
+        GameObject alert = new GameObject("_Alert");
+        alert.AddComponent<UILabel>().text = msg;
+        AddAlertButton(alert, "btnOK", ok, 1, onCallback);
+        if (!string.IsNullOrEmpty(cancel))
+            AddAlertButton(alert, "btnCancel", cancel, 0, onCallback);
+        Debug.Log(string.Format("Alert: {0} {1} [{2}: click _Alert/btnOK]{3}", title, msg, ok, string.IsNullOrEmpty(cancel) ? string.Empty : " [" + cancel + ": click _Alert/btnCancel]"));
+    }
+
+    static void AddAlertButton(GameObject alert, string name, string text, int result, Action<int> onCallback)
+    {
+        GameObject button = new GameObject(name);
+        button.transform.parent = alert.transform;
+        button.AddComponent<UILabel>().text = text;
+        button.AddComponent<UIButton>().onClick.Add(new EventDelegate(() =>
+        {
+            GameObject.Destroy(alert);
+            if (onCallback != null)
+                onCallback(result);
+        }));
+    }
+
     public static void ShowAlert(string title, string msg, string ok, string cancel, Action<int> onCallback)
     {
         if (IsAndroid) AndroidUtils.instance.ShowAlert(title, msg, ok, cancel, onCallback);
         else if (IsIOS && IOSUtils.instance != null) IOSUtils.instance.ShowAlert(title, msg, ok, cancel, onCallback);
+        else if (UIUtility.GetPanelGameObject(UIUtility.RESIDENT_SCREEN, "MessageBoxPanel") == null) ShowDesktopAlert(title, msg, ok, cancel, onCallback);
         else
         {
             MessageBoxPanel.Show(msg, title, string.IsNullOrEmpty(cancel) ? MessageBoxButtonTypes.OK : MessageBoxButtonTypes.OKCancel, (result) =>

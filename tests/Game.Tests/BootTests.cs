@@ -61,7 +61,7 @@ public class BootTests
             PlayerLoop.Run(100);
 
             Assert.Equal(GameConfig.ConfigErrorType.Err_invalid_gameconfig, GameConfig.Instance.errorType);
-            Assert.True(MessageBoxPanel.IsShowing());
+            Assert.Equal(GameLaunch.GetErrorText("ErrLaunchGame"), GameObject.Find("_Alert").GetComponent<UILabel>().text);
             Assert.Equal(launch.GetText("InitNet"), launch.updatePanel.lblTips.text);
             Assert.False(LuaSystem.IsInit());
         }

@@ -12,6 +12,8 @@ UIPanelTemplate = {
 	PveFightBottomPanel = { assetPath = "Assets/Resources/UI/PveFightBottomPanel.prefab", panelLayer = 0, gcFlag = 1 },
 	PveFightRightTopPanel = { assetPath = "Assets/Resources/UI/PveFightRightTopPanel.prefab", panelLayer = 0, gcFlag = 1 },
 	StageBeaconPanel = { assetPath = "Assets/Resources/UI/StageBeaconPanel.prefab", panelLayer = 0, gcFlag = 1 },
+	-- a list panel for scripts: PanelCtrlMgr's control "List" is a LitUIScrollView whose rows are labels
+	ListPanel = { assetPath = "Assets/Resources/UI/ListPanel.prefab", panelLayer = 0, gcFlag = 1 },
 }
 
 -- A panel that a Lua script drives answers true here; every panel so far is driven by its C# class.
@@ -62,6 +64,34 @@ end
 function LuaGC()
 	collectgarbage("collect")
 end
+
+-- The message texts that the C# side reads by key (TemplateLuaData.GetMessageFromLua); {0}, {1} take its values.
+MessageTemplate = {
+	errorAgreeCheck = "Agree to the user agreement first.",
+	QuitFightTip = "Tap again to leave the fight.",
+	JJC_AUTO_FIGHT = "Auto fight is on in the arena.",
+	recommendAtk0 = "Any attack type does.",
+	recommendAtk1 = "Physical attack is recommended.",
+	recommendAtk2 = "Magic attack is recommended.",
+	ui_gve_stage_progress_info = "{0}/{1}",
+	Magic_immune = "Magic immune",
+	Physic_immune = "Physical immune",
+	FightLvDesc1 = "You are {0} levels above the enemy.",
+	FightLvDesc2 = "You are {0} levels below the enemy.",
+	FightLvDesc3 = "You are at the enemy's level.",
+	FightAttrDesc = "Attributes {0}",
+	pkBuffDesc1 = "Losing streak {0}: buff level {1}",
+	pkBuffDesc2 = "Winning streak {0}: buff level {1}",
+	pkServer1 = " (server {0})",
+	LevelDesc = "Level ",
+	WBAddDmg = "Damage +{0}{1}",
+	WBAutoJoinFightTip = "You will join the fight by yourself.",
+	WBTeamButAutoJoinFight = "Your team joins the fight by itself.",
+	WB_Chat_ServerName = "[Server {0}]",
+	WB_IsHangUp = "Auto fight is on.",
+	WB_MimeOtherOccupying = "Someone else is taking this point.",
+	WB_RemainTime = "{0:00}:{1:00}",
+}
 
 -- The stages that LuaHelp.EnterStage enters: the scene of each part (SceneTemplate entries), the gold to loot,
 -- the time limit (-1 none) and the star rules (ruleCode,... per star).

@@ -141,6 +141,7 @@ end })
 		lua.PushCFunction(Guard(BindMeta));
 		ProtectedCall(lua, 6, 0, 0, 0);
 		objectMeta = NewMeta();
+		RegisterUnityTypes();
 	}
 
 	public void Start(string file)
