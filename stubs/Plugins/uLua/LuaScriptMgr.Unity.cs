@@ -7,26 +7,18 @@ public partial class LuaScriptMgr
 {
 	void RegisterUnityTypes()
 	{
+		LuaField[] fields = new LuaField[]
+		{
+			new LuaField("name", get_name, set_name),
+			new LuaField("gameObject", get_gameObject, null),
+			new LuaField("transform", get_transform, null),
+		};
+		RegisterLib(L, "Component", typeof(Component), new LuaMethod[] { new LuaMethod("GetComponent", GetComponent) }, fields, null);
 		RegisterLib(L, "GameObject", typeof(GameObject), new LuaMethod[]
 		{
 			new LuaMethod("GetComponent", GetComponent),
 			new LuaMethod("SetActive", SetActive),
-		}, new LuaField[]
-		{
-			new LuaField("name", get_name, set_name),
-			new LuaField("gameObject", get_gameObject, null),
-			new LuaField("transform", get_transform, null),
-			new LuaField("activeSelf", get_activeSelf, null),
-		}, null);
-		RegisterLib(L, "Component", typeof(Component), new LuaMethod[]
-		{
-			new LuaMethod("GetComponent", GetComponent),
-		}, new LuaField[]
-		{
-			new LuaField("name", get_name, set_name),
-			new LuaField("gameObject", get_gameObject, null),
-			new LuaField("transform", get_transform, null),
-		}, null);
+		}, new LuaField[] { fields[0], fields[1], fields[2], new LuaField("activeSelf", get_activeSelf, null) }, null);
 		RegisterLib(L, "Transform", typeof(Transform), new LuaMethod[]
 		{
 			new LuaMethod("Find", Find),
