@@ -286,7 +286,6 @@ public static class PlatformUtils
     #endregion
 
     #region application
-    // onCallback gets 1 for ok and 0 for cancel.
     // The alert of this desktop while no message box panel is loaded: its text goes to the log and
     // its buttons, btnOK (1) and btnCancel (0), wait under _Alert for a tap.
     static void ShowDesktopAlert(string title, string msg, string ok, string cancel, Action<int> onCallback)
@@ -312,6 +311,7 @@ public static class PlatformUtils
         }));
     }
 
+    // onCallback gets 1 for ok and 0 for cancel.
     public static void ShowAlert(string title, string msg, string ok, string cancel, Action<int> onCallback)
     {
         if (IsAndroid) AndroidUtils.instance.ShowAlert(title, msg, ok, cancel, onCallback);
