@@ -660,10 +660,12 @@ public class GameUnit : MonoBehaviour
         return FightMgr.Instance.FindEnemiesInRadius(transform.position, radius, team, u => !u.isDead && !u.IsTooHigh());
     }
 
+    // a swing reaches out from the caster's body, as the engine's bodies meet: a target whose body comes within
+    // radius of it counts
     public GameUnit[] FindEnemiesInSector(float radius, float angle)
     {
         List<GameUnit> found = new List<GameUnit>();
-        foreach (GameUnit u in FindEnemiesInRadius(radius))
+        foreach (GameUnit u in FindEnemiesInRadius(radius + characterController.radius))
         {
             Vector3 dir = u.transform.position - transform.position;
             dir.y = 0f;

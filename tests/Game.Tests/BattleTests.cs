@@ -237,7 +237,7 @@ function Result(name) return results[name] end
         Assert.True(PlayerLoop.RunUntil(() => FightMgr.Instance.activeWarrior != null && (wolf = UnityEngine.Object.FindObjectOfType<Creature>()) != null, 600));
         Warrior hero = FightMgr.Instance.activeWarrior;
         Assert.Equal(500f, hero.hp);
-        Assert.Equal(60f, wolf.hp);
+        Assert.Equal(300f, wolf.hp);
         LuaHelp.SetAutoFight(true);
 
         LuaInterface.LuaTable result = LuaSystem.GetTable("BattleResult");

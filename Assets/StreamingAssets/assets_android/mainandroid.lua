@@ -14,6 +14,10 @@ UIPanelTemplate = {
 	StageBeaconPanel = { assetPath = "Assets/Resources/UI/StageBeaconPanel.prefab", panelLayer = 0, gcFlag = 1 },
 }
 
+-- The fight's pause and dead panels.
+UIPanelTemplate.LevelPausedPanel = { assetPath = "Assets/Resources/UI/LevelPausedPanel.prefab", panelLayer = 0, gcFlag = 1 }
+UIPanelTemplate.PveDeadPanel = { assetPath = "Assets/Resources/UI/PveDeadPanel.prefab", panelLayer = 0, gcFlag = 1 }
+
 -- A panel that a Lua script drives answers true here; every panel so far is driven by its C# class.
 function OpenWnd(panel)
 	return false
@@ -66,7 +70,7 @@ end
 -- The stages that LuaHelp.EnterStage enters: the scene of each part (SceneTemplate entries), the gold to loot,
 -- the time limit (-1 none) and the star rules (ruleCode,... per star).
 StageTemplate = {
-	[101] = { title = "Stage 101", sceneEntryList = { "300101" }, rewardGold = 0, isTrivial = 0, timeLimit = -1,
+	[101] = { title = "Stage 101", sceneEntryList = { "300101" }, rewardGold = 100, isTrivial = 0, timeLimit = -1,
 		stageType = 1, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Defeat the wolf|0" },
 }
 
@@ -102,10 +106,23 @@ function OnBattleWin(secs, stars, starResult)
 	BattleResult.starResult = starResult
 end
 
+-- a fight that may go on offers the dead panel: LuaHelp.Revive() brings the team back, its buttons restart or leave
 function OnBattleLose(canRevive)
 	BattleResult.lose = canRevive
+	if canRevive then
+		UIUtility.ShowPanel("PveDeadPanel")
+	end
 end
 
 function OnFinishStage(entry)
 	BattleResult.finished = entry
+end
+
+-- The stage hooks of the level code: a creature killed (its CreatureTemplate row) and the time running out.
+function OnCreatureKilled(entry, creature)
+	BattleResult.killed = (BattleResult.killed or 0) + 1
+end
+
+function OnGameTimeOut()
+	BattleResult.timeout = true
 end

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: reads an asset file as the player would find it imported. A .prefab is a
-// GameObject built from JSON, .txt .json .xml .bytes .csv .lua a TextAsset, .png .jpg a blank Texture2D.
+// GameObject built from JSON, .txt .json .xml .bytes .csv .lua a TextAsset, .png .jpg a blank Texture2D, .anim a
+// blank AnimationClip.
 // The prefab JSON (every key optional):
 // { "name": "X", "active": true, "layer": 0, "tag": "Untagged",
 //   "position": [0,0,0], "rotation": [0,0,0] (Euler degrees), "scale": [1,1,1],
@@ -36,6 +37,7 @@ namespace UnityEngine
                 case ".txt": case ".json": case ".xml": case ".bytes": case ".csv": case ".lua":
                     return new TextAsset(File.ReadAllBytes(file)) { name = name };
                 case ".png": case ".jpg": return new Texture2D(2, 2) { name = name };
+                case ".anim": return new AnimationClip { name = name };
                 default: return null;
             }
         }
