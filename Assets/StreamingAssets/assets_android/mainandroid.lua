@@ -71,7 +71,7 @@ end
 -- the time limit (-1 none) and the star rules (ruleCode,... per star).
 StageTemplate = {
 	[101] = { title = "Stage 101", sceneEntryList = { "300101" }, rewardGold = 100, isTrivial = 0, timeLimit = -1,
-		stageType = 1, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Defeat the wolf|0" },
+		stageType = 1, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Assets/Resources/UI/Textures/StageTarget.png|1" },
 }
 
 -- The hero cards: the avatar (AvatarTemplate entry) and the body prefab, before and after awakening.
