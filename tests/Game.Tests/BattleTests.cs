@@ -247,5 +247,8 @@ function Result(name) return results[name] end
         Assert.True(LevelStage.current.missionComplete);
         Assert.Equal(101.0, Convert.ToDouble(result["finished"]));
         Assert.Null(result["lose"]);
+        // the kill reached its Lua hook, and the wolf's gold was dropped and picked up
+        Assert.Equal(1.0, Convert.ToDouble(result["killed"]));
+        Assert.True(PlayerLoop.RunUntil(() => LevelStage.current.collectedGold == 100, 300));
     }
 }
