@@ -46,8 +46,8 @@ public class StageFightTests
         Assert.NotNull(wolf.hudTarget.hudPanel);
         Assert.NotNull(hero.hudTarget.hudObj.transform.Find("HpBar"));
 
-        // the pause button opens the pause panel, which pauses the level; continue closes it
-        // both buttons take no tap within half a second of real time after the last
+        // the pause button opens the pause panel, which pauses the level; continue closes it (both buttons take no
+        // tap within half a second of real time after the last)
         System.Threading.Thread.Sleep(600);
         Click("PveFightRightTopPanel/pauseBtn");
         Assert.True(PlayerLoop.RunUntil(() => LevelLoader.Instance.CurLevel.IsPaused, 60));
@@ -62,7 +62,8 @@ public class StageFightTests
         Assert.True(spell.isProcessing);
         Assert.True(PlayerLoop.RunUntil(() => wolf.hp < wolf.maxHp, 300));
         Assert.True(spell.IsCooling());
-        Assert.NotEmpty(wolf.hudTarget.hudObj.GetComponentsInChildren<UILabel>());
+        string damage = ((int)(wolf.maxHp - wolf.hp)).ToString();
+        Assert.Contains(wolf.hudTarget.hudObj.GetComponentsInChildren<UILabel>(), label => label.text == damage);
 
         // the auto button hands the fight to the AI
         Click("PveFightBottomPanel/inactiveAutoObjectiveBtn");
