@@ -53,6 +53,10 @@ public class LevelGuideStage : LevelBase
         
         base.OnEnd();
         LevelLoader.Instance.DestroyLevel();
+        if (onEndEvent != null)
+        {
+            onEndEvent();
+        }
     }
 
     protected override void OnStart()

@@ -109,3 +109,53 @@ end
 function OnFinishStage(entry)
 	BattleResult.finished = entry
 end
+
+-- The other battle kinds: their stages and the functions their level scripts call.
+StageTemplate[102] = { title = "Treasure 102", sceneEntryList = { "300102" }, rewardGold = 0, isTrivial = 0, timeLimit = -1,
+	stageType = 3, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Defeat the wolf|0" }
+
+function OnTreasureWin(secs, gold, stars, won)
+	BattleResult.treasure = won
+end
+
+-- The world stage's parts: the part it starts from, how many there are, the score a kill's loot is worth and each
+-- part's time limit (-1 none).
+StageTemplate[103] = { title = "World 103", sceneEntryList = { "300103" }, rewardGold = 0, isTrivial = 0, timeLimit = -1,
+	stageType = 1, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Defeat the wolves|0" }
+WorldStage = { index = 0, parts = 2, score = 10, timeLimit = -1, fightScore = 0 }
+
+function GetCurWorldStageIndex()
+	return WorldStage.index
+end
+
+function GetCurWorldStageSingleScore(stage)
+	return WorldStage.score
+end
+
+function GetCurWorldStageTimeLimit(stage)
+	return WorldStage.timeLimit
+end
+
+function OnGetWorldStageFightScore()
+	WorldStage.fightScore = WorldStage.fightScore + WorldStage.score
+	LuaHelp.UpdateWorldStageFightScore(WorldStage.fightScore)
+end
+
+-- Whether the fight score buys the next buff level; no buff level is for sale.
+function CanUpgradeBuffLevel()
+	return false
+end
+
+-- A part is cleared: the next one, or the end of the stage after the last.
+function OnNextWorldStage(stage)
+	if stage + 1 < WorldStage.parts then
+		LuaHelp.GoNextWorldStage(stage + 1)
+	else
+		LuaHelp.FinishWorldStage()
+	end
+end
+
+-- The guide's exit trigger ends the guide stage; its callback runs then.
+function OnGuideExit()
+	LuaHelp.EndCurLevel()
+end

@@ -5,6 +5,7 @@
 //   "position": [0,0,0], "rotation": [0,0,0] (Euler degrees), "scale": [1,1,1],
 //   "components": [ { "type": "TypeName or Namespace.TypeName", "enabled": true, "fields": { "fieldName": value } } ],
 //   "children": [ { same shape } ] }
+// A serialized auto-property ([field: SerializeField]) is named as the property.
 // A field value is a JSON number, bool or string for a primitive; a name or number for an enum; an array for T[]
 // or List<T>; numbers [x,y,(z,w)] for Vector2/3/4, [r,g,b,(a)] for Color, Euler degrees for Quaternion; an object
 // for a [Serializable] class or struct; "@res:Some/Path" for Resources.Load("Some/Path", field type); and
@@ -110,7 +111,8 @@ namespace UnityEngine
         {
             for (Type t = type; t != null; t = t.BaseType)
             {
-                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    ?? t.GetField("<" + name + ">k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
                 if (f != null) return f;
             }
             return null;
