@@ -12,6 +12,7 @@ UIPanelTemplate = {
 	PveFightBottomPanel = { assetPath = "Assets/Resources/UI/PveFightBottomPanel.prefab", panelLayer = 0, gcFlag = 1 },
 	PveFightRightTopPanel = { assetPath = "Assets/Resources/UI/PveFightRightTopPanel.prefab", panelLayer = 0, gcFlag = 1 },
 	StageBeaconPanel = { assetPath = "Assets/Resources/UI/StageBeaconPanel.prefab", panelLayer = 0, gcFlag = 1 },
+	CJYX2_PvpFightPanel = { assetPath = "Assets/Resources/UI/PvpFightPanel3.prefab", panelLayer = 0, gcFlag = 1 },
 }
 
 -- A panel that a Lua script drives answers true here; every panel so far is driven by its C# class.
@@ -40,6 +41,9 @@ CurrentScene = 0
 
 function OnEnterScene(entry)
 	CurrentScene = entry
+	if entry == 700004 then
+		LuaHelp.SetFightPlayers(GuideTeam)
+	end
 end
 
 function OnSceneLoaded(entry)
@@ -90,8 +94,9 @@ function IsFunctionOpened(reqLevel)
 	return true
 end
 
+-- Whether the fight is the expedition's, fought in its own scene.
 function IsExpeditionFight()
-	return false
+	return Scene.entry == Scene.EXPEDITION_ID
 end
 
 -- The result of the last fight, as the level reports it.
@@ -155,7 +160,85 @@ function OnNextWorldStage(stage)
 	end
 end
 
+-- The team of the guide's fight, set when its scene is entered.
+GuideTeam = '{"leaderid":1,"_FightPlayers":[{"pid":1,"_warriors":[{"entry":1}],"_warriorsproperty":[{"HP":500,"Damage":40,"CritDmg":1500}]}]}'
+
 -- The guide's exit trigger ends the guide stage; its callback runs then.
 function OnGuideExit()
 	LuaHelp.EndCurLevel()
+end
+
+-- The expedition's stage and the enemy heroes it is fought against, one for each hero its Terminator names.
+StageTemplate[105] = { title = "Expedition 105", sceneEntryList = { "510006" }, rewardGold = 0, isTrivial = 0, timeLimit = -1,
+	stageType = 1, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Defeat the enemy|0" }
+ExpeditionEnemy = {
+	[0] = { nickname = "Rival", mainlevel = 1, mainpid = 2, entry = 1, pid = 1, itemStarExp = 0, level = 1, stars = 1, hppercent = 1,
+		itemLevel = 0, deifyEnhanceLevel = 0, exp = 0, itemStars = 0, quality = 1, awaken = 0 },
+}
+
+function GetExpEnemyWarrior(index)
+	return ExpeditionEnemy[index]
+end
+
+-- The Lua classes of the panels that the C# side calls by name.
+UIClass = {
+	CJYX2_PvpFightPanel = { OnGameOver = function(self) end },
+}
+
+function GetUIClass(name)
+	return UIClass[name]
+end
+
+-- The Lua stages (LuaHelp.EnterLuaStage) and idle battles: the scene of each, its fighter (AvatarTemplate entry), the
+-- fighter's skill and its animation state, and the rounds it fights before the stage ends.
+LuaStageTemplate = {
+	[1] = { scene = 300104, avatar = 2, skill = 1, state = "Spell0", rounds = 2 },
+}
+LuaStage = { rounds = 0, hits = 0 }
+
+function LuaStage.OnStart(entry)
+	LuaStage.row = LuaStageTemplate[entry]
+	LuaStage.rounds = 0
+	LuaStage.hits = 0
+	Scene.LoadScene(LuaStage.row.scene, function() end)
+end
+
+function LuaStage.Init(entry)
+	AvatarLoader.LoadLuaUnitAvatar(LuaStage.row.avatar, function(unit)
+		LuaStage.unit = unit
+		LuaHelp.CallGuaJiSpell(unit, LuaStage.row.skill)
+	end)
+end
+
+function LuaStage.OnPaused(entry)
+	LuaStage.paused = true
+end
+
+function LuaStage.OnContinue(entry)
+	LuaStage.paused = false
+end
+
+function LuaStage.OnEnd(entry)
+	BattleResult.luaStage = entry
+end
+
+-- The idle fighter's skill: its animation plays and hits; after the last round the fighter idles and the stage ends.
+StageManager = {}
+
+function StageManager.OnSpellStart(skill)
+	LuaHelp.CallGuaJiCrossFade(LuaStage.unit, LuaStage.row.state)
+end
+
+function StageManager.HitTargetInRound(skill)
+	LuaStage.hits = LuaStage.hits + 1
+end
+
+function StageManager.OnSpellFinish(skill)
+	LuaStage.rounds = LuaStage.rounds + 1
+	if LuaStage.rounds < LuaStage.row.rounds then
+		LuaHelp.CallGuaJiSpell(LuaStage.unit, skill)
+	else
+		LuaHelp.CallGuaJiCrossFade(LuaStage.unit, "Idle")
+		LuaHelp.EndCurLevel()
+	end
 end
