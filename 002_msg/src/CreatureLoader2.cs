@@ -159,6 +159,7 @@ public class CreatureLoader2 : MonoBehaviour {
         Creature cr = NGUITools.AddMissingComponent<Creature>(creatureGo);
 
         cr.creatureEntry = template.entry;
+        cr.templateData = template;
         cr.unitName = template.name;
         cr.combatPropId = template.combatPropId;
         cr.mass = template.mass;

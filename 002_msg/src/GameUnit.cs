@@ -43,6 +43,7 @@ public class GameUnit : MonoBehaviour
     [NonSerialized]
     public bool isControlled;
 
+    [SerializeField]
     protected int _team = -1;
     public virtual int team
     {

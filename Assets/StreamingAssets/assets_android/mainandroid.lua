@@ -13,6 +13,7 @@ UIPanelTemplate = {
 	PveFightRightTopPanel = { assetPath = "Assets/Resources/UI/PveFightRightTopPanel.prefab", panelLayer = 0, gcFlag = 1 },
 	StageBeaconPanel = { assetPath = "Assets/Resources/UI/StageBeaconPanel.prefab", panelLayer = 0, gcFlag = 1 },
 	CJYX2_PvpFightPanel = { assetPath = "Assets/Resources/UI/PvpFightPanel3.prefab", panelLayer = 0, gcFlag = 1 },
+	VoiceoverLablePanel = { assetPath = "Assets/Resources/UI/VoiceoverLablePanel.prefab", panelLayer = 0, gcFlag = 1 },
 }
 
 -- The fight's pause and dead panels.
@@ -134,7 +135,11 @@ end
 
 -- The other battle kinds: their stages and the functions their level scripts call.
 StageTemplate[102] = { title = "Treasure 102", sceneEntryList = { "300102" }, rewardGold = 0, isTrivial = 0, timeLimit = -1,
-	stageType = 3, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Defeat the wolf|0" }
+	stageType = 3, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Assets/Resources/UI/Textures/StageTarget.png|1" }
+
+-- The gold stage: a treasure stage whose boss carries gold along its way; killing it before it is gone wins.
+StageTemplate[106] = { title = "Gold 106", sceneEntryList = { "300106" }, rewardGold = 100, isTrivial = 0, timeLimit = -1,
+	stageType = 3, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Assets/Resources/UI/Textures/StageTarget.png|1" }
 
 function OnTreasureWin(secs, gold, stars, won)
 	BattleResult.treasure = won
@@ -143,7 +148,7 @@ end
 -- The world stage's parts: the part it starts from, how many there are, the score a kill's loot is worth and each
 -- part's time limit (-1 none).
 StageTemplate[103] = { title = "World 103", sceneEntryList = { "300103" }, rewardGold = 0, isTrivial = 0, timeLimit = -1,
-	stageType = 1, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Defeat the wolves|0" }
+	stageType = 1, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Assets/Resources/UI/Textures/StageTarget.png|1" }
 WorldStage = { index = 0, parts = 2, score = 10, timeLimit = -1, fightScore = 0 }
 
 function GetCurWorldStageIndex()
@@ -187,7 +192,7 @@ end
 
 -- The expedition's stage and the enemy heroes it is fought against, one for each hero its Terminator names.
 StageTemplate[105] = { title = "Expedition 105", sceneEntryList = { "510006" }, rewardGold = 0, isTrivial = 0, timeLimit = -1,
-	stageType = 1, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Defeat the enemy|0" }
+	stageType = 1, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Assets/Resources/UI/Textures/StageTarget.png|1" }
 ExpeditionEnemy = {
 	[0] = { nickname = "Rival", mainlevel = 1, mainpid = 2, entry = 1, pid = 1, itemStarExp = 0, level = 1, stars = 1, hppercent = 1,
 		itemLevel = 0, deifyEnhanceLevel = 0, exp = 0, itemStars = 0, quality = 1, awaken = 0 },
