@@ -211,6 +211,19 @@ function GetUIClass(name)
 	return UIClass[name]
 end
 
+-- The guard (tower defence) stage in scene 700008: the wave last released, and its end, won when the last wave falls.
+StageTemplate[107] = { title = "Guard 107", sceneEntryList = { "700008" }, rewardGold = 0, isTrivial = 0, timeLimit = -1,
+	stageType = 1, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Assets/Resources/UI/Textures/StageTarget.png|1" }
+TDStage = { wave = 0 }
+
+function OnNextTDStage(wave)
+	TDStage.wave = wave
+end
+
+function OnQuitTDStage(won)
+	BattleResult.guard = won
+end
+
 -- The Lua stages (LuaHelp.EnterLuaStage) and idle battles: the scene of each, its fighter (AvatarTemplate entry), the
 -- fighter's skill and its animation state, and the rounds it fights before the stage ends.
 LuaStageTemplate = {
