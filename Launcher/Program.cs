@@ -70,7 +70,8 @@ namespace Launcher
                 "Assets/Resources/DataSets/EffectTemplateData.prefab",
                 "Assets/Resources/DataSets/CameraVibrationTemplateData.prefab",
                 "Assets/Resources/DataSets/UITextureTemplateData.prefab",
-                "Assets/Resources/DataSets/ConstantTemplateData.prefab" };
+                "Assets/Resources/DataSets/ConstantTemplateData.prefab",
+                "Assets/Resources/DataSets/PvP2DifficultyTemplateData.prefab" };
             launch.txtErrorMessage = (TextAsset)Resources.Load("Boot/ErrorMessage", typeof(TextAsset));
             launch.txtMessage = (TextAsset)Resources.Load("Boot/Message", typeof(TextAsset));
             go.SetActive(true);

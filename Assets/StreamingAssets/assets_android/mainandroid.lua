@@ -224,6 +224,10 @@ function OnQuitTDStage(won)
 	BattleResult.guard = won
 end
 
+-- The PvE MOBA stage: its two bases, the enemy's towers and spawners and its difficulty entry are in its scene.
+StageTemplate[108] = { title = "MOBA 108", sceneEntryList = { "300108" }, rewardGold = 0, isTrivial = 0, timeLimit = -1,
+	stageType = 1, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Assets/Resources/UI/Textures/StageTarget.png|1" }
+
 -- The Lua stages (LuaHelp.EnterLuaStage) and idle battles: the scene of each, its fighter (AvatarTemplate entry), the
 -- fighter's skill and its animation state, and the rounds it fights before the stage ends.
 LuaStageTemplate = {
