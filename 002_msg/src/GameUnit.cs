@@ -446,7 +446,8 @@ public class GameUnit : MonoBehaviour
         }
         if (movement == null)
         {
-            SetMovementType(MovementTypes.Normal);
+            // a unit on the sea battle's ship sails it
+            SetMovementType(LevelSeaScript.Instance != null ? MovementTypes.Hanghai : MovementTypes.Normal);
         }
         // the model's animation events reach the unit, as AvatarLoader hooks them for a unit it is given
         MecanimEventEmitterWithData emitter = animator == null ? null : animator.GetComponent<MecanimEventEmitterWithData>();
