@@ -135,6 +135,7 @@ public class GameProcedure : MonoBehaviour {
 
         PlatformUtils.OnAppicationStart();	
         PlatformUtils.InitTalkingData(mstrAccount);
+        GMCommand.Init();
 
         if (string.IsNullOrEmpty(mPersistentDataPath))
         {

@@ -1,4 +1,6 @@
-// Stand-in for the DebugConsole script: keeps the registered commands and watched variables; there is no on-screen console here.
+// Stand-in for the DebugConsole script: keeps the registered commands and watched variables; there is no on-screen console
+// here: a line typed into its input runs the command its first word names, and the answer goes to the log.
+using System;
 using System.Collections.Generic;
 
 public class DebugConsole
@@ -10,6 +12,19 @@ public class DebugConsole
     public static void RegisterCommand(string commandString, DebugCommand commandCallback)
     {
         commands[commandString] = commandCallback;
+    }
+
+    // the console's input line: its words, the first naming the command
+    public static void Run(string line)
+    {
+        string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        DebugCommand command;
+        if (words.Length == 0)
+            return;
+        if (commands.TryGetValue(words[0], out command))
+            UnityEngine.Debug.Log(command(words));
+        else
+            UnityEngine.Debug.Log("Unknown command: " + words[0]);
     }
 }
 

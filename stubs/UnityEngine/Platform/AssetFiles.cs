@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: reads an asset file as the player would find it imported. A .prefab is a
-// GameObject built from JSON, .txt .json .xml .bytes .csv .lua a TextAsset, .png .jpg a blank Texture2D.
+// GameObject built from JSON, .txt .json .xml .bytes .csv .lua a TextAsset, .png .jpg a blank Texture2D,
+// .ogg an AudioClip of a second's silence.
 // The prefab JSON (every key optional):
 // { "name": "X", "active": true, "layer": 0, "tag": "Untagged",
 //   "position": [0,0,0], "rotation": [0,0,0] (Euler degrees), "scale": [1,1,1],
@@ -33,6 +34,7 @@ namespace UnityEngine
             switch (Path.GetExtension(file).ToLowerInvariant())
             {
                 case ".prefab": return Prefab(File.ReadAllText(file), name);
+                case ".ogg": return AudioClip.Create(name, 44100, 1, 44100, false);
                 case ".txt": case ".json": case ".xml": case ".bytes": case ".csv": case ".lua":
                     return new TextAsset(File.ReadAllBytes(file)) { name = name };
                 case ".png": case ".jpg": return new Texture2D(2, 2) { name = name };
