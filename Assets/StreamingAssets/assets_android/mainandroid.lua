@@ -12,8 +12,6 @@ UIPanelTemplate = {
 	PveFightBottomPanel = { assetPath = "Assets/Resources/UI/PveFightBottomPanel.prefab", panelLayer = 0, gcFlag = 1 },
 	PveFightRightTopPanel = { assetPath = "Assets/Resources/UI/PveFightRightTopPanel.prefab", panelLayer = 0, gcFlag = 1 },
 	StageBeaconPanel = { assetPath = "Assets/Resources/UI/StageBeaconPanel.prefab", panelLayer = 0, gcFlag = 1 },
-	CJYX2_PvpFightPanel = { assetPath = "Assets/Resources/UI/PvpFightPanel3.prefab", panelLayer = 0, gcFlag = 1 },
-	VoiceoverLablePanel = { assetPath = "Assets/Resources/UI/VoiceoverLablePanel.prefab", panelLayer = 0, gcFlag = 1 },
 	-- a list panel for scripts: PanelCtrlMgr's control "List" is a LitUIScrollView whose rows are labels
 	ListPanel = { assetPath = "Assets/Resources/UI/ListPanel.prefab", panelLayer = 0, gcFlag = 1 },
 }
@@ -164,6 +162,10 @@ function OnGameTimeOut()
 end
 
 -- The other battle kinds: their stages and the functions their level scripts call.
+UIPanelTemplate.CJYX2_PvpFightPanel = { assetPath = "Assets/Resources/UI/PvpFightPanel3.prefab", panelLayer = 0, gcFlag = 1 }
+UIPanelTemplate.VoiceoverLablePanel = { assetPath = "Assets/Resources/UI/VoiceoverLablePanel.prefab", panelLayer = 0, gcFlag = 1 }
+
+-- The treasure stage (LuaHelp.EnterTreasureStage); its result hook hears won = 1, or 0 when the stage ran out.
 StageTemplate[102] = { title = "Treasure 102", sceneEntryList = { "300102" }, rewardGold = 0, isTrivial = 0, timeLimit = -1,
 	stageType = 3, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Assets/Resources/UI/Textures/StageTarget.png|1" }
 
