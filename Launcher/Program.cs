@@ -3,12 +3,14 @@
  * boot scene, the GameObject that carries GameLaunch with the inspector fields the editor gave it
  * (prefabs, asset paths and text assets under Assets/Resources), then runs frames through the
  * engine stand-in's player loop until the game quits. Its standard input is the player's hand: a line
- * "click PATH" sends OnClick to the GameObject at that hierarchy path, as NGUI does for a tap; once
- * Lua is up, any other line is run by LuaSystem, as the game's scripts call the C# side.
+ * "click PATH" sends OnClick to the GameObject at that hierarchy path, as NGUI does for a tap, and
+ * "drag PATH X Y" holds the joystick at PATH at that axis (0 0 lets it go); once Lua is up, any
+ * other line is run by LuaSystem, as the game's scripts call the C# side.
  * "--script FILE" hands in the lines of FILE the same way, ahead of standard input.
  */
 using System;
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using UnityEngine;
@@ -87,6 +89,16 @@ namespace Launcher
                     Debug.LogWarning("Nothing to click at " + path);
                 else
                     target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                return;
+            }
+            if (line.StartsWith("drag ", StringComparison.Ordinal))
+            {
+                string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                GameObject stick = words.Length == 4 ? GameObject.Find(words[1]) : null;
+                if (stick == null)
+                    Debug.LogWarning("Nothing to drag at " + line.Substring("drag ".Length));
+                else
+                    stick.SendMessage("OnDrag", new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture)), SendMessageOptions.DontRequireReceiver);
                 return;
             }
             try

@@ -2,7 +2,7 @@
  * The city scene's script: it brings the player's captain into the city at spawnPoint, with the
  * CityWarriorController that the joystick, the camera and the walk sync go through, and brings
  * the new captain in where the old one stood when the captain changes. The city is ready once the
- * captain stands in it.
+ * captain stands in it; the walk sync then tells the server where it stands.
  */
 using UnityEngine;
 
@@ -60,6 +60,7 @@ public class CityScript : MonoBehaviour
                 warrior.MountImmediately(false);
             }
             KofJoystickEvent.OnWarriorLoaded(warrior);
+            PlayerWalkManager.Instance().OnWarriorLoad(warrior, card);
             PlayerWalkManager.Instance().CheckAllWarrior();
             ready = true;
         });

@@ -47,11 +47,7 @@ public class CityWarriorController : MonoBehaviour
         if (warriorPosition != lastSentPosition && warrior != null && warrior.IsWalkUpdate())
         {
             lastSentPosition = warriorPosition;
-            msg.MsgWalk walk = new msg.MsgWalk();
-            if (walk.CreateWalk(warriorPosition))
-            {
-                walk.SendMsg();
-            }
+            msg.MsgWalk.SendWalk(warriorPosition);
         }
     }
 

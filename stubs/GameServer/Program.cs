@@ -55,7 +55,7 @@ namespace GameServer
             HttpListener http = new HttpListener();
             http.Prefixes.Add(string.Format("http://{0}:{1}/", host, httpPort));
             http.Start();
-            TcpServer tcp = new TcpServer(host, tcpPort, (int)data["maxPlayers"]);
+            TcpServer tcp = new TcpServer(host, tcpPort, (int)data["maxPlayers"], data["player"]);
             Task tcpTask = tcp.Run();
             Console.WriteLine("GameServer ready http://{0}:{1}/ tcp {0}:{2}", host, httpPort, tcpPort);
 

@@ -13,6 +13,11 @@
  * The JSON gateway shares the port: a connection whose first two bytes read as a size of 8 KB or
  * more (JSON text) sends URL-escaped JSON messages ending with "\www"; each comes back gzip'd and
  * ending with "\www", but the {"MsgType":1000} ping, which gets no answer.
+ * The login's READY (action 10) puts the player in the city. Whoever comes into the city is told
+ * of the players there, and they of the newcomer, by player info (2): its data (action 1: pid,
+ * name, level, vip, the last walk's position) and its look (action 6: the hero card); the account
+ * is the name, the level and card are the "player" of the server's data. A player who leaves the
+ * server is logged out of its scene (walk action 3).
  */
 using System;
 using System.Collections.Generic;
@@ -29,8 +34,10 @@ namespace GameServer
 {
     public class TcpServer
     {
-        const ushort TYPE_LOGIN = 1, TYPE_WALK = 3, TYPE_CHAT = 10, TYPE_SKILL = 15, TYPE_GVE = 16, TYPE_PK = 18, TYPE_KEEPLIFE = 19, TYPE_WBOSS = 20, TYPE_WBATTLE = 21, TYPE_LUA = 14;
+        const ushort TYPE_LOGIN = 1, TYPE_PLAYER_INFO = 2, TYPE_WALK = 3, TYPE_CHAT = 10, TYPE_SKILL = 15, TYPE_GVE = 16, TYPE_PK = 18, TYPE_KEEPLIFE = 19, TYPE_WBOSS = 20, TYPE_WBATTLE = 21, TYPE_LUA = 14;
         const ushort LOGIN_LOGIN = 1, LOGIN_RELOGIN = 2, LOGIN_CLASH = 11, KEEPLIFE_PING = 2, CHAT_PRIVATE = 2, WALK_CHANGE_SCENE = 4, LUA_TCPJSON = 11;
+        const ushort LOGIN_READY = 10, WALK_PLAYER = 2, WALK_LOGOUT = 3, INFO_DATA = 1, INFO_AVATAR = 6;
+        const int CITY_ID = 400001;
         const int JSON_SIZE = 8192, JSON_PING = 1000;
         const string JSON_END = "\\www";
         const byte LOGIN_SUCCESS = 0, LOGIN_FULL = 1, LOGIN_ILLEGAL = 2;
@@ -41,16 +48,21 @@ namespace GameServer
             public string account;
             public long pid;
             public int scene;
+            public byte[] position = new byte[12];
         }
 
         readonly TcpListener listener;
         readonly int maxPlayers;
+        readonly int level, vipLevel, card;
         readonly List<Session> players = new List<Session>();
 
-        public TcpServer(string host, int port, int maxPlayers)
+        public TcpServer(string host, int port, int maxPlayers, JsonNode player)
         {
             listener = new TcpListener(IPAddress.Parse(host), port);
             this.maxPlayers = maxPlayers;
+            level = (int)player["level"];
+            vipLevel = (int)player["vipLevel"];
+            card = (int)player["card"];
             listener.Start();
         }
 
@@ -89,10 +101,13 @@ namespace GameServer
             catch (IOException)
             {
             }
+            bool left;
             lock (players)
             {
-                players.Remove(session);
+                left = players.Remove(session);
             }
+            if (left && session.scene != 0)
+                Relay(session, TYPE_WALK, WALK_LOGOUT, Frame(TYPE_WALK, WALK_LOGOUT, BitConverter.GetBytes(session.pid)));
             client.Close();
         }
 
@@ -130,6 +145,10 @@ namespace GameServer
             if (type == TYPE_LOGIN && (action == LOGIN_LOGIN || action == LOGIN_RELOGIN) && frame.Length >= 142)
             {
                 Login(session, Text(frame, 6, 64), Text(frame, 70, 64));
+            }
+            else if (type == TYPE_LOGIN && action == LOGIN_READY && session.account != null)
+            {
+                EnterScene(session, CITY_ID);
             }
             else if (type == TYPE_KEEPLIFE && action == KEEPLIFE_PING)
             {
@@ -181,7 +200,42 @@ namespace GameServer
                     Send(player, frame);
             }
             if (type == TYPE_WALK && action == WALK_CHANGE_SCENE && frame.Length >= 18)
-                session.scene = BitConverter.ToInt32(frame, 14);
+                EnterScene(session, BitConverter.ToInt32(frame, 14));
+            if (type == TYPE_WALK && action == WALK_PLAYER && frame.Length >= 26)
+                Array.Copy(frame, 14, session.position, 0, 12);
+        }
+
+        // the newcomer and the others of the scene see each other
+        void EnterScene(Session session, int scene)
+        {
+            session.scene = scene;
+            if (scene != CITY_ID)
+                return;
+            foreach (Session player in Players())
+            {
+                if (player == session || player.scene != scene)
+                    continue;
+                Send(session, Info(player));
+                Send(player, Info(session));
+            }
+        }
+
+        // the player's data and look, one frame after the other
+        byte[] Info(Session player)
+        {
+            byte[] data = new byte[8 + 32 + 4 + 12];
+            BitConverter.GetBytes(player.pid).CopyTo(data, 0);
+            byte[] name = Encoding.UTF8.GetBytes(player.account);
+            Array.Copy(name, 0, data, 8, Math.Min(name.Length, 31));
+            BitConverter.GetBytes((ushort)level).CopyTo(data, 40);
+            BitConverter.GetBytes((ushort)vipLevel).CopyTo(data, 42);
+            player.position.CopyTo(data, 44);
+            byte[] look = new byte[8 + 4 + 4 + 12 + 2 + 16];
+            BitConverter.GetBytes(player.pid).CopyTo(look, 0);
+            BitConverter.GetBytes(card).CopyTo(look, 8);
+            List<byte> frames = new List<byte>(Frame(TYPE_PLAYER_INFO, INFO_DATA, data));
+            frames.AddRange(Frame(TYPE_PLAYER_INFO, INFO_AVATAR, look));
+            return frames.ToArray();
         }
 
         void Login(Session session, string account, string verify)

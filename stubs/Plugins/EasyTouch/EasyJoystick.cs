@@ -1,4 +1,6 @@
-// Stand-in for the EasyTouch plug-in: the joystick keeps its area, position and axis; there is no touch input here, so it raises no events of its own.
+// Stand-in for the EasyTouch plug-in: the joystick keeps its area and position; there is no touch input here, so the
+// player's hand holds the stick by sending it OnDrag with the axis (a zero axis lets it go): as in the plug-in, the
+// touch starts, moves every frame while held (its name is the object's), and ends.
 using UnityEngine;
 
 public class MovingJoystick
@@ -27,6 +29,8 @@ public class EasyJoystick : MonoBehaviour
 
     private Vector2 restPosition;
     private bool disabledOnce;
+    private bool held;
+    private Vector2 axis;
 
     private void Awake()
     {
@@ -49,5 +53,37 @@ public class EasyJoystick : MonoBehaviour
     public void DisableOnce()
     {
         disabledOnce = true;
+    }
+
+    void OnDrag(Vector2 dragAxis)
+    {
+        if (dragAxis == Vector2.zero)
+        {
+            if (held && On_JoystickMoveEnd != null)
+            {
+                On_JoystickMoveEnd(new MovingJoystick { joystickName = name, joystickAxis = dragAxis });
+            }
+            held = false;
+            return;
+        }
+        if (!held && disabledOnce)
+        {
+            disabledOnce = false;
+            return;
+        }
+        axis = dragAxis;
+        if (!held && On_JoystickStart != null)
+        {
+            On_JoystickStart(new MovingJoystick { joystickName = name, joystickAxis = axis });
+        }
+        held = true;
+    }
+
+    void Update()
+    {
+        if (held && On_JoystickMove != null)
+        {
+            On_JoystickMove(new MovingJoystick { joystickName = name, joystickAxis = axis });
+        }
     }
 }
