@@ -209,7 +209,7 @@ public class WarriorController : MonoBehaviour
     {
         hasDest = false;
         chase = false;
-        warrior.RunTo(warrior.transform.position + velocity, 0f, false);
+        warrior.RunTo(warrior.transform.position + velocity);
     }
 
     public void StopRun()

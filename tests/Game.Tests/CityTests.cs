@@ -27,10 +27,10 @@ public class CityTests
         return frame;
     }
 
-    // the city as Lua enters it after the login: the player, its heroes and team, then the scene; the captain walks
-    // to a building and Lua hears of it, and another player that the server tells of appears and walks
+    // the city as Lua enters it after the login: the player, its heroes and team, then the scene; the joystick runs the
+    // captain, it walks to a building and Lua hears of it, and another player that the server tells of appears and walks
     [Fact]
-    public void TheCitySpawnsTheCaptainThatWalksAndShowsAnotherPlayerWalking()
+    public void TheCitysCaptainRunsByJoystickAndWalksToABuildingAndAnotherPlayerAppearsAndWalks()
     {
         string persistent = Path.Combine(Path.GetTempPath(), "GameCityTests");
         if (Directory.Exists(persistent))
@@ -47,6 +47,17 @@ public class CityTests
         Warrior hero = CityWarriorController.warrior;
         Assert.Equal(Player.mainPlayer.captainWarriorCard, hero.warriorCard);
         Assert.Same(hero, KofJoystickEvent.Instance.activeWarrior);
+
+        Assert.True(PlayerLoop.RunUntil(() => KofJoystickEvent.IsShow(), 100));
+        GameObject stick = GameObject.Find("_System/Joystick/Move_Turn_Joystick");
+        stick.SendMessage("OnDrag", new Vector2(1, 0));
+        PlayerLoop.Run(30);
+        stick.SendMessage("OnDrag", Vector2.zero);
+        PlayerLoop.Step();
+        Vector3 stopped = hero.transform.position;
+        Assert.True(stopped.x > 2f);
+        PlayerLoop.Run(10);
+        Assert.Equal(stopped, hero.transform.position);
 
         LuaSystem.Instance().RunScript("function CityWalk.Arrived(building) CityWalk.arrived = building end");
         GameObject shop = CityBuilding.FindWithBuildingName("shop").gameObject;
