@@ -109,3 +109,8 @@ end
 function OnFinishStage(entry)
 	BattleResult.finished = entry
 end
+
+-- The city: the building that the player tapped or walked into; the panel of its function is that function's.
+function OnClickCityBuilding(building)
+	CityBuildingClicked = building.buildingName
+end
