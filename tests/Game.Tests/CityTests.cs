@@ -39,7 +39,7 @@ public class CityTests
         PlayerLoop.Reset();
         Launcher.Program.BuildBootScene();
         Assert.True(PlayerLoop.RunUntil(() => UIUtility.IsPanelShowing(UIUtility.DEFAULT_SCREEN, "LoginPanel") && !LoadingPanel.isLoading, 3000));
-        LuaSystem.Instance().RunScript("PlayerUtility.CreatePlayer({uid=1, token='t', idservice=1, wbid=1, title=0, name='Ann', level=10})" +
+        LuaSystem.Instance().RunScript("PlayerUtility.CreatePlayer({uid=1, token='t', idservice=1, wbid=1, title=0, name='Ann', level=10, viplv=0})" +
             " LuaHelp.SetWarriors('{\"_warriors\":[{\"entry\":1}],\"_warriorsproperty\":[{\"HP\":500}]}') LuaHelp.SetTeam({1})" +
             " Scene.LoadScene(400001, function() end) CityWalk = {}");
 

@@ -110,7 +110,11 @@ function OnFinishStage(entry)
 	BattleResult.finished = entry
 end
 
--- The city: the building that the player tapped or walked into; the panel of its function is that function's.
+-- The city: the building that the player tapped or walked into (the panel of its function is that function's), and
+-- the icon and name of each building's marker, by the building's name.
 function OnClickCityBuilding(building)
 	CityBuildingClicked = building.buildingName
 end
+
+UITextureTemplate = UITextureTemplate or {}
+UITextureTemplate.shop = { assetPath = "Assets/Resources/UI/Textures/CityShop.png", description = "Shop" }
