@@ -13,11 +13,11 @@
  * The JSON gateway shares the port: a connection whose first two bytes read as a size of 8 KB or
  * more (JSON text) sends URL-escaped JSON messages ending with "\www"; each comes back gzip'd and
  * ending with "\www", but the {"MsgType":1000} ping, which gets no answer.
- * The login's READY (action 10) puts the player in the city. Whoever comes into the city is told
- * of the players there, and they of the newcomer, by player info (2): its data (action 1: pid,
- * name, level, vip, the last walk's position) and its look (action 6: the hero card); the account
- * is the name, the level and card are the "player" of the server's data. A player who leaves the
- * server is logged out of its scene (walk action 3).
+ * A login puts the player in the scene it names (byte 134), the login's READY (action 10) in the
+ * city. Whoever comes into the city is told of the players there, and they of the newcomer, by
+ * player info (2): its data (action 1: pid, name, level, vip, the last walk's position) and its
+ * look (action 6: the hero card); the account is the name, the level and card are the "player" of
+ * the server's data. A player who leaves the server is logged out of its scene (walk action 3).
  */
 using System;
 using System.Collections.Generic;
@@ -144,7 +144,7 @@ namespace GameServer
             ushort action = BitConverter.ToUInt16(frame, 4);
             if (type == TYPE_LOGIN && (action == LOGIN_LOGIN || action == LOGIN_RELOGIN) && frame.Length >= 142)
             {
-                Login(session, Text(frame, 6, 64), Text(frame, 70, 64));
+                Login(session, Text(frame, 6, 64), Text(frame, 70, 64), BitConverter.ToInt32(frame, 134));
             }
             else if (type == TYPE_LOGIN && action == LOGIN_READY && session.account != null)
             {
@@ -238,7 +238,7 @@ namespace GameServer
             return frames.ToArray();
         }
 
-        void Login(Session session, string account, string verify)
+        void Login(Session session, string account, string verify, int scene)
         {
             string token;
             lock (Program.Tokens)
@@ -271,6 +271,8 @@ namespace GameServer
             body[0] = ret;
             BitConverter.GetBytes(ret == LOGIN_SUCCESS ? session.pid : 0L).CopyTo(body, 1);
             Send(session, Frame(TYPE_LOGIN, LOGIN_LOGIN, body));
+            if (ret == LOGIN_SUCCESS)
+                EnterScene(session, scene);
         }
 
         List<Session> Players()
