@@ -59,9 +59,8 @@ public class CityTests
         PlayerLoop.Run(10);
         Assert.Equal(stopped, hero.transform.position);
 
-        LuaSystem.Instance().RunScript("function CityWalk.Arrived(building) CityWalk.arrived = building end");
+        LuaSystem.Instance().RunScript("LuaHelp.WalkTo(CityBuilding.FindWithBuildingName('shop').gameObject, function(building) CityWalk.arrived = building end)");
         GameObject shop = CityBuilding.FindWithBuildingName("shop").gameObject;
-        LuaHelp.WalkTo(shop, LuaSystem.GetTable("CityWalk")["Arrived"]);
         LuaTable walk = LuaSystem.GetTable("CityWalk");
         Assert.True(PlayerLoop.RunUntil(() => walk["arrived"] != null, 2000));
         Assert.Same(shop, walk["arrived"]);
