@@ -148,3 +148,7 @@ end
 
 UITextureTemplate = UITextureTemplate or {}
 UITextureTemplate.shop = { assetPath = "Assets/Resources/UI/Textures/CityShop.png", description = "Shop" }
+
+-- A second hero card, so that the team's captain can change; it has the first one's body.
+WarriorCardTemplate[2] = { avatarID = 1, avatarWaken = 1, warriorPath = "Assets/Resources/Units/Hero.prefab",
+	warriorPathWaken = "Assets/Resources/Units/Hero.prefab", weapon = 0, weapon2 = 0, weaponWaken = 0, weaponWaken2 = 0 }
