@@ -28,7 +28,6 @@ public class EasyJoystick : MonoBehaviour
     public Vector2 joystickPosition;
 
     private Vector2 restPosition;
-    private bool disabledOnce;
     private bool held;
     private Vector2 axis;
 
@@ -46,13 +45,13 @@ public class EasyJoystick : MonoBehaviour
     public void OnSceneLoaded()
     {
         ResetPosition();
-        disabledOnce = false;
+        held = false;
     }
 
-    // The next touch on the stick is ignored.
+    // The touch on the stick, if any, ends.
     public void DisableOnce()
     {
-        disabledOnce = true;
+        OnDrag(Vector2.zero);
     }
 
     void OnDrag(Vector2 dragAxis)
@@ -64,11 +63,6 @@ public class EasyJoystick : MonoBehaviour
                 On_JoystickMoveEnd(new MovingJoystick { joystickName = name, joystickAxis = dragAxis });
             }
             held = false;
-            return;
-        }
-        if (!held && disabledOnce)
-        {
-            disabledOnce = false;
             return;
         }
         axis = dragAxis;
