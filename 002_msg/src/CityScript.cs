@@ -55,6 +55,7 @@ public class CityScript : MonoBehaviour
                 warrior.MountImmediately(false);
             }
             KofJoystickEvent.OnWarriorLoaded(warrior);
+            PlayerWalkManager.Instance().OnWarriorLoad(warrior, card);
             PlayerWalkManager.Instance().CheckAllWarrior();
             ready = true;
         });
