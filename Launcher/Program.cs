@@ -4,7 +4,8 @@
  * (prefabs, asset paths and text assets under Assets/Resources), then runs frames through the
  * engine stand-in's player loop until the game quits. Its standard input is the player's hand: a line
  * "click PATH" sends OnClick to the GameObject at that hierarchy path, as NGUI does for a tap; once
- * Lua is up, any other line is run by LuaSystem, as the game's scripts call the C# side.
+ * Lua is up, "type PATH TEXT" types TEXT into the input at PATH, "background" and "foreground" send
+ * the app away and back, and any other line is run by LuaSystem, as the game's scripts call the C# side.
  * "--script FILE" hands in the lines of FILE the same way, ahead of standard input.
  */
 using System;
@@ -65,7 +66,8 @@ namespace Launcher
             launch.SharedData = "Assets/Resources/Boot/SharedData.prefab";
             launch.DataSets = new string[] { "Assets/Resources/DataSets/SceneTemplateData.prefab", "Assets/Resources/DataSets/AvatarTemplateData.prefab",
                 "Assets/Resources/DataSets/CreatureTemplateData.prefab", "Assets/Resources/DataSets/CreatureCombatPropTemplateData.prefab",
-                "Assets/Resources/DataSets/WarriorCardTemplateData.prefab" };
+                "Assets/Resources/DataSets/WarriorCardTemplateData.prefab",
+                "Assets/Resources/DataSets/ChatHideTemplateData.prefab" };
             launch.txtErrorMessage = (TextAsset)Resources.Load("Boot/ErrorMessage", typeof(TextAsset));
             launch.txtMessage = (TextAsset)Resources.Load("Boot/Message", typeof(TextAsset));
             go.SetActive(true);
@@ -87,6 +89,21 @@ namespace Launcher
                     Debug.LogWarning("Nothing to click at " + path);
                 else
                     target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                return;
+            }
+            if (line == "background" || line == "foreground")
+            {
+                PlayerLoop.Background(line == "background");
+                return;
+            }
+            if (line.StartsWith("type ", StringComparison.Ordinal))
+            {
+                string[] parts = line.Split(' ', 3);
+                GameObject input = GameObject.Find(parts[1]);
+                if (input == null || input.GetComponent<UIInput>() == null)
+                    Debug.LogWarning("No input to type into at " + parts[1]);
+                else
+                    input.GetComponent<UIInput>().value = parts.Length > 2 ? parts[2] : string.Empty;
                 return;
             }
             try

@@ -1,7 +1,9 @@
 /*
  * Stand-in for the game's servers, on this machine only. HTTP: the game config, the server list,
- * the login token, the notice, the /v1/ API's login with its signed requests, and the voice
- * uploads of the chat. TCP: the binary protocol's login, keep-alive ping and chat (TcpServer).
+ * the login token, the notice, the /v1/ API's login with its signed requests (a GET whose d holds the
+ * request as JSON, as WebRequest's Lua path sends it, is answered gzip'd), and the voice uploads of
+ * the chat; a JSON game type (HANGHAI, GUAJI_*) finds the JSON gateway's address as a server's
+ * url. TCP: the binary protocol's login, keep-alive ping and chat (TcpServer).
  * Settings: --host (127.0.0.1), --http-port (18080), --tcp-port (18081), --data (data.json beside
  * the program). The config it serves points every address at these settings. It prints
  * "GameServer ready" once both ports listen.
@@ -128,10 +130,13 @@ namespace GameServer
             if (path == "/serverlist.php")
             {
                 JsonArray list = new JsonArray();
+                // the game types that play over the JSON gateway read their game address from url
+                string game = query["game"] ?? string.Empty;
+                bool jsonGateway = game == "HANGHAI" || game.StartsWith("GUAJI_");
                 foreach (JsonNode server in data["servers"].AsArray())
                 {
                     JsonNode entry = server.DeepClone();
-                    entry["url"] = string.Format("{0}:{1}", host, httpPort);
+                    entry["url"] = string.Format("{0}:{1}", host, jsonGateway ? tcpPort : httpPort);
                     entry["chatServer"] = string.Format("{0}:{1}", host, tcpPort);
                     entry["uploadServer"] = string.Format("{0}:{1}", host, httpPort);
                     entry["version"] = "1.0";
@@ -160,6 +165,15 @@ namespace GameServer
             }
             if (path == "/notice.php")
                 return Json(data["notice"].DeepClone());
+            if (path.StartsWith("/v1/") && form == null && query["d"] != null)
+            {
+                // WebRequest's Lua path: the request is the JSON of d, the reply comes gzip'd
+                NameValueCollection fields = new NameValueCollection();
+                foreach (KeyValuePair<string, JsonNode> field in JsonNode.Parse(query["d"]).AsObject())
+                    fields[field.Key] = field.Value == null ? string.Empty : field.Value.ToString();
+                byte[] reply = Encoding.UTF8.GetBytes(ProcessHttpRequest(fields));
+                return TcpServer.Gzip(reply, 0, reply.Length);
+            }
             if (path == "/v1/ProcessHttpRequest.php")
                 return Encoding.UTF8.GetBytes(ProcessHttpRequest(query));
             if (path.StartsWith("/voice/"))

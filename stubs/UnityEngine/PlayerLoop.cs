@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: the player loop. It keeps the loaded scene's objects and runs frames
-// as the Unity player does: Start, FixedUpdate, Update, coroutines and Invoke, LateUpdate, end of
-// frame, then the objects destroyed during the frame.
+// as the Unity player does: Start (and on the first frame the app's focus), FixedUpdate, Update,
+// coroutines and Invoke, LateUpdate, end of frame, then the objects destroyed during the frame; and
+// the pause and focus messages when the app goes to the background and comes back.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -34,6 +35,8 @@ namespace UnityEngine
         // seconds of game time one frame lasts; with realTime set, frames are also paced to the clock
         public static float frameTime = 1f / 30f;
         public static bool realTime;
+        // whether the app has had its focus since the start
+        static bool s_Focused;
 
         internal static void AddRoot(GameObject go) { if (!s_Roots.Contains(go)) s_Roots.Add(go); }
         internal static void RemoveRoot(GameObject go) { s_Roots.Remove(go); }
@@ -261,11 +264,19 @@ namespace UnityEngine
             }
         }
 
-        static void SendToAll(string method, Func<MonoBehaviour, bool> filter)
+        static void SendToAll(string method, Func<MonoBehaviour, bool> filter, object arg = null)
         {
             foreach (GameObject go in AllSceneObjects())
                 foreach (MonoBehaviour b in Behaviours(go))
-                    if (!b.m_Destroyed && b.m_Awoken && b.enabled && go.activeInHierarchy && filter(b)) Call(b, method);
+                    if (!b.m_Destroyed && b.m_Awoken && b.enabled && go.activeInHierarchy && filter(b)) Call(b, method, arg, arg != null);
+        }
+
+        // the app goes to the background (true) or comes back to the foreground (false): the scripts hear
+        // it as the Unity player tells them, the focus given back before the pause ends
+        public static void Background(bool background)
+        {
+            SendToAll(background ? "OnApplicationPause" : "OnApplicationFocus", b => b.m_Started, true);
+            SendToAll(background ? "OnApplicationFocus" : "OnApplicationPause", b => b.m_Started, false);
         }
 
         // runs one frame
@@ -276,6 +287,7 @@ namespace UnityEngine
             foreach (Action a in s_NextFrame.ToList()) { s_NextFrame.Remove(a); a(); }
             foreach (var d in s_Delayed.Where(x => x.Key <= Time.time).ToList()) { s_Delayed.Remove(d); d.Value(); }
             SendToAll("Start", b => { if (b.m_Started) return false; b.m_Started = true; return true; });
+            if (!s_Focused) { s_Focused = true; SendToAll("OnApplicationFocus", b => b.m_Started, true); }
             SendToAll("FixedUpdate", b => b.m_Started);
             Physics.SendTriggerMessages();
             ResumeRoutines(0);
@@ -319,6 +331,7 @@ namespace UnityEngine
         {
             foreach (GameObject root in s_Roots.ToList()) DestroyGameObject(root);
             s_Roots.Clear(); s_Routines.Clear(); s_Invokes.Clear(); s_Delayed.Clear(); s_DestroyQueue.Clear(); s_NextFrame.Clear();
+            s_Focused = false;
             Time.Reset();
         }
     }
