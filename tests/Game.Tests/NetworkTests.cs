@@ -39,7 +39,7 @@ public class NetworkTests : IDisposable
         server.Dispose();
     }
 
-    static int FreePort()
+    internal static int FreePort()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
@@ -95,7 +95,7 @@ public class NetworkTests : IDisposable
     }
 
     // frames in real time, as the network's threads answer, until done
-    static void RunInRealTime(Func<bool> done)
+    internal static void RunInRealTime(Func<bool> done)
     {
         PlayerLoop.realTime = true;
         try
