@@ -4,8 +4,9 @@
  * (prefabs, asset paths and text assets under Assets/Resources), then runs frames through the
  * engine stand-in's player loop until the game quits. Its standard input is the player's hand: a line
  * "click PATH" sends OnClick to the GameObject at that hierarchy path, as NGUI does for a tap; once
- * Lua is up, "type PATH TEXT" types TEXT into the input at PATH, "background" and "foreground" send
- * the app away and back, and any other line is run by LuaSystem, as the game's scripts call the C# side.
+ * Lua is up, "press PATH" and "release PATH" hold a finger on it and lift it, "type PATH TEXT" types
+ * TEXT into the input at PATH, "background" and "foreground" send the app away and back, and any
+ * other line is run by LuaSystem, as the game's scripts call the C# side.
  * "--script FILE" hands in the lines of FILE the same way, ahead of standard input.
  */
 using System;
@@ -89,6 +90,16 @@ namespace Launcher
                     Debug.LogWarning("Nothing to click at " + path);
                 else
                     target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                return;
+            }
+            if (line.StartsWith("press ", StringComparison.Ordinal) || line.StartsWith("release ", StringComparison.Ordinal))
+            {
+                string path = line.Substring(line.IndexOf(' ') + 1).Trim();
+                GameObject target = GameObject.Find(path);
+                if (target == null)
+                    Debug.LogWarning("Nothing to press at " + path);
+                else
+                    target.SendMessage("OnPress", line.StartsWith("press ", StringComparison.Ordinal), SendMessageOptions.DontRequireReceiver);
                 return;
             }
             if (line == "background" || line == "foreground")
