@@ -2,7 +2,7 @@
 // that records silence into its clip while it is started, its position running with the clock; no movie plays.
 namespace UnityEngine
 {
-    public enum FullScreenMovieControlMode { Full = 0, Minimal = 1, CancelOnInput = 2, Hidden = 3 }
+    public enum FullScreenMovieControlMode { Hidden = 3 }
 
     public static class Microphone
     {
