@@ -1,11 +1,10 @@
 /*
  * Stand-in for the game's servers, on this machine only. HTTP: the game config, the server list,
- * the login token, the notice, the /v1/ API's login with its signed requests (a GET whose d holds the
- * request as JSON, as WebRequest's Lua path sends it, is answered gzip'd), and the voice uploads of
- * the chat; a JSON game type (HANGHAI, GUAJI_*) finds the JSON gateway's address as a server's
- * url. TCP: the binary protocol's login, keep-alive ping and chat (TcpServer).
+ * the login token, the notice, the /v1/ API's login with its signed requests, and the voice
+ * uploads of the chat. TCP: the binary protocol's login, keep-alive ping and chat (TcpServer).
  * Settings: --host (127.0.0.1), --http-port (18080), --tcp-port (18081), --data (data.json beside
- * the program). The config it serves points every address at these settings. It prints
+ * the program). The config it serves points every address at these settings; a JSON game type
+ * (HANGHAI, GUAJI_*) finds the JSON gateway's address as a server's url. It prints
  * "GameServer ready" once both ports listen.
  */
 using System;
@@ -165,15 +164,6 @@ namespace GameServer
             }
             if (path == "/notice.php")
                 return Json(data["notice"].DeepClone());
-            if (path.StartsWith("/v1/") && form == null && query["d"] != null)
-            {
-                // WebRequest's Lua path: the request is the JSON of d, the reply comes gzip'd
-                NameValueCollection fields = new NameValueCollection();
-                foreach (KeyValuePair<string, JsonNode> field in JsonNode.Parse(query["d"]).AsObject())
-                    fields[field.Key] = field.Value == null ? string.Empty : field.Value.ToString();
-                byte[] reply = Encoding.UTF8.GetBytes(ProcessHttpRequest(fields));
-                return TcpServer.Gzip(reply, 0, reply.Length);
-            }
             if (path == "/v1/ProcessHttpRequest.php")
                 return Encoding.UTF8.GetBytes(ProcessHttpRequest(query));
             if (path.StartsWith("/voice/"))
