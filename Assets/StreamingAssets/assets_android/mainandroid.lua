@@ -54,6 +54,49 @@ end
 function OnFinishLoading()
 end
 
+-- Chat (ChatPanel, UIChatItem): the panel's row; every player may talk on the world, team and battle channels
+-- and whisper, no guild is joined, and a message goes when it has text. WhisperMessages keeps what the panel
+-- last told of the whispers: the partner shown, how many partners wrote unread messages, and the partner's count.
+UIPanelTemplate.ChatPanel = { assetPath = "Assets/Resources/UI/ChatPanel.prefab", panelLayer = 0, gcFlag = -1 }
+WhisperMessages = {}
+
+function CheckChat(channel, text, extra)
+	return text ~= nil and text ~= ""
+end
+
+function CheckTalkLimitLv()
+	return true
+end
+
+function IsInGuild()
+	return false
+end
+
+function IsBattleChatChannelOpen(channel)
+	return true
+end
+
+function SendTalkWChannelOnceMsg()
+end
+
+function OnWhisperMessage(playerId, unreadPlayers, count)
+	WhisperMessages = { player = playerId, unread = unreadPlayers, count = count }
+end
+
+function OnGVEMessage(count)
+end
+
+function FormatServerID(id)
+	return id
+end
+
+-- The app came back after more than 3 minutes away (GameProcedure.OnApplicationFocus): the minutes are kept.
+AwayMinutes = 0
+
+function OnApplicationFocus(minutes)
+	AwayMinutes = minutes
+end
+
 -- The text the loading panel shows while a scene loads: the scene's title.
 function GLGetLoadingInfo()
 	return Scene.title
@@ -108,47 +151,4 @@ end
 
 function OnFinishStage(entry)
 	BattleResult.finished = entry
-end
-
--- Chat (ChatPanel, UIChatItem): the panel's row; every player may talk on the world, team and battle channels
--- and whisper, no guild is joined, and a message goes when it has text. WhisperMessages keeps what the panel
--- last told of the whispers: the partner shown, how many partners wrote unread messages, and the partner's count.
-UIPanelTemplate.ChatPanel = { assetPath = "Assets/Resources/UI/ChatPanel.prefab", panelLayer = 0, gcFlag = -1 }
-WhisperMessages = {}
-
-function CheckChat(channel, text, extra)
-	return text ~= nil and text ~= ""
-end
-
-function CheckTalkLimitLv()
-	return true
-end
-
-function IsInGuild()
-	return false
-end
-
-function IsBattleChatChannelOpen(channel)
-	return true
-end
-
-function SendTalkWChannelOnceMsg()
-end
-
-function OnWhisperMessage(playerId, unreadPlayers, count)
-	WhisperMessages = { player = playerId, unread = unreadPlayers, count = count }
-end
-
-function OnGVEMessage(count)
-end
-
-function FormatServerID(id)
-	return id
-end
-
--- The app came back after more than 3 minutes away (GameProcedure.OnApplicationFocus): the minutes are kept.
-AwayMinutes = 0
-
-function OnApplicationFocus(minutes)
-	AwayMinutes = minutes
 end
