@@ -4,9 +4,7 @@
  * (prefabs, asset paths and text assets under Assets/Resources), then runs frames through the
  * engine stand-in's player loop until the game quits. Its standard input is the player's hand: a line
  * "click PATH" sends OnClick to the GameObject at that hierarchy path, as NGUI does for a tap; once
- * Lua is up, "press PATH" and "release PATH" hold a finger on it and lift it, "type PATH TEXT" types
- * TEXT into the input at PATH, "background" and "foreground" send the app away and back, and any
- * other line is run by LuaSystem, as the game's scripts call the C# side.
+ * Lua is up, any other line is run by LuaSystem, as the game's scripts call the C# side.
  * "--script FILE" hands in the lines of FILE the same way, ahead of standard input.
  */
 using System;
@@ -66,9 +64,9 @@ namespace Launcher
             launch.UIRootPrefab = (GameObject)Resources.Load("Boot/UIRootPrefab", typeof(GameObject));
             launch.SharedData = "Assets/Resources/Boot/SharedData.prefab";
             launch.DataSets = new string[] { "Assets/Resources/DataSets/SceneTemplateData.prefab", "Assets/Resources/DataSets/AvatarTemplateData.prefab",
+                "Assets/Resources/DataSets/ChatHideTemplateData.prefab",
                 "Assets/Resources/DataSets/CreatureTemplateData.prefab", "Assets/Resources/DataSets/CreatureCombatPropTemplateData.prefab",
-                "Assets/Resources/DataSets/WarriorCardTemplateData.prefab",
-                "Assets/Resources/DataSets/ChatHideTemplateData.prefab" };
+                "Assets/Resources/DataSets/WarriorCardTemplateData.prefab" };
             launch.txtErrorMessage = (TextAsset)Resources.Load("Boot/ErrorMessage", typeof(TextAsset));
             launch.txtMessage = (TextAsset)Resources.Load("Boot/Message", typeof(TextAsset));
             go.SetActive(true);
@@ -80,6 +78,8 @@ namespace Launcher
             return line.StartsWith("click ", StringComparison.Ordinal);
         }
 
+        // Once Lua is up, "press PATH" and "release PATH" also hold a finger on an object and lift it, "type PATH TEXT"
+        // types TEXT into the input at PATH, and "background" and "foreground" send the app away and back.
         static void Touch(string line)
         {
             if (IsClick(line))

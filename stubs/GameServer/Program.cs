@@ -3,8 +3,7 @@
  * the login token, the notice, the /v1/ API's login with its signed requests, and the voice
  * uploads of the chat. TCP: the binary protocol's login, keep-alive ping and chat (TcpServer).
  * Settings: --host (127.0.0.1), --http-port (18080), --tcp-port (18081), --data (data.json beside
- * the program). The config it serves points every address at these settings; a JSON game type
- * (HANGHAI, GUAJI_*) finds the JSON gateway's address as a server's url. It prints
+ * the program). The config it serves points every address at these settings. It prints
  * "GameServer ready" once both ports listen.
  */
 using System;
@@ -129,7 +128,7 @@ namespace GameServer
             if (path == "/serverlist.php")
             {
                 JsonArray list = new JsonArray();
-                // the game types that play over the JSON gateway read their game address from url
+                // a game type that plays over the JSON gateway (HANGHAI, GUAJI_*) reads the gateway's address from url
                 string game = query["game"] ?? string.Empty;
                 bool jsonGateway = game == "HANGHAI" || game.StartsWith("GUAJI_");
                 foreach (JsonNode server in data["servers"].AsArray())
