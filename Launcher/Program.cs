@@ -82,16 +82,6 @@ namespace Launcher
         // types TEXT into the input at PATH, and "background" and "foreground" send the app away and back.
         static void Touch(string line)
         {
-            if (IsClick(line))
-            {
-                string path = line.Substring("click ".Length).Trim();
-                GameObject target = GameObject.Find(path);
-                if (target == null)
-                    Debug.LogWarning("Nothing to click at " + path);
-                else
-                    target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-                return;
-            }
             if (line.StartsWith("press ", StringComparison.Ordinal) || line.StartsWith("release ", StringComparison.Ordinal))
             {
                 string path = line.Substring(line.IndexOf(' ') + 1).Trim();
@@ -115,6 +105,16 @@ namespace Launcher
                     Debug.LogWarning("No input to type into at " + parts[1]);
                 else
                     input.GetComponent<UIInput>().value = parts.Length > 2 ? parts[2] : string.Empty;
+                return;
+            }
+            if (IsClick(line))
+            {
+                string path = line.Substring("click ".Length).Trim();
+                GameObject target = GameObject.Find(path);
+                if (target == null)
+                    Debug.LogWarning("Nothing to click at " + path);
+                else
+                    target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
                 return;
             }
             try
