@@ -90,8 +90,8 @@ namespace Launcher
             return line.StartsWith("click ", StringComparison.Ordinal);
         }
 
-        // Once Lua is up, "press PATH" and "release PATH" also hold a finger on an object and lift it, "type PATH TEXT"
-        // types TEXT into the input at PATH, and "background" and "foreground" send the app away and back.
+        // Once Lua is up, "press PATH" and "release PATH" also hold a finger on an object and lift it, and "background"
+        // and "foreground" send the app away and back.
         static void Touch(string line)
         {
             if (line.StartsWith("press ", StringComparison.Ordinal) || line.StartsWith("release ", StringComparison.Ordinal))
@@ -107,16 +107,6 @@ namespace Launcher
             if (line == "background" || line == "foreground")
             {
                 PlayerLoop.Background(line == "background");
-                return;
-            }
-            if (line.StartsWith("type ", StringComparison.Ordinal))
-            {
-                string[] parts = line.Split(' ', 3);
-                GameObject input = GameObject.Find(parts[1]);
-                if (input == null || input.GetComponent<UIInput>() == null)
-                    Debug.LogWarning("No input to type into at " + parts[1]);
-                else
-                    input.GetComponent<UIInput>().value = parts.Length > 2 ? parts[2] : string.Empty;
                 return;
             }
             if (IsClick(line))
