@@ -78,7 +78,12 @@ namespace Launcher
                 "Assets/Resources/DataSets/ChatHideTemplateData.prefab",
                 "Assets/Resources/DataSets/CreatureTemplateData.prefab", "Assets/Resources/DataSets/CreatureCombatPropTemplateData.prefab",
                 "Assets/Resources/DataSets/WarriorCardTemplateData.prefab",
-                "Assets/Resources/DataSets/LocalizationTemplateData.prefab" };
+                "Assets/Resources/DataSets/LocalizationTemplateData.prefab",
+                "Assets/Resources/DataSets/HudPanelTemplateData.prefab",
+                "Assets/Resources/DataSets/EffectTemplateData.prefab",
+                "Assets/Resources/DataSets/CameraVibrationTemplateData.prefab",
+                "Assets/Resources/DataSets/UITextureTemplateData.prefab",
+                "Assets/Resources/DataSets/ConstantTemplateData.prefab" };
             launch.txtErrorMessage = (TextAsset)Resources.Load("Boot/ErrorMessage", typeof(TextAsset));
             launch.txtMessage = (TextAsset)Resources.Load("Boot/Message", typeof(TextAsset));
             go.SetActive(true);
