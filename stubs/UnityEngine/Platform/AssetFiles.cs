@@ -1,11 +1,12 @@
 // Stand-in for the Unity engine: reads an asset file as the player would find it imported. A .prefab is a
 // GameObject built from JSON, .txt .json .xml .bytes .csv .lua a TextAsset, .png .jpg a blank Texture2D, .anim a
-// blank AnimationClip.
+// blank AnimationClip, .ogg an AudioClip of a second's silence.
 // The prefab JSON (every key optional):
 // { "name": "X", "active": true, "layer": 0, "tag": "Untagged",
 //   "position": [0,0,0], "rotation": [0,0,0] (Euler degrees), "scale": [1,1,1],
 //   "components": [ { "type": "TypeName or Namespace.TypeName", "enabled": true, "fields": { "fieldName": value } } ],
 //   "children": [ { same shape } ] }
+// A serialized auto-property ([field: SerializeField]) is named as the property.
 // A field value is a JSON number, bool or string for a primitive; a name or number for an enum; an array for T[]
 // or List<T>; numbers [x,y,(z,w)] for Vector2/3/4, [r,g,b,(a)] for Color, Euler degrees for Quaternion; an object
 // for a [Serializable] class or struct; "@res:Some/Path" for Resources.Load("Some/Path", field type); and
@@ -34,6 +35,7 @@ namespace UnityEngine
             switch (Path.GetExtension(file).ToLowerInvariant())
             {
                 case ".prefab": return Prefab(File.ReadAllText(file), name);
+                case ".ogg": return AudioClip.Create(name, 44100, 1, 44100, false);
                 case ".txt": case ".json": case ".xml": case ".bytes": case ".csv": case ".lua":
                     return new TextAsset(File.ReadAllBytes(file)) { name = name };
                 case ".png": case ".jpg": return new Texture2D(2, 2) { name = name };
@@ -112,7 +114,8 @@ namespace UnityEngine
         {
             for (Type t = type; t != null; t = t.BaseType)
             {
-                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    ?? t.GetField("<" + name + ">k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
                 if (f != null) return f;
             }
             return null;
