@@ -78,6 +78,7 @@ namespace Launcher
             launch.UIRootPrefab = (GameObject)Resources.Load("Boot/UIRootPrefab", typeof(GameObject));
             launch.SharedData = "Assets/Resources/Boot/SharedData.prefab";
             launch.DataSets = new string[] { "Assets/Resources/DataSets/SceneTemplateData.prefab", "Assets/Resources/DataSets/AvatarTemplateData.prefab",
+                "Assets/Resources/DataSets/ChatHideTemplateData.prefab",
                 "Assets/Resources/DataSets/CreatureTemplateData.prefab", "Assets/Resources/DataSets/CreatureCombatPropTemplateData.prefab",
                 "Assets/Resources/DataSets/WarriorCardTemplateData.prefab",
                 "Assets/Resources/DataSets/LocalizationTemplateData.prefab",
@@ -100,8 +101,25 @@ namespace Launcher
             return line.StartsWith("click ", StringComparison.Ordinal);
         }
 
+        // Once Lua is up, "press PATH" and "release PATH" also hold a finger on an object and lift it, and "background"
+        // and "foreground" send the app away and back.
         static void Touch(string line)
         {
+            if (line.StartsWith("press ", StringComparison.Ordinal) || line.StartsWith("release ", StringComparison.Ordinal))
+            {
+                string path = line.Substring(line.IndexOf(' ') + 1).Trim();
+                GameObject target = GameObject.Find(path);
+                if (target == null)
+                    Debug.LogWarning("Nothing to press at " + path);
+                else
+                    target.SendMessage("OnPress", line.StartsWith("press ", StringComparison.Ordinal), SendMessageOptions.DontRequireReceiver);
+                return;
+            }
+            if (line == "background" || line == "foreground")
+            {
+                PlayerLoop.Background(line == "background");
+                return;
+            }
             if (IsClick(line))
             {
                 string path = line.Substring("click ".Length).Trim();

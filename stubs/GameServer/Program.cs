@@ -143,10 +143,13 @@ namespace GameServer
             if (path == "/serverlist.php")
             {
                 JsonArray list = new JsonArray();
+                // a game type that plays over the JSON gateway (HANGHAI, GUAJI_*) reads the gateway's address from url
+                string game = query["game"] ?? string.Empty;
+                bool jsonGateway = game == "HANGHAI" || game.StartsWith("GUAJI_");
                 foreach (JsonNode server in data["servers"].AsArray())
                 {
                     JsonNode entry = server.DeepClone();
-                    entry["url"] = string.Format("{0}:{1}", host, httpPort);
+                    entry["url"] = string.Format("{0}:{1}", host, jsonGateway ? tcpPort : httpPort);
                     entry["chatServer"] = string.Format("{0}:{1}", host, tcpPort);
                     entry["uploadServer"] = string.Format("{0}:{1}", host, httpPort);
                     entry["version"] = "1.0";

@@ -102,7 +102,7 @@ public class NetworkTests : IDisposable
     }
 
     // frames in real time, as the network's threads answer, until done
-    static void RunInRealTime(Func<bool> done)
+    internal static void RunInRealTime(Func<bool> done)
     {
         PlayerLoop.realTime = true;
         try
