@@ -98,6 +98,8 @@ public class WarriorAutoPvpHandler : MonoBehaviour
             if (gameunit.isSpellProcessing)
                 return;
             spellIndex = warriorController.GetspellCastRule.SelectAutoSpell(gameunit);
+            if (spellIndex < 0)
+                spellIndex = warriorController.GetspellCastRule.SelectSpell(gameunit, target);
         }
         if (spellIndex >= 0)
         {

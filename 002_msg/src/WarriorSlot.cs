@@ -68,6 +68,7 @@ public class WarriorSlot
             {
                 GameUnitCombatData combatData = LevelLoader.Instance.CurLevel.GetWarriorCombatData(nextCard, 1);
                 warrior.BindCombatData(combatData);  
+                warrior.gameObject.AddMissingComponent<WarriorController>();
 
                 SpellFilter spellFilter = warrior.spellFilter;
 
