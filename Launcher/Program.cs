@@ -65,7 +65,8 @@ namespace Launcher
             launch.SharedData = "Assets/Resources/Boot/SharedData.prefab";
             launch.DataSets = new string[] { "Assets/Resources/DataSets/SceneTemplateData.prefab", "Assets/Resources/DataSets/AvatarTemplateData.prefab",
                 "Assets/Resources/DataSets/CreatureTemplateData.prefab", "Assets/Resources/DataSets/CreatureCombatPropTemplateData.prefab",
-                "Assets/Resources/DataSets/WarriorCardTemplateData.prefab" };
+                "Assets/Resources/DataSets/WarriorCardTemplateData.prefab",
+                "Assets/Resources/DataSets/ConstantTemplateData.prefab" };
             launch.txtErrorMessage = (TextAsset)Resources.Load("Boot/ErrorMessage", typeof(TextAsset));
             launch.txtMessage = (TextAsset)Resources.Load("Boot/Message", typeof(TextAsset));
             go.SetActive(true);

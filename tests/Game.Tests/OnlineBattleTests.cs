@@ -17,6 +17,7 @@ public class OnlineBattleTests
         Launcher.Program.BuildBootScene();
         Assert.True(PlayerLoop.RunUntil(() => UIUtility.IsPanelShowing(UIUtility.DEFAULT_SCREEN, "LoginPanel") && !LoadingPanel.isLoading, 3000));
         Player.mainPlayer = new Player { pid = 1 };
+        GameClient.pid = 1;
     }
 
     // the arena against the rival's copy, which the AI runs: the stronger team wins and Lua hears the result

@@ -109,3 +109,15 @@ end
 function OnFinishStage(entry)
 	BattleResult.finished = entry
 end
+
+-- The online battle kinds: the GvE stage's row, and the hooks that GvE, PK, tournament and world boss levels call.
+StageTemplate[901] = { title = "GvE 901", sceneEntryList = { "300901" }, rewardGold = 0, isTrivial = 0, timeLimit = -1,
+	stageType = 1, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Defeat the wolf|0" }
+
+function OnGveBattleWin(secs, stars, starResult, stage)
+	BattleResult.gveWin = stage
+end
+
+function OnTournamentResult(isWinner)
+	BattleResult.tournamentWin = isWinner
+end
