@@ -1,4 +1,5 @@
-// The game's one door to the platform it runs on.
+// The game's one door to the platform it runs on; on the desktop, the account and token come from the
+// sign-in bridge QUICKSDKConnector as AndroidUtils takes them.
 using System;
 using System.Collections;
 using System.IO;
@@ -13,11 +14,11 @@ public static class PlatformUtils
         ReachableViaLAN = 2,
     }
 
-    const string ACCOUNT_KEY = "accountThirdParty";
-    const string TOKEN_KEY = "tokenThirdParty";
     const string DEVICE_ID_KEY = "DeviceID";
 
     static string clipboard = string.Empty;
+    static string account = string.Empty;
+    static string token = string.Empty;
 
     static bool IsAndroid
     {
@@ -76,20 +77,26 @@ public static class PlatformUtils
     {
         if (IsAndroid) AndroidUtils.StartLogin();
         else if (IsIOS) IOSUtils.StartLogin();
+        else
+        {
+            QUICKSDKConnector.DoQUICKLogin();
+            account = QUICKSDKConnector.GetQUICKAccount();
+            token = QUICKSDKConnector.GetQUICKToken();
+        }
     }
 
     public static string GetAcountName()
     {
         if (IsAndroid) return AndroidUtils.instance.account;
         if (IsIOS) return IOSUtils.instance != null ? IOSUtils.instance.account : string.Empty;
-        return PlayerPrefs.GetString(ACCOUNT_KEY, string.Empty);
+        return account;
     }
 
     public static string GetToken()
     {
         if (IsAndroid) return AndroidUtils.instance.token;
         if (IsIOS) return IOSUtils.instance != null ? IOSUtils.instance.token : string.Empty;
-        return PlayerPrefs.GetString(TOKEN_KEY, string.Empty);
+        return token;
     }
 
     public static void ClearAcountName()
@@ -98,8 +105,8 @@ public static class PlatformUtils
         else if (IsIOS) IOSUtils.ClearAcountName();
         else
         {
-            PlayerPrefs.SetString(ACCOUNT_KEY, string.Empty);
-            PlayerPrefs.SetString(TOKEN_KEY, string.Empty);
+            account = string.Empty;
+            token = string.Empty;
         }
     }
 
@@ -126,7 +133,11 @@ public static class PlatformUtils
     {
         if (IsAndroid) AndroidUtils.instance.LogoutSDK();
         else if (IsIOS && IOSUtils.instance != null) IOSUtils.instance.LogoutSDK();
-        else ClearAcountName();
+        else
+        {
+            QUICKSDKConnector.DoQUICKLogout();
+            ClearAcountName();
+        }
     }
 
     public static void LoginTencentSDK()
