@@ -210,6 +210,7 @@ public class ControllerGvE : MonoBehaviour
     private void OnWarriorSpawned(WarriorCard warriorCard, Warrior warrior, int nIndex, bool isReviveFriend = false)
     {
         warrior.gameObject.AddMissingComponent<WarriorController>();
+        warrior.gameObject.AddMissingComponent<WarriorAutoObjectiveHandler>();
         if (warriorCard.fightplayer.pid < 0)
         {
             NGUITools.AddMissingComponent<LevelPveWarriorAI>(warrior.gameObject);

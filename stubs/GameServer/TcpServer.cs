@@ -6,9 +6,8 @@
  * Ping (type 19, action 2) comes back as it is. Chat (type 10) goes, with the sender's pid put in
  * its target field, to the whisper partner and the sender, or to every player on a channel.
  * Walk (3) and skill (15) go to the other players of the sender's scene, which a walk change-scene
- * (action 4, entry at byte 14) sets; PK (18) and GvE (16) go to the whole scene, the sender too,
- * with the sender's pid put after the action. A world boss (20) or world battle (21) request comes
- * back to the sender as taken: the fight begins, the hold switch is set. Lua data (14) comes back
+ * (action 4, entry at byte 14) sets; the battles' messages (PK 18, GvE 16, skill hits) go to
+ * Battles. A world boss (20) or world battle (21) request comes back to the sender as taken: the fight begins, the hold switch is set. Lua data (14) comes back
  * to its sender as the gateway's reply to Lua (action 11): its content gzip'd after a u16 length.
  * The JSON gateway shares the port: a connection whose first two bytes read as a size of 8 KB or
  * more (JSON text) sends URL-escaped JSON messages ending with "\www"; each comes back gzip'd and
@@ -32,7 +31,7 @@ using System.Web;
 
 namespace GameServer
 {
-    public class TcpServer
+    public partial class TcpServer
     {
         const ushort TYPE_LOGIN = 1, TYPE_PLAYER_INFO = 2, TYPE_WALK = 3, TYPE_CHAT = 10, TYPE_SKILL = 15, TYPE_GVE = 16, TYPE_PK = 18, TYPE_KEEPLIFE = 19, TYPE_WBOSS = 20, TYPE_WBATTLE = 21, TYPE_LUA = 14;
         const ushort LOGIN_LOGIN = 1, LOGIN_RELOGIN = 2, LOGIN_CLASH = 11, KEEPLIFE_PING = 2, CHAT_PRIVATE = 2, WALK_CHANGE_SCENE = 4, LUA_TCPJSON = 11;
@@ -164,7 +163,10 @@ namespace GameServer
                         Send(player, frame);
                 }
             }
-            else if (session.account != null && (type == TYPE_WALK || type == TYPE_SKILL || type == TYPE_GVE || type == TYPE_PK))
+            else if (session.account != null && HandleBattle(session, type, action, frame))
+            {
+            }
+            else if (session.account != null && (type == TYPE_WALK || type == TYPE_SKILL))
             {
                 Relay(session, type, action, frame);
             }
@@ -183,20 +185,12 @@ namespace GameServer
             }
         }
 
-        // a scene's move or fight step: the others of the scene see it, and both sides of a PK or GvE
+        // a scene's move or fight step: the others of the scene see it
         void Relay(Session session, ushort type, ushort action, byte[] frame)
         {
-            bool toSender = type == TYPE_PK || type == TYPE_GVE;
-            if (toSender)
-            {
-                byte[] body = new byte[Math.Max(8, frame.Length - 6)];
-                Array.Copy(frame, 6, body, 0, frame.Length - 6);
-                BitConverter.GetBytes(session.pid).CopyTo(body, 0);
-                frame = Frame(type, action, body);
-            }
             foreach (Session player in Players())
             {
-                if (player.scene == session.scene && (player != session || toSender))
+                if (player.scene == session.scene && player != session)
                     Send(player, frame);
             }
             if (type == TYPE_WALK && action == WALK_CHANGE_SCENE && frame.Length >= 18)

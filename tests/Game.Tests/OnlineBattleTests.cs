@@ -20,7 +20,7 @@ public class OnlineBattleTests
         GameClient.pid = 1;
     }
 
-    // the arena against the rival's copy, which the AI runs: the stronger team wins and Lua hears the result
+    // the arena against the rival's copy, which the AI runs: the player's stronger hero wins and Lua hears the result
     [Fact]
     public void TheArenaAgainstTheRivalsCopyEndsWithTheResultHook()
     {
@@ -28,18 +28,98 @@ public class OnlineBattleTests
         LuaHelp.SetFightPlayers("{\"leaderid\":1,\"_FightPlayers\":[{\"pid\":1,\"_warriors\":[{\"entry\":1,\"pid\":11}]," +
             "\"_warriorsproperty\":[{\"HP\":500,\"Damage\":40,\"CritDmg\":1500}]}],\"_EnemyFightPlayers\":[{\"pid\":2," +
             "\"_warriors\":[{\"entry\":1,\"pid\":21}],\"_warriorsproperty\":[{\"HP\":100,\"Damage\":10,\"CritDmg\":1500}]}]}");
-        LuaSystem.Instance().RunScript("Tournament = {} function OnTournamentResult(win) Tournament.win = win end");
-        LuaInterface.LuaTable result = LuaSystem.GetTable("Tournament");
+        LuaInterface.LuaTable result = LuaSystem.GetTable("BattleResult");
 
         LuaHelp.EnterTournamentStage(LevelTournamentScript.JJC_ENTRY);
-        PlayerLoop.Run(300);
-        Assert.True(LevelTournament.current != null, "level");
-        Assert.True(ControllerPvP4.Instance != null, "controller");
-        Assert.True(FightMgr.Instance.activeWarrior != null, "warrior");
+        Assert.True(PlayerLoop.RunUntil(() => ControllerPvP4.Instance != null && FightMgr.Instance.activeWarrior != null, 600));
         Warrior hero = FightMgr.Instance.activeWarrior;
-        Assert.True(PlayerLoop.RunUntil(() => result["win"] != null, 3000),
-            string.Format("hero {0} at {1}", hero.hp, hero.transform.position));
-        Assert.Equal(true, result["win"]);
+        // the player presses the attack button (PveFightBottomPanel's normal spell) while the rival's copy comes on
+        Assert.True(PlayerLoop.RunUntil(() =>
+        {
+            if (!hero.isSpellProcessing)
+                hero.GetWarriorController().NormalSpell(null);
+            return result["tournamentWin"] != null;
+        }, 3000));
+        Assert.Equal(true, result["tournamentWin"]);
         Assert.False(hero.isDead);
+    }
+
+    // the server stand-in on free ports, and the player logged in to it over TCP as the login does
+    static System.Diagnostics.Process StartServerAndLogin(string account)
+    {
+        int http = FreePort(), tcp = FreePort();
+        var server = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("dotnet")
+        {
+            ArgumentList = { typeof(GameServer.Program).Assembly.Location, "--http-port", http.ToString(), "--tcp-port", tcp.ToString() },
+            RedirectStandardOutput = true,
+            UseShellExecute = false,
+        });
+        string line;
+        while ((line = server.StandardOutput.ReadLine()) != null && !line.StartsWith("GameServer ready")) { }
+        using (var client = new System.Net.Http.HttpClient())
+        {
+            var login = System.Text.Json.JsonDocument.Parse(client.GetStringAsync(string.Format("http://127.0.0.1:{0}/login.php?uid={1}", http, account)).Result).RootElement;
+            GameClient.account.name = account;
+            GameClient.token = login.GetProperty("token").GetString();
+            Player.mainPlayer.pid = (int)login.GetProperty("account").GetProperty("pid").GetInt64();
+            GameClient.pid = Player.mainPlayer.pid;
+        }
+        GameClient.isLogin = false;
+        LuaHelp.ConnectTcp("127.0.0.1", tcp);
+        RealTime(() => GameClient.isLogin, 300);
+        Assert.True(GameClient.isLogin);
+        return server;
+    }
+
+    static int FreePort()
+    {
+        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
+    static bool RealTime(Func<bool> done, int frames)
+    {
+        PlayerLoop.realTime = true;
+        try
+        {
+            return PlayerLoop.RunUntil(done, frames);
+        }
+        finally
+        {
+            PlayerLoop.realTime = false;
+        }
+    }
+
+    // a GvE stage after the login: the hero's hits go to the server, whose damage kills the wave's wolf by its unit id,
+    // and the cleared stage ends with the win hook
+    [Fact]
+    public void AGvEStageIsWonByTheServersDamage()
+    {
+        BootToLogin("GameGvETests");
+        var server = StartServerAndLogin("gve");
+        try
+        {
+            long pid = Player.mainPlayer.pid;
+            LuaHelp.SetFightPlayers("{\"leaderid\":" + pid + ",\"_FightPlayers\":[{\"pid\":" + pid + ",\"_warriors\":[{\"entry\":1,\"pid\":" + pid + "}]," +
+                "\"_warriorsproperty\":[{\"HP\":500,\"Damage\":40,\"CritDmg\":1500}]}]}");
+            LuaHelp.EnterGveStage(901, 0, "");
+            Assert.True(RealTime(() => FightMgr.Instance.activeWarrior != null && UnityEngine.Object.FindObjectOfType<Creature>() != null, 300));
+            Creature wolf = UnityEngine.Object.FindObjectOfType<Creature>();
+            LuaHelp.SetAutoFight(true);
+
+            LuaInterface.LuaTable result = LuaSystem.GetTable("BattleResult");
+            Assert.True(RealTime(() => result["gveWin"] != null, 900));
+            Assert.True(wolf.isDead);
+            Assert.Equal(0f, wolf.hp);
+            Assert.Equal(901.0, Convert.ToDouble(result["finished"]));
+        }
+        finally
+        {
+            NetManager.Instance().Close();
+            server.Kill();
+        }
     }
 }

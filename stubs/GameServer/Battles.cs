@@ -1,0 +1,128 @@
+/*
+ * The stand-in's part of the online battles, by scene. A skill hit (15, action 2: caster, skill, the hit unit ids)
+ * is judged here: each hit unit loses the data's "damage" from the hp the server keeps for it (the data's "hp" at
+ * first), and the whole scene gets the damage (action 5: caster, skill, then per unit its id, the damage, its hp
+ * before and the hit result), so every client applies the same hp by unit id. A player's own unit's hits count when
+ * it sends them, a unit of no player's (a creature, a robot) when the scene's first player does. A PK's finish
+ * (18, action 3), which a client reports when it sees a side fall, is answered to each PK player of the scene (those
+ * who sent START) with its result: 1 while its hero (its pid) stands by the server's hp, else 0. A PK or GvE message
+ * without a player (READY) goes to the scene with the sender's pid after the action; the others go as they are.
+ */
+using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+    public partial class TcpServer
+    {
+        const ushort SKILL_HIT = 2, SKILL_DAMAGE = 5, PK_START = 1, PK_FINISH = 3;
+        const int SKILL_HIT_SIZE = 132, MAX_HITS = 20;
+
+        public static JsonNode Combat;
+
+        // the hp of each unit by scene, and the players who started a PK in each scene
+        readonly Dictionary<int, Dictionary<long, long>> unitHp = new Dictionary<int, Dictionary<long, long>>();
+        readonly Dictionary<int, HashSet<long>> pkPlayers = new Dictionary<int, HashSet<long>>();
+
+        bool HandleBattle(Session session, ushort type, ushort action, byte[] frame)
+        {
+            if (type == TYPE_SKILL && action == SKILL_HIT && frame.Length >= SKILL_HIT_SIZE)
+            {
+                Hit(session, frame);
+                return true;
+            }
+            if (type == TYPE_PK && action == PK_FINISH)
+            {
+                FinishPK(session);
+                return true;
+            }
+            if (type == TYPE_PK && action == PK_START)
+            {
+                lock (pkPlayers)
+                {
+                    if (!pkPlayers.ContainsKey(session.scene))
+                        pkPlayers[session.scene] = new HashSet<long>();
+                    pkPlayers[session.scene].Add(session.pid);
+                }
+            }
+            if ((type == TYPE_PK || type == TYPE_GVE) && frame.Length <= 6)
+            {
+                byte[] body = BitConverter.GetBytes(session.pid);
+                frame = Frame(type, action, body);
+            }
+            if (type == TYPE_PK || type == TYPE_GVE)
+            {
+                ToScene(session.scene, frame);
+                return true;
+            }
+            return false;
+        }
+
+        void Hit(Session session, byte[] frame)
+        {
+            long caster = BitConverter.ToInt64(frame, 6);
+            bool owned = Players().Exists(p => p.pid == caster);
+            if (owned ? caster != session.pid : Players().Find(p => p.scene == session.scene) != session)
+                return;
+            int num = Math.Min(BitConverter.ToInt32(frame, 48), MAX_HITS);
+            long damage = (long)Combat["damage"];
+            List<byte> body = new List<byte>();
+            body.AddRange(BitConverter.GetBytes(caster));
+            body.AddRange(BitConverter.GetBytes(BitConverter.ToInt32(frame, 14)));
+            body.AddRange(new byte[2 + 4 * 4]);
+            body.AddRange(BitConverter.GetBytes((short)num));
+            lock (unitHp)
+            {
+                if (!unitHp.ContainsKey(session.scene))
+                    unitHp[session.scene] = new Dictionary<long, long>();
+                Dictionary<long, long> hp = unitHp[session.scene];
+                for (int i = 0; i < num; i++)
+                {
+                    long unit = BitConverter.ToInt32(frame, 52 + 4 * i);
+                    long before;
+                    if (!hp.TryGetValue(unit, out before))
+                        before = (long)Combat["hp"];
+                    hp[unit] = Math.Max(0, before - damage);
+                    body.AddRange(BitConverter.GetBytes(unit));
+                    body.AddRange(BitConverter.GetBytes((int)damage));
+                    body.AddRange(BitConverter.GetBytes(before));
+                    body.AddRange(BitConverter.GetBytes(0));
+                }
+            }
+            ToScene(session.scene, Frame(TYPE_SKILL, SKILL_DAMAGE, body.ToArray()));
+        }
+
+        void FinishPK(Session session)
+        {
+            List<long> started;
+            lock (pkPlayers)
+            {
+                HashSet<long> set;
+                started = pkPlayers.TryGetValue(session.scene, out set) ? new List<long>(set) : new List<long> { session.pid };
+            }
+            foreach (Session player in Players())
+            {
+                if (player.scene != session.scene || !started.Contains(player.pid))
+                    continue;
+                long hp;
+                bool standing;
+                lock (unitHp)
+                {
+                    Dictionary<long, long> scene;
+                    standing = !unitHp.TryGetValue(session.scene, out scene) || !scene.TryGetValue(player.pid, out hp) || hp > 0;
+                }
+                Send(player, Frame(TYPE_PK, PK_FINISH, BitConverter.GetBytes((ushort)(standing ? 1 : 0))));
+            }
+        }
+
+        void ToScene(int scene, byte[] frame)
+        {
+            foreach (Session player in Players())
+            {
+                if (player.scene == scene)
+                    Send(player, frame);
+            }
+        }
+    }
+}
