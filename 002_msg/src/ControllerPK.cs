@@ -104,6 +104,8 @@ public class ControllerPK : MonoBehaviour
                 warriors.Add(warrior);
                 if (player.isMainPLayer)
                 {
+                    warrior.gameObject.AddMissingComponent<WarriorController>();
+                    warrior.gameObject.AddMissingComponent<WarriorAutoPvpHandler>();
                     FightMgr.Instance.activeWarrior = warrior;
                     warrior.isControlled = true;
                     KofJoystickEvent.OnWarriorLoaded(warrior);

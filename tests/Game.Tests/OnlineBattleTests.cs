@@ -122,4 +122,34 @@ public class OnlineBattleTests
             server.Kill();
         }
     }
+
+    // a PK after the login against a robot rival that the AI runs: the hits of both go through the server, whose hp
+    // fells the player's idle hero; the client reports the fallen side and the server's result ends the fight
+    [Fact]
+    public void APKAgainstARobotEndsWithTheServersResult()
+    {
+        BootToLogin("GamePKTests");
+        var server = StartServerAndLogin("pk");
+        try
+        {
+            long pid = Player.mainPlayer.pid;
+            LuaHelp.SetFightPlayers("{\"leaderid\":" + pid + ",\"_FightPlayers\":[{\"pid\":" + pid + ",\"_warriors\":[{\"entry\":1,\"pid\":" + pid + "}]," +
+                "\"_warriorsproperty\":[{\"HP\":500,\"Damage\":40,\"CritDmg\":1500}]}],\"_EnemyFightPlayers\":[{\"pid\":-5," +
+                "\"_warriors\":[{\"entry\":1,\"pid\":-5}],\"_warriorsproperty\":[{\"HP\":300,\"Damage\":40,\"CritDmg\":1500}]}]}");
+            LuaHelp.EnterPKStage(700006);
+            Assert.True(RealTime(() => ControllerPK.Instance != null && FightMgr.Instance.activeWarrior != null, 300));
+            Warrior hero = FightMgr.Instance.activeWarrior;
+            Warrior robot = FightMgr.Instance.GetUnit(-5) as Warrior;
+
+            Assert.True(RealTime(() => FightMgr.IsGameOver, 1500));
+            Assert.True(hero.isDead);
+            Assert.False(robot.isDead);
+            Assert.False(ControllerPK.Instance.enabled);
+        }
+        finally
+        {
+            NetManager.Instance().Close();
+            server.Kill();
+        }
+    }
 }
