@@ -27,10 +27,10 @@ public class CityTests
         return frame;
     }
 
-    // the city as Lua enters it after the login: the player, its heroes and team, then the scene; the captain walks
-    // to a building and Lua hears of it, and another player that the server tells of appears and walks
+    // the city as Lua enters it after the login: the player, its heroes and team, then the scene; the joystick runs the
+    // captain, it walks to a building and Lua hears of it, and another player that the server tells of appears and walks
     [Fact]
-    public void TheCitySpawnsTheCaptainThatWalksAndShowsAnotherPlayerWalking()
+    public void TheCitysCaptainRunsByJoystickAndWalksToABuildingAndAnotherPlayerAppearsAndWalks()
     {
         string persistent = Path.Combine(Path.GetTempPath(), "GameCityTests");
         if (Directory.Exists(persistent))
@@ -39,7 +39,7 @@ public class CityTests
         PlayerLoop.Reset();
         Launcher.Program.BuildBootScene();
         Assert.True(PlayerLoop.RunUntil(() => UIUtility.IsPanelShowing(UIUtility.DEFAULT_SCREEN, "LoginPanel") && !LoadingPanel.isLoading, 3000));
-        LuaSystem.Instance().RunScript("PlayerUtility.CreatePlayer({uid=1, token='t', idservice=1, wbid=1, title=0, name='Ann', level=10})" +
+        LuaSystem.Instance().RunScript("PlayerUtility.CreatePlayer({uid=1, token='t', idservice=1, wbid=1, title=0, name='Ann', level=10, viplv=0})" +
             " LuaHelp.SetWarriors('{\"_warriors\":[{\"entry\":1}],\"_warriorsproperty\":[{\"HP\":500}]}') LuaHelp.SetTeam({1})" +
             " Scene.LoadScene(400001, function() end) CityWalk = {}");
 
@@ -48,9 +48,19 @@ public class CityTests
         Assert.Equal(Player.mainPlayer.captainWarriorCard, hero.warriorCard);
         Assert.Same(hero, KofJoystickEvent.Instance.activeWarrior);
 
-        LuaSystem.Instance().RunScript("function CityWalk.Arrived(building) CityWalk.arrived = building end");
+        Assert.True(PlayerLoop.RunUntil(() => KofJoystickEvent.IsShow(), 100));
+        GameObject stick = GameObject.Find("_System/Joystick/Move_Turn_Joystick");
+        stick.SendMessage("OnDrag", new Vector2(1, 0));
+        PlayerLoop.Run(30);
+        stick.SendMessage("OnDrag", Vector2.zero);
+        PlayerLoop.Step();
+        Vector3 stopped = hero.transform.position;
+        Assert.True(stopped.x > 2f);
+        PlayerLoop.Run(10);
+        Assert.Equal(stopped, hero.transform.position);
+
+        LuaSystem.Instance().RunScript("LuaHelp.WalkTo(CityBuilding.FindWithBuildingName('shop').gameObject, function(building) CityWalk.arrived = building end)");
         GameObject shop = CityBuilding.FindWithBuildingName("shop").gameObject;
-        LuaHelp.WalkTo(shop, LuaSystem.GetTable("CityWalk")["Arrived"]);
         LuaTable walk = LuaSystem.GetTable("CityWalk");
         Assert.True(PlayerLoop.RunUntil(() => walk["arrived"] != null, 2000));
         Assert.Same(shop, walk["arrived"]);
