@@ -23,6 +23,16 @@ public class LevelClubStageScript : LevelScript
         }
     }
 
+    // the boss the server sent fights the players, as the world boss does
+    public override void OnGameUnitSpawn(GameUnit unit)
+    {
+        base.OnGameUnitSpawn(unit);
+        if (unit != null && unit == clubBoss)
+        {
+            unit.team = (int)CombatUnitTeams.Creature;
+        }
+    }
+
     public override void OnGameUnitDead(GameUnit unit)
     {
         base.OnGameUnitDead(unit);

@@ -7,6 +7,8 @@
  * (18, action 3), which a client reports when it sees a side fall, is answered to each PK player of the scene (those
  * who sent START) with its result: 1 while its hero (its pid) stands by the server's hp, else 0. A PK or GvE message
  * without a player (READY) goes to the scene with the sender's pid after the action; the others go as they are.
+ * Who comes into the club stage's scene is told of the club's boss (player info 2, action 8), and a hit on the boss
+ * tells the scene its hp (club stage 24, action 2).
  */
 using System;
 using System.Collections.Generic;
@@ -19,7 +21,10 @@ namespace GameServer
         const ushort SKILL_HIT = 2, SKILL_DAMAGE = 5, PK_START = 1, PK_FINISH = 3;
         const int SKILL_HIT_SIZE = 132, MAX_HITS = 20;
 
-        public static JsonNode Combat;
+        const ushort TYPE_CLUB = 24, CLUB_HP = 2, INFO_MONSTER = 8;
+
+        // the server's data: "combat" (hp, damage) and "clubStage" (its scene, the boss's unit id, creature and position)
+        public static JsonNode BattleData;
 
         // the hp of each unit by scene, and the players who started a PK in each scene
         readonly Dictionary<int, Dictionary<long, long>> unitHp = new Dictionary<int, Dictionary<long, long>>();
@@ -31,6 +36,11 @@ namespace GameServer
             {
                 Hit(session, frame);
                 return true;
+            }
+            if (type == TYPE_WALK && action == WALK_CHANGE_SCENE && frame.Length >= 18 && BitConverter.ToInt32(frame, 14) == (int)BattleData["clubStage"]["scene"])
+            {
+                SendClubBoss(session);
+                return false;
             }
             if (type == TYPE_PK && action == PK_FINISH)
             {
@@ -66,12 +76,13 @@ namespace GameServer
             if (owned ? caster != session.pid : Players().Find(p => p.scene == session.scene) != session)
                 return;
             int num = Math.Min(BitConverter.ToInt32(frame, 48), MAX_HITS);
-            long damage = (long)Combat["damage"];
+            long damage = (long)BattleData["combat"]["damage"];
             List<byte> body = new List<byte>();
             body.AddRange(BitConverter.GetBytes(caster));
             body.AddRange(BitConverter.GetBytes(BitConverter.ToInt32(frame, 14)));
             body.AddRange(new byte[2 + 4 * 4]);
             body.AddRange(BitConverter.GetBytes((short)num));
+            long clubHp = -1;
             lock (unitHp)
             {
                 if (!unitHp.ContainsKey(session.scene))
@@ -82,15 +93,31 @@ namespace GameServer
                     long unit = BitConverter.ToInt32(frame, 52 + 4 * i);
                     long before;
                     if (!hp.TryGetValue(unit, out before))
-                        before = (long)Combat["hp"];
+                        before = (long)BattleData["combat"]["hp"];
                     hp[unit] = Math.Max(0, before - damage);
                     body.AddRange(BitConverter.GetBytes(unit));
                     body.AddRange(BitConverter.GetBytes((int)damage));
                     body.AddRange(BitConverter.GetBytes(before));
                     body.AddRange(BitConverter.GetBytes(0));
+                    if (unit == (long)BattleData["clubStage"]["boss"])
+                        clubHp = hp[unit];
                 }
             }
             ToScene(session.scene, Frame(TYPE_SKILL, SKILL_DAMAGE, body.ToArray()));
+            if (clubHp >= 0)
+                ToScene(session.scene, Frame(TYPE_CLUB, CLUB_HP, BitConverter.GetBytes(clubHp)));
+        }
+
+        // the club's boss as a monster of the scene: unit id, creature, position (x10000), facing, combat prop, aggro range
+        void SendClubBoss(Session session)
+        {
+            JsonNode club = BattleData["clubStage"];
+            List<byte> body = new List<byte>(BitConverter.GetBytes((long)club["boss"]));
+            body.AddRange(BitConverter.GetBytes((int)club["creature"]));
+            foreach (JsonNode axis in club["position"].AsArray())
+                body.AddRange(BitConverter.GetBytes((int)((double)axis * 10000)));
+            body.AddRange(new byte[4 * 3]);
+            Send(session, Frame(TYPE_PLAYER_INFO, INFO_MONSTER, body.ToArray()));
         }
 
         void FinishPK(Session session)

@@ -59,7 +59,7 @@ namespace GameServer
                 }
             }
             data = JsonNode.Parse(File.ReadAllText(dataPath));
-            TcpServer.Combat = data["combat"];
+            TcpServer.BattleData = data;
 
             HttpListener http = new HttpListener();
             http.Prefixes.Add(string.Format("http://{0}:{1}/", host, httpPort));

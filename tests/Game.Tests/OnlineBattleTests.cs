@@ -39,14 +39,16 @@ public class OnlineBattleTests
             if (!hero.isSpellProcessing)
                 hero.GetWarriorController().NormalSpell(null);
             return result["tournamentWin"] != null;
-        }, 3000));
-        Assert.Equal(true, result["tournamentWin"]);
-        Assert.False(hero.isDead);
+            }, 3000));
+            Assert.Equal(true, result["tournamentWin"]);
+            Assert.False(hero.isDead);
     }
 
-    // the server stand-in on free ports, and the player logged in to it over TCP as the login does
-    static System.Diagnostics.Process StartServerAndLogin(string account)
+    // the server stand-in on free ports, the player logged in to it over TCP and in the city as the login leaves it,
+    // then the team for the fight: the player's hero (its unit id is the player's pid) and the rivals' players
+    static void Online(string account, string enemies, Action fight)
     {
+        BootToLogin("Game" + account + "Tests");
         int http = FreePort(), tcp = FreePort();
         var server = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("dotnet")
         {
@@ -54,21 +56,36 @@ public class OnlineBattleTests
             RedirectStandardOutput = true,
             UseShellExecute = false,
         });
-        string line;
-        while ((line = server.StandardOutput.ReadLine()) != null && !line.StartsWith("GameServer ready")) { }
-        using (var client = new System.Net.Http.HttpClient())
+        try
         {
-            var login = System.Text.Json.JsonDocument.Parse(client.GetStringAsync(string.Format("http://127.0.0.1:{0}/login.php?uid={1}", http, account)).Result).RootElement;
-            GameClient.account.name = account;
-            GameClient.token = login.GetProperty("token").GetString();
-            Player.mainPlayer.pid = (int)login.GetProperty("account").GetProperty("pid").GetInt64();
-            GameClient.pid = Player.mainPlayer.pid;
+            string line;
+            while ((line = server.StandardOutput.ReadLine()) != null && !line.StartsWith("GameServer ready")) { }
+            using (var client = new System.Net.Http.HttpClient())
+            {
+                var login = System.Text.Json.JsonDocument.Parse(client.GetStringAsync(string.Format("http://127.0.0.1:{0}/login.php?uid={1}", http, account)).Result).RootElement;
+                GameClient.account.name = account;
+                GameClient.token = login.GetProperty("token").GetString();
+                Player.mainPlayer.pid = (int)login.GetProperty("account").GetProperty("pid").GetInt64();
+                GameClient.pid = Player.mainPlayer.pid;
+            }
+            GameClient.isLogin = false;
+            LuaHelp.ConnectTcp("127.0.0.1", tcp);
+            RealTime(() => GameClient.isLogin, 300);
+            Assert.True(GameClient.isLogin);
+            // the login ends in the city with the player's heroes and team
+            LuaSystem.Instance().RunScript("LuaHelp.SetWarriors('{\"_warriors\":[{\"entry\":1}],\"_warriorsproperty\":[{\"HP\":500}]}')" +
+                " LuaHelp.SetTeam({1}) Scene.LoadScene(Scene.CITY_ID, function() end)");
+            Assert.True(RealTime(() => CityScript.IsCityReady() && !LoadingPanel.isLoading, 600));
+            long pid = Player.mainPlayer.pid;
+            LuaHelp.SetFightPlayers("{\"leaderid\":" + pid + ",\"_FightPlayers\":[{\"pid\":" + pid + ",\"_warriors\":[{\"entry\":1,\"pid\":" + pid + "}]," +
+                "\"_warriorsproperty\":[{\"HP\":500,\"Damage\":40,\"CritDmg\":1500}]}]" + enemies + "}");
+            fight();
         }
-        GameClient.isLogin = false;
-        LuaHelp.ConnectTcp("127.0.0.1", tcp);
-        RealTime(() => GameClient.isLogin, 300);
-        Assert.True(GameClient.isLogin);
-        return server;
+        finally
+        {
+            NetManager.Instance().Close();
+            server.Kill();
+        }
     }
 
     static int FreePort()
@@ -98,13 +115,8 @@ public class OnlineBattleTests
     [Fact]
     public void AGvEStageIsWonByTheServersDamage()
     {
-        BootToLogin("GameGvETests");
-        var server = StartServerAndLogin("gve");
-        try
+        Online("GvE", "", () =>
         {
-            long pid = Player.mainPlayer.pid;
-            LuaHelp.SetFightPlayers("{\"leaderid\":" + pid + ",\"_FightPlayers\":[{\"pid\":" + pid + ",\"_warriors\":[{\"entry\":1,\"pid\":" + pid + "}]," +
-                "\"_warriorsproperty\":[{\"HP\":500,\"Damage\":40,\"CritDmg\":1500}]}]}");
             LuaHelp.EnterGveStage(901, 0, "");
             Assert.True(RealTime(() => FightMgr.Instance.activeWarrior != null && UnityEngine.Object.FindObjectOfType<Creature>() != null, 300));
             Creature wolf = UnityEngine.Object.FindObjectOfType<Creature>();
@@ -115,12 +127,7 @@ public class OnlineBattleTests
             Assert.True(wolf.isDead);
             Assert.Equal(0f, wolf.hp);
             Assert.Equal(901.0, Convert.ToDouble(result["finished"]));
-        }
-        finally
-        {
-            NetManager.Instance().Close();
-            server.Kill();
-        }
+        });
     }
 
     // a PK after the login against a robot rival that the AI runs: the hits of both go through the server, whose hp
@@ -128,14 +135,9 @@ public class OnlineBattleTests
     [Fact]
     public void APKAgainstARobotEndsWithTheServersResult()
     {
-        BootToLogin("GamePKTests");
-        var server = StartServerAndLogin("pk");
-        try
+        Online("PK", ",\"_EnemyFightPlayers\":[{\"pid\":-5,\"_warriors\":[{\"entry\":1,\"pid\":-5}]," +
+            "\"_warriorsproperty\":[{\"HP\":300,\"Damage\":40,\"CritDmg\":1500}]}]", () =>
         {
-            long pid = Player.mainPlayer.pid;
-            LuaHelp.SetFightPlayers("{\"leaderid\":" + pid + ",\"_FightPlayers\":[{\"pid\":" + pid + ",\"_warriors\":[{\"entry\":1,\"pid\":" + pid + "}]," +
-                "\"_warriorsproperty\":[{\"HP\":500,\"Damage\":40,\"CritDmg\":1500}]}],\"_EnemyFightPlayers\":[{\"pid\":-5," +
-                "\"_warriors\":[{\"entry\":1,\"pid\":-5}],\"_warriorsproperty\":[{\"HP\":300,\"Damage\":40,\"CritDmg\":1500}]}]}");
             LuaHelp.EnterPKStage(700006);
             Assert.True(RealTime(() => ControllerPK.Instance != null && FightMgr.Instance.activeWarrior != null, 300));
             Warrior hero = FightMgr.Instance.activeWarrior;
@@ -145,11 +147,27 @@ public class OnlineBattleTests
             Assert.True(hero.isDead);
             Assert.False(robot.isDead);
             Assert.False(ControllerPK.Instance.enabled);
-        }
-        finally
+        });
+    }
+
+    // the club stage after the login: the server sends the club's boss into the scene, the auto fight's hits go to the
+    // server, and the boss's death by the server's hp wins the stage
+    [Fact]
+    public void TheClubStagesBossFromTheServerFallsAndTheStageIsWon()
+    {
+        Online("ClubStage", "", () =>
         {
-            NetManager.Instance().Close();
-            server.Kill();
-        }
+            LuaHelp.EnterClubStage(801);
+            Assert.True(RealTime(() => FightMgr.Instance.activeWarrior != null && LevelClubStageScript.clubBoss != null, 300));
+            Creature boss = LevelClubStageScript.clubBoss;
+            Assert.Same(boss, FightMgr.Instance.GetUnit(800001));
+            LuaHelp.SetAutoFight(true);
+
+            // the level hands OnBattleWin its time alone
+            LuaSystem.Instance().RunScript("local win = OnBattleWin function OnBattleWin(secs, ...) BattleResult.secs = secs win(secs, ...) end");
+            LuaInterface.LuaTable result = LuaSystem.GetTable("BattleResult");
+            Assert.True(RealTime(() => result["secs"] != null, 900));
+            Assert.True(boss.isDead);
+        });
     }
 }
