@@ -8,10 +8,11 @@
  * who sent START) with its result: 1 while its hero (its pid) stands by the server's hp, else 0. A PK or GvE message
  * without a player (READY) goes to the scene with the sender's pid after the action; the others go as they are.
  * Who comes into the club stage's scene is told of the club's boss (player info 2, action 8), and a hit on the boss
- * tells the scene its hp (club stage 24, action 2).
+ * tells the scene its hp (club stage 24, action 2). Who comes into the world battle's scene joins a camp there.
  */
 using System;
 using System.Collections.Generic;
+using System.Text;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -21,10 +22,14 @@ namespace GameServer
         const ushort SKILL_HIT = 2, SKILL_DAMAGE = 5, PK_START = 1, PK_FINISH = 3;
         const int SKILL_HIT_SIZE = 132, MAX_HITS = 20;
 
-        const ushort TYPE_CLUB = 24, CLUB_HP = 2, INFO_MONSTER = 8;
+        const ushort TYPE_CLUB = 24, CLUB_HP = 2, INFO_MONSTER = 8, INFO_BATTLE = 12;
 
-        // the server's data: "combat" (hp, damage) and "clubStage" (its scene, the boss's unit id, creature and position)
+        // the server's data: "combat" (hp, damage), "clubStage" (its scene, the boss's unit id, creature and position)
+        // and "worldBattle" (its scene and each camp's spawn position)
         public static JsonNode BattleData;
+
+        // the camp of each player in the world battle
+        readonly Dictionary<long, int> camps = new Dictionary<long, int>();
 
         // the hp of each unit by scene, and the players who started a PK in each scene
         readonly Dictionary<int, Dictionary<long, long>> unitHp = new Dictionary<int, Dictionary<long, long>>();
@@ -42,6 +47,8 @@ namespace GameServer
                 SendClubBoss(session);
                 return false;
             }
+            if (type == TYPE_WALK && action == WALK_CHANGE_SCENE && frame.Length >= 18)
+                ChangeWorldBattleScene(session, BitConverter.ToInt32(frame, 14));
             if (type == TYPE_PK && action == PK_FINISH)
             {
                 FinishPK(session);
@@ -118,6 +125,64 @@ namespace GameServer
                 body.AddRange(BitConverter.GetBytes((int)((double)axis * 10000)));
             body.AddRange(new byte[4 * 3]);
             Send(session, Frame(TYPE_PLAYER_INFO, INFO_MONSTER, body.ToArray()));
+        }
+
+        // who comes into the world battle joins the camp with fewer players (camp 1 on a tie) at its spawn position; it
+        // and the others there are told of each other's battle info (player info 2, action 12), its own telling it its camp
+        void ChangeWorldBattleScene(Session session, int scene)
+        {
+            JsonNode battle = BattleData["worldBattle"];
+            if (scene != (int)battle["scene"])
+            {
+                lock (camps)
+                {
+                    camps.Remove(session.pid);
+                }
+                return;
+            }
+            List<Session> others = Players().FindAll(p => p != session && p.scene == scene);
+            int camp;
+            lock (camps)
+            {
+                int first = others.FindAll(p => camps.ContainsKey(p.pid) && camps[p.pid] == 1).Count;
+                camp = first <= others.Count - first ? 1 : 2;
+                camps[session.pid] = camp;
+            }
+            JsonArray spawn = battle["spawns"][camp - 1].AsArray();
+            byte[] position = new byte[12];
+            for (int i = 0; i < 3; i++)
+                BitConverter.GetBytes((int)((double)spawn[i] * 10000)).CopyTo(position, 4 * i);
+            position.CopyTo(session.position, 0);
+            Send(session, BattleInfo(session, camp));
+            foreach (Session other in others)
+            {
+                int otherCamp;
+                lock (camps)
+                {
+                    if (!camps.TryGetValue(other.pid, out otherCamp))
+                        continue;
+                }
+                Send(session, BattleInfo(other, otherCamp));
+                Send(other, BattleInfo(session, camp));
+            }
+        }
+
+        // a player's battle info: pid, name, level, vip, hp, max hp, position (x10000), camp, crystals
+        byte[] BattleInfo(Session player, int camp)
+        {
+            long hp = (long)BattleData["combat"]["hp"];
+            List<byte> body = new List<byte>(BitConverter.GetBytes(player.pid));
+            byte[] name = new byte[32];
+            Encoding.UTF8.GetBytes(player.account).CopyTo(name, 0);
+            body.AddRange(name);
+            body.AddRange(BitConverter.GetBytes((ushort)level));
+            body.AddRange(BitConverter.GetBytes((ushort)vipLevel));
+            body.AddRange(BitConverter.GetBytes(hp));
+            body.AddRange(BitConverter.GetBytes(hp));
+            body.AddRange(player.position);
+            body.AddRange(BitConverter.GetBytes(camp));
+            body.AddRange(BitConverter.GetBytes(0));
+            return Frame(TYPE_PLAYER_INFO, INFO_BATTLE, body.ToArray());
         }
 
         void FinishPK(Session session)

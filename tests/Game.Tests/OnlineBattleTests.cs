@@ -170,4 +170,26 @@ public class OnlineBattleTests
             Assert.True(boss.isDead);
         });
     }
+
+    // the world battle after the login: the server puts the player in a camp and tells it where it stands; Lua brings
+    // the hero back elsewhere and leaves the battle for the city
+    [Fact]
+    public void TheWorldBattleTakesTheServersCampAndLetsLuaReviveAndLeave()
+    {
+        Online("WorldBattle", "", () =>
+        {
+            LuaHelp.EnterPKBattle(701);
+            Assert.True(RealTime(() => ControllerPKBattle.Instance != null && FightMgr.Instance.activeWarrior != null, 300));
+            Warrior hero = FightMgr.Instance.activeWarrior;
+            Assert.Equal(1, FightMgr.Instance.GetWorldBattleInfo(Player.mainPlayer.pid).camp);
+            Assert.Equal(1, ControllerPKBattle.Instance.camp);
+            Assert.Equal(new Vector3(-4, 0, 0), hero.transform.position);
+            Assert.True(UIUtility.IsPanelShowing("WorldBattleFightInfoPanel"));
+
+            LuaHelp.RelivePkBattle(1, 0, 2);
+            Assert.Equal(new Vector3(1, 0, 2), hero.transform.position);
+            LuaHelp.LeaveWorldBattle();
+            Assert.True(RealTime(() => Scene.entry == Scene.CITY_ID && ControllerPKBattle.Instance == null && CityScript.IsCityReady() && !LoadingPanel.isLoading, 600));
+        });
+    }
 }

@@ -255,11 +255,22 @@ function OnGameTimeOut()
 	BattleResult.timeout = true
 end
 
--- The online battle kinds: the GvE and club stages' rows, and the hooks that GvE, PK, tournament and world boss levels call.
+-- The online battle kinds: the GvE, club stage and world battle rows, their content, and the hooks that GvE, PK, tournament and world boss levels call.
 StageTemplate[901] = { title = "GvE 901", sceneEntryList = { "300901" }, rewardGold = 0, isTrivial = 0, timeLimit = -1,
 	stageType = 1, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Defeat the wolf|0" }
 StageTemplate[801] = { title = "Club stage 801", sceneEntries = 300801, rewardGold = 0, isTrivial = 0, timeLimit = -1,
 	stageType = 1, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Defeat the club's boss|0" }
+StageTemplate[701] = { title = "World battle", sceneEntries = 700007 }
+
+-- The world battle's panel: the kill points' ceiling and each camp's icon.
+ConstantTemplate = ConstantTemplate or {}
+ConstantTemplate.WB_MaxKillPoint = 100
+UIPanelTemplate.WorldBattleFightInfoPanel = { assetPath = "Assets/Resources/UI/WorldBattleFightInfoPanel.prefab", panelLayer = 0, gcFlag = 1 }
+
+Template = Template or {}
+function Template.GetWBCampIconPathByCamp(camp)
+	return ""
+end
 
 function OnGveBattleWin(secs, stars, starResult, stage)
 	BattleResult.gveWin = stage
