@@ -144,6 +144,9 @@ CurrentScene = 0
 
 function OnEnterScene(entry)
 	CurrentScene = entry
+	if entry == 700004 then
+		LuaHelp.SetFightPlayers(GuideTeam)
+	end
 end
 
 function OnSceneLoaded(entry)
@@ -222,8 +225,9 @@ function IsFunctionOpened(reqLevel)
 	return true
 end
 
+-- Whether the fight is the expedition's, fought in its own scene.
 function IsExpeditionFight()
-	return false
+	return Scene.entry == Scene.EXPEDITION_ID
 end
 
 -- The result of the last fight, as the level reports it.
@@ -292,3 +296,156 @@ UITextureTemplate.shop = { assetPath = "Assets/Resources/UI/Textures/CityShop.pn
 -- A second hero card, so that the team's captain can change; it has the first one's body.
 WarriorCardTemplate[2] = { avatarID = 1, avatarWaken = 1, warriorPath = "Assets/Resources/Units/Hero.prefab",
 	warriorPathWaken = "Assets/Resources/Units/Hero.prefab", weapon = 0, weapon2 = 0, weaponWaken = 0, weaponWaken2 = 0 }
+
+-- The other battle kinds: their stages and the functions their level scripts call.
+UIPanelTemplate.CJYX2_PvpFightPanel = { assetPath = "Assets/Resources/UI/PvpFightPanel3.prefab", panelLayer = 0, gcFlag = 1 }
+UIPanelTemplate.VoiceoverLablePanel = { assetPath = "Assets/Resources/UI/VoiceoverLablePanel.prefab", panelLayer = 0, gcFlag = 1 }
+
+-- The treasure stage (LuaHelp.EnterTreasureStage); its result hook hears won = 1, or 0 when the stage ran out.
+StageTemplate[102] = { title = "Treasure 102", sceneEntryList = { "300102" }, rewardGold = 0, isTrivial = 0, timeLimit = -1,
+	stageType = 3, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Assets/Resources/UI/Textures/StageTarget.png|1" }
+
+-- The gold stage: a treasure stage whose boss carries gold along its way; killing it before it is gone wins.
+StageTemplate[106] = { title = "Gold 106", sceneEntryList = { "300106" }, rewardGold = 100, isTrivial = 0, timeLimit = -1,
+	stageType = 3, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Assets/Resources/UI/Textures/StageTarget.png|1" }
+
+function OnTreasureWin(secs, gold, stars, won)
+	BattleResult.treasure = won
+end
+
+-- The world stage's parts: the part it starts from, how many there are, the score a kill's loot is worth and each
+-- part's time limit (-1 none).
+StageTemplate[103] = { title = "World 103", sceneEntryList = { "300103" }, rewardGold = 0, isTrivial = 0, timeLimit = -1,
+	stageType = 1, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Assets/Resources/UI/Textures/StageTarget.png|1" }
+WorldStage = { index = 0, parts = 2, score = 10, timeLimit = -1, fightScore = 0 }
+
+function GetCurWorldStageIndex()
+	return WorldStage.index
+end
+
+function GetCurWorldStageSingleScore(stage)
+	return WorldStage.score
+end
+
+function GetCurWorldStageTimeLimit(stage)
+	return WorldStage.timeLimit
+end
+
+function OnGetWorldStageFightScore()
+	WorldStage.fightScore = WorldStage.fightScore + WorldStage.score
+	LuaHelp.UpdateWorldStageFightScore(WorldStage.fightScore)
+end
+
+-- Whether the fight score buys the next buff level; no buff level is for sale.
+function CanUpgradeBuffLevel()
+	return false
+end
+
+-- A part is cleared: the next one, or the end of the stage after the last.
+function OnNextWorldStage(stage)
+	if stage + 1 < WorldStage.parts then
+		LuaHelp.GoNextWorldStage(stage + 1)
+	else
+		LuaHelp.FinishWorldStage()
+	end
+end
+
+-- The team of the guide's fight, set when its scene is entered.
+GuideTeam = '{"leaderid":1,"_FightPlayers":[{"pid":1,"_warriors":[{"entry":1}],"_warriorsproperty":[{"HP":500,"Damage":40,"CritDmg":1500}]}]}'
+
+-- The guide's exit trigger ends the guide stage; its callback runs then.
+function OnGuideExit()
+	LuaHelp.EndCurLevel()
+end
+
+-- The expedition's stage and the enemy heroes it is fought against, one for each hero its Terminator names.
+StageTemplate[105] = { title = "Expedition 105", sceneEntryList = { "510006" }, rewardGold = 0, isTrivial = 0, timeLimit = -1,
+	stageType = 1, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Assets/Resources/UI/Textures/StageTarget.png|1" }
+ExpeditionEnemy = {
+	[0] = { nickname = "Rival", mainlevel = 1, mainpid = 2, entry = 1, pid = 1, itemStarExp = 0, level = 1, stars = 1, hppercent = 1,
+		itemLevel = 0, deifyEnhanceLevel = 0, exp = 0, itemStars = 0, quality = 1, awaken = 0 },
+}
+
+function GetExpEnemyWarrior(index)
+	return ExpeditionEnemy[index]
+end
+
+-- The Lua classes of the panels that the C# side calls by name.
+UIClass = {
+	CJYX2_PvpFightPanel = { OnGameOver = function(self) end },
+}
+
+function GetUIClass(name)
+	return UIClass[name]
+end
+
+-- The guard (tower defence) stage in scene 700008: the wave last released, and its end, won when the last wave falls.
+StageTemplate[107] = { title = "Guard 107", sceneEntryList = { "700008" }, rewardGold = 0, isTrivial = 0, timeLimit = -1,
+	stageType = 1, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Assets/Resources/UI/Textures/StageTarget.png|1" }
+TDStage = { wave = 0 }
+
+function OnNextTDStage(wave)
+	TDStage.wave = wave
+end
+
+function OnQuitTDStage(won)
+	BattleResult.guard = won
+end
+
+-- The PvE MOBA stage: its two bases, the enemy's towers and spawners and its difficulty entry are in its scene.
+StageTemplate[108] = { title = "MOBA 108", sceneEntryList = { "300108" }, rewardGold = 0, isTrivial = 0, timeLimit = -1,
+	stageType = 1, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Assets/Resources/UI/Textures/StageTarget.png|1" }
+
+-- The Lua stages (LuaHelp.EnterLuaStage) and idle battles: the scene of each, its fighter (AvatarTemplate entry), the
+-- fighter's skill and its animation state, and the rounds it fights before the stage ends.
+LuaStageTemplate = {
+	[1] = { scene = 300104, avatar = 2, skill = 1, state = "Spell0", rounds = 2 },
+}
+LuaStage = { rounds = 0, hits = 0 }
+
+function LuaStage.OnStart(entry)
+	LuaStage.row = LuaStageTemplate[entry]
+	LuaStage.rounds = 0
+	LuaStage.hits = 0
+	Scene.LoadScene(LuaStage.row.scene, function() end)
+end
+
+function LuaStage.Init(entry)
+	AvatarLoader.LoadLuaUnitAvatar(LuaStage.row.avatar, function(unit)
+		LuaStage.unit = unit
+		LuaHelp.CallGuaJiSpell(unit, LuaStage.row.skill)
+	end)
+end
+
+function LuaStage.OnPaused(entry)
+	LuaStage.paused = true
+end
+
+function LuaStage.OnContinue(entry)
+	LuaStage.paused = false
+end
+
+function LuaStage.OnEnd(entry)
+	BattleResult.luaStage = entry
+end
+
+-- The idle fighter's skill: its animation plays and hits; after the last round the fighter idles and the stage ends.
+StageManager = {}
+
+function StageManager.OnSpellStart(skill)
+	LuaHelp.CallGuaJiCrossFade(LuaStage.unit, LuaStage.row.state)
+end
+
+function StageManager.HitTargetInRound(skill)
+	LuaStage.hits = LuaStage.hits + 1
+end
+
+function StageManager.OnSpellFinish(skill)
+	LuaStage.rounds = LuaStage.rounds + 1
+	if LuaStage.rounds < LuaStage.row.rounds then
+		LuaHelp.CallGuaJiSpell(LuaStage.unit, skill)
+	else
+		LuaHelp.CallGuaJiCrossFade(LuaStage.unit, "Idle")
+		LuaHelp.EndCurLevel()
+	end
+end
