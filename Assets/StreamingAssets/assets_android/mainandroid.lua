@@ -259,7 +259,7 @@ function OnGameTimeOut()
 	BattleResult.timeout = true
 end
 
--- The online battle kinds: the GvE, club stage and world battle rows, their content, and the hooks that GvE, PK, tournament and world boss levels call.
+-- The online battle kinds (GvE, club stage, world battle, tournament): their rows, content and result hooks.
 StageTemplate[901] = { title = "GvE 901", sceneEntryList = { "300901" }, rewardGold = 0, isTrivial = 0, timeLimit = -1,
 	stageType = 1, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Defeat the wolf|0" }
 StageTemplate[801] = { title = "Club stage 801", sceneEntries = 300801, rewardGold = 0, isTrivial = 0, timeLimit = -1,
