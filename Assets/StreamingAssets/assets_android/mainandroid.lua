@@ -302,6 +302,44 @@ function OnGameTimeOut()
 	BattleResult.timeout = true
 end
 
+-- The online battle kinds (GvE, club stage, world battle, tournament): their rows, content and result hooks.
+StageTemplate[901] = { title = "GvE 901", sceneEntryList = { "300901" }, rewardGold = 0, isTrivial = 0, timeLimit = -1,
+	stageType = 1, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Defeat the wolf|0" }
+StageTemplate[801] = { title = "Club stage 801", sceneEntries = 300801, rewardGold = 0, isTrivial = 0, timeLimit = -1,
+	stageType = 1, recommendatktype = 0, bosshpnum = 1, scoreTimeList = { "1" }, stageTarget = "Defeat the club's boss|0" }
+StageTemplate[701] = { title = "World battle", sceneEntries = 700007 }
+
+-- The world battle's panel: the kill points' ceiling and each camp's icon.
+ConstantTemplate = ConstantTemplate or {}
+ConstantTemplate.WB_MaxKillPoint = 100
+UIPanelTemplate.WorldBattleFightInfoPanel = { assetPath = "Assets/Resources/UI/WorldBattleFightInfoPanel.prefab", panelLayer = 0, gcFlag = 1 }
+
+Template = Template or {}
+function Template.GetWBCampIconPathByCamp(camp)
+	return ""
+end
+
+function OnGveBattleWin(secs, stars, starResult, stage)
+	BattleResult.gveWin = stage
+end
+
+function OnTournamentResult(isWinner)
+	BattleResult.tournamentWin = isWinner
+end
+
+-- The city: the building that the player tapped or walked into (the panel of its function is that function's), and
+-- the icon and name of each building's marker, by the building's name.
+function OnClickCityBuilding(building)
+	CityBuildingClicked = building.buildingName
+end
+
+UITextureTemplate = UITextureTemplate or {}
+UITextureTemplate.shop = { assetPath = "Assets/Resources/UI/Textures/CityShop.png", description = "Shop" }
+
+-- A second hero card, so that the team's captain can change; it has the first one's body.
+WarriorCardTemplate[2] = { avatarID = 1, avatarWaken = 1, warriorPath = "Assets/Resources/Units/Hero.prefab",
+	warriorPathWaken = "Assets/Resources/Units/Hero.prefab", weapon = 0, weapon2 = 0, weaponWaken = 0, weaponWaken2 = 0 }
+
 -- The other battle kinds: their stages and the functions their level scripts call.
 UIPanelTemplate.CJYX2_PvpFightPanel = { assetPath = "Assets/Resources/UI/PvpFightPanel3.prefab", panelLayer = 0, gcFlag = 1 }
 UIPanelTemplate.VoiceoverLablePanel = { assetPath = "Assets/Resources/UI/VoiceoverLablePanel.prefab", panelLayer = 0, gcFlag = 1 }
@@ -454,16 +492,3 @@ function StageManager.OnSpellFinish(skill)
 		LuaHelp.EndCurLevel()
 	end
 end
-
--- The city: the building that the player tapped or walked into (the panel of its function is that function's), and
--- the icon and name of each building's marker, by the building's name.
-function OnClickCityBuilding(building)
-	CityBuildingClicked = building.buildingName
-end
-
-UITextureTemplate = UITextureTemplate or {}
-UITextureTemplate.shop = { assetPath = "Assets/Resources/UI/Textures/CityShop.png", description = "Shop" }
-
--- A second hero card, so that the team's captain can change; it has the first one's body.
-WarriorCardTemplate[2] = { avatarID = 1, avatarWaken = 1, warriorPath = "Assets/Resources/Units/Hero.prefab",
-	warriorPathWaken = "Assets/Resources/Units/Hero.prefab", weapon = 0, weapon2 = 0, weaponWaken = 0, weaponWaken2 = 0 }
