@@ -9,7 +9,7 @@ using Xunit;
 [Collection("PlayerLoop")]
 public class BootTests
 {
-    // A fresh install: no data unpacked yet.
+    // A fresh install: no data unpacked yet, and no scene entered.
     static void ResetPlayer()
     {
         string persistent = Path.Combine(Path.GetTempPath(), "GameBootTests");
@@ -18,6 +18,7 @@ public class BootTests
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistent);
         PlayerLoop.Reset();
         MessageBoxPanel.Hide();
+        Scene.entry = 0;
     }
 
     [Fact]
