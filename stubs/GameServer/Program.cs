@@ -261,7 +261,7 @@ namespace GameServer
 
         // The Lua form: d holds the request as a query; the reply is a Lua chunk that returns the message. The login
         // (1, 1) with the login server's token gives the player's data and the game server's address; the data has no
-        // name until the account's role is made (1, 21: name, role).
+        // name until the account's role is made (1, 21: name, role); its level, vip level and hero card are the data's "player".
         static string ProcessLuaRequest(NameValueCollection query)
         {
             int msgType, action, icon, server;
@@ -291,9 +291,10 @@ namespace GameServer
             reply["idservice"] = server;
             reply["wbid"] = server;
             reply["title"] = 0;
-            reply["level"] = 1;
+            reply["level"] = (int)data["player"]["level"];
             reply["exp"] = 0;
-            reply["viplv"] = 0;
+            reply["viplv"] = (int)data["player"]["vipLevel"];
+            reply["card"] = (int)data["player"]["card"];
             reply["diamond"] = 0;
             reply["gold"] = 0;
             reply["clubname"] = "";

@@ -62,8 +62,8 @@ end
 -- The handlers of the server's messages by "MsgType_Action".
 HttpMsgHandlers = {}
 
--- The player's data (uid, token, idservice, wbid, title, the HeroData fields) and the game server's ip and port; it
--- has no name while the account has no role.
+-- The player's data (uid, token, idservice, wbid, title, the HeroData fields, the card of its hero, who leads its team)
+-- and the game server's ip and port; it has no name while the account has no role.
 HttpMsgHandlers["1_1"] = function(msg)
 	if msg.name == "" then
 		RoleCreate.luaFunction = "OnRoleTurned"
@@ -71,6 +71,8 @@ HttpMsgHandlers["1_1"] = function(msg)
 		return
 	end
 	PlayerUtility.CreatePlayer(msg)
+	LuaHelp.SetWarriors('{"_warriors":[{"entry":' .. msg.card .. '}]}')
+	LuaHelp.SetTeam({ msg.card })
 	LoginData.loggedIn = true
 	LuaHelp.ConnectTcp(msg.ip, msg.port)
 	Scene.LoadScene(Scene.CITY_ID, function() end)
