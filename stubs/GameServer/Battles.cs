@@ -1,15 +1,5 @@
-/*
- * The stand-in's part of the online battles, by scene. A skill hit (15, action 2: caster, skill, the hit unit ids)
- * is judged here: each hit unit loses the data's "damage" from the hp the server keeps for it (the data's "hp" at
- * first), and the whole scene gets the damage (action 5: caster, skill, then per unit its id, the damage, its hp
- * before and the hit result), so every client applies the same hp by unit id. A player's own unit's hits count when
- * it sends them, a unit of no player's (a creature, a robot) when the scene's first player does. A PK's finish
- * (18, action 3), which a client reports when it sees a side fall, is answered to each PK player of the scene (those
- * who sent START) with its result: 1 while its hero (its pid) stands by the server's hp, else 0. A PK or GvE message
- * without a player (READY) goes to the scene with the sender's pid after the action; the others go as they are.
- * Who comes into the club stage's scene is told of the club's boss (player info 2, action 8), and a hit on the boss
- * tells the scene its hp (club stage 24, action 2). Who comes into the world battle's scene joins a camp there.
- */
+// Stand-in for the game's servers: the online battles by scene; skill hits judged by unit id from the hp it keeps,
+// PK finishes answered from it, the club stage's boss and the world battle's camps.
 using System;
 using System.Collections.Generic;
 using System.Text;

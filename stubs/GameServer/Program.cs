@@ -1,14 +1,5 @@
-/*
- * Stand-in for the game's servers, on this machine only. HTTP: the game config, the server list,
- * the login token, the notice, the /v1/ API's login with its signed requests, its Lua form's login
- * and role creation, and the voice uploads of the chat. TCP: the binary protocol's login,
- * keep-alive ping and chat (TcpServer).
- * Settings: --host (127.0.0.1), --http-port (18080), --tcp-port (18081), --data (data.json beside
- * the program), --assets (a folder: /assets/{version}.xml is its file {version}.xml, the asset
- * catalog, and /assets/{version}/{name} its file {version}/{name}). The config it serves is the data's
- * "config", read at each request, with every address pointed at these settings. It prints
- * "GameServer ready" once both ports listen.
- */
+// Stand-in for the game's servers, on this machine only: the HTTP config, server list, login, notice, /v1/ API,
+// voice and asset routes, and the TCP server. Settings: see the README. Prints "GameServer ready" once it listens.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;

@@ -1,23 +1,5 @@
-/*
- * The binary protocol of the stand-in: frames of [u16 size][u16 type][u16 action] and the packed
- * fields after them, little-endian, strings as fixed UTF-8 byte fields. Login (type 1) checks the
- * verify field against the token the HTTP login gave the account and answers [ret byte][pid i64]:
- * 0 success, 1 full, 2 illegal; a second login of an account sends the first connection CLASH.
- * Ping (type 19, action 2) comes back as it is. Chat (type 10) goes, with the sender's pid put in
- * its target field, to the whisper partner and the sender, or to every player on a channel.
- * Walk (3) and skill (15) go to the other players of the sender's scene, which a walk change-scene
- * (action 4, entry at byte 14) sets; the battles' messages (PK 18, GvE 16, skill hits) go to
- * Battles. A world boss (20) or world battle (21) request comes back to the sender as taken: the fight begins, the hold switch is set. Lua data (14) comes back
- * to its sender as the gateway's reply to Lua (action 11): its content gzip'd after a u16 length.
- * The JSON gateway shares the port: a connection whose first two bytes read as a size of 8 KB or
- * more (JSON text) sends URL-escaped JSON messages ending with "\www"; each comes back gzip'd and
- * ending with "\www", but the {"MsgType":1000} ping, which gets no answer.
- * A login puts the player in the scene it names (byte 134), the login's READY (action 10) in the
- * city. Whoever comes into the city is told of the players there, and they of the newcomer, by
- * player info (2): its data (action 1: pid, name, level, vip, the last walk's position) and its
- * look (action 6: the hero card); the account is the name, the level and card are the "player" of
- * the server's data. A player who leaves the server is logged out of its scene (walk action 3).
- */
+// Stand-in for the game's servers: the binary TCP protocol ([u16 size][u16 type][u16 action], packed fields) and,
+// on the same port, the JSON gateway (messages ending with "\www", answered gzip'd).
 using System;
 using System.Collections.Generic;
 using System.IO;
