@@ -249,7 +249,7 @@ public class TcpJsonClient : MonoBehaviour
 
     private void OnRecievedData(IAsyncResult ar)
     {
-        if (IsClose())
+        if (IsClose() || ar.AsyncState != m_sock)
         {
             return;
         }
