@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using LuaInterface;
 using UnityEngine;
 using Xunit;
@@ -15,14 +14,7 @@ public class BattleKindTests
     // the login scene, the player and the team, then the kind's entry line
     static LuaTable Enter(string entry)
     {
-        string persistent = Path.Combine(Path.GetTempPath(), "GameBattleKindTests");
-        if (Directory.Exists(persistent))
-            Directory.Delete(persistent, true);
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistent);
-        PlayerLoop.Reset();
-        MessageBoxPanel.Hide();
-        Launcher.Program.BuildBootScene();
-        Assert.True(PlayerLoop.RunUntil(() => UIUtility.IsPanelShowing(UIUtility.DEFAULT_SCREEN, "LoginPanel") && !LoadingPanel.isLoading, 3000));
+        FreshGame.ToLoginPanel("GameBattleKindTests");
         LuaSystem.Instance().RunScript("BattleResult = {} PlayerUtility.CreatePlayer({uid=1, token='t', idservice=1, wbid=1, title=1, level=1})");
         LuaHelp.SetFightPlayers(Team);
         LuaSystem.Instance().RunScript(entry);

@@ -221,13 +221,7 @@ function Result(name) return results[name] end
     [Fact]
     public void AStageEnteredFromLuaSpawnsTheTeamAndTheWaveAndEndsWithTheWinHook()
     {
-        string persistent = Path.Combine(Path.GetTempPath(), "GameBattleTests");
-        if (Directory.Exists(persistent))
-            Directory.Delete(persistent, true);
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistent);
-        PlayerLoop.Reset();
-        Launcher.Program.BuildBootScene();
-        Assert.True(PlayerLoop.RunUntil(() => UIUtility.IsPanelShowing(UIUtility.DEFAULT_SCREEN, "LoginPanel") && !LoadingPanel.isLoading, 3000));
+        FreshGame.ToLoginPanel("GameBattleTests");
         Player.mainPlayer = new Player { pid = 1 };
         LuaHelp.SetFightPlayers("{\"leaderid\":1,\"_FightPlayers\":[{\"pid\":1,\"_warriors\":[{\"entry\":1}]," +
             "\"_warriorsproperty\":[{\"HP\":500,\"Damage\":40,\"CritDmg\":1500}]}]}");

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
@@ -9,22 +8,10 @@ using Xunit;
 [Collection("PlayerLoop")]
 public class BootTests
 {
-    // A fresh install: no data unpacked yet, and no scene entered.
-    static void ResetPlayer()
-    {
-        string persistent = Path.Combine(Path.GetTempPath(), "GameBootTests");
-        if (Directory.Exists(persistent))
-            Directory.Delete(persistent, true);
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistent);
-        PlayerLoop.Reset();
-        MessageBoxPanel.Hide();
-        Scene.entry = 0;
-    }
-
     [Fact]
     public void BootRunsTheLaunchStepsInOrderAndOpensTheLoginScene()
     {
-        ResetPlayer();
+        FreshGame.Reset("GameBootTests");
         GameLaunch launch = Launcher.Program.BuildBootScene();
         List<string> shown = new List<string>();
 
@@ -51,7 +38,7 @@ public class BootTests
     [Fact]
     public void AConfigThatDoesNotParseShowsTheLaunchErrorAlertInstead()
     {
-        ResetPlayer();
+        FreshGame.Reset("GameBootTests");
         GameConfig config = ((GameObject)Resources.Load("Boot/ConfigPrefab", typeof(GameObject))).GetComponent<GameConfig>();
         TextAsset configFile = config.ConfigFile;
         config.ConfigFile = (TextAsset)typeof(TextAsset).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(byte[]) }, null)
@@ -75,7 +62,7 @@ public class BootTests
     [Fact]
     public void PanelsOpenAndCloseAndTheMessageBoxAndAlertHandOnTheAnswer()
     {
-        ResetPlayer();
+        FreshGame.Reset("GameBootTests");
         Launcher.Program.BuildBootScene();
         Assert.True(PlayerLoop.RunUntil(() => UIUtility.IsPanelShowing(UIUtility.DEFAULT_SCREEN, "LoginPanel") && !LoadingPanel.isLoading, 3000));
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Text;
 using LuaInterface;
 using UnityEngine;
@@ -32,13 +31,7 @@ public class CityTests
     [Fact]
     public void TheCitysCaptainRunsByJoystickAndWalksToABuildingAndAnotherPlayerAppearsAndWalks()
     {
-        string persistent = Path.Combine(Path.GetTempPath(), "GameCityTests");
-        if (Directory.Exists(persistent))
-            Directory.Delete(persistent, true);
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistent);
-        PlayerLoop.Reset();
-        Launcher.Program.BuildBootScene();
-        Assert.True(PlayerLoop.RunUntil(() => UIUtility.IsPanelShowing(UIUtility.DEFAULT_SCREEN, "LoginPanel") && !LoadingPanel.isLoading, 3000));
+        FreshGame.ToLoginPanel("GameCityTests");
         LuaSystem.Instance().RunScript("PlayerUtility.CreatePlayer({uid=1, token='t', idservice=1, wbid=1, title=0, name='Ann', level=10, viplv=0})" +
             " LuaHelp.SetWarriors('{\"_warriors\":[{\"entry\":1}],\"_warriorsproperty\":[{\"HP\":500}]}') LuaHelp.SetTeam({1})" +
             " Scene.LoadScene(400001, function() end) CityWalk = {}");

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -9,14 +8,7 @@ public class InspectorLinkTests
     [Fact]
     public void ATapOnAnInstantiatedPanelReachesTheHandlerOfTheCopy()
     {
-        string persistent = Path.Combine(Path.GetTempPath(), "GameInspectorLinkTests");
-        if (Directory.Exists(persistent))
-            Directory.Delete(persistent, true);
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistent);
-        PlayerLoop.Reset();
-        MessageBoxPanel.Hide();
-        Launcher.Program.BuildBootScene();
-        Assert.True(PlayerLoop.RunUntil(() => UIUtility.IsPanelShowing(UIUtility.DEFAULT_SCREEN, "LoginPanel") && !LoadingPanel.isLoading, 3000));
+        FreshGame.ToLoginPanel("GameInspectorLinkTests");
         MessageBoxPanel.Hide();
         GameConfig.Instance.currentServer = null;
         PlayerLoop.Step();

@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.IO;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Text;
@@ -45,12 +44,7 @@ public class LoginTests : IDisposable
     // A fresh install boots with the stand-in's config and signs in; the login panel has the server token.
     void BootToTheLoginPanel()
     {
-        string persistent = Path.Combine(Path.GetTempPath(), "GameLoginTests");
-        if (Directory.Exists(persistent))
-            Directory.Delete(persistent, true);
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistent);
-        PlayerLoop.Reset();
-        MessageBoxPanel.Hide();
+        FreshGame.Reset("GameLoginTests");
         PlayerLoop.realTime = true;
         Launcher.Program.BuildBootScene();
         GameConfig.Instance.ConfigLoadMode = GameConfig.ConfigMode.WwwConfigFile;

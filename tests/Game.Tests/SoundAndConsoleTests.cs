@@ -1,24 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 [Collection("PlayerLoop")]
 public class SoundAndConsoleTests
 {
-    // the game booted to the login scene
-    static void Boot()
-    {
-        string persistent = Path.Combine(Path.GetTempPath(), "GameSoundAndConsoleTests");
-        if (Directory.Exists(persistent))
-            Directory.Delete(persistent, true);
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistent);
-        PlayerLoop.Reset();
-        Launcher.Program.BuildBootScene();
-        Assert.True(PlayerLoop.RunUntil(() => UIUtility.IsPanelShowing(UIUtility.DEFAULT_SCREEN, "LoginPanel") && !LoadingPanel.isLoading, 3000));
-    }
-
     // the lines logged while the action runs
     static List<string> Logged(Action action)
     {
@@ -32,7 +19,7 @@ public class SoundAndConsoleTests
     [Fact]
     public void MusicAndSoundsPlayByIdAtTheSettingsVolume()
     {
-        Boot();
+        FreshGame.ToLoginPanel("GameSoundAndConsoleTests");
         AudioSource music = SoundManager.musicPlayer;
 
         SoundManager.PlayMusic(1, true);
@@ -63,7 +50,7 @@ public class SoundAndConsoleTests
     [Fact]
     public void TheConsoleRunsTheGMCommandsAndNamesAnUnknownOne()
     {
-        Boot();
+        FreshGame.ToLoginPanel("GameSoundAndConsoleTests");
         GameSetting.ShowFps = false;
 
         List<string> log = Logged(() =>

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -19,14 +18,7 @@ public class StageFightTests
     // the login scene, the player and the team, then the stage entered from Lua until the hero and the wolf stand
     static Creature EnterStage(string team)
     {
-        string persistent = Path.Combine(Path.GetTempPath(), "GameStageFightTests");
-        if (Directory.Exists(persistent))
-            Directory.Delete(persistent, true);
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistent);
-        PlayerLoop.Reset();
-        MessageBoxPanel.Hide();
-        Launcher.Program.BuildBootScene();
-        Assert.True(PlayerLoop.RunUntil(() => UIUtility.IsPanelShowing(UIUtility.DEFAULT_SCREEN, "LoginPanel") && !LoadingPanel.isLoading, 3000));
+        FreshGame.ToLoginPanel("GameStageFightTests");
         LuaSystem.Instance().RunScript("BattleResult = {} PlayerUtility.CreatePlayer({uid=1, token='t', idservice=1, wbid=1, title=1, level=1})");
         LuaHelp.SetFightPlayers("{\"leaderid\":1,\"_FightPlayers\":[{\"pid\":1," + team + "}]}");
         LuaHelp.EnterStage(101, 0, "");
