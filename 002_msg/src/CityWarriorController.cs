@@ -64,7 +64,6 @@ public class CityWarriorController : MonoBehaviour
         if (instance == this)
         {
             instance = null;
-            warrior = null;
         }
     }
 }

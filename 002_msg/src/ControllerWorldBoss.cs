@@ -167,6 +167,8 @@ public class ControllerWorldBoss : MonoBehaviour
 
     void OnWarriorSpawned(WarriorCard warriorCard, Warrior warrior, int nIndex)
     {
+        warrior.gameObject.AddMissingComponent<WarriorController>();
+        warrior.gameObject.AddMissingComponent<WarriorAutoObjectiveHandler>();
         if (nIndex == 0)
         {
             activeWarriorIndex = nIndex;

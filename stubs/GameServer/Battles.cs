@@ -1,5 +1,5 @@
 // Stand-in for the game's servers: the online battles by scene; skill hits judged by unit id from the hp it keeps,
-// PK finishes answered from it, the club stage's boss and the world battle's camps.
+// PK finishes answered from it, the club stage's boss, the world battle's camps and the world boss's hp and ranks.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -13,9 +13,11 @@ namespace GameServer
         const int SKILL_HIT_SIZE = 132, MAX_HITS = 20;
 
         const ushort TYPE_CLUB = 24, CLUB_HP = 2, INFO_MONSTER = 8, INFO_BATTLE = 12;
+        const ushort WB_SWITCH = 1, WB_HP = 2, WB_RANK = 3, WB_TIMELEFT = 4, WB_BEGIN = 5, WB_REVIVE_CD = 10, WB_REENTER = 12;
 
         // the server's data: "combat" (hp, damage), "clubStage" (its scene, the boss's unit id, creature and position)
-        // and "worldBattle" (its scene and each camp's spawn position)
+        // "worldBattle" (its scene and each camp's spawn position) and "worldBoss" (as the club's boss, with its hp, the
+        // fight's time and the revive protection time)
         public static JsonNode BattleData;
 
         // the camp of each player in the world battle
@@ -24,6 +26,9 @@ namespace GameServer
         // the hp of each unit by scene, and the players who started a PK in each scene
         readonly Dictionary<int, Dictionary<long, long>> unitHp = new Dictionary<int, Dictionary<long, long>>();
         readonly Dictionary<int, HashSet<long>> pkPlayers = new Dictionary<int, HashSet<long>>();
+
+        // each player's damage to the world boss
+        readonly Dictionary<long, long> bossDamage = new Dictionary<long, long>();
 
         bool HandleBattle(Session session, ushort type, ushort action, byte[] frame)
         {
@@ -34,9 +39,16 @@ namespace GameServer
             }
             if (type == TYPE_WALK && action == WALK_CHANGE_SCENE && frame.Length >= 18 && BitConverter.ToInt32(frame, 14) == (int)BattleData["clubStage"]["scene"])
             {
-                SendClubBoss(session);
+                SendBoss(session, BattleData["clubStage"]);
                 return false;
             }
+            if (type == TYPE_WALK && action == WALK_CHANGE_SCENE && frame.Length >= 18 && BitConverter.ToInt32(frame, 14) == (int)BattleData["worldBoss"]["scene"])
+            {
+                EnterWorldBoss(session);
+                return false;
+            }
+            if (type == TYPE_WBOSS)
+                return WorldBossRequest(session, action);
             if (type == TYPE_WALK && action == WALK_CHANGE_SCENE && frame.Length >= 18)
                 ChangeWorldBattleScene(session, BitConverter.ToInt32(frame, 14));
             if (type == TYPE_PK && action == PK_FINISH)
@@ -89,8 +101,12 @@ namespace GameServer
                 {
                     long unit = BitConverter.ToInt32(frame, 52 + 4 * i);
                     long before;
+                    bool boss = unit == (long)BattleData["worldBoss"]["boss"];
                     if (!hp.TryGetValue(unit, out before))
-                        before = (long)BattleData["combat"]["hp"];
+                        before = (long)BattleData[boss ? "worldBoss" : "combat"]["hp"];
+                    if (boss)
+                        lock (bossDamage)
+                            bossDamage[caster] = (bossDamage.TryGetValue(caster, out long done) ? done : 0) + Math.Min(before, damage);
                     hp[unit] = Math.Max(0, before - damage);
                     body.AddRange(BitConverter.GetBytes(unit));
                     body.AddRange(BitConverter.GetBytes((int)damage));
@@ -103,12 +119,91 @@ namespace GameServer
             ToScene(session.scene, Frame(TYPE_SKILL, SKILL_DAMAGE, body.ToArray()));
             if (clubHp >= 0)
                 ToScene(session.scene, Frame(TYPE_CLUB, CLUB_HP, BitConverter.GetBytes(clubHp)));
+            if (session.scene == (int)BattleData["worldBoss"]["scene"])
+                TellWorldBoss(session.scene);
         }
 
-        // the club's boss as a monster of the scene: unit id, creature, position (x10000), facing, combat prop, aggro range
-        void SendClubBoss(Session session)
+        long BossHp()
         {
-            JsonNode club = BattleData["clubStage"];
+            long hp;
+            lock (unitHp)
+            {
+                Dictionary<long, long> scene;
+                if (unitHp.TryGetValue((int)BattleData["worldBoss"]["scene"], out scene) && scene.TryGetValue((long)BattleData["worldBoss"]["boss"], out hp))
+                    return hp;
+            }
+            return (long)BattleData["worldBoss"]["hp"];
+        }
+
+        // the world boss is open: the boss, the fight's time left (no preparation), its hp
+        void EnterWorldBoss(Session session)
+        {
+            JsonNode boss = BattleData["worldBoss"];
+            SendBoss(session, boss);
+            Send(session, Frame(TYPE_WBOSS, WB_SWITCH, new byte[] { 1 }));
+            List<byte> time = new List<byte>(BitConverter.GetBytes(0));
+            time.AddRange(BitConverter.GetBytes((int)boss["time"]));
+            Send(session, Frame(TYPE_WBOSS, WB_TIMELEFT, time.ToArray()));
+            Send(session, BossHpFrame());
+        }
+
+        byte[] BossHpFrame()
+        {
+            List<byte> body = new List<byte>(BitConverter.GetBytes((long)BattleData["worldBoss"]["hp"]));
+            body.AddRange(BitConverter.GetBytes(BossHp()));
+            return Frame(TYPE_WBOSS, WB_HP, body.ToArray());
+        }
+
+        bool WorldBossRequest(Session session, ushort action)
+        {
+            if (action == WB_BEGIN && BossHp() > 0)
+                Send(session, Frame(TYPE_WBOSS, WB_BEGIN, new byte[0]));
+            // a re-entry (the client takes the boss away) brings the boss back with its hp, and the protection time
+            if (action == WB_REENTER)
+            {
+                SendBoss(session, BattleData["worldBoss"]);
+                Send(session, BossHpFrame());
+                Send(session, Frame(TYPE_WBOSS, WB_REVIVE_CD, BitConverter.GetBytes((int)BattleData["worldBoss"]["reviveTime"])));
+            }
+            return true;
+        }
+
+        // the boss's hp to the scene, and to each player there its rank and share of the boss's hp (x100) with the
+        // best six players' shares and names
+        void TellWorldBoss(int scene)
+        {
+            long max = (long)BattleData["worldBoss"]["hp"];
+            List<KeyValuePair<long, long>> ranks;
+            lock (bossDamage)
+                ranks = new List<KeyValuePair<long, long>>(bossDamage);
+            ranks.Sort((a, b) => b.Value.CompareTo(a.Value));
+            List<Session> all = Players();
+            ToScene(scene, BossHpFrame());
+            foreach (Session player in all)
+            {
+                if (player.scene != scene)
+                    continue;
+                int rank = ranks.FindIndex(r => r.Key == player.pid);
+                List<byte> body = new List<byte>(BitConverter.GetBytes((short)(rank + 1)));
+                body.AddRange(BitConverter.GetBytes((short)(rank < 0 ? 0 : ranks[rank].Value * 10000 / max)));
+                int count = Math.Min(ranks.Count, 6);
+                body.AddRange(BitConverter.GetBytes((short)count));
+                for (int i = 0; i < count; i++)
+                {
+                    body.AddRange(BitConverter.GetBytes((short)(ranks[i].Value * 10000 / max)));
+                    byte[] name = new byte[32];
+                    Session who = all.Find(p => p.pid == ranks[i].Key);
+                    if (who != null)
+                        Encoding.UTF8.GetBytes(who.account).CopyTo(name, 0);
+                    body.AddRange(name);
+                }
+                Send(player, Frame(TYPE_WBOSS, WB_RANK, body.ToArray()));
+            }
+        }
+
+        // a boss as a monster of the scene: unit id, creature, position (x10000), facing, combat prop, aggro range
+        void SendBoss(Session session, JsonNode club)
+        {
             List<byte> body = new List<byte>(BitConverter.GetBytes((long)club["boss"]));
             body.AddRange(BitConverter.GetBytes((int)club["creature"]));
             foreach (JsonNode axis in club["position"].AsArray())

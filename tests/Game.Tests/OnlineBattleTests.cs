@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -9,14 +8,8 @@ public class OnlineBattleTests
 {
     static void BootToLogin(string name)
     {
-        string persistent = Path.Combine(Path.GetTempPath(), name);
-        if (Directory.Exists(persistent))
-            Directory.Delete(persistent, true);
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistent);
-        PlayerLoop.Reset();
-        Launcher.Program.BuildBootScene();
-        Assert.True(PlayerLoop.RunUntil(() => UIUtility.IsPanelShowing(UIUtility.DEFAULT_SCREEN, "LoginPanel") && !LoadingPanel.isLoading, 3000));
-        Player.mainPlayer = new Player { pid = 1 };
+        FreshGame.ToLoginPanel(name);
+        Player.mainPlayer = new Player { pid = 1, level = 1 };
         GameClient.pid = 1;
     }
 
@@ -190,6 +183,34 @@ public class OnlineBattleTests
             Assert.Equal(new Vector3(1, 0, 2), hero.transform.position);
             LuaHelp.LeaveWorldBattle();
             Assert.True(RealTime(() => Scene.entry == Scene.CITY_ID && ControllerPKBattle.Instance == null && CityScript.IsCityReady() && !LoadingPanel.isLoading, 600));
+        });
+    }
+
+    // the world boss after the login: the joystick runs the hall's hero to the boss and the fight begins with the team
+    // set in the hall; its hits go to the server, whose hp fells the boss and ranks the player first
+    [Fact]
+    public void TheWorldBossFallsByTheServersHpAndRanksThePlayerFirst()
+    {
+        Online("WorldBoss", "", () =>
+        {
+            LuaHelp.EnterWorldBoss();
+            Assert.True(RealTime(() => LevelWorldBossScript.Instance != null && LevelWorldBossScript.Instance.ActiveWarrior != null && LevelWorldBossScript.worldBoss != null, 300));
+            Creature boss = LevelWorldBossScript.worldBoss;
+            // the hall clears the fight's team; the player sets it there
+            long pid = Player.mainPlayer.pid;
+            LuaHelp.SetFightPlayers("{\"leaderid\":" + pid + ",\"_FightPlayers\":[{\"pid\":" + pid + ",\"_warriors\":[{\"entry\":1,\"pid\":" + pid + "}]," +
+                "\"_warriorsproperty\":[{\"HP\":500,\"Damage\":40,\"CritDmg\":1500}]}]}");
+            Assert.True(RealTime(() => KofJoystickEvent.IsShow(), 100));
+            GameObject stick = GameObject.Find("_System/Joystick/Move_Turn_Joystick");
+            stick.SendMessage("OnDrag", new Vector2(1, 0));
+            Assert.True(RealTime(() => LuaHelp.IsWorldBossFighting, 1200));
+            stick.SendMessage("OnDrag", Vector2.zero);
+            // the player taps the auto button once the fight panel shows it
+            Assert.True(RealTime(() => GameObject.Find("_UIRoot/DefaultScreen/PveFightBottomPanel/inactiveAutoObjectiveBtn") != null, 300));
+            GameObject.Find("_UIRoot/DefaultScreen/PveFightBottomPanel/inactiveAutoObjectiveBtn").SendMessage("OnClick");
+
+            Assert.True(RealTime(() => boss.isDead && Player.mainPlayer.WBHP == 0 && Player.mainPlayer.WBDmg == 100f, 1500));
+            Assert.Equal(1, Player.mainPlayer.WBRank);
         });
     }
 }

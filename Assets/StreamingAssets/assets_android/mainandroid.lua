@@ -494,3 +494,7 @@ function StageManager.OnSpellFinish(skill)
 		LuaHelp.EndCurLevel()
 	end
 end
+
+-- The world boss (scene 700002): its panel and the protection time after a re-entry.
+UIPanelTemplate.WorldBossFightPanel = { assetPath = "Assets/Resources/UI/WorldBossFightPanel.prefab", panelLayer = 0, gcFlag = 1 }
+ConstantTemplate.WBDeadReviveTime = 5
