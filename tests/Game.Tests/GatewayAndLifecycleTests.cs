@@ -19,18 +19,10 @@ public class GatewayAndLifecycleTests
     public void AJsonGameFindsTheGatewayInTheServerListAndItsGzipdReplyReachesLua()
     {
         int httpPort = NetworkTests.FreePort(), tcpPort = NetworkTests.FreePort();
-        using (Process server = Process.Start(new ProcessStartInfo("dotnet")
-        {
-            ArgumentList = { typeof(GameServer.Program).Assembly.Location, "--http-port", httpPort.ToString(), "--tcp-port", tcpPort.ToString() },
-            RedirectStandardOutput = true,
-            UseShellExecute = false,
-        }))
+        using (Process server = NetworkTests.StartServer(httpPort, tcpPort))
         {
             try
             {
-                string line;
-                while ((line = server.StandardOutput.ReadLine()) != null && !line.StartsWith("GameServer ready")) { }
-
                 PlayerLoop.Reset();
                 GameObject game = new GameObject("game");
                 GameConfig config = game.AddComponent<GameConfig>();

@@ -21,16 +21,19 @@ public class NetworkTests : IDisposable
         server = StartServer(httpPort, tcpPort);
     }
 
-    // the server stand-in on these ports, once it listens
-    internal static Process StartServer(int httpPort, int tcpPort)
+    // the server stand-in on these ports (with more arguments, if any), once it listens
+    internal static Process StartServer(int httpPort, int tcpPort, params string[] more)
     {
         string dll = typeof(GameServer.Program).Assembly.Location;
-        Process server = Process.Start(new ProcessStartInfo("dotnet")
+        var start = new ProcessStartInfo("dotnet")
         {
             ArgumentList = { dll, "--http-port", httpPort.ToString(), "--tcp-port", tcpPort.ToString() },
             RedirectStandardOutput = true,
             UseShellExecute = false,
-        });
+        };
+        foreach (string argument in more)
+            start.ArgumentList.Add(argument);
+        Process server = Process.Start(start);
         string line;
         while ((line = server.StandardOutput.ReadLine()) != null && !line.StartsWith("GameServer ready")) { }
         Assert.NotNull(line);

@@ -42,17 +42,10 @@ public class OnlineBattleTests
     static void Online(string account, string enemies, Action fight)
     {
         BootToLogin("Game" + account + "Tests");
-        int http = FreePort(), tcp = FreePort();
-        var server = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("dotnet")
-        {
-            ArgumentList = { typeof(GameServer.Program).Assembly.Location, "--http-port", http.ToString(), "--tcp-port", tcp.ToString() },
-            RedirectStandardOutput = true,
-            UseShellExecute = false,
-        });
+        int http = NetworkTests.FreePort(), tcp = NetworkTests.FreePort();
+        var server = NetworkTests.StartServer(http, tcp);
         try
         {
-            string line;
-            while ((line = server.StandardOutput.ReadLine()) != null && !line.StartsWith("GameServer ready")) { }
             using (var client = new System.Net.Http.HttpClient())
             {
                 var login = System.Text.Json.JsonDocument.Parse(client.GetStringAsync(string.Format("http://127.0.0.1:{0}/login.php?uid={1}", http, account)).Result).RootElement;
@@ -79,15 +72,6 @@ public class OnlineBattleTests
             NetManager.Instance().Close();
             server.Kill();
         }
-    }
-
-    static int FreePort()
-    {
-        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
     }
 
     static bool RealTime(Func<bool> done, int frames)

@@ -1,8 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
@@ -39,21 +37,11 @@ public class UpdateAndTextTests
         File.WriteAllText(data, File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(GameServer.Program).Assembly.Location), "data.json"))
             .Replace("\"assetVersion\": \"1\"", "\"assetVersion\": \"2\""));
 
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        Process server = Process.Start(new ProcessStartInfo("dotnet")
-        {
-            ArgumentList = { typeof(GameServer.Program).Assembly.Location, "--http-port", port.ToString(), "--tcp-port", (port + 1).ToString(), "--data", data, "--assets", folder },
-            RedirectStandardOutput = true,
-            UseShellExecute = false,
-        });
+        int port = NetworkTests.FreePort();
+        Process server = NetworkTests.StartServer(port, NetworkTests.FreePort(), "--data", data, "--assets", folder);
         GameConfig config = ((GameObject)Resources.Load("Boot/ConfigPrefab", typeof(GameObject))).GetComponent<GameConfig>();
         try
         {
-            string line;
-            while ((line = server.StandardOutput.ReadLine()) != null && !line.StartsWith("GameServer ready")) { }
             Launcher.Program.BuildBootScene(string.Format("http://127.0.0.1:{0}/gameconfig.php", port));
             PlayerLoop.realTime = true;
             Assert.True(PlayerLoop.RunUntil(LoginShows, 3000));
