@@ -46,10 +46,14 @@ public class MountCardTrainTemplateData : TemplateDict<int, MountCardTrainTempla
 
         template.trainConsumeList = new List<KeyValuePair<int, int>>();
 
-        string[] splitA = template.trainConsume.Split(';');
+        string[] splitA = template.trainConsume.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0; i < splitA.Length; ++i)
         {
             string[] kv = splitA[i].Split(',');
+            if (kv.Length < 2)
+            {
+                continue;
+            }
 
             template.trainConsumeList.Add(new KeyValuePair<int, int>(int.Parse(kv[0]), int.Parse(kv[1])));
         }
