@@ -231,7 +231,7 @@ public class PassiveSkillTemplateData : TemplateDict<int, PassiveSkillTemplate>
     public static PassiveSkillTemplate GetPassiveSkill(int card, int entry, int level, bool isWaken)
     {
         Dictionary<int, List<PassiveSkillTemplate>> cardDict = null;
-        int wakenSkillEntry = GetSkillWakenId(entry, isWaken);
+        int wakenSkillEntry = GetSkillWakenId(card, isWaken);
         matchSkillTemplate.TryGetValue(wakenSkillEntry, out cardDict);
         if (cardDict == null || cardDict.Count <= 0)
         {
