@@ -112,7 +112,7 @@ public class WarriorCardTemplate : ITemplate<int>
     {
         if (avatarArray == null || avatarArray.Length <= index)
         {
-            return avatarArray[0];
+            return avatarArray != null && avatarArray.Length > 0 ? avatarArray[0] : 0;
         }
 
         return avatarArray[index];
