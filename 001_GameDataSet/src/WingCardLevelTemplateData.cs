@@ -12,7 +12,7 @@ public class WingCardLevelTemplateData : TemplateDict<int, WingCardLevelTemplate
         }
 
         template.upgradeConsumeList = new List<KeyValuePair<int, int>>();
-        string[] sArr = template.upgradeConsume.Split(';');
+        string[] sArr = template.upgradeConsume.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
         foreach (string s in sArr)
         {
             string[] sArr2 = s.Split(',');
