@@ -38,6 +38,8 @@ public class AddPreModPropPassiveSpell : MultiLevelPassiveSpell
       return;
     GameUnit caster = this.caster;
     caster.onGetDamage = (System.Action<GetDamageEventParam>) System.Delegate.Remove((System.Delegate) caster.onGetDamage, (System.Delegate) new System.Action<GetDamageEventParam>(this.OnGetDamage));
+    caster.ChangePropModValue(this.modField, -(float) this.lastValue, false);
+    this.lastValue = (FormulaFloat) 0.0f;
   }
 
   public void OnGetDamage(GetDamageEventParam dmgTargetEventParam)
