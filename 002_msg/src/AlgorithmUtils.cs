@@ -47,7 +47,7 @@ public static class AlgorithmUtils
 	{
 		for(int i = lst.Count - 1; i >= 0 ; i--)
 		{
-			int randIndex = UnityEngine.Random.Range(0, i);
+			int randIndex = UnityEngine.Random.Range(0, i + 1);
 			T temp = lst[randIndex];
 			lst[randIndex] = lst[i];
 			lst[i] = temp;
@@ -63,7 +63,7 @@ public static class AlgorithmUtils
     {
         for(int i = lst.Length - 1; i >= 0 ; i--)
         {
-            int randIndex = UnityEngine.Random.Range(0, i);
+            int randIndex = UnityEngine.Random.Range(0, i + 1);
             T temp = lst[randIndex];
             lst[randIndex] = lst[i];
             lst[i] = temp;
