@@ -28,7 +28,7 @@ public class AreaDamageAtTargetPositionSpellByPercent : AreaDamageAtTargetPositi
 
 	protected override void HitTargetInLocal(short hitMode = 0, float param1 = 0f, float param2 = 0f, float param3 = 0f, float param4 = 0f)
 	{
-		if (groundEffectId != 0)
+		if (groundEffectId != 0 && vTargetPos != Vector3.zero)
 		{
 			EffectCreator.CreateEffectAt(groundEffectId, vTargetPos, Vector3.zero, delegate(GameObject go)
 			{
