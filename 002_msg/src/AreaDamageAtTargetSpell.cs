@@ -168,6 +168,10 @@ public class AreaDamageAtTargetSpell : NormalSpellBase
 	{
 		if (hitMode == 1)
 		{
+			if (curTarget == null)
+			{
+				return;
+			}
 			GameUnit[] array = caster.FindEnemiesInRadius(curTarget.transform.position, damageCircleRadius);
 			if (array.Length > 0)
 			{
