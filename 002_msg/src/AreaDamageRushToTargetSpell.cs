@@ -49,8 +49,13 @@ public class AreaDamageRushToTargetSpell : NormalSpellBase
 
 	private IEnumerator DelayMove()
 	{
+		Vector3 targetPos = curTarget.transform.position;
 		yield return new WaitForSeconds(delaytime);
-		caster.ThrowForward(rushtime, fDistance - 1.5f, (curTarget.transform.position - caster.transform.position).normalized);
+		if (curTarget != null)
+		{
+			targetPos = curTarget.transform.position;
+		}
+		caster.ThrowForward(rushtime, fDistance - 1.5f, (targetPos - caster.transform.position).normalized);
 	}
 
 	public override GameUnit SelectTarget(GameUnit tint)
