@@ -86,6 +86,11 @@ public class AreaDamageSpell : NormalSpellBase
                             minAngle = angle;
                             selIndex = i;
                         }
+                        else if (angle < minAngle2)
+                        {
+                            minAngle2 = angle;
+                            sel2Index = i;
+                        }
                     }
 
                     if (selIndex == -1)
