@@ -150,7 +150,10 @@ public class ArrowEffectManager : MonoBehaviour {
 
     private void GetTaskPos()
     {
-        if (FightMgr.Instance.activeWarrior == null || FightMgr.Instance.activeWarrior.warriorCard.player.worldBattleCard == null)
+        if (FightMgr.Instance.activeWarrior == null
+            || FightMgr.Instance.activeWarrior.warriorCard == null
+            || FightMgr.Instance.activeWarrior.warriorCard.player == null
+            || FightMgr.Instance.activeWarrior.warriorCard.player.worldBattleCard == null)
             return;
 
         int camp = FightMgr.Instance.activeWarrior.warriorCard.player.worldBattleCard.camp;
