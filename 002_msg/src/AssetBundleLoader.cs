@@ -128,7 +128,7 @@ public class AssetBundleLoader : MonoBehaviour
         if (CacheHighDepth == 0)
             return;
 
-        if (QueryCachedBundle(url) != null)
+        if (QueryHighCachedBundle(url) != null)
             return;
         memHighCachedBundles.Add(new KeyValuePair<string, AssetBundle>(url, bundle));
         while (memHighCachedBundles.Count > CacheHighDepth)
@@ -277,6 +277,8 @@ public class AssetBundleLoader : MonoBehaviour
             FileInfo[] fis = di.GetFiles(assetname + ".*");
             foreach (FileInfo fi in fis)
             {
+                if (string.Equals(fi.FullName, Path.GetFullPath(destFile), StringComparison.Ordinal))
+                    continue;
                 Debug.Log("Delete File:" + fi.FullName);
                 File.Delete(fi.FullName);
             }
@@ -351,6 +353,7 @@ public class AssetBundleLoader : MonoBehaviour
                     tempTryTimes = 5;
                 }
             }
+            www.Dispose();
             www = new WWW(url);
         }
         if (www.assetBundle)
