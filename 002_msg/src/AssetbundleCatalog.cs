@@ -29,7 +29,8 @@ public class AssetbundleCatalog : MonoBehaviour
         }
         else
         {
-            laterAssets.Add(node.AssetName);
+            if (!laterAssets.Contains(node.AssetName))
+                laterAssets.Add(node.AssetName);
         }
         assets[node.AssetName] = node;
         isDataChanged = true;
@@ -137,6 +138,7 @@ public class AssetbundleCatalog : MonoBehaviour
                     assets = new Dictionary<string, GameAssetNode>();
                     defaultAssets = new Dictionary<int, string>();
                     laterAssets = new List<string>();
+                    this.totalSize = 0;
                     ArrayList assetnodes = rootht[XMLHandler.NODES] as ArrayList;
                     object tid = null;
                     foreach (Hashtable htnode in assetnodes)
