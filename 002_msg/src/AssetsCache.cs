@@ -52,7 +52,8 @@ public class AssetsCache : MonoBehaviour
             //remove other version asset
             string name = Path.GetFileName(_filename);
             int suffixIndex = name.LastIndexOf('.');
-            name = name.Substring(0, suffixIndex);
+            if (suffixIndex >= 0)
+                name = name.Substring(0, suffixIndex);
             
             DirectoryInfo dirInfo = new DirectoryInfo(dir);
             FileInfo[] fis = dirInfo.GetFiles(name + ".*");
@@ -97,7 +98,14 @@ public class AssetsCache : MonoBehaviour
 	{
 		yield return null;
 
-		__writeFile(data.filename.ToLower(), data.bytes);
+		try
+		{
+			__writeFile(data.filename.ToLower(), data.bytes);
+		}
+		catch (Exception e)
+		{
+			Debug.LogException(e);
+		}
 
 		WorkState = kWorkState.kWS_STOP;
 		
@@ -109,7 +117,7 @@ public class AssetsCache : MonoBehaviour
 	
 	public void StartSaveAssetbundle(string assetName, byte[] assetbundle)
     {
-        if (!string.IsNullOrEmpty(FindAssetFileInLocal(assetName, string.Empty)))
+        if (!string.IsNullOrEmpty(FindAssetFileInLocal(assetName, string.Empty)) || File.Exists(GameAssetConfig.GetLocalPath(assetName).ToLower()))
 		{
 			return ;
 		}
