@@ -288,6 +288,8 @@ public class AssetsUpdater : MonoBehaviour
             FileInfo[] fis = di.GetFiles(assetname+".*");
             foreach(FileInfo fi in fis)
             {
+                if (string.Equals(fi.FullName, Path.GetFullPath(destFile), StringComparison.Ordinal))
+                    continue;
                 Debug.Log("Delete File:" + fi.FullName);
                 File.Delete(fi.FullName);
             }
@@ -346,6 +348,7 @@ public class AssetsUpdater : MonoBehaviour
             if (tempTryTimes < 4)//重试前中间等待一下
             {
                 yield return new WaitForSeconds(tempTryTimes);
+                www.Dispose();
                 www = new WWW(url);
             }
             else if (tempError != UpdateError.NoError)
