@@ -239,6 +239,8 @@ public class AssetsUpdaterLater : MonoBehaviour
             FileInfo[] fis = di.GetFiles(assetname + ".*");                     
             foreach (FileInfo fi in fis)
             {
+                if (string.Equals(fi.FullName, Path.GetFullPath(destFile), StringComparison.Ordinal))
+                    continue;
                 Debug.Log("Delete File:" + fi.FullName);            	
                 File.Delete(fi.FullName);
             }
@@ -272,6 +274,8 @@ public class AssetsUpdaterLater : MonoBehaviour
             {
                 tempError = UpdateError.Unknown;
                 errorMsgDetail = www.error + " Later file: " + assetNode.AssetName;
+                errorMsg = errorMsgDetail;
+                LogError(tempError);
                 break;
             }
 
@@ -293,7 +297,16 @@ public class AssetsUpdaterLater : MonoBehaviour
                             data[0] = (byte)'U';
                         }
 
-                        File.WriteAllBytes(destFile, data);
+                        try
+                        {
+                            File.WriteAllBytes(destFile, data);
+                        }
+                        catch (Exception e)
+                        {
+                            errorMsg = e.Message + " Later file: " + assetNode.AssetName;
+                            LogError(UpdateError.Unknown);
+                            break;
+                        }
                         Debug.Log(string.Format("Write Later Asset From :{0} ",
                             destFile));
 
@@ -319,6 +332,7 @@ public class AssetsUpdaterLater : MonoBehaviour
                     tempTryTimes = 10;
                 }
             }
+            www.Dispose();
             www = new WWW(url);
         }        
         www.Dispose();
