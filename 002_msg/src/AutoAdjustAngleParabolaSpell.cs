@@ -125,7 +125,9 @@ public class AutoAdjustAngleParabolaSpell : NormalCaptainSpell
 
     protected void ShootMissile(System.Func<GameUnit, bool> onTriggered)
     {
-        GameUnit target = curTarget ?? caster.FindNearestEnemy(999);
+        GameUnit target = curTarget;
+        if (target == null)
+            target = caster.FindNearestEnemy(999);
         if (target == null)
             return;
         float angle = Vector3.Angle(caster.transform.right, (target.transform.position - caster.transform.position));//计算角度，左右
@@ -140,7 +142,7 @@ public class AutoAdjustAngleParabolaSpell : NormalCaptainSpell
         Transform targettransform = target.transform.FindRecursively(targetPoint) ?? target.transform;
 
         #region 抛体运动轨迹
-        float distance_xz = (targettransform.position - ts.position).magnitude;//水平距离
+        float distance_xz = Vector3.ProjectOnPlane(targettransform.position - ts.position, Vector3.up).magnitude;//水平距离
         float deltaValue = (distance_xz * gravity) / (missileSpeed * missileSpeed);
 
         float angleRatio = 45f;//一定会有角度和速度值，初始化
@@ -173,7 +175,9 @@ public class AutoAdjustAngleParabolaSpell : NormalCaptainSpell
                 caster.specialEffectTarget.CreateEffect(shootEffectId, ts.position, ts.eulerAngles);
             }
 
-            var _missile = missile.GetComponent<ParabolaMissile>() ?? missile.AddComponent<ParabolaMissile>();
+            var _missile = missile.GetComponent<ParabolaMissile>();
+            if (_missile == null)
+                _missile = missile.AddComponent<ParabolaMissile>();
             _missile.Launch(shootDir.normalized * missileSpeed, gravity, MaxDist, exploreSeaEffectId, explosionShipEffectId, caster, onTriggered);
         });
     }
