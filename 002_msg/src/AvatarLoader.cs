@@ -206,11 +206,13 @@ public class AvatarLoader
         if (goMecanimEvent == null || goMecanimEvent.GetComponent<MecanimEventData>() == null)
         {
             Debug.LogWarning("can't find mecanimeventdata " + template.eventPath);
+            return UnityEngine.Object.Instantiate(avatarAsset) as GameObject;
         }
         MecanimEventData eventData = goMecanimEvent.GetComponent<MecanimEventData>();
         if (eventData.data.Length <= 0)
         {
             Debug.LogWarning("invalid mecanimeventdata " + template.eventPath);
+            return UnityEngine.Object.Instantiate(avatarAsset) as GameObject;
         }
         RuntimeAnimatorController controller = eventData.data[0].animatorController as RuntimeAnimatorController;
         if (controller == null)
@@ -266,12 +268,14 @@ public class AvatarLoader
         if (goMecanimEvent == null || goMecanimEvent.GetComponent<MecanimEventData>() == null)
         {
             Debug.LogWarning("can't find mecanimeventdata " + template.eventPath);
+            return UnityEngine.Object.Instantiate(avatarAsset) as GameObject;
         }
 
         MecanimEventData eventData = goMecanimEvent.GetComponent<MecanimEventData>();
         if (eventData.data.Length <= 0)
         {
             Debug.LogWarning("invalid mecanimeventdata " + template.eventPath);
+            return UnityEngine.Object.Instantiate(avatarAsset) as GameObject;
         }
 
         RuntimeAnimatorController controller = eventData.data[0].animatorController as RuntimeAnimatorController;
@@ -336,12 +340,14 @@ public class AvatarLoader
         if (goMecanimEvent == null || goMecanimEvent.GetComponent<MecanimEventData>() == null)
         {
             Debug.LogWarning("can't find mecanimeventdata " + template.eventPath);
+            return UnityEngine.Object.Instantiate(avatarAsset, position, rot) as GameObject;
         }
 
         MecanimEventData eventData = goMecanimEvent.GetComponent<MecanimEventData>();
         if (eventData.data.Length <= 0)
         {
             Debug.LogWarning("invalid mecanimeventdata " + template.eventPath);
+            return UnityEngine.Object.Instantiate(avatarAsset, position, rot) as GameObject;
         }
 
         RuntimeAnimatorController controller = eventData.data[0].animatorController as RuntimeAnimatorController;
