@@ -117,6 +117,7 @@ public class BossGoldLoot : MonoBehaviour {
                         // 0 throws no coin and leaves the total unchanged.
                         goldAmount = (int)(1.0f * totalAmount / count * UnityEngine.Random.Range(0.6f, 1.4f));
                     }
+                    count--;
                     if (goldAmount > 0) {
                         ThrowGold(startPos, goldAmount, animCfg, yAngle);
                         totalAmount -= goldAmount;
