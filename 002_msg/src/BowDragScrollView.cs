@@ -67,6 +67,7 @@ public class BowDragScrollView : MonoBehaviour
 			{
 				scrollView.Stretch();
 			}
+			lastDragDirection = Vector3.zero;
 		}
 		else
 		{
@@ -91,12 +92,12 @@ public class BowDragScrollView : MonoBehaviour
 			}
 			else if (horizontal4DragOnly)   //根据水平拖动判断是否允许后面操作
 			{
-				_enableDrag = !(Mathf.Abs(e.lastDragingOffset.x) == 0); //如果不为0就可以拖
+				_enableDrag = Mathf.Abs(e.lastDragingOffset.x) > Mathf.Abs(e.lastDragingOffset.y);
 				__checkFlag = false;
 			}
 			else if (vertical4DragOnly) //根据垂直拖动判断是否允许后面操作
 			{
-				_enableDrag = !(Mathf.Abs(e.lastDragingOffset.y) == 0);
+				_enableDrag = Mathf.Abs(e.lastDragingOffset.y) > Mathf.Abs(e.lastDragingOffset.x);
 				__checkFlag = false;
 			}
 			else
