@@ -132,7 +132,7 @@ public class BowScrollViewItem : MonoBehaviour
 
 	private void Awake()
     {
-        this.isDataValid = true;
+        this._isDataValid = true;
         this.showIndex = -1;
         this.dataIndex = -1;
     }
