@@ -172,6 +172,6 @@ public class CameraNewVibrationHelper : MonoBehaviour
     [ContextMenu("PlayVibrate")]
     public void PlayVibrate()
     {
-        CameraVibrationHelper.Vibrate(Camera.main, vibrate, false);
+        CameraNewVibrationHelper.Vibrate(Camera.main, vibrate, false);
     }
 }
