@@ -499,7 +499,7 @@ public class ChatPanel : PanelLogic
 
                 int normalItemCount = item.uiScrollView.normalItemCount;
 
-                for (int i = allMsgs.Count - 1; i >= start; i--)
+                for (int i = allMsgs.Count - 1; i >= start && i >= 0; i--)
                 {
                     ChatClientMessage newMsg = allMsgs.Values[i];
 
@@ -998,7 +998,7 @@ public class ChatPanel : PanelLogic
         teamMsgs = ChatClient.instance.GetChannelMessages(ChatChannelType.Team);
         if (teamMsgs != null && teamMsgs.Count != 0)
         {
-            while (maxGuildMsgCount > 0 && teamMsgs.Count > maxTeamMsgCount)
+            while (maxTeamMsgCount > 0 && teamMsgs.Count > maxTeamMsgCount)
             {
                 teamMsgs.RemoveAt(0);
             }
