@@ -78,8 +78,11 @@ public class CollectionsTrap : Doodad
 
         if (BuffLoader.Instance != null)
         {
-            FlyingObjectToUI flyPos = objBuffEffect.AddComponent<FlyingObjectToUI>();
-            flyPos.flyTime = 1f;
+            if (objBuffEffect != null)
+            {
+                FlyingObjectToUI flyPos = objBuffEffect.AddComponent<FlyingObjectToUI>();
+                flyPos.flyTime = 1f;
+            }
 
             if (unit is Warrior)
             {
