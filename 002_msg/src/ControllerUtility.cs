@@ -257,6 +257,7 @@ public static class ControllerUtility
                 state.dragEffectLoading = true;
                 EffectCreator.CreateEffectAt(22200102, Vector3.zero, Vector3.zero, delegate (GameObject go)
                 {
+                    state.dragEffectLoading = false;
                     if (!state.isDragging)
                     {
                         UnityEngine.Object.Destroy(go);
