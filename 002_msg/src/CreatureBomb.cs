@@ -23,6 +23,8 @@ public class CreatureBomb : Creature
 
     public override void OnEnterTrigger(Warrior warrior)
     {
+        if (isCalled)
+            return;
         isCalled = true;
         if (SpellCast != null)
         {
