@@ -55,6 +55,11 @@ public class CreatureLoader : MonoBehaviour {
 	public static void LoadCreatureFromServer(int creatureEntry, Vector3 vPos, Quaternion rot, long id, int idCombatantProp, float argAgroRadius) 
     {
 		CreatureLoader2.LoadCreatureAsync(creatureEntry, vPos, rot, (Creature cre) => {
+            if (cre == null)
+            {
+                return;
+            }
+
             // 要是玩家已经进入主城了，则不加载怪物
             if (Scene.IsInCity())
             {
