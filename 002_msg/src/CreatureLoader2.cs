@@ -19,7 +19,10 @@ public class CreatureLoader2 : MonoBehaviour {
 
     private void OnDestroy()
     {
-        Instance = null;
+        if (Instance == this)
+        {
+            Instance = null;
+        }
     }
 
     static public CreatureLoader2 GetInstance()
@@ -54,7 +57,6 @@ public class CreatureLoader2 : MonoBehaviour {
 			}
 			return;
 		}
-		template.bossPriority = bossPriority;
 		AvatarTemplate avatarTemplate = TemplateDict<int, AvatarTemplate>.GetTemplate(template.avatarEntry);
 		
 		if (null == avatarTemplate)
@@ -91,6 +93,7 @@ public class CreatureLoader2 : MonoBehaviour {
 					return;
 				}
 				
+				template.bossPriority = bossPriority;
 				Creature cr = BuildCreature(template, creatureAsset, avatarGo, position, rotation,isLoadWeapon);
 				if (OnLoaded != null)
 				{
