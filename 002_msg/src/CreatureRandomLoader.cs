@@ -20,13 +20,13 @@ public class CreatureRandomLoader : MonoBehaviour
 	private List<int> GetNewPoints()
 	{
 		List<int> intList = new List<int>();
-		List<Transform> trans = new List<Transform>(creaturePoints);
+		List<int> trans = new List<int>(System.Linq.Enumerable.Range(0, creaturePoints.Length));
 
 		for (int i = 0; i < creatureSpwanNum; i++)
 		{
 			if (trans.Count <= 0) break;
 			int idx = Random.Range(0, trans.Count);
-			intList.Add(idx);
+			intList.Add(trans[idx]);
 			trans.RemoveAt(idx);
 		}
 
@@ -53,6 +53,7 @@ public class CreatureRandomLoader : MonoBehaviour
 					CreatureLoader2.LoadCreatureAsync(entry, creaturePoints[points[i]].position, transform.rotation,
 						(creature) =>
 						{
+							if (creature == null) return;
 							//add death proxy event
 							//remove monster after dead disappear time
 							var proxy = NGUITools.AddMissingComponent<GameUnitMessageProxy>(creature.gameObject);
