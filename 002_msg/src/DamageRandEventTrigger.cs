@@ -45,7 +45,6 @@ public class DamageRandEventTrigger : Doodad
     {
         if (objEvent != null && objEvent.Length > 0)
         {
-            UnityEngine.Random.seed = (int)Time.time;
             int idx = UnityEngine.Random.Range(0, objEvent.Length);
             objEvent[idx].OnFire();
         }
