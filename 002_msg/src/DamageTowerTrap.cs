@@ -24,13 +24,16 @@ public class DamageTowerTrap : Doodad
             return;
         }
 
-        if (tower.isDead)
+        if (tower != null && tower.isDead)
         {
             return;
         }
 
-        float maxDmg = tower.maxHp * damageRate;
-        tower.GetDamageByResult(creature, maxDmg, HitResult.Pure);
+        if (tower != null)
+        {
+            float maxDmg = tower.maxHp * damageRate;
+            tower.GetDamageByResult(creature, maxDmg, HitResult.Pure);
+        }
 
         if (FightMgr.Instance.GetUnit(creature.pid) != null){
             FightMgr.Instance.DelUnit(creature.pid);
