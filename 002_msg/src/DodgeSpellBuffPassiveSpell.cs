@@ -23,6 +23,10 @@ public class DodgeSpellBuffPassiveSpell : MultiLevelPassiveSpell
   protected override void OnUnapply()
   {
     this.effectActive = false;
+    Warrior caster = this.caster as Warrior;
+    if ((Object) caster == (Object) null)
+      return;
+    caster.triggerDodge -= new System.Action(this.TriggerDodge);
   }
 
   public void TriggerDodge()
