@@ -30,7 +30,10 @@ public class DrakEffect : MonoBehaviour
 
     private void OnRenderImage(RenderTexture source, RenderTexture destination)
     {
-        Graphics.Blit(source, destination, grayMat);
+        if (grayMat)
+            Graphics.Blit(source, destination, grayMat);
+        else
+            Graphics.Blit(source, destination);
     }
 
     public static void SetEnable(bool enable)
