@@ -164,6 +164,10 @@ public static class EffectCreator
         }
         string baseName = "eff00";
         string tipName = "eff01";
+        if (target == null)
+        {
+            return;
+        }
         Transform bindPoint = target.FindRecursively(bp);
         if (!(bindPoint != null) || bindPoint.childCount <= 0 || !(bindPoint.GetChild(0) != null))
         {
@@ -179,7 +183,7 @@ public static class EffectCreator
         }
         // Places the trail at the origin with no rotation, sets WeaponTrail to emit for duringTime
         // with autoDestruct on, and hands the effect on. A prefab without WeaponTrail only logs a
-        // warning and still reaches onCreated, but if target is gone nothing is configured and
+        // warning and still reaches onCreated, but if target is gone the effect is destroyed and
         // onCreated is skipped.
         Action<GameObject, EffectBindTypes> action = delegate(GameObject effect, EffectBindTypes bindType)
         {
@@ -205,6 +209,10 @@ public static class EffectCreator
                 {
                     onCreated(effect);
                 }
+            }
+            else if (effect != null)
+            {
+                GameObject.Destroy(effect);
             }
         };
         if (prefab == null)
