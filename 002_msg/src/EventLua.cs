@@ -42,10 +42,11 @@ public class EventLua : MonoBehaviour
 	
 	void OnDestroy()
 	{
-		if(functionLua!=null && eventtype=="OnDestroy" && mTimer.IsActive())
+		if(functionLua!=null && eventtype=="OnDestroy" && (mTimer == null || mTimer.IsActive()))
 		{
 			LuaSystem.Instance().RunScript(functionLua);
-			mTimer.Clear();
+			if(mTimer != null)
+				mTimer.Clear();
 		}
 	}
 }
