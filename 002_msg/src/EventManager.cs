@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class EventManager : MonoBehaviour
 {
@@ -77,8 +78,8 @@ public class EventManager : MonoBehaviour
 			if(mObjStep != null)
 			{
 				strLog  += mObjStep.GetAction();
-				Debug.LogError(strLog);
 			}
+			Debug.LogError(strLog);
 
 			mObjStep = null;
 			m_listCmd.Clear();
@@ -105,7 +106,7 @@ public class EventManager : MonoBehaviour
 		}
 		else if(mCurEvent["time"] is double)
 		{
-			strTime = mCurEvent["time"].ToString();
+			strTime = ((double)mCurEvent["time"]).ToString(CultureInfo.InvariantCulture);
 		}		
 		
 		if(string.IsNullOrEmpty(strTime))
@@ -113,7 +114,7 @@ public class EventManager : MonoBehaviour
 			return 0;
 		}
 
-		return float.Parse(strTime);
+		return float.Parse(strTime, CultureInfo.InvariantCulture);
 	}	
 	
 	
@@ -161,7 +162,7 @@ public class EventManager : MonoBehaviour
 
 		if(mCurEvent[strKey] is string)
 		{
-			return float.Parse(mCurEvent[strKey] as string);
+			return float.Parse(mCurEvent[strKey] as string, CultureInfo.InvariantCulture);
 		}
 		else if(mCurEvent[strKey] is double)
 		{
