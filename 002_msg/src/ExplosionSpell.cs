@@ -63,7 +63,7 @@ public class ExplosionSpell  : NormalSpellBase
 	}
     protected override void OnHitTarget()
     {
-		foreach (var target in caster.FindEnemiesInRadius(caster.transform.position, explosionRadius))
+		foreach (var target in caster.FindEnemiesInRadius(curTarget != null ? curTarget.transform.position : caster.transform.position, explosionRadius))
 		{
 			if(target.IsTooHigh())
 			{
@@ -116,7 +116,7 @@ public class ExplosionSpell  : NormalSpellBase
 
     protected override void HitTargetInServer(short hitMode = 0, int param1 = 0, int param2 = 0, int param3 = 0, int param4 = 0)
     {
-		GameUnit[] arrUnits = caster.FindEnemiesInRadius(caster.transform.position, explosionRadius);
+		GameUnit[] arrUnits = caster.FindEnemiesInRadius(curTarget != null ? curTarget.transform.position : caster.transform.position, explosionRadius);
 		if(arrUnits.Length > 0)
 		{
             int index = 0;
