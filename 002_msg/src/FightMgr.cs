@@ -485,6 +485,13 @@ public class FightMgr
 			}
 
 		}
+		else if (iPos > 0)
+		{
+			listSelfTeam[0].warriors[iPos] = listSelfTeam[0].warriors[0];
+			listSelfTeam[0].warriors[0] = warriorCard;
+			listSelfWarriorTeam[iPos] = listSelfWarriorTeam[0];
+			listSelfWarriorTeam[0] = newSelectedWarrior;
+		}
 
 		// Slot 0 holds the new hero after the swap. It is set here even when there was no previous
 		// active hero.
@@ -575,7 +582,12 @@ public class FightMgr
 			if (list[iNext] != Instance.activeWarrior.warriorCard)
 			{
 				// Cooldowns are ignored for this switch.
-				SwitchWarrior(list[iNext], false, true);
+				// A refused switch is tried again on the next frame, so it neither ends the fight
+				// nor restarts the cooldown.
+				if (!SwitchWarrior(list[iNext], false, true))
+				{
+					return true;
+				}
 				lastCastTime = Time.time;
 				int idxEx = Instance.listSelfTeamEx.IndexOf(list[iNext]);
 				if(idxEx >=0 )
@@ -1271,6 +1283,10 @@ public class FightMgr
 			}
 		}
 
+		if (bIdx < 0)
+		{
+			return null;
+		}
 		return listSelfWarriorTeam[bIdx];
 	}
 

@@ -442,7 +442,7 @@ public class NormalCreatureAI : MonoBehaviour
                 if (guardLvlScript != null && guardLvlScript.isTDStage)
                 {
                     curChasingTarget = FightMgr.Instance.GetNearstWarrior(this.gameunit.transform.position);
-                    if (curChasingTarget.isDead)
+                    if (curChasingTarget == null || curChasingTarget.isDead)
                     {
                         curChasingTarget = guardLvlScript.vecSelfTower[0];
                         IsTDWCreature = false;
