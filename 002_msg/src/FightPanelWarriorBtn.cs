@@ -378,7 +378,12 @@ public class FightPanelWarriorBtn : MonoBehaviour
 			int minute = (int)(time/60);
 			float sec = time%60;
 
-			if (sec > 1)
+			if (minute > 0)
+			{
+				if (cdTimeLabel != null)
+				cdTimeLabel.text = minute.ToString() + ":" + ((int)sec).ToString("00");
+			}
+			else if (sec > 1)
 			{
 				if (cdTimeLabel != null)
 				cdTimeLabel.text = ((int)sec).ToString();
