@@ -28,7 +28,8 @@ public class FightPanelWorldBossInfo : PanelLogic
 			{
 				_boss = value;
 
-				lastHp = _boss.hp;
+				if (_boss != null)
+					lastHp = _boss.hp;
 			}
 		}
 	}
