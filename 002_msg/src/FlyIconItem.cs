@@ -97,7 +97,10 @@ public class FlyIconItem : MonoBehaviour {
 
     private void OnDisable()
     {
-        Destroy(tp.gameObject);
+        if (tp != null)
+        {
+            Destroy(tp.gameObject);
+        }
     }
 
     void OnDestroy()
