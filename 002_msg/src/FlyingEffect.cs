@@ -3,8 +3,8 @@
  * warrior or the first object tagged findTag, and sets up one of two motions. The first is a
  * circular orbit, where Update rotates an offset about the axis direct around a centre between the
  * effect and the target. The second is an iTween path through vecPath that ends where the target
- * stood at Awake. Update destroys the object once flyTime has passed, and iTween's completion does
- * the same.
+ * stood at Awake. Update destroys the object once flyTime, plus delayTime on a path, has passed,
+ * and iTween's completion does the same.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -65,6 +65,11 @@ public class FlyingEffect : MonoBehaviour
         }
         if (this.isUseCircle)
         {
+            if (this.target == null)
+            {
+                this.OnEffectFlyEnd();
+                return;
+            }
             // The centre record sits halfway between effect and target in x and fly.z behind the
             // effect in z, so record + fly equals the start position. For example, effect x 4,
             // target x 0 and radius 3.4 give fly.x 2, record.x 2 and fly.z = sqrt(11.56 - 4) ≈
@@ -75,9 +80,9 @@ public class FlyingEffect : MonoBehaviour
             this.fly.y = 0f;
             // If the half-gap were wider than radius, the square root below would get a negative
             // argument, so radius grows to 1.5 times the half-gap.
-            if (this.radius < this.fly.x)
+            if (this.radius < Mathf.Abs(this.fly.x))
             {
-                this.radius = 1.5f * this.fly.x;
+                this.radius = 1.5f * Mathf.Abs(this.fly.x);
             }
             this.fly.z = Mathf.Sqrt(Mathf.Pow(this.radius, 2f) - Mathf.Pow(this.fly.x, 2f));
             this.record.z = base.transform.position.z - this.fly.z;
@@ -101,14 +106,14 @@ public class FlyingEffect : MonoBehaviour
     private void Update()
     {
         this.timeRecord += Time.deltaTime;
-        if (this.timeRecord > this.flyTime)
+        if (this.timeRecord > this.flyTime + (this.isUsePath ? this.delayTime : 0f))
         {
             if (base.gameObject)
             {
                 GameObject.Destroy(base.gameObject);
             }
         }
-        else
+        else if (this.isUseCircle)
         {
             // Turns the offset by flySpeed degrees per second about direct; at 80 it sweeps about
             // 272 degrees over the default 3.4 seconds.
