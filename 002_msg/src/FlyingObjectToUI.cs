@@ -48,6 +48,8 @@ public class FlyingObjectToUI : MonoBehaviour
         }
         if (UICamera.currentCamera == null || Camera.main == null)
         {
+            base.enabled = false;
+            UnityEngine.Object.Destroy(base.gameObject);
             return;
         }
         // The screen point keeps its z, the depth from the UI camera, which the main camera reuses
