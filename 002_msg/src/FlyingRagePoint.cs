@@ -55,7 +55,7 @@ public class FlyingRagePoint : MonoBehaviour
         float z = distance * Mathf.Cos(pitch) * Mathf.Sin(yaw);
         Vector3 offset = new Vector3(x, y, z);
         midPos = startPos + offset;
-        cachedBp = target.transform.FindRecursively(targetBp);
+        cachedBp = (target != null) ? target.transform.FindRecursively(targetBp) : null;
     }
 
     private void Update()
