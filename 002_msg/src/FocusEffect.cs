@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class FocusEffect : PPEffect
 {
@@ -23,8 +24,7 @@ public class FocusEffect : PPEffect
     private Shader blurShader;
     private Material blurMat;
 
-    MaterialPropertyBlock oldmpb = new MaterialPropertyBlock();
-    bool IsGetOldMPB = false;
+    List<MaterialPropertyBlock> oldmpbs = new List<MaterialPropertyBlock>();
 
 	protected override void OnObjAdded(PPEffect.TargetInfo ti)
 	{
@@ -166,8 +166,7 @@ public class FocusEffect : PPEffect
     private void DrawOutline(Camera cam)
     {
         int layer = LayerMask.NameToLayer("PPEffect");
-        oldmpb.Clear();
-        IsGetOldMPB = false;
+        int n = 0;
         foreach (TargetInfo ti in objs.Values)
         {
             ti.SetLayer(layer);
@@ -175,16 +174,16 @@ public class FocusEffect : PPEffect
             {
                 if (r == null)
                     continue;
-                if (!IsGetOldMPB)
-                {
-                    r.GetPropertyBlock(oldmpb);
-                    IsGetOldMPB = true;
-                }
+                if (n == oldmpbs.Count)
+                    oldmpbs.Add(new MaterialPropertyBlock());
+                oldmpbs[n].Clear();
+                r.GetPropertyBlock(oldmpbs[n++]);
                 r.SetPropertyBlock(ti.mpb);
             }
         }
         cam.targetTexture = outlineTex;
         cam.RenderWithShader(outlineShader, "RenderType");
+        n = 0;
         foreach (TargetInfo ti in objs.Values)
         {
             ti.RestoreLayer();
@@ -192,7 +191,7 @@ public class FocusEffect : PPEffect
             {
                 if (r == null)
                     continue;
-                r.SetPropertyBlock(oldmpb);
+                r.SetPropertyBlock(oldmpbs[n++]);
             }
         }
     }
