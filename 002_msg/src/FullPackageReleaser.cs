@@ -40,13 +40,13 @@ public class FullPackageReleaser : MonoBehaviour {
     {
         yield return StartCoroutine( ReleaseFromFullPackage() );
         isRunning = false;
-        Destroy(this.gameObject.gameObject);
-        Destroy(this.gameObject);
         yield return null;
         
         Resources.UnloadUnusedAssets();
         GC.Collect();
         yield return null;   
+        Destroy(this.gameObject.gameObject);
+        Destroy(this.gameObject);
     }
 
     void Update()
@@ -320,6 +320,12 @@ public class FullPackageReleaser : MonoBehaviour {
             {
                 LogProcess((int)(wZip.progress * 100), 100, "read assets_android zip");                
                 yield return null;
+            }
+            if (!string.IsNullOrEmpty(wZip.error))
+            {
+                Debug.LogError(wZip.error);
+                wZip.Dispose();
+                yield break;
             }
 			launch.SetUpdateText ("Decompression");
 			yield return StartCoroutine (UnZipMemory (wZip.bytes, string.Empty));
