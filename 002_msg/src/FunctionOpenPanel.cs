@@ -244,6 +244,8 @@ public class FunctionOpenPanel : PanelLogic
 
     void PlayFinish()
     {
+        if (functionTarget != null)
+            functionTarget.SetActive(true);
         if (onFinish != null)
             onFinish();
         UIUtility.HidePanel("FunctionOpenPanel");
