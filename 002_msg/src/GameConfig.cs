@@ -525,7 +525,10 @@ public class GameConfig : MonoBehaviour
                 }
 
                 if (isFailed)
+                {
+                    w3.Dispose();
                     continue;
+                }
 
                 if(!string.IsNullOrEmpty(w3.error))
                 {
@@ -837,6 +840,7 @@ public class GameConfig : MonoBehaviour
 
         if (!string.IsNullOrEmpty(w3.error))
         {
+            w3.Dispose();
             onResult(false);
             yield break;
         }
@@ -877,6 +881,7 @@ public class GameConfig : MonoBehaviour
 
         if (!string.IsNullOrEmpty(w3.error))
         {
+            w3.Dispose();
             onResult(false);
             yield break;
         }
