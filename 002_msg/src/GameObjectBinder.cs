@@ -50,6 +50,7 @@ public class GameObjectBinder : MonoBehaviour
             {
                 this.transform.position = Target.position;    //avoid the miss position at the end
                 Target.gameObject.SendMessage("HitTarget", 1, SendMessageOptions.DontRequireReceiver);
+                this.enabled = false;
                 return;
             }
         }
