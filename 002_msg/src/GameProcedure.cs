@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System;
 using System.Text;
 using System.Security.Cryptography;
+using System.Globalization;
 
 public class GameProcedure : MonoBehaviour {
 
@@ -180,7 +181,7 @@ public class GameProcedure : MonoBehaviour {
 		TalkingDataGA.OnEnd();
 	}
 	
-	DateTime dLastPauseTime;
+	DateTime dLastPauseTime = DateTime.Now;
 	void OnApplicationFocus(bool focusStatus)
 	{
 		TimeSpan nLeavetimeSpan = DateTime.Now - dLastPauseTime;
@@ -277,7 +278,7 @@ public class GameProcedure : MonoBehaviour {
 		if(numStr.Length < 3)
 			return Vector3.zero;
 		
-		return new Vector3(float.Parse(numStr[0]), float.Parse(numStr[1]), float.Parse(numStr[2]));
+		return new Vector3(float.Parse(numStr[0], CultureInfo.InvariantCulture), float.Parse(numStr[1], CultureInfo.InvariantCulture), float.Parse(numStr[2], CultureInfo.InvariantCulture));
 	}
 	
 	public static void Itween(GameObject target, string strParam)
@@ -289,7 +290,7 @@ public class GameProcedure : MonoBehaviour {
 			return;
 
 		string strAction = tableParam["action"] as string;
-		float fTime = float.Parse(tableParam["time"] as string);
+		float fTime = float.Parse(tableParam["time"] as string, CultureInfo.InvariantCulture);
 		bool isLocal = false;
 		if(tableParam.ContainsKey("islocal"))
 			isLocal = true;
@@ -333,9 +334,9 @@ public class GameProcedure : MonoBehaviour {
 		if(!tableParam.ContainsKey("alphaFrom") || !tableParam.ContainsKey("alphaTo") || !tableParam.ContainsKey("time"))
 			return;
 
-		float alphaFrom = float.Parse(tableParam["alphaFrom"] as string);
-		float alphaTo = float.Parse(tableParam["alphaTo"] as string);
-		float lifeTime = float.Parse(tableParam["time"] as string);
+		float alphaFrom = float.Parse(tableParam["alphaFrom"] as string, CultureInfo.InvariantCulture);
+		float alphaTo = float.Parse(tableParam["alphaTo"] as string, CultureInfo.InvariantCulture);
+		float lifeTime = float.Parse(tableParam["time"] as string, CultureInfo.InvariantCulture);
 
 		TweenAlpha alpha = target.GetComponent<TweenAlpha>();
 		if(alpha != null){
