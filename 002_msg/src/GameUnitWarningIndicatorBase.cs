@@ -90,7 +90,10 @@ public abstract class GameUnitWarningIndicatorBase : MonoBehaviour
             DestroyImmediate(outlineMat);
             outlineMat = null;
         }
-        mesh = null;
+        if (mesh != null) {
+            DestroyImmediate(mesh);
+            mesh = null;
+        }
         destroyed = true;
     }
 
@@ -107,6 +110,9 @@ public abstract class GameUnitWarningIndicatorBase : MonoBehaviour
     /// first, outline second.
     /// </summary>
     protected void UpdateMesh(Vector3[] vertex, int[] regionTriangles, int[] outlineTriangles) {
+        if (mesh != null) {
+            Destroy(mesh);
+        }
         mesh = new Mesh();
         mesh.vertices = vertex;
         mesh.subMeshCount = 2;
