@@ -197,8 +197,8 @@ public class GuiShowFps : MonoBehaviour {
 			pps = 400;
 		}
 
-		// Integer math: pps 100 and a 200 ms sample give (300 + 200) / 5 = 100.
-		pps = (pps * 3 + tmpPingTick) / (3 + 2);			
+		// Integer math: pps 100 and a 200 ms sample give (300 + 400) / 5 = 140.
+		pps = (pps * 3 + tmpPingTick * 2) / (3 + 2);			
 		lastPing = timeNow;
 		tStartPingTime = 0;
 
