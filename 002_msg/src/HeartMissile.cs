@@ -98,6 +98,8 @@ public class HeartMissile : MonoBehaviour
         }
         if ((this.caster == null) || this.caster.isDead)
         {
+            this.destroyed = true;
+            Object.Destroy(base.gameObject);
             yield break;
         }
         GameUnit[] frontTargets = FightMgr.Instance.FindEnemiesInFrontRect(base.transform.position, base.transform.forward, base.transform.rotation, this.caster.team, this.width, this.length, null);
@@ -120,6 +122,12 @@ public class HeartMissile : MonoBehaviour
                     {
                         destPos = desTransform.position;
                     }
+                    if ((desTransform == null) || desTransform.GetComponent<GameUnit>().isDead || (Vector3.Dot(destPos - base.transform.position, lastSpeed) < 0f))
+                    {
+                        this.destroyed = true;
+                        Object.Destroy(base.gameObject);
+                        yield break;
+                    }
                     Vector3 accele = (destPos - base.transform.position).normalized * this.acceleration * stage2Timer;
                     stage2Timer += Time.deltaTime;
                     lastSpeed += accele * Time.deltaTime;
@@ -134,6 +142,12 @@ public class HeartMissile : MonoBehaviour
                     stage2Timer += Time.deltaTime;
                     base.transform.position += lastSpeed * Time.deltaTime;
                     base.transform.forward = lastSpeed.normalized;
+                    if (Vector3.Dot(destPos - base.transform.position, lastSpeed) < 0f)
+                    {
+                        this.destroyed = true;
+                        Object.Destroy(base.gameObject);
+                        yield break;
+                    }
                     lastSpeed += accele * Time.deltaTime;
                 }
             }
