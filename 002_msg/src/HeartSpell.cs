@@ -336,13 +336,16 @@ public class HeartSpell : NormalSpellBase
                     if (null == assetObj)
                     {
                         Debug.LogWarning(missileName + " loading failed. Asset path:" + template.assetPath);
+                        ++recordIndex;
                         return;
                     }
 
                     GameObject missleObj = Instantiate(assetObj, poses[recordIndex], rots[recordIndex]) as GameObject;
                     ++recordIndex;
 
-                    HeartMissile heart = missleObj.GetComponent<HeartMissile>() ?? missleObj.AddComponent<HeartMissile>();
+                    HeartMissile heart = missleObj.GetComponent<HeartMissile>();
+                    if (heart == null)
+                        heart = missleObj.AddComponent<HeartMissile>();
                     heart.Launch(
                         caster, width, length, initSpeed, differentialAcceleration, -caster.transform.forward.normalized, heartParams,
                         onTriggerGround);
@@ -381,13 +384,16 @@ public class HeartSpell : NormalSpellBase
                     if (null == assetObj)
                     {
                         Debug.LogWarning(missileName + " loading failed. Asset path:" + template.assetPath);
+                        ++recordIndex;
                         return;
                     }
 
                     GameObject missleObj = Instantiate(assetObj, poses[recordIndex], rots[recordIndex]) as GameObject;
                     ++recordIndex;
 
-                    HeartMissile heart = missleObj.GetComponent<HeartMissile>() ?? missleObj.AddComponent<HeartMissile>();
+                    HeartMissile heart = missleObj.GetComponent<HeartMissile>();
+                    if (heart == null)
+                        heart = missleObj.AddComponent<HeartMissile>();
 
                     heart.Launch(
                         caster, width, length, initSpeed, differentialAcceleration, -caster.transform.forward.normalized, heartParams,
