@@ -93,7 +93,7 @@ public class HpBuffTrap : Doodad
 
                 Action<GameUnit, GameUnit, int> periodic = (effected, source, index) =>
                 { 
-                    effected.HealTarget(FightMgr.Instance.listSelfWarriorTeam[val], baseAmount + effectTarget.maxHp * maxHpPerc);
+                    effected.HealTarget(FightMgr.Instance.listSelfWarriorTeam[val], baseAmount + FightMgr.Instance.listSelfWarriorTeam[val].maxHp * maxHpPerc);
                 };
 
                 buff.appearEffectId = this.appearEffectId;
