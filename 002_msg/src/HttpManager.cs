@@ -250,6 +250,8 @@ public class HttpManager : MonoBehaviour
 			}
 		}
 
+		request.Dispose ();
+
 		// 系统级错误
 		if (systemError != 0) {
 			if (requestObj.bWait) {
@@ -265,8 +267,8 @@ public class HttpManager : MonoBehaviour
 			OnRequestSuccess (requestObj, response, requestTimer);
 		}
 
-		// 非等待请求
-		if (!requestObj.bWait) {
+		// 等待请求
+		if (requestObj.bWait) {
 			UIUtility.SetEnable (true);
 		}
 	}
@@ -526,6 +528,7 @@ public class HttpManager : MonoBehaviour
     {
         if (this.mHashTableSend.ContainsKey(strKey))
         {
+            this.mListSendValue.Remove(strKey.ToLower() + this.mHashTableSend[strKey]);
             this.mHashTableSend[strKey] = strValue;
         }
         else
