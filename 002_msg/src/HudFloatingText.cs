@@ -142,6 +142,8 @@ public class HudFloatingText : MonoBehaviour
 		public AnimationCurve alphaCurve;
 
 		private float _lifetime;
+		// Curves the cached _lifetime was computed from; a different set forces a recompute.
+		private AnimationCurve[] _lifetimeCurves;
 		/// <summary>
 		/// Equals the largest last-key time of the four curves, since curve keys are time-ordered.
 		/// With the default curves, X, Y and alpha end at 1 and scale at 0.25, so the lifetime is 1
@@ -151,7 +153,7 @@ public class HudFloatingText : MonoBehaviour
 		{
 			get
 			{
-				if (_lifetime != 0f)
+				if (_lifetime != 0f && _lifetimeCurves != null && _lifetimeCurves[0] == offsetXCurve && _lifetimeCurves[1] == offsetYCurve && _lifetimeCurves[2] == alphaCurve && _lifetimeCurves[3] == scaleCurve)
 				{
 					return _lifetime;
 				}
@@ -168,6 +170,7 @@ public class HudFloatingText : MonoBehaviour
 
 				float time2 = Mathf.Max(findMaxFrame(offsetXCurveFrames), Mathf.Max(findMaxFrame(offsetYCurveFrames), Mathf.Max(findMaxFrame(alphaCurveFrames), Mathf.Max(findMaxFrame(scaleCurveFrames)))));
 				_lifetime = time2;
+				_lifetimeCurves = new AnimationCurve[] { offsetXCurve, offsetYCurve, alphaCurve, scaleCurve };
 				return _lifetime;
 			}
 
