@@ -13,7 +13,7 @@ using System;
 public class IOSUtils : MonoBehaviour
 {
     /// <summary>
-    /// No member of this class assigns this field, so instance yields null and ClearAcountName
+    /// Awake assigns this field; until then instance yields null and ClearAcountName
     /// returns without doing anything.
     /// </summary>
     private static IOSUtils _instance;
@@ -36,7 +36,10 @@ public class IOSUtils : MonoBehaviour
         if (_instance != null)
             return;
 
-        instance.isAllPluginReadied = false;
+        GameObject go = new GameObject("IOSUtils");
+        go.AddComponent<IOSUtils>();
+        DontDestroyOnLoad(go);
+        _instance.isAllPluginReadied = false;
     }
 
     /// <summary>
@@ -78,6 +81,7 @@ public class IOSUtils : MonoBehaviour
         {
             return;
         }
+        _instance = this;
     }
 
     public void OpenUrl(string url)
