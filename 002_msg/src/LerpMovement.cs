@@ -19,6 +19,7 @@ public class LerpMovement : MonoBehaviour {
 		mvTarget = vTarget;
 		mvStart = transform.position;
         journeyLength = Vector3.Distance(mvStart, vTarget);
+        startTime = Time.time;
     }
 
 	// Update is called once per frame
@@ -26,7 +27,7 @@ public class LerpMovement : MonoBehaviour {
     {
 
         float distCovered = (Time.time - startTime) * speed;
-        float fracTime = distCovered / journeyLength;
+        float fracTime = journeyLength > 0f ? distCovered / journeyLength : 1f;
 		transform.position = Vector3.Lerp(mvStart, mvTarget, fracTime);
 	}
 }
