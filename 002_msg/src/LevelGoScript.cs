@@ -124,6 +124,10 @@ public class LevelGoScript : LevelPvEScript
 			}
 
 			
+			if (o == null)
+			{
+				return;
+			}
 			if (o.GetComponent<LevelPvP2Tower>() == null)
 			{
 				List<Transform> list_trans = new List<Transform>();
@@ -212,7 +216,10 @@ public class LevelGoScript : LevelPvEScript
 			GameMode.xRightBorder = BorderPos.x;
 		}
 
-		PveFightBottomPanel.instance.OnNextGoStage();
+		if (PveFightBottomPanel.instance != null)
+		{
+			PveFightBottomPanel.instance.OnNextGoStage();
+		}
 	}
 
 	private void OnTeleporterCloseDoor(GameObject ObjDoor)
