@@ -104,6 +104,9 @@ public class LevelGuideStageScript : LevelScript
                 curSubStage = gameobject.GetComponent<LevelSubStages>();
             }
 
+            if (gameobject == null)
+                return;
+
             if (gameobject.GetComponent<LevelPvP2Tower>() == null)
             {
                 List<Transform> vec = new List<Transform>();
