@@ -107,7 +107,7 @@ public class LevelPvE : LevelBase
             LuaTable rewardTable = (LuaTable)LuaSystem.Instance().CacheCall("Template.GetRewards", rewardEntries[i])[0];
             if (rewardTable != null)
             {
-                for (int j = 1; j < rewardTable.Count; ++j)
+                for (int j = 1; j <= rewardTable.Count; ++j)
                 {
                     LuaTable subTable = rewardTable[j] as LuaTable;
                     RewardTemplate luaItem = new RewardTemplate();
