@@ -36,7 +36,7 @@ public class LevelPvEMOBABossSpawner : MonoBehaviour {
 					Destroy(msgProxy);
 				}
 				
-				var callbacks = NGUITools.AddMissingComponent<GameUnitMessageProxy>(preCreature.gameObject);
+				var callbacks = preCreature.gameObject.AddComponent<GameUnitMessageProxy>();
 				callbacks.onDeadEvent += ()=> {
 					preCreature.ExecuteAfter(()=>preCreature.MoveFarAway(), 3);
 					callbacks.ExecuteAfter(()=>{
@@ -45,7 +45,7 @@ public class LevelPvEMOBABossSpawner : MonoBehaviour {
 					}, reborntime);
 				};
 
-				var moAI = NGUITools.AddMissingComponent<LevelPvERegularUnitAI>(preCreature.gameObject);
+				var moAI = preCreature.gameObject.AddComponent<LevelPvERegularUnitAI>();
 				
 				if (onSpawned != null) {
 					onSpawned(preCreature);
@@ -56,6 +56,7 @@ public class LevelPvEMOBABossSpawner : MonoBehaviour {
 		}
 		
 		CreatureLoader2.LoadCreatureAsync(entry, spawnPosition, Quaternion.LookRotation(targetForward), (creature)=>{
+			if (creature == null) return;
 			creature.team = team;
 			creature.combatPropId = 0;
 			creature.combatPropTemplate = combatPropTemplate;
