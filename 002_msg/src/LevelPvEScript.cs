@@ -91,6 +91,10 @@ public class LevelPvEScript : LevelScript
         UIUtility.HidePanel("PveFightPanel");
         UIUtility.HidePanel("CJYX2_PveFightPanel");
         PveFightPanel.controller = null;
+        UIUtility.HidePanel("CJYX2_PvpFightPanel");
+        PvpFightPanel3.controllerPVE = null;
+        UIUtility.HidePanel("PveFightRightTopPanel");
+        PveFightRightTopPanel.controller = null;
         UIUtility.HidePanel("PveFightBottomPanel");
     }
 
