@@ -80,6 +80,7 @@ public class LevelPvP2WarriorSpawner : MonoBehaviour
     }
     private void Update()//出生点范围内的友方单位回血
     {
+        friendUnitsInRadius.RemoveAll(u => u == null || u.hp <= 0f);//移除已销毁或死亡的单位
         foreach (GameUnit unit in friendUnitsInRadius)//单位血量上涨
         {
             unit.hp += unit.maxHp * 0.1f * Time.deltaTime;
