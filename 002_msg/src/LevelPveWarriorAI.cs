@@ -374,7 +374,7 @@ public class LevelPveWarriorAI : MonoBehaviour
 					float backDis = (minRange + spellRange)/2.0f;
                     Vector3 pos = target.transform.position;
         
-                    Vector3 directPos = pos + ((target.transform.position - gameunit.transform.position).normalized) * backDis;
+                    Vector3 directPos = pos + ((gameunit.transform.position - target.transform.position).normalized) * backDis;
 					gameunit.RunTo(directPos, 0.8f, false);
 					
 					yield return null;
@@ -549,18 +549,21 @@ public class LevelPveWarriorAI : MonoBehaviour
             
 			if (KofJoystickEvent.IsWorking() && gameunit == FightMgr.Instance.activeWarrior)
 			{
+				scapePos = null;
 				StartCoroutine (IdleState ());
 				yield break;
 			}
 			
 			if (target == null)
 			{
+				scapePos = null;
 				StartCoroutine (SpellState (target));
 				yield break;
 			}
 			
 			if (gameunit.Spell (spellIndex).IsCooling ())
 			{
+				scapePos = null;
 				StartCoroutine (IdleState ());
 				yield break;
 			}
@@ -617,7 +620,8 @@ public class LevelPveWarriorAI : MonoBehaviour
 			var warrior = FightMgr.Instance.activeWarrior;
 			if (warrior == null)
 			{
-				yield break;
+				yield return null;
+				continue;
 			}
             
 			Vector3 v = warrior.transform.position-gameunit.transform.position;
