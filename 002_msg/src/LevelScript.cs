@@ -13,6 +13,7 @@ public class LevelScript : LevelScriptBase
 
     protected override void Awake()
     {
+        base.Awake();
         lastInterval = Time.time;
         Instance = this;
     }
