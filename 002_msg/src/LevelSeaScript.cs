@@ -278,7 +278,7 @@ public class LevelSeaScript : MonoBehaviour
         SpawnWarriorTotalNum++;
         WarriorLoader.LoadWarriorAsync(card, spawntransofrm.position, spawntransofrm.rotation, (Warrior warrior) =>
         {
-            if (card.fightplayer.pid < 0)
+            if (card.pid < 0)
             {
                 isRobot = true;
                 warrior.gameObject.AddMissingComponent<WarriorAutoPvpHandler>();
