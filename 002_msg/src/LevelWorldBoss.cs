@@ -78,7 +78,7 @@ public class LevelWorldBoss : LevelBase
     public void OnTimerChanged(float delta)
     {
         startTime -= (int)delta;
-        fstartTime -= (int)delta;
+        fstartTime -= delta;
     }
 
     public void OnFinishCombat(bool isWinner, float combatTime)
