@@ -125,7 +125,7 @@ public class LevelWorldStageGoScript : LevelPvEScript
             LevelWorldStage.current.averageScore = (float)(double)LuaSystem.Instance().CacheCall("GetCurWorldStageSingleScore", curStage)[0];
 
             curSubStage = vecStage[curStage];
-            if (curSubStage.GetComponent<LevelPvP2Tower>() == null)
+            if (curSubStage != null && curSubStage.GetComponent<LevelPvP2Tower>() == null)
             {
                 List<Transform> transformList = new List<Transform>();
                 for (int i = 0; i < curSubStage.transform.childCount; ++i)
@@ -135,7 +135,7 @@ public class LevelWorldStageGoScript : LevelPvEScript
                 }
                 transformList.ForEach(t => t.parent = null);
             }
-            else
+            else if (curSubStage != null)
             {
                 curSubStage.gameObject.SetActive(true);
             }
@@ -258,7 +258,10 @@ public class LevelWorldStageGoScript : LevelPvEScript
             GameMode.xRightBorder = BorderPos.x;
         }
 
-        PveFightBottomPanel.instance.OnNextGoStage();
+        if (PveFightBottomPanel.instance != null)
+        {
+            PveFightBottomPanel.instance.OnNextGoStage();
+        }
     }
 
     void OnTeleporterCloseDoor(GameObject ObjDoor)
