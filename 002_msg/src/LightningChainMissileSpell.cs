@@ -167,10 +167,13 @@ public class LightningChainMissileSpell : NormalSpellBase {
                 return;
             }
 
-            GameObject cMissle = UnityEngine.Object.Instantiate(assetObj, GetDefaultMissileStartPosition(), Quaternion.LookRotation(target.transform.position)) as GameObject;
+            Vector3 startPos = GetDefaultMissileStartPosition();
+            GameObject cMissle = UnityEngine.Object.Instantiate(assetObj, startPos, Quaternion.LookRotation(target.transform.position - startPos)) as GameObject;
             if (cMissle != null)
             {
-                SpellChainMissile chainMisslie = cMissle.GetComponent<SpellChainMissile>() ?? cMissle.AddComponent<SpellChainMissile>();
+                SpellChainMissile chainMisslie = cMissle.GetComponent<SpellChainMissile>();
+                if (chainMisslie == null)
+                    chainMisslie = cMissle.AddComponent<SpellChainMissile>();
                 chainMisslie.StartLink(caster, target, this, targetPoint, missileSpeed, range, maxTimes, onTriggered);
             }
         });
@@ -256,10 +259,13 @@ public class LightningChainMissileSpell : NormalSpellBase {
                 return;
             }
             
-            GameObject cMissle = UnityEngine.Object.Instantiate(assetObj, GetDefaultMissileStartPosition(), Quaternion.LookRotation(target.transform.position)) as GameObject;
+            Vector3 startPos = GetDefaultMissileStartPosition();
+            GameObject cMissle = UnityEngine.Object.Instantiate(assetObj, startPos, Quaternion.LookRotation(target.transform.position - startPos)) as GameObject;
             if (cMissle != null)
             {
-                SpellChainMissile chainMisslie = cMissle.GetComponent<SpellChainMissile>() ?? cMissle.AddComponent<SpellChainMissile>();
+                SpellChainMissile chainMisslie = cMissle.GetComponent<SpellChainMissile>();
+                if (chainMisslie == null)
+                    chainMisslie = cMissle.AddComponent<SpellChainMissile>();
                 chainMisslie.StartLink(caster, target, this, targetPoint, missileSpeed, range, maxTimes, onTriggered);
             }
         });
