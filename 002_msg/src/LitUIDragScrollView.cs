@@ -127,7 +127,7 @@ public class LitUIDragScrollView : MonoBehaviour
             }
         }
 
-        if (!_enableDrag) return;
+        if (!_enableDrag || !scrollView.enableDrag ) return;
 
         lastDragDirection = e.lastDragingOffset;
         scrollView.ScrollItem(e.lastDragingOffset);
