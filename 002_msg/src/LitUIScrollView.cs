@@ -120,6 +120,12 @@ public class LitUIScrollView : MonoBehaviour
             firstTransInfo = new LitTransformInfo(firstItem.transform, -1);
         for (int i = 0; i < lstItems.Count; i++)
             lstItems[i].LoadSubItems(i);
+        normalCornerCenter = Vector3.Lerp(
+            firstTransInfo.position + (isHorizontal ? Vector3.left : Vector3.up) * size,
+            firstTransInfo.position + (isHorizontal ? Vector3.right : Vector3.down) * normalItemCount * size,
+            0.5f
+           );
+        normalSize = size * normalItemCount;
     }
 
     void LoadItems(bool refresh)
@@ -369,7 +375,9 @@ public class LitUIScrollView : MonoBehaviour
             || isOutOfBR && (wsOffset.y < 0f || wsOffset.x > 0))
         {
             float max = (normalItemCount - 1) * size / 2f;
-            if (isHorizontal)
+            if (max <= 0f)
+                wsOffset = Vector3.zero;
+            else if (isHorizontal)
             {
                 var s = __OddCurve(Mathf.Abs(__ComputeStretch().x));
                 wsOffset -= wsOffset * (float)(s / max);
