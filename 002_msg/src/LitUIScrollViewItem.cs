@@ -111,9 +111,15 @@ public class LitUIScrollViewItem : MonoBehaviour
 
     public void FillUserItems(LuaFunction func)
     {
-        for (int i = 0; i < subItemCount; i++)
-            isDataValid |= (bool)func.Call(new object[] { __tempUserDIndex * subItemCount + i, subItems[i] })[0];
-        func.Dispose();
+        try
+        {
+            for (int i = 0; i < subItemCount; i++)
+                isDataValid |= (bool)func.Call(new object[] { __tempUserDIndex * subItemCount + i, subItems[i] })[0];
+        }
+        finally
+        {
+            func.Dispose();
+        }
     }
 
     /// <summary>
@@ -140,7 +146,7 @@ public class LitUIScrollViewItem : MonoBehaviour
 
     void Awake()
     {
-        isDataValid = true;
+        _isDataValid = true;
         showIndex = -1;
         dataIndex = -1;
     }
