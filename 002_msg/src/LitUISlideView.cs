@@ -60,6 +60,14 @@ public class LitUISlideView : MonoBehaviour {
 			RepositionWithDataIndex(0) ;
 		}
 	}
+
+	void OnDisable () {
+		StopAllCoroutines () ;
+		foreach (LitUISlideViewItem item in showingItems) {
+			transInfo[item.showIndex].ApplyTo (item.transform) ;
+		}
+		motionFlag = 0 ;
+	}
 	
 	public void RepositionWithDataIndex(int dIndex) {
 		while (showingItems.Count > 0) {
@@ -141,11 +149,14 @@ public class LitUISlideView : MonoBehaviour {
 			LitUISlideViewItem lastItem = this.lastItem ;
 			int dIndex = lastItem.dataIndex ;
 			int showIndex = Mathf.Max(firstItem.showIndex - 1, firstShowIndex) ;
-			bool added = TryAddShowItem(lastItem, firstItem.dataIndex - 1, showIndex, false) ;
+			int prevDataIndex = firstItem.dataIndex - 1 ;
+			showingItems.RemoveLast () ;
+			bool added = TryAddShowItem(lastItem, prevDataIndex, showIndex, false) ;
 			
 			if (added) {
 				foreach_ShowOperate.Invoke(true) ;
 			} else {
+				showingItems.AddLast (lastItem) ;
 				lastItem.showIndex = lastShowIndex ;
 				lastItem.UpdateUserData(dIndex) ;
 			}
@@ -199,11 +210,14 @@ public class LitUISlideView : MonoBehaviour {
 			LitUISlideViewItem firstItem = this.firstItem ;
 			int dIndex = firstItem.dataIndex ;
 			int showIndex = Mathf.Min(lastItem.showIndex + 1, lastShowIndex) ;
-			bool added = TryAddShowItem(firstItem, lastItem.dataIndex + 1, showIndex) ;
+			int nextDataIndex = lastItem.dataIndex + 1 ;
+			showingItems.RemoveFirst () ;
+			bool added = TryAddShowItem(firstItem, nextDataIndex, showIndex) ;
 			
 			if (added) {
 				foreach_ShowOperate.Invoke(true) ;
 			} else {
+				showingItems.AddFirst (firstItem) ;
 				firstItem.showIndex = firstShowIndex ;
 				firstItem.UpdateUserData(dIndex) ;
 			}
