@@ -42,8 +42,11 @@ public class LitUISlideViewItem : MonoBehaviour {
 	}
 
 	public void FillUserDataForSideCheck(LuaInterface.LuaFunction func) {
-		__isValidThisUpdate = (bool)func.Call (__dIndex4ThisUpdate, userObject) [0] ;
-		func.Dispose () ;
+		try {
+			__isValidThisUpdate = (bool)func.Call (__dIndex4ThisUpdate, userObject) [0] ;
+		} finally {
+			func.Dispose () ;
+		}
 	}
 
 	public void FillUserDataForSideCheck(System.Func<int, GameObject, bool> func) {
