@@ -164,6 +164,9 @@ public class LitUITouchEvent : MonoBehaviour {
 		lastDragingOffset = Vector3.zero ;
 
 		if (currentAllHoverIns != null) {
+			currentAllHoverIns.ForEach((LitUITouchEvent e) => {
+				e.EmitHoverOut() ;
+			}) ;
 			currentAllHoverIns.Clear() ;
 		}
 		currentDraging = null ;
@@ -226,12 +229,13 @@ public class LitUITouchEvent : MonoBehaviour {
 			LongPressEnd() ;
 		}
 
-		if (dragStatus != DragStatus.Normal) {
+		bool wasDraging = dragStatus != DragStatus.Normal ;
+		if (wasDraging) {
 			DragEnd() ;
 		}
 		
 		if (touchInfo != null
-		    && !isLongPressing && dragStatus == DragStatus.Normal
+		    && !isLongPressing && !wasDraging
 		    && !touchInfo.DistanceLargerThan(MIN_DRAG_DISTANCE)
 		    && !touchInfo.TimeLongerThan(MIN_STARTLONGPRESS_TIME)) {
 			EmitClick();
@@ -317,8 +321,7 @@ public class LitUITouchEvent : MonoBehaviour {
 		this.CatchAllHoverIn(hoverIns, this) ;
 
 		if (currentAllHoverIns == null) {
-			currentAllHoverIns = hoverIns ;
-			return ;
+			currentAllHoverIns = new List<LitUITouchEvent>() ;
 		}
 
 		if (currentAllHoverIns.Count == 0) {
