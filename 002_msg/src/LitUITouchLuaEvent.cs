@@ -208,7 +208,7 @@ public class LitUITouchLuaEvent : MonoBehaviour
         dragInfo = null;
         dragStatus = DragStatus.Normal;
         lastDragingOffset = Vector3.zero;
-        if (currentAllHoverIns != null) { currentAllHoverIns.Clear(); }
+        if (currentAllHoverIns != null) { currentAllHoverIns.ForEach((e) => { e.EmitHoverOut(); }); currentAllHoverIns.Clear(); }
         currentDraging = null;
     }
 
@@ -270,14 +270,15 @@ public class LitUITouchLuaEvent : MonoBehaviour
             LongPressEnd();
         }
 
-        if (dragStatus != DragStatus.Normal)
+        bool wasDraging = dragStatus != DragStatus.Normal;
+        if (wasDraging)
         {
             DragEnd();
         }
 
         if (touchInfo != null
             && !isLongPressing 
-            && dragStatus == DragStatus.Normal 
+            && !wasDraging 
             && !touchInfo.DistanceLargerThan(MIN_DRAG_DISTANCE) 
             && !touchInfo.TimeLongerThan(MIN_STARTLONGPRESS_TIME))
         {
@@ -365,6 +366,7 @@ public class LitUITouchLuaEvent : MonoBehaviour
         if (currentAllHoverIns == null)
         {
             currentAllHoverIns = hoverIns;
+            hoverIns.ForEach((e) => { e.EmitHoverIn(); });
             return;
         }
         if (hoverIns.Count == 0)
