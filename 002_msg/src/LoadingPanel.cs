@@ -91,13 +91,14 @@ public class LoadingPanel : PanelLogic
     {
         isLoading = true;
         this.StopAllCoroutines();
+        duringTransition = false;
 
         if(boxCollider != null)
             boxCollider.enabled = true;
 
         if (tipsList.Count > 0)
         {
-            int k = UnityEngine.Random.Range(1, tipsList.Count);
+            int k = UnityEngine.Random.Range(0, tipsList.Count);
             if(lblTips != null)
                 lblTips.text = tipsList[k];
         }
@@ -206,7 +207,7 @@ public class LoadingPanel : PanelLogic
 	{
 		duringTransition = true;
 
-		goLoading.SetActive (false);
+		goLoading.SetActive (true);
 		yield return new WaitForSeconds (2.0f);
 
 		if (onFinished != null) {
