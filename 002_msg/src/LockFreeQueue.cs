@@ -20,8 +20,8 @@ public class LockFreeQueue<T>
         capacity = count;
     }
 
-    public int head;
-    public int tail;
+    public volatile int head;
+    public volatile int tail;
 
     public T[] items;
 
