@@ -125,7 +125,7 @@ public class LoginPanel : PanelLogic
 
                     if (style == PanelStyle.Cloud_Test && GameConfig.Instance.currentServer != null)
                     {
-                        LoginProcess(LuaHelp.DeviceID);
+                        StartCoroutine(CloudTestLogin());
                     }
                 }
             });
@@ -141,7 +141,7 @@ public class LoginPanel : PanelLogic
         }
         else if (style == PanelStyle.Cloud_Test && GameConfig.Instance.currentServer != null)
         {
-            LoginProcess(LuaHelp.DeviceID);
+            StartCoroutine(CloudTestLogin());
         }
 
         lblVersion.text = GameConfig.Instance.sAppVersion.ToString();
@@ -223,6 +223,12 @@ public class LoginPanel : PanelLogic
         {            
             LoginProcess(!string.IsNullOrEmpty(password) ? name : PlatformUtils.GetFullPlatformAccountName());
         }
+    }
+
+    private IEnumerator CloudTestLogin()
+    {
+        yield return StartCoroutine(LoginProcessEx(LuaHelp.DeviceID));
+        LoginProcess(LuaHelp.DeviceID);
     }
 
     void LoginProcess(string name)
@@ -693,6 +699,7 @@ public class LoginPanel : PanelLogic
         if (panel != null)
         {
             panel.StopAllCoroutines();
+            panel.bWait = false;
             panel.tokenThirdParty = String.Empty;
             panel.serverToken = String.Empty;
         }
@@ -772,7 +779,7 @@ public class LoginPanel : PanelLogic
             int times = 3;
             while (times > 0)
             {
-                WWW www = new WWW(GameConfig.Instance.gameConfigData.login + "?uid=" + name + "&token=" + WWW.EscapeURL(PlatformUtils.GetToken()) + "&" + GameConfig.Instance.urlConfigParam);
+                WWW www = new WWW(GameConfig.Instance.gameConfigData.login + "?uid=" + WWW.EscapeURL(name) + "&token=" + WWW.EscapeURL(PlatformUtils.GetToken()) + "&" + GameConfig.Instance.urlConfigParam);
                 while (!www.isDone) yield return 0;
                 if (string.IsNullOrEmpty(www.error))
                 {
@@ -780,6 +787,7 @@ public class LoginPanel : PanelLogic
                     if (temp != null && temp.token.Length > 0)
                     {
                         serverToken = temp.token;
+                        www.Dispose();
                         break;
                     }
                     MessageBoxPanel.ShowMessage(GameLocalization.GetValue("ui_login_check_token_error"));
@@ -789,6 +797,7 @@ public class LoginPanel : PanelLogic
                 {
                     Debug.LogError("Login Fail: " + www.error);
                 }
+                www.Dispose();
                 times--;
             }
         }
