@@ -236,11 +236,12 @@ public class LookHeroAndBossCamera : LookTargetCamera
         {
             isUp = true;
         }
-        while (Vector3.Dot(lastTargetPosition.Value - bossTarget.position, targetPosition - bossTarget.position) / (lastTargetPosition.Value - bossTarget.position).magnitude / (targetPosition - bossTarget.position).magnitude <= 0)
+        while (bossTarget == null || Vector3.Dot(lastTargetPosition.Value - bossTarget.position, targetPosition - bossTarget.position) / (lastTargetPosition.Value - bossTarget.position).magnitude / (targetPosition - bossTarget.position).magnitude <= 0)
         {
             if (bossTarget == null)
             {
                 base.Update();
+                isRotate = false;
                 yield break;
             }
             targetCamera.transform.rotation = Quaternion.Euler(viewAngle, yAngle, 0);
