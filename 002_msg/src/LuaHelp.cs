@@ -194,7 +194,7 @@ public static class LuaHelp
 		// check warrior exist
 		if (CityWarriorController.warrior.IsNull() || CityWarriorController.instance.IsNull())
 		{
-			if(ControllerPKBattle.Instance.IsNull() || ( null == FightMgr.Instance && FightMgr.Instance.activeWarrior.IsNull()))
+			if(ControllerPKBattle.Instance.IsNull() || ( null == FightMgr.Instance || FightMgr.Instance.activeWarrior.IsNull()))
 				return;
 		}
 		LuaFunction luaFunc = (LuaFunction)func;
@@ -371,7 +371,7 @@ public static class LuaHelp
 		for (int j = 0; j < loopNum; j++)
 		{
 			float interval = (float)timeInterval[j];
-			for (int i = 0; i < timeInterval.Length; i++)
+			for (int i = 0; i < temp.Length; i++)
 			{
 				temp[curIndex].value = true;
 				yield return new WaitForSeconds(interval);
