@@ -13,6 +13,8 @@ class LuaNet
         char[] charBuf = msgBuf.ToCharArray();
         int msg_size = charBuf.Length;
         int i = 2;
+        if (s_SendBuf.Length < charBuf.Length * 3)
+            s_SendBuf = new byte[charBuf.Length * 3];
         for (int index = 2; index < charBuf.Length; index++)
         {
             if (charBuf[index] > 255)
