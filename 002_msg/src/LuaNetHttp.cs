@@ -24,7 +24,7 @@ public class LuaNetHttp
             return;
         }
 
-        HttpManager.Instance().AddSendData(strKey, fValue.ToString());
+        HttpManager.Instance().AddSendData(strKey, fValue.ToString(System.Globalization.CultureInfo.InvariantCulture));
     }
 
     public static void AddStringKeyValue(string strKey, string strValue)
