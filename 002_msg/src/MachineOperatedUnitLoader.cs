@@ -34,6 +34,12 @@ public class MachineOperatedUnitLoader : MonoBehaviour
 		LoadMachineOperatedUnitAsync(creatureEntry, transform.position, transform.rotation,
 			(cre) =>
 			{
+				if (cre == null)
+				{
+					if (onLoaded != null) onLoaded(null);
+					return;
+				}
+
 				var genericHandler = NGUITools.AddMissingComponent<GameUnitMessageProxy>(cre.gameObject);
 				genericHandler.onDeadEvent += () =>
 				{
