@@ -26,7 +26,7 @@ public class MachineOperatedUnitRoller : MachineOperatedUnit
             {
                 this.RunTo(this.targetPoint.position, 0.8f, false);
             }
-            while ((base.transform.position - this.targetPoint.position).magnitude > 0.8f)
+            while (this.targetPoint != null && (base.transform.position - this.targetPoint.position).magnitude > 0.8f)
             {
                 while (FightMgr.pause)
                 {
