@@ -29,10 +29,11 @@ public class MercenaryTalentFilter : MonoBehaviour
                     entry.passiveSpell.level = num;
                     entry.passiveSpell.enablePassiveSpell = true;
                 }
-            }
-            else
-            {
-                entry.passiveSpell = null;
+                else
+                {
+                    entry.passiveSpell.enablePassiveSpell = false;
+                    entry.passiveSpell = null;
+                }
             }
         }
     }
