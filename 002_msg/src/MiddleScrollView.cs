@@ -124,6 +124,9 @@ public class MiddleScrollView : MonoBehaviour {
                 mDif = Mathf.Abs(sl);
             }
         }
+        if(idx < 0) {
+            return Vector3.zero;
+        }
         return this.__ComputeStretchTo(this.lstItems[idx]);
     }
     Vector3 __ComputeStretchTo(MiddleScrollViewItem item) {
