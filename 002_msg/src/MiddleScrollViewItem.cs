@@ -67,10 +67,13 @@ public class MiddleScrollViewItem : MonoBehaviour {
     }
 
     public void FillUserItems(LuaFunction func) {
-        for(var i = 0; i < this.subItemCount; i++) {
-            this.isDataValid |= (bool)func.Call(this.__tempUserDIndex * this.subItemCount + i, this.subItems[i])[0];
+        try {
+            for(var i = 0; i < this.subItemCount; i++) {
+                this.isDataValid |= (bool)func.Call(this.__tempUserDIndex * this.subItemCount + i, this.subItems[i])[0];
+            }
+        } finally {
+            func.Dispose();
         }
-        func.Dispose();
     }
 
     public IEnumerable<GameObject> GetSubItem() {
@@ -85,7 +88,7 @@ public class MiddleScrollViewItem : MonoBehaviour {
     }
 
     void Awake() {
-        this.isDataValid = true;
+        this._isDataValid = true;
         this.showIndex = -1;
         this.dataIndex = -1;
     }
