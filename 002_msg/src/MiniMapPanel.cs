@@ -84,19 +84,18 @@ public class MiniMapPanel : MonoBehaviour
         {
             mapIcon.MainTexture = new TextureEx(st.minimapPath);
             Queue<string> size = new Queue<string>(st.minimapSize.Split(new char[] { ';' }));
-            if (size.Count < 2)
+            if (size.Count >= 2)
             {
-                return;
-            }
-            int mapIconWidth = 0;
-            int.TryParse(size.Dequeue().Trim(), out mapIconWidth);
-            int mapIconHeight = 0;
-            int.TryParse(size.Dequeue().Trim(), out mapIconHeight);
-            mapIcon.SetDimensions(mapIconWidth, mapIconHeight);
-            shortRadius = (float)mapIconHeight / (float)mapIconWidth * radius;
+                int mapIconWidth = 0;
+                int.TryParse(size.Dequeue().Trim(), out mapIconWidth);
+                int mapIconHeight = 0;
+                int.TryParse(size.Dequeue().Trim(), out mapIconHeight);
+                mapIcon.SetDimensions(mapIconWidth, mapIconHeight);
+                shortRadius = (float)mapIconHeight / (float)mapIconWidth * radius;
 
-            iconWidth = mapIcon.localSize.x / 2f;
-            iconHeight = mapIcon.localSize.y / 2f;
+                iconWidth = mapIcon.localSize.x / 2f;
+                iconHeight = mapIcon.localSize.y / 2f;
+            }
         }
 
         if (lblDescText != null && ControllerPKBattle.Instance != null && !ControllerPKBattle.Instance.isInMimeWar && !ControllerPKBattle.Instance.Is3v3Level)
