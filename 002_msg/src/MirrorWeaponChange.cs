@@ -80,16 +80,22 @@ public class MirrorWeaponChange : MonoBehaviour
         if (LWeapon != null)
         {
             LWeapon.parent = RHandNode;
-            LWeapon.localPosition = vL2RHandPosRot.localPosition;
-            LWeapon.localEulerAngles = vL2RHandPosRot.localEulerAngles;
+            if (vL2RHandPosRot != null)
+            {
+                LWeapon.localPosition = vL2RHandPosRot.localPosition;
+                LWeapon.localEulerAngles = vL2RHandPosRot.localEulerAngles;
+            }
             LWeapon.localScale = Vector3.one;
         }
 
         if (RWeapon != null)
         {
             RWeapon.parent = LHandNode;
-            RWeapon.localPosition = vR2LHandPosRot.localPosition;
-            RWeapon.localEulerAngles = vR2LHandPosRot.localEulerAngles;
+            if (vR2LHandPosRot != null)
+            {
+                RWeapon.localPosition = vR2LHandPosRot.localPosition;
+                RWeapon.localEulerAngles = vR2LHandPosRot.localEulerAngles;
+            }
             RWeapon.localScale = Vector3.one;
         }
 
