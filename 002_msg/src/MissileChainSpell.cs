@@ -111,7 +111,7 @@ public class MissileChainSpell : RangedSpellBase {
                     var dir = nearestEnemy.transform.position - other.transform.position;
                     dir.y = 0;
 
-                    ShootMissile(missileName, hurt_dummy.position, dir * subMissileSpeed, MakeOnTriggerCallback(nearestEnemy), nearestEnemy);
+                    ShootMissile(missileName, hurt_dummy.position, dir.normalized * subMissileSpeed, MakeOnTriggerCallback(nearestEnemy), nearestEnemy);
                 }
             }
 
