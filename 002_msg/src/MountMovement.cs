@@ -37,7 +37,7 @@ public class MountMovement : IMovementController
 
 	public void FaceTo(Vector3 targetPos)
 	{
-		unit.curMount.RunTo(targetPos, 0.8f, false);
+		unit.curMount.FaceTo(targetPos);
 	}
 
 	public void FaceToImmediate(Vector3 targetPos, bool ignoreXOnly = false){
