@@ -55,6 +55,7 @@ public class MoveToPositionSpell : NormalSpellBase {
             time += Time.deltaTime;
             yield return null;
         }
+        caster.SetPosition(pos);
 
     }
 
