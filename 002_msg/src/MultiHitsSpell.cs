@@ -93,7 +93,7 @@ public class MultiHitsSpell : NormalSpellBase {
                     effected.PlayHitFly(caster, time, distance, height, height2);
                 };
 
-                periodicBuff.Init(time, dmgInterval, callback, null, null);
+                periodicBuff.Init(this.time, dmgInterval, callback, null, null);
             }
         }
     }
@@ -143,11 +143,11 @@ public class MultiHitsSpell : NormalSpellBase {
 
                     if (hitMode == (short)HIT_MODE.FLY)
                     {
-                        effected.PlayHitFly(caster, param1, param2, param3, param4);
+                        effected.PlayHitFly(caster, param1 / 10000f, param2 / 10000f, param3 / 10000f, param4 / 10000f);
                     }
                     else if (hitMode == (short)HIT_MODE.BACK)
                     {
-                        effected.HitBack(caster, param1);
+                        effected.HitBack(caster, param1 / 10000f);
                     }
                 };
 
