@@ -193,8 +193,11 @@ public class TextureEx
                 if (asset == null)
                 {
                     src.loadStatus = LoadStatus.LoadFailed;
-                    dest.mainTexture = IconFailed;    
-                    RemoveLoading(dest.gameObject);
+                    if (IsLoading(dest.gameObject, src))
+                    {
+                        dest.mainTexture = IconFailed;
+                        RemoveLoading(dest.gameObject);
+                    }
                 }
                 else
                 {
