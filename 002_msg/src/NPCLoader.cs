@@ -31,6 +31,10 @@ public class NPCLoader : MonoBehaviour {
 			if (modelGo == null) {
 				return;
 			}
+			if (this == null) {
+				Destroy(modelGo);
+				return;
+			}
 			modelGo.tag = "npc";
 			// The model must be attached before the weapon callback runs, because
 			// AttachAvatarTransform searches this object's hierarchy for the weapon nodes.
