@@ -190,6 +190,10 @@ public class NetNormalMovement : IMovementController
             }
         }
         v.y = 0;
+        if (v == Vector3.zero)
+        {
+            return;
+        }
         targetRotation = Quaternion.LookRotation(v);
         transform.rotation = targetRotation;
     }
