@@ -101,6 +101,7 @@ public class NormalBossAI : MonoBehaviour
 		yield return new WaitForSeconds(0.5f);
 		if (patrolPath != null)
 		{
+			gameunit.invincible = false;
 			StartCoroutine(PatrolState());
 		}
 		else
@@ -427,6 +428,7 @@ public class NormalBossAI : MonoBehaviour
 			else
 			{
 				curChasingTarget = null;
+				gameunit.IsDissociateStage = false;
 				StartCoroutine(IdleState());
 				yield break;
 			}
@@ -442,7 +444,10 @@ public class NormalBossAI : MonoBehaviour
 		
 		gameunit.IsDissociateStage = false;
         
-		gameunit.FaceToImmediate(curChasingTarget.transform.position);
+		if (curChasingTarget != null)
+		{
+			gameunit.FaceToImmediate(curChasingTarget.transform.position);
+		}
 
         DistributeState();
     }
@@ -520,7 +525,10 @@ public class NormalBossAI : MonoBehaviour
 
 	void OnEnable()
 	{
-		StartCoroutine(InitFSM());
+		if (gameunit != null)
+		{
+			StartCoroutine(InitFSM());
+		}
 	}
 
 	// 受到的攻击
@@ -531,7 +539,7 @@ public class NormalBossAI : MonoBehaviour
         {
             curChasingTarget = getDmgEventParam.source;
         }
-        else if (curChasingTarget != getDmgEventParam.source)
+        else if (curChasingTarget != getDmgEventParam.source && IsValidTarget(getDmgEventParam.source))
         {
 			if (Time.realtimeSinceStartup - fLastAtkTime > 5f)
 			{
