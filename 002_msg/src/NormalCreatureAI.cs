@@ -1145,6 +1145,7 @@ public class NormalCreatureAI : MonoBehaviour
             else
             {
                 curChasingTarget = null;
+                gameunit.IsDissociateStage = false;
                 StartCoroutine(IdleState());
                 yield break;
             }
@@ -1555,7 +1556,7 @@ public class NormalCreatureAI : MonoBehaviour
         {
             curChasingTarget = getDmgEventParam.source;
         }
-        else if(curChasingTarget != getDmgEventParam.source)
+        else if(curChasingTarget != getDmgEventParam.source && IsValidTarget(getDmgEventParam.source))
         {
             if(Time.realtimeSinceStartup - fLastAtkTime > 5f)
             {
