@@ -172,7 +172,7 @@ public class NormalMovement : IMovementController
 			while (true)
 			{
 				vCur = corners.Peek();
-				if (CheckPosition(vCur))
+				if ((transform.position - vCur).magnitude < moveStopDistance)
 				{
 					corners.Dequeue();
 					if (corners.Count == 0)
@@ -246,8 +246,8 @@ public class NormalMovement : IMovementController
             }
         }
 
-		if (vDir == Vector3.zero) {return ;}
         vDir.y = 0;
+		if (vDir == Vector3.zero) {return ;}
         targetRotation = Quaternion.LookRotation(vDir);
 		UpdateFacing();
 	}
@@ -269,6 +269,7 @@ public class NormalMovement : IMovementController
             }
         }
         v.y = 0;
+        if (v == Vector3.zero) { return; }
         targetRotation = Quaternion.LookRotation(v);
 		transform.rotation = targetRotation;
 	}
@@ -324,7 +325,7 @@ public class NormalMovement : IMovementController
 	{
 		if (corners != null && corners.Count > 0)
 		{
-			float dis = (targetPos - this.targetPosition).magnitude;
+			float dis = (targetPos - this.moveTargetPosition).magnitude;
 			if (dis < minRecalcDistance)
 				return true;
 		}
