@@ -206,7 +206,9 @@ public class NormalParabolaSpell : NormalSpellBase
                     caster.specialEffectTarget.CreateEffect(shootEffectId, shooTransform.position, shooTransform.eulerAngles, null);
                 }
 
-                var missile = missilObj.GetComponent<ParabolaMissile>() ?? missilObj.AddComponent<ParabolaMissile>();
+                var missile = missilObj.GetComponent<ParabolaMissile>();
+                if (missile == null)
+                    missile = missilObj.AddComponent<ParabolaMissile>();
                 missile.Launch(shootDir.normalized * (missileSpeed + UnityEngine.Random.Range(-missileSpeedDeviation, missileSpeedDeviation)), gravity, MaxDist, exploreSeaEffectId, explosionShipEffectId, caster, onTriggered);
             },
             GameAsset.AssetLoadPriority.Middle, null, true);
