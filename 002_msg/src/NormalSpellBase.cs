@@ -898,7 +898,7 @@ public abstract class NormalSpellBase : SpellBase {
         }
 
 		if (caster.animator.layerCount > 1 && caster.animator.GetLayerName(1) == "Fight Layer"){
-			eventHandlingStateNameHash = Animator.StringToHash ("Fight Layer." + stateName);
+			eventHandlingStateNameHash = Animator.StringToHash (caster.animator.GetLayerName(0) + "." + stateName);
 		}else{
 			oldeventHandlingStateNameHash = eventHandlingStateNameHash;
 			eventHandlingStateNameHash = Animator.StringToHash("Base Layer." + stateName);
@@ -1576,6 +1576,10 @@ public abstract class NormalSpellBase : SpellBase {
     public void HitBackTargetHeavy()
     {
         if (!isProcessing)
+            return;
+		if (caster == null || caster.animator == null)
+			return;
+        if (caster.animator.GetCurrentAnimatorStateInfo(0).nameHash != eventHandlingStateNameHash)
             return;
 
         OnHitBackTarget(26);
