@@ -81,7 +81,7 @@ public class PanelCtrlMgr : PanelLogic
 	{
 		PanelCtrlMgr oTemp = this.gameObject.GetComponent<PanelCtrlMgr>();
 		
-		if (oTemp != null)
+		if (oTemp != null && oTemp != this)
 		{
 			if (oTemp.vecCtrl.Length > 0)
 				vecCtrl = new GameObject[oTemp.vecCtrl.Length];
