@@ -212,7 +212,7 @@ public class ParabolaSpell : NormalSpellBase
 
 	protected void ShootMissile(Func<GameUnit, bool> onTriggered)
 	{
-		GameUnit enemy = caster.FindNearestEnemy(range);
+		GameUnit enemy = curTarget != null ? curTarget : caster.FindNearestEnemy(range);
 		Vector3 dir;
 		Transform targetTransform;
 		if (enemy != null)
@@ -247,7 +247,9 @@ public class ParabolaSpell : NormalSpellBase
 						return;
 					}
 					GameObject missilObj = UnityEngine.Object.Instantiate(assetObj, GetDefaultMissileStartPosition(), Quaternion.LookRotation(shootDir.normalized)) as GameObject;
-					var missile =  missilObj.GetComponent<ParabolaMissile>() ?? missilObj.AddComponent<ParabolaMissile>();
+					var missile =  missilObj.GetComponent<ParabolaMissile>();
+					if (missile == null)
+						missile = missilObj.AddComponent<ParabolaMissile>();
 					missile.Launch(shootDir.normalized * missileSpeed * UnityEngine.Random.Range(0.9f, 1.1f), gravity, MaxDist, 0, 0, null, onTriggered);
 				},
 			GameAsset.AssetLoadPriority.Middle, null, true);
