@@ -22,13 +22,11 @@ public class PassiveSpellFilter : MonoBehaviour
         int num;
         foreach (PassiveSpellFilterEntry entry in this.entries)
         {
-            if (entry.passiveSpell != null)
+            entry.passiveSpell = entry.savedPassiveSpell;
+            if (entry.passiveSpell != null && levelMap.TryGetValue(entry.entry, out num) && (num > 0))
             {
-                if (levelMap.TryGetValue(entry.entry, out num) && (num > 0))
-                {
-                    entry.passiveSpell.level = num;
-                    entry.passiveSpell.enablePassiveSpell = true;
-                }
+                entry.passiveSpell.level = num;
+                entry.passiveSpell.enablePassiveSpell = true;
             }
             else
             {
