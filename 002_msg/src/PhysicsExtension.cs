@@ -48,6 +48,7 @@ public static class PhysicsExtension
 			bounds.center + rotation * new Vector3( -bounds.extents.x , -bounds.extents.y ,  bounds.extents.z ),
 			bounds.center + rotation * new Vector3(  bounds.extents.x , -bounds.extents.y , -bounds.extents.z ),
 			bounds.center + rotation * new Vector3(  bounds.extents.x , -bounds.extents.y ,  bounds.extents.z ),
+			bounds.center,
 		};
 
 		// Moves each point relative to the query box center, rotates it by the inverse of br, and
@@ -92,13 +93,13 @@ public static class PhysicsExtension
 		
 		// A candidate is kept only if one sampled point lies inside the other shape. The first
 		// test checks the candidate's world AABB corners and center against the rotated query box.
-		// The second checks the query's unrotated corners and center against the candidate's AABB.
+		// The second checks the query's rotated corners and center against the candidate's AABB.
 		foreach( Collider curSphere in overlapdSpheres) {
 			if (CheckBounds( bounds , rotation , GetBoundsPoints(curSphere.bounds ) ))
 			{
 				result.Add(curSphere);
 			}
-			else if( CheckBounds( curSphere.bounds  , Quaternion.identity, GetBoundsPoints(bounds) ) )
+			else if( CheckBounds( curSphere.bounds  , Quaternion.identity, boundPoints ) )
 			{
 				result.Add(curSphere);
 			}
