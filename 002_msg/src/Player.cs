@@ -500,7 +500,6 @@ public class Player: PlayerBase
                 if (selType == MessageBoxResultTypes.Yes)
 				{
 					EnterTournamentStage(enemyID, "tournament/payedEnter");
-					mainPlayer.DecrPoint(PointTypes.Diamond, cost);
 				}
 			});
 			return;
@@ -538,6 +537,10 @@ public class Player: PlayerBase
 			if (arg >= 0)
 			{
 				diamond = arg;
+			}
+			if (enterURL == "tournament/payedEnter")
+			{
+				mainPlayer.DecrPoint(PointTypes.Diamond, (int)ConstantTemplateData.GetValue("TOURNAMENT_STAMINA_COST_DIAMOND"));
 			}
 			Action<bool, float, LevelTournament> OnLevelComplete = 
 			delegate(bool isWinner, float combatTime, LevelTournament level)
