@@ -100,7 +100,7 @@ public class PlayerInfoHudPanel : HudPanelLogic
 			checkPlayerInfo.SetActive(false);
 		}
 		
-		if(curWarrior.showPlayerInfoButton && Time.time - disappearCheckButton > 0.5f)
+		else if(curWarrior.showPlayerInfoButton && Time.time - disappearCheckButton > 0.5f)
 		{
 			if(checkPlayerInfo!=null)
 			{
