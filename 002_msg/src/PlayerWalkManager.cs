@@ -135,7 +135,7 @@ public class PlayerWalkManager
 
     public void AddPlayerWalkInfo(PlayerWalkInfo info)
     {
-        if (info == null || m_mapPlayerWalkInfo.Count > maxPlayerNum)
+        if (info == null || (m_mapPlayerWalkInfo.Count >= maxPlayerNum && !m_mapPlayerWalkInfo.ContainsKey(info.userID)))
             return;
         long id = info.userID;
         if (!m_mapPlayerWalkInfo.ContainsKey(id))
