@@ -156,7 +156,7 @@ public class PvP2WarriorPushLineState : PvP2WarriorAIStateBase
         //步三：将目标按距离排序
         list.Sort((GameUnit a, GameUnit b) =>
         {
-            return -(a.transform.position - primaryTarget.transform.position).sqrMagnitude.CompareTo((b.transform.position -
+            return (a.transform.position - primaryTarget.transform.position).sqrMagnitude.CompareTo((b.transform.position -
                 primaryTarget.transform.position).sqrMagnitude);
         });
         //步四：为靠近基地的小兵组分队
