@@ -607,7 +607,11 @@ public class PveFightBottomPanel : PanelLogic
     {
         int heroLevel = FightMgr.Instance.activeWarrior.Level;
         spellFilter = FightMgr.Instance.activeWarrior.spellFilter;
-        if (spellFilter == null) return;
+        if (spellFilter == null)
+        {
+            bIsInitSpell = false;
+            return;
+        }
 
         normalSpells[0] = spellFilter.slot0;
         normalSpells[1] = spellFilter.slot1;
