@@ -1106,6 +1106,8 @@ public class PveFightPanel : PanelLogic
         bossStar3Time = star3Time;
         bossStar2Time = star2Time;
         bossStartTime = startTime;
+        bossStarTimePass = 0;
+        curStar = 3;
 
         StartCoroutine(YieldShow());
 
