@@ -284,6 +284,7 @@ public class PveFightPanelBossInfo : MonoBehaviour
 			{
 				NGUITools.PlayGroupTween(base.gameObject, 1);
 			}
+			float prevHp = this.lastHp[this.boss.creatureEntry];
 			this.lastHp[this.boss.creatureEntry] = this.boss.hp;
 			int num2 = (int)this.boss.maxHp / this.nBossHPNum;
 			float num3 = this.boss.maxHp - this.boss.hp;
@@ -313,6 +314,7 @@ public class PveFightPanelBossInfo : MonoBehaviour
 			}
 			if (this.bossHpBar2.IsAnimate() && this.boss.hp > 1f)
 			{
+				this.lastHp[this.boss.creatureEntry] = prevHp;
 				return;
 			}
 			this.bosshpbg.color = ColorConstantTemplateData.GetValue("BOSSHP_BG_" + (this.nBossHPNum - num));
