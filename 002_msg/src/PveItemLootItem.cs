@@ -14,10 +14,11 @@ public class PveItemLootItem : Doodad
 
     bool dropped = false;
     float autoPickTimer = 0f;
-    float autoPickTime = UnityEngine.Random.Range(1, 2);
+    float autoPickTime = 0f;
 
     public override void Awake()
     {
+        autoPickTime = UnityEngine.Random.Range(1f, 2f);
         if (rigidbody == null)
         {
             Rigidbody r= gameObject.AddComponent<Rigidbody>();
