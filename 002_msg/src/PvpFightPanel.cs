@@ -164,7 +164,7 @@ public class PvpFightPanel : PanelLogic
 
     private void Update()
     {
-        if (controller == null && controllerPK == null && controllerPVP == null && controllerPkBattle)
+        if (controller == null && controllerPK == null && controllerPVP == null && controllerPkBattle == null)
         {
             UIUtility.HidePanel("PvpFightPanel");
             return;
