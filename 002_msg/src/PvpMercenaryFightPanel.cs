@@ -61,7 +61,7 @@ public class PvpMercenaryFightPanel : PanelLogic
         // 更新武将信息
         UpdateWarriorBtns();
 
-        if (firstInit)
+        if (firstInit && !FightMgr.pause)
         {
             if (lblFightMyName != null)
                 lblFightMyName.text = FightMgr.Instance.listSelfTeam[0].nickname;
