@@ -51,9 +51,10 @@ public class RandomNameScript : MonoBehaviour
         StringReader reader = new StringReader(text);
         string line = null;
 
-        while (!string.IsNullOrEmpty(line = reader.ReadLine()))
+        while ((line = reader.ReadLine()) != null)
         {
-            lines.Add(line);
+            if (!string.IsNullOrEmpty(line))
+                lines.Add(line);
         }
     }
 
