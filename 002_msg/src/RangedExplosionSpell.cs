@@ -66,6 +66,11 @@ public class RangedExplosionSpell : RangedSpellBase {
                             angle1 = angle;
                             target1 = i;
                         }
+                        else if (angle < angle2)
+                        {
+                            angle2 = angle;
+                            target2 = i;
+                        }
                     }
                     if (target1 == -1)
                     {
@@ -295,6 +300,11 @@ public class RangedExplosionSpell : RangedSpellBase {
             }
             return false;
         };
+        ShootMissile(missileName, GetDefaultMissileStartPosition(), transform.forward * missileSpeed, handler, null, MaxDist, false);
+        for (int i = 0; i < MultiMissile.Length; i++)
+        {
+            ShootMissile(missileName, GetMissileStartPosition(i), transform.forward * missileSpeed, handler, null, MaxDist, false);
+        }
     }
 
     protected override void OnHitForward(float v)
