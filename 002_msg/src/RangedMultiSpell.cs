@@ -371,11 +371,11 @@ public class RangedMultiSpell : RangedSpellBase
 					targets[i].PlayHurt(hurtEffectId);
 					if(hitMode == 1)
 					{
-						targets[i].PlayHitFly(caster,param1, param2, param3, param4);
+						targets[i].PlayHitFly(caster, param1 / 10000.0f, param2 / 10000.0f, param3 / 10000.0f, param4 / 10000.0f);
 					}
 					else if(hitMode == 2)
 					{
-						targets[i].PlayBack(caster, param1);
+						targets[i].PlayBack(caster, param1 / 10000.0f);
 					}
 					tmp_idx[in_out] = targets[i].pid;
 					in_out++;
