@@ -272,11 +272,11 @@ public class RangedParabolicSpell : RangedSpellBase
                     OnRangedSpellHitTarget(units[i]);
                     if (hitMode == 1)
                     {
-                        units[i].PlayHitFly(caster, param1, param2, param3, param4);
+                        units[i].PlayHitFly(caster, param1 / 10000.0f, param2 / 10000.0f, param3 / 10000.0f, param4 / 10000.0f);
                     }
                     else if (hitMode == 2)
                     {
-                        units[i].PlayBack(caster, param1);
+                        units[i].PlayBack(caster, param1 / 10000.0f);
                     }
                     array[num] = units[i].pid;
                     num++;
