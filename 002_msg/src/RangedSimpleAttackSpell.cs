@@ -264,7 +264,7 @@ public class RangedSimpleAttackSpell : RangedSpellBase
 				other.PlayHurt(hurtEffectId);
 				if (hitMode == 1)
 				{
-					other.PlayHitFly(caster, param1, param2, param3, param4);
+					other.PlayHitFly(caster, (float)param1 / 10000f, (float)param2 / 10000f, (float)param3 / 10000f, (float)param4 / 10000f);
 				}
 				int[] vecBeAttackPlayerID = new int[1] { other.pid };
 				MsgSkill msgSkill = new MsgSkill();
