@@ -102,6 +102,11 @@ public class RectDamageSpell : NormalSpellBase
 						bestAngle = angle;
 						bestIndex = i;
 					}
+					else if (angle < secondAngle)
+					{
+						secondAngle = angle;
+						secondIndex = i;
+					}
 				}
 			}
 			if (bestIndex == -1)
