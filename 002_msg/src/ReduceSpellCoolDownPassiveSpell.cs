@@ -18,6 +18,13 @@ public class ReduceSpellCoolDownPassiveSpell : MultiLevelPassiveSpell
 
 	protected override void OnUnapply ()
 	{
+		if (this.effectSpell != null) {
+			this.effectSpell.cooldown += this.reduceTime;
+			if (this.caster == FightMgr.Instance.activeWarrior
+			    && this.effectSpell.isEsSpell) {
+				FightMgr.Instance.activeWarrior.dodgeCd = this.effectSpell.cooldown;
+			}
+		}
 	}
 
 	private void ReduceSpellCoolDown ()
