@@ -4,6 +4,7 @@ public class RepeatBuffPassiveSpell : MultiLevelPassiveSpell
 {
 	/* Fields */
 	private bool effectActive = false;
+	private Coroutine repeatRoutine;
 	public FormulaFloat cd = 10f;
 	public SpellEffectBase[] effects;
 
@@ -28,12 +29,16 @@ public class RepeatBuffPassiveSpell : MultiLevelPassiveSpell
 		if (LevelBase.IsMultiPlayerLevel ()) {
 			return;
 		}
-		base.StartCoroutine (this.repeatBuffs ());
+		this.repeatRoutine = base.StartCoroutine (this.repeatBuffs ());
 	}
 
 	protected override void OnUnapply ()
 	{
 		this.effectActive = false;
+		if (this.repeatRoutine != null) {
+			base.StopCoroutine (this.repeatRoutine);
+			this.repeatRoutine = null;
+		}
 	}
 
 	private IEnumerator repeatBuffs ()
