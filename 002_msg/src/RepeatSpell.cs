@@ -142,7 +142,7 @@ public class RepeatSpell : NormalSpellBase {
 			if (subSpells[idxSpell % subSpells.Length] != null)
 				subSpells[idxSpell % subSpells.Length].Cast(selectedTarget);
 			
-			while (subSpells[idxSpell % subSpells.Length].isProcessing)
+			while (subSpells[idxSpell % subSpells.Length] != null && subSpells[idxSpell % subSpells.Length].isProcessing)
 			{
 				yield return null;
 			}
@@ -156,6 +156,7 @@ public class RepeatSpell : NormalSpellBase {
             {
                 if (caster != FightMgr.Instance.activeWarrior)
                 {
+                    isRepeatSpelling = false;
                     Cleanup();
                     StartCoroutine(CheckSubEndSkill());
                     yield break;
