@@ -37,6 +37,7 @@ public class RevivePassiveSpell : MultiLevelPassiveSpell
 	protected override void OnUnapply ()
 	{
 		this.effectActive = false;
+		this.caster.checkRevive -= this.checkRevive;
 	}
 
 	public void OnDead ()
