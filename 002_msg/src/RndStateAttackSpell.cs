@@ -125,15 +125,14 @@ public class RndStateAttackSpell : NormalSpellBase {
 					
 					if(enemys[i].invisible) continue;
 					
-					enemys[i].PlayHurt(subSpellConfig[index].hurEffectId);
 					//特殊效果
 					if(hitMode == (short)HIT_MODE.FLY)
 					{
-						enemys[i].PlayHitFly(caster, param1, param2, param3, param4);
+						enemys[i].PlayHitFly(caster, (float)param1/10000, (float)param2/10000, (float)param3/10000, (float)param4/10000);
 					}
 					else if(hitMode == (short)HIT_MODE.BACK)
 					{
-						enemys[i].PlayBack(caster,param1);
+						enemys[i].PlayBack(caster,(float)param1/10000);
 					}
 					
 					hit[cnt] = enemys[i].pid;
