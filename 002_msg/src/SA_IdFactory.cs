@@ -6,6 +6,7 @@ using UnityEngine;
 
 public class SA_IdFactory {
 	const string PP_ID_KEY = "SA_IdFactory_Key";
+	private static readonly System.Random s_random = new System.Random();
 	
 	public static int NextId {
 		get {
@@ -25,7 +26,7 @@ public class SA_IdFactory {
 	public static string RandomString {
 		get {
 			string chars = "ABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
-			var random = new System.Random();
+			var random = s_random;
 			
 			
 			var result = new string(
