@@ -105,6 +105,7 @@ public static class Scene
                         if (LogicAsset == null)
                         {
                             Debug.LogError(temp.gameLogicPath + "load logic assets is failed");
+                            OnSceneLoaded(onLoaded);
                         }else{
                             GameObject.Instantiate(LogicAsset);
                             OnSceneLoaded(onLoaded);  
