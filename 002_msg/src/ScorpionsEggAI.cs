@@ -32,6 +32,7 @@ public class ScorpionsEggAI : MonoBehaviour
 			isInDestroy = true;
 			StartCoroutine(InDestory());
 			creSelf.PlayAnimation("Dead");
+			return ;
 		}
 		
 		timeRecord += Time.deltaTime;
@@ -39,6 +40,7 @@ public class ScorpionsEggAI : MonoBehaviour
 		{
 			CreatureLoader2.LoadCreatureAsync(creatureEntry,transform.position,transform.rotation,(creature) =>
 				{
+				    if (creature == null) return;
 				    var mbProxy = NGUITools.AddMissingComponent<GameUnitMessageProxy>(creature.gameObject);
 				    mbProxy.onDeadEvent += () =>
 				    {
