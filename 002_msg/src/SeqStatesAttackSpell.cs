@@ -105,6 +105,10 @@ public class SeqStatesAttackSpell : NormalSpellBase {
 				float height2 = (float)param4/10000;
 				target.PlayHitFly(caster, time, distance, height, height2);
 			}
+			else
+			{
+				target.PlayHurt(subSpellConfig[index].hurEffectId);
+			}
 		}
 	}
 	
