@@ -108,7 +108,7 @@ public class ShapedChargeSpell : NormalSpellBase
                {
                 caster.specialEffectTarget.CreateEffect(ChargedStateEffectId, delegate(GameObject objEff)
                     {
-                        StartCoroutine(DelayDestroy(objEff));
+                        Destroy(objEff, timeToFire);
                     });
                }
            }
