@@ -92,7 +92,7 @@ public class ShipMovement : IMovementController
 
 	public void FaceTo(Vector3 targetPos)
 	{
-        Vector3 vDir = GetDir();
+        Vector3 vDir = targetPos - transform.position;
         vDir.y = 0;
 
         if (vDir != Vector3.zero)
@@ -110,6 +110,7 @@ public class ShipMovement : IMovementController
 		}
 
         v.y = 0;
+        if (v == Vector3.zero) { return; }
         targetRotation = Quaternion.LookRotation(v);
 		transform.rotation = targetRotation;
 	}
@@ -129,7 +130,10 @@ public class ShipMovement : IMovementController
 
         Vector3 vDir = GetDir();
         vDir.y = 0;
-        targetRotation = Quaternion.LookRotation(vDir);
+        if (vDir != Vector3.zero)
+        {
+            targetRotation = Quaternion.LookRotation(vDir);
+        }
 
         return true;
 	}
