@@ -54,6 +54,7 @@ public class SilkStormSpell : AreaDamageSpell
                 continue;
             }
             //发射炮弹
+            GameUnit silkTarget = enemies[i];
             EffectTemplate silkTmpl = TemplateDict<int, EffectTemplate>.GetTemplate(silkEffectId);
             AssetLoader.LoadBy(gameObject, silkTmpl.assetPath, delegate(UnityEngine.Object asset)
             {
@@ -65,7 +66,7 @@ public class SilkStormSpell : AreaDamageSpell
 
                 SilkAI silkAI = spellObj.AddComponent<SilkAI>();
                 silkAI.caster = caster;
-                silkAI.target = enemies[index];
+                silkAI.target = silkTarget;
                 index++;
             });
         }
