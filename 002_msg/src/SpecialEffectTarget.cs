@@ -209,7 +209,10 @@ public class SpecialEffectTarget : MonoBehaviour
             if (ead == null)
                 ead = effect.AddComponent<EffectAutoDestruct>();
             if (ead != null)
+            {
+                ead.enabled = true;
                 ead.lifetime = para3;
+            }
         }
 
         if (null != caster && caster.isMirrored)
