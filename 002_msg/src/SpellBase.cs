@@ -303,7 +303,7 @@ public abstract class SpellBase : MonoBehaviour
 
         if (Mathf.Approximately(num, Mathf.Round(num)))
         {
-            return ((int)num).ToString();
+            return Mathf.RoundToInt(num).ToString();
         }
 
         return num.ToString();
@@ -324,7 +324,7 @@ public abstract class SpellBase : MonoBehaviour
 
         if (Mathf.Approximately(num, Mathf.Round(num)))
         {
-            return ((int)num).ToString();
+            return Mathf.RoundToInt(num).ToString();
         }
 
         return num.ToString();
@@ -518,6 +518,7 @@ public abstract class SpellBase : MonoBehaviour
             throw new Exception("Invalid parameter of GetSpellEffectField(). Invalid SpellEffect.");
         }
 
+        fieldName = fieldName.Trim();
         FieldInfo field = ((object)effect).GetType().GetField(fieldName);
         if (field != null)
         {
