@@ -79,6 +79,14 @@ public class SpellEffectChangeMaterial : SpellEffectBase
                 _OldOutline = effectTarget.SkinnedMeshRender.material.GetFloat("_Outline");
         }
 
+        Color oldSpecColor = _OldSpecColor;
+        float oldShiniess = _OldShiniess;
+        Color oldRimColor = _OldRimColor;
+        float oldRimMin = _OldRimMin;
+        float oldRimMax = _OldRimMax;
+        Color oldOutlineColor = _OldOutlineColor;
+        float oldOutline = _OldOutline;
+
         //生成buff
         GenericNormalBuff buff = effectTarget.AddBuff<GenericNormalBuff>(effectSource);
 
@@ -123,31 +131,31 @@ public class SpellEffectChangeMaterial : SpellEffectBase
             if (specularProperty)
             {
                 if (effectTarget.SkinnedMeshRender.material.HasProperty("_SpecColor"))
-                    effectTarget.SkinnedMeshRender.material.SetColor("_SpecColor", _OldSpecColor);
+                    effectTarget.SkinnedMeshRender.material.SetColor("_SpecColor", oldSpecColor);
 
                 if (effectTarget.SkinnedMeshRender.material.HasProperty("_Shininess"))
-                    effectTarget.SkinnedMeshRender.material.SetFloat("_Shininess", this._OldShiniess);
+                    effectTarget.SkinnedMeshRender.material.SetFloat("_Shininess", oldShiniess);
             }
 
             if (rimProperty)
             {
                 if (effectTarget.SkinnedMeshRender.material.HasProperty("_RimColor"))
-                    effectTarget.SkinnedMeshRender.material.SetColor("_RimColor", this._OldRimColor);
+                    effectTarget.SkinnedMeshRender.material.SetColor("_RimColor", oldRimColor);
 
                 if (effectTarget.SkinnedMeshRender.material.HasProperty("_RimMin"))
-                    effectTarget.SkinnedMeshRender.material.SetFloat("_RimMin", this._OldRimMin);
+                    effectTarget.SkinnedMeshRender.material.SetFloat("_RimMin", oldRimMin);
 
                 if (effectTarget.SkinnedMeshRender.material.HasProperty("_RimMax"))
-                    effectTarget.SkinnedMeshRender.material.SetFloat("_RimMax", this._OldRimMax);
+                    effectTarget.SkinnedMeshRender.material.SetFloat("_RimMax", oldRimMax);
             }
 
             if (outlineProperty)
             {
                 if (effectTarget.SkinnedMeshRender.material.HasProperty("_OutlineColor"))
-                    effectTarget.SkinnedMeshRender.material.SetColor("_OutlineColor", this._OldOutlineColor);
+                    effectTarget.SkinnedMeshRender.material.SetColor("_OutlineColor", oldOutlineColor);
 
                 if (effectTarget.SkinnedMeshRender.material.HasProperty("_Outline"))
-                    effectTarget.SkinnedMeshRender.material.SetFloat("_Outline", this._OldOutline);
+                    effectTarget.SkinnedMeshRender.material.SetFloat("_Outline", oldOutline);
             }
         };
 
