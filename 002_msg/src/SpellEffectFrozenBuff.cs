@@ -32,10 +32,12 @@ public class SpellEffectFrozenBuff : SpellEffectBase
 			return;
 		
 		GenericNormalBuff buff = effectTarget.AddBuff<GenericNormalBuff> (effectSource);
+		bool acquired = false;
 		
 		Action<GameUnit, GameUnit> acquireaction = (effected, source) => {
 			if(effected.inUltimateSpeed && !this.isEffectUltimate) return;
 			effected.AcquireFrozen ();
+			acquired = true;
 			//浮动文字
 			HudTarget ht = effected.hudTarget;
 			if (ht != null && ht.hudPanel != null)
@@ -44,7 +46,7 @@ public class SpellEffectFrozenBuff : SpellEffectBase
 			}
 		};
 		Action<GameUnit, GameUnit> releaseaction = (effected, source) => {
-            effected.ReleaseFrozen ();
+            if (acquired) effected.ReleaseFrozen ();
 		};
 
 		buff.strID = strID;
