@@ -53,6 +53,8 @@ public class SpellEffectReviveBuff : SpellEffectBase {
         if (f > probability)
             return;
         Warrior warrior = effectTarget as Warrior;
+        if (warrior == null)
+            return;
         warrior.isRevive = true;
 
         GenericPeriodicBuff buff = effectTarget.AddBuff<GenericPeriodicBuff>(effectSource);
