@@ -192,13 +192,18 @@ public class NetworkTests : IDisposable
         http.SendMsg(false);
 
         RunInRealTime(() => http.strSessionID != string.Empty);
+        // a waiting request locks the UI until its reply; a key given twice is signed with its last value
+        UICamera ui = new GameObject("ui").AddComponent<UICamera>();
+        ui.gameObject.AddComponent<UIUtility>().uiCameraInstance = ui;
         http.AddSendData("MsgType", "2");
+        http.AddSendData("Action", "4");
         http.AddSendData("Action", "5");
-        http.SendMsg(false);
+        http.SendMsg(true);
         RunInRealTime(() => LuaSystem.Instance().CacheCall("Handled")[0].ToString() == "1,2");
 
         Assert.Equal(32, http.strSessionID.Length);
         Assert.Equal(LoginServer("player" + tcpPort).GetProperty("account").GetProperty("pid").GetInt64(), http.idUser);
         Assert.Equal("1,2", LuaSystem.Instance().CacheCall("Handled")[0]);
+        Assert.True(ui.isEnableUpdate);
     }
 }
