@@ -24,6 +24,15 @@ public class DataTableTests
             Stage(97001, 9799, 1, "")
         };
         Assert.False(StageTemplateData.HasTemplate(97001));
+        // a consume column that is empty (the last level) or ends with ';' still fills its row
+        dataSet.AddComponent<WingCardLevelTemplateData>().rows = new List<WingCardLevelTemplate>
+        {
+            new WingCardLevelTemplate { level = 1, upgradeConsume = "1001,5;" }, new WingCardLevelTemplate { level = 2, upgradeConsume = "" }
+        };
+        dataSet.AddComponent<MountCardTrainTemplateData>().rows = new List<MountCardTrainTemplate>
+        {
+            new MountCardTrainTemplate { rank = 1, trainConsume = "1001,5;" }, new MountCardTrainTemplate { rank = 2, trainConsume = "" }
+        };
 
         dataSet.SetActive(true);
 
@@ -33,5 +42,10 @@ public class DataTableTests
         Assert.Null(StageTemplateData.GetTemplate(97999));
         Assert.Equal(new[] { 97001, 97003 }, StageTemplateData.GetStages(9700, 1).Select(s => s.entry));
         Assert.Empty(StageTemplateData.GetStages(9799, 1));
+        var consume = new[] { new KeyValuePair<int, int>(1001, 5) };
+        Assert.Equal(consume, TemplateDict<int, WingCardLevelTemplate>.GetTemplate(1).upgradeConsumeList);
+        Assert.Empty(TemplateDict<int, WingCardLevelTemplate>.GetTemplate(2).upgradeConsumeList);
+        Assert.Equal(consume, TemplateDict<int, MountCardTrainTemplate>.GetTemplate(1).trainConsumeList);
+        Assert.Empty(TemplateDict<int, MountCardTrainTemplate>.GetTemplate(2).trainConsumeList);
     }
 }
