@@ -77,6 +77,7 @@ public class ScorpionsSpawningSpell : NormalSpellBase {
 			pos.z += z;
 			
 			CreatureLoader2.LoadCreatureAsync(creatureEntry, pos, transform.rotation, delegate(Creature creature) {
+				if (creature == null) return;
 				
 				GameUnitMessageProxy proxy = NGUITools.AddMissingComponent<GameUnitMessageProxy>(creature.gameObject);
 				proxy.onDeadEvent += () => {

@@ -56,6 +56,7 @@ public class SummonCreatureSpell : NormalSpellBase
             Vector3 pos = position + new Vector3(Mathf.Cos(random) * 2f, 0f, Mathf.Sin(random) * 2f);
             CreatureLoader2.LoadCreatureAsync(id, pos, transform.rotation, delegate (Creature creature)
             {
+                if (creature == null) return;
                 GameUnitMessageProxy genericHandler = creature.gameObject.AddMissingComponent<GameUnitMessageProxy>();
                 genericHandler.onDeadEvent += delegate
                 {

@@ -108,6 +108,7 @@ public class SummonerSpell : NormalSpellBase
 
         CreatureLoader2.LoadSummonedAsync(creatureEntry, pos, Quaternion.LookRotation(caster.transform.forward), delegate (Summoned creature)
         {
+            if (creature == null) return;
             creature.parent = caster;
             summoneds.Add(creature);
         });
@@ -128,6 +129,7 @@ public class SummonerSpell : NormalSpellBase
         }
         CreatureLoader2.LoadSummonedAsync(creatureEntry, pos, Quaternion.LookRotation(caster.transform.forward), delegate (Summoned creature)
         {
+            if (creature == null) return;
             creature.parent = caster;
             summoneds.Add(creature);
         });
