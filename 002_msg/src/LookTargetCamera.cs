@@ -20,7 +20,11 @@ public class LookTargetCamera : MonoBehaviour
     {
         if (targetCamera == null)
         {
-            targetCamera = GetComponent<Camera>() ?? Camera.main;
+            targetCamera = GetComponent<Camera>();
+            if (targetCamera == null)
+            {
+                targetCamera = Camera.main;
+            }
         }
         lastviewAngle = viewAngle;
     }
@@ -48,7 +52,11 @@ public class LookTargetCamera : MonoBehaviour
         lastviewAngle = viewAngle;
         if (targetCamera == null)
         {
-            targetCamera = GetComponent<Camera>() ?? Camera.main;
+            targetCamera = GetComponent<Camera>();
+            if (targetCamera == null)
+            {
+                targetCamera = Camera.main;
+            }
         }
         if (targetCamera != null)
         {

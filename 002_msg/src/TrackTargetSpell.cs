@@ -382,7 +382,9 @@ public class TrackTargetSpell : NormalSpellBase
                 }
                 missile.transform.localEulerAngles = euler;
                 recordIndex++;
-                TrackMissile script = missile.GetComponent<TrackMissile>() ?? missile.AddComponent<TrackMissile>();
+                TrackMissile script = missile.GetComponent<TrackMissile>();
+                if (script == null)
+                    script = missile.AddComponent<TrackMissile>();
                 script.Launch(caster, width, length, initSpeed, speedAcceleration, angleScale.angleAcceleration, angleScale.anglePower
                     , maxDistance, onTriggerGround);
             };
@@ -435,7 +437,9 @@ public class TrackTargetSpell : NormalSpellBase
                 missile.transform.localEulerAngles = euler;
                 recordIndex++;
 
-                TrackMissile script = missile.GetComponent<TrackMissile>() ?? missile.AddComponent<TrackMissile>();
+                TrackMissile script = missile.GetComponent<TrackMissile>();
+                if (script == null)
+                    script = missile.AddComponent<TrackMissile>();
                 script.Launch(caster, this, angleScale.angleAcceleration, angleScale.anglePower, onTriggered, triggerNone);
             };
             AssetLoader.LoadBy(gameObject, template.assetPath, handler, GameAsset.AssetLoadPriority.Middle, null, true);
