@@ -259,11 +259,11 @@ public class RangedNoTargetSpell : RangedSpellBase
 			other.PlayHurt(hurtEffectId);
 			if (hitMode == 1)
 			{
-				other.PlayHitFly(caster, param1, param2, param3, param4);
+				other.PlayHitFly(caster, param1 / 10000.0f, param2 / 10000.0f, param3 / 10000.0f, param4 / 10000.0f);
 			}
 			else if (hitMode == 2)
 			{
-				other.PlayBack(caster, param1);
+				other.PlayBack(caster, param1 / 10000.0f);
 			}
 			OnRangedSpellHitTarget(other);
 			int[] dataList = new int[1] { other.pid };
