@@ -33,6 +33,23 @@ public class BootTests
         Assert.Equal(Scene.LOGIN_ID, Scene.entry);
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<LoginScript>());
         Assert.False(launch);
+
+        // a scene whose logic prefab does not load still ends its loading, so the next scene loads
+        SceneTemplate login = TemplateDict<int, SceneTemplate>.GetTemplate(Scene.LOGIN_ID);
+        string logic = login.gameLogicPath;
+        login.gameLogicPath = "Scenes/NoSuchLogic";
+        try
+        {
+            Scene.LoadScene(Scene.LOGIN_ID);
+            Assert.True(PlayerLoop.RunUntil(() => !Scene.isLoading, 600));
+            Assert.Null(UnityEngine.Object.FindObjectOfType<LoginScript>());
+        }
+        finally
+        {
+            login.gameLogicPath = logic;
+        }
+        Scene.LoadScene(Scene.LOGIN_ID);
+        Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<LoginScript>() != null, 600));
     }
 
     [Fact]
