@@ -76,6 +76,19 @@ public class LoginTests : IDisposable
         Assert.False(NetManager.Instance().IsClose());
     }
 
+    // an SDK logout while the login server is asked for the token leaves the next tap free to sign in
+    [Fact]
+    public void ALogoutWhileTheTokenIsAskedForLetsTheNextTapSignIn()
+    {
+        BootToTheLoginPanel();
+        LoginPanel.ClearToken();
+        Tap(LoginButton);
+        LoginPanel.ClearToken();
+        System.Threading.Thread.Sleep(600);
+        Tap(LoginButton);
+        Run(() => LoginPanel.Instance.ServerToken != string.Empty);
+    }
+
     [Fact]
     public void TheNoticeShowsAndTheServerUnderMaintenanceSaysSo()
     {
