@@ -19,6 +19,7 @@ public class LevelGoldStageBossSpawner : MonoBehaviour {
 
         CreatureLoader2.LoadCreatureAsync(bossEntry, transform, delegate(Creature boss)
             {
+                if (boss == null) return;
                 NormalCreatureAI tmpNCAI = boss.GetComponent<NormalCreatureAI>();
                 if (tmpNCAI != null)
                 {

@@ -33,6 +33,7 @@ public class LevelPvP2NeutralMobSpawner : MonoBehaviour
 		forward.y = 0f;
 		CreatureLoader2.LoadCreatureAsync(entry, position, Quaternion.LookRotation(forward), delegate(Creature creature)
 		{
+			if (creature == null) return;
 			creature.team = team;
 			creature.combatPropId = 0;
 			creature.combatPropTemplate = combatPropTemplate;

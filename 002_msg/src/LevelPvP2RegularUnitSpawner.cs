@@ -17,6 +17,7 @@ public class LevelPvP2RegularUnitSpawner : MonoBehaviour
         CreatureLoader2.LoadCreatureAsync(entry, spawnPos, Quaternion.LookRotation(dir),
             creature =>
             {
+                if (creature == null) return;
                 creature.team = team;
                 creature.combatPropId = 0;
                 creature.combatPropTemplate = combatPropTemplate;

@@ -19,6 +19,7 @@ public class LevelVehicleSpawner : MonoBehaviour
         yield return new WaitForSeconds(spawnDelay);
 
         CreatureLoader2.LoadCreatureAsync(bossEntry, transform, (boss) => {
+            if (boss == null) return;
             NormalCreatureAI ai = boss.GetComponent<NormalCreatureAI>();
             if (ai != null)
             {
