@@ -25,10 +25,11 @@ public class TalentFilter : MonoBehaviour {
 					entry.passiveSpell.level = level;
 					entry.passiveSpell.enablePassiveSpell = true;
 				}
-			}
-			else
-			{
-				entry.passiveSpell = null;
+				else
+				{
+					entry.passiveSpell.enablePassiveSpell = false;
+					entry.passiveSpell = null;
+				}
 			}
 		}
     }
