@@ -11,10 +11,11 @@ public class PveGoldLootItem : Doodad
     float autoPickTimer = 0f;
 
     public float delay = 0f;
-    float autoPickTime = UnityEngine.Random.Range(1, 2);
+    float autoPickTime = 0f;
 
     public override void Awake()
     {
+        autoPickTime = UnityEngine.Random.Range(1f, 2f);
         if (rigidbody == null)
         {
             var r = gameObject.AddComponent<UnityEngine.Rigidbody>();
