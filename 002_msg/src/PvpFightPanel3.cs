@@ -96,7 +96,7 @@ public class PvpFightPanel3 : PanelLogic
         // 更新武将信息
         UpdateWarriorBtns();
 
-        if (firstInit)
+        if (firstInit && !(FightMgr.pause && controllerPVE == null))
         {
             if (FightMgr.Instance.listSelfTeam.Count > 0)
             {
