@@ -108,7 +108,8 @@ public class LevelGvEGoScript : LevelGvEScript
 			BorderPos.x = BorderPos.x + 100f;
 		}
 
-		PveFightBottomPanel.instance.OnNextGoStage();
+		if (PveFightBottomPanel.instance != null)
+			PveFightBottomPanel.instance.OnNextGoStage();
 
     }
 
