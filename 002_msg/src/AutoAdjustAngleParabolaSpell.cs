@@ -142,7 +142,9 @@ public class AutoAdjustAngleParabolaSpell : NormalCaptainSpell
         Transform targettransform = target.transform.FindRecursively(targetPoint) ?? target.transform;
 
         #region 抛体运动轨迹
-        float distance_xz = Vector3.ProjectOnPlane(targettransform.position - ts.position, Vector3.up).magnitude;//水平距离
+        Vector3 offset_xz = targettransform.position - ts.position;
+        offset_xz.y = 0;
+        float distance_xz = offset_xz.magnitude;//水平距离
         float deltaValue = (distance_xz * gravity) / (missileSpeed * missileSpeed);
 
         float angleRatio = 45f;//一定会有角度和速度值，初始化

@@ -46,7 +46,6 @@ public class SilkStormSpell : AreaDamageSpell
         }
 
         enemies = caster.FindEnemiesInRadius(stompRadius);
-        int index = 0;
         for (int i = 0; i < enemies.Length; i++)
         {
             if (enemies[i].IsTooHigh())
@@ -67,7 +66,6 @@ public class SilkStormSpell : AreaDamageSpell
                 SilkAI silkAI = spellObj.AddComponent<SilkAI>();
                 silkAI.caster = caster;
                 silkAI.target = silkTarget;
-                index++;
             });
         }
     }
