@@ -42,12 +42,12 @@ public class SpellEffectShieldBuff : SpellEffectBase {
         string strID = String.Empty;
         if (isIndependent) {
             if (sourceSpell != null) {
-                strID = sourceSpell.skillentry + "_" + effectSource.name + "SpellEffectStunBuff" + id;
+                strID = sourceSpell.skillentry + "_" + effectSource.name + "SpellEffectShieldBuff" + id;
                 if (id != -1 && effectTarget.IsBuffExsit(strID))
                     return;
             }
         } else {
-            strID = effectSource.name + "SpellEffectStunBuff" + id;
+            strID = effectSource.name + "SpellEffectShieldBuff" + id;
             if (id != -1 && effectTarget.IsBuffExsit(strID))
                 return;
         }
