@@ -95,7 +95,7 @@ public class SpellFilter : MonoBehaviour
         for (int i = 0, len = itemList.Count; i < len; i++)
         {
             int level = 0;
-            if (itemList[i].type >= levels.Length)
+            if (itemList[i].type > levels.Length)
             {
                 level = (itemList[i].quality <= quality) ? 1 : 0;
             }
