@@ -80,7 +80,7 @@ public class SpellMissileFixTrack : MonoBehaviour
 			{
 				UnityEngine.Object.Destroy(this.gameObject);
 			}
-
+			return;
 		}
 		this.minLifetime -= Time.deltaTime;
 
