@@ -97,7 +97,7 @@ public class SpellParabolicMissile : MonoBehaviour
 		
 		float ts = fVecDis / speed / 2;
 		float fAccelation = fVeticalSpeed * ts - 4 * ts * ts;
-		center = this.transform.position + caster.transform.forward * fVecDis / 2 + Vector3.up * fAccelation;
+		center = this.transform.position + (vTargetPosition - this.transform.position) / 2 + Vector3.up * fAccelation;
 										
 		Vector3[] keyPoint = new Vector3[]{ startPosition,  center, vTargetPosition};
 		iTween.MoveTo(gameObject,
