@@ -201,6 +201,11 @@ public class TcpJsonClient : MonoBehaviour
 
 
 
+        if (null != m_sock)
+        {
+            m_sock.Close();
+        }
+
         //it's easy for tcp connection to sleep 75s+ in function "connect"(for no response from server)
         m_sock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
         m_sock.SetSocketOption(SocketOptionLevel.Tcp, SocketOptionName.NoDelay, true);
@@ -215,6 +220,14 @@ public class TcpJsonClient : MonoBehaviour
 
     private void connectCallback(IAsyncResult asyncConnect)
     {
+        try
+        {
+            ((Socket)asyncConnect.AsyncState).EndConnect(asyncConnect);
+        }
+        catch (Exception e)
+        {
+            Debug.Log("EndConnect: " + e.Message);
+        }
 
         if (this.m_sock.Connected)
         {
@@ -260,37 +273,36 @@ public class TcpJsonClient : MonoBehaviour
             Debug.Log("receive zip data length :" + bytesRead);
             if (bytesRead > 0)
             {
-                bool isOver = false;
-
-                if (bytesRead >= 4
-                    && m_byBuff[bytesRead - 4] == '\\' 
-                    && m_byBuff[bytesRead - 3] == 'w' 
-                    && m_byBuff[bytesRead - 2] == 'w' 
-                    && m_byBuff[bytesRead - 1] == 'w')
+                if (tempBuffSize + bytesRead > m_tempBuff.Length)
                 {
-                    isOver = true;
-
-                    //去掉"\www"后缀
-                    m_byBuff[bytesRead - 1] = 0x00;
-                    m_byBuff[bytesRead - 2] = 0x00;
-                    m_byBuff[bytesRead - 3] = 0x00;
-                    m_byBuff[bytesRead - 4] = 0x00;
+                    Array.Resize(ref m_tempBuff, Math.Max(m_tempBuff.Length * 2, tempBuffSize + bytesRead));
                 }
 
                 Array.Copy(m_byBuff, 0, m_tempBuff, tempBuffSize, bytesRead);
                 tempBuffSize += bytesRead;
 
-                if (isOver)
+                int msgEnd = FindMsgEnd(m_tempBuff, tempBuffSize);
+                while (msgEnd >= 0)
                 {
-                    string sReceived = DecodeResponseLua(m_tempBuff);
+                    byte[] msgBytes = new byte[msgEnd];
+                    Array.Copy(m_tempBuff, 0, msgBytes, 0, msgEnd);
+                    string sReceived = DecodeResponseLua(msgBytes);
 
-                    lock (this)
+                    if (!string.IsNullOrEmpty(sReceived))
                     {
-                        recivedMsg.Add(sReceived);
+                        lock (this)
+                        {
+                            recivedMsg.Add(sReceived);
+                        }
                     }
 
-                    Array.Clear(m_tempBuff, 0, tempBuffSize);
-                    tempBuffSize = 0;
+                    //去掉"\www"后缀
+                    int rest = tempBuffSize - msgEnd - 4;
+                    Array.Copy(m_tempBuff, msgEnd + 4, m_tempBuff, 0, rest);
+                    Array.Clear(m_tempBuff, rest, tempBuffSize - rest);
+                    tempBuffSize = rest;
+
+                    msgEnd = FindMsgEnd(m_tempBuff, tempBuffSize);
                 }
 
 
@@ -328,6 +340,18 @@ public class TcpJsonClient : MonoBehaviour
     }
 
     List<string> recivedMsg = new List<string>();
+
+    private static int FindMsgEnd(byte[] buff, int size)
+    {
+        for (int i = 0; i + 3 < size; i++)
+        {
+            if (buff[i] == '\\' && buff[i + 1] == 'w' && buff[i + 2] == 'w' && buff[i + 3] == 'w')
+            {
+                return i;
+            }
+        }
+        return -1;
+    }
 
     void ProcessMsg(string sRecieved)
     {
@@ -423,6 +447,7 @@ public class TcpJsonClient : MonoBehaviour
         if (!m_b_connected)
         {
             Debug.LogWarning("TcpJsonClent is not connected");
+            return;
         }
 
         byte[] bytesToSend = System.Text.Encoding.Default.GetBytes(msgSend);

@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.IO.Compression;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Text;
 using System.Text.Json;
 using UnityEngine;
 using Xunit;
@@ -177,6 +179,32 @@ public class NetworkTests : IDisposable
         RunInRealTime(() => LuaSystem.Instance().CacheCall("Handled")[0].ToString() != "");
 
         Assert.Equal("{\"MsgType\":7}", LuaSystem.Instance().CacheCall("Handled")[0]);
+    }
+
+    [Fact]
+    public void TwoGzipdRepliesInOneReadBothReachLua()
+    {
+        var gateway = new TcpListener(IPAddress.Loopback, 0);
+        gateway.Start();
+        StartGame();
+        GameConfig.SetCurrentServer(new GameConfig.ServerConfigData { url = "127.0.0.1:" + ((IPEndPoint)gateway.LocalEndpoint).Port });
+        LuaHelp.AddTcpJsonClient();
+        RunInRealTime(() => gateway.Pending());
+        using (TcpClient client = gateway.AcceptTcpClient())
+        {
+            var replies = new MemoryStream();
+            foreach (string reply in new[] { "{\"MsgType\":7}", "{\"MsgType\":8}" })
+            {
+                using (var gzip = new GZipStream(replies, CompressionMode.Compress, true))
+                    gzip.Write(Encoding.UTF8.GetBytes(reply));
+                replies.Write(Encoding.UTF8.GetBytes("\\www"));
+            }
+            client.GetStream().Write(replies.ToArray());
+            RunInRealTime(() => LuaSystem.Instance().CacheCall("Handled")[0].ToString().Contains("8"));
+        }
+        gateway.Stop();
+
+        Assert.Equal("{\"MsgType\":7},{\"MsgType\":8}", LuaSystem.Instance().CacheCall("Handled")[0]);
     }
 
     [Fact]
