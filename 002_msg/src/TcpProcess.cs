@@ -51,7 +51,14 @@ public class TcpProcess : MonoBehaviour
         {
             if (m_clientSocket != null)
             {
-                m_clientSocket.Shutdown(SocketShutdown.Both);
+                try
+                {
+                    m_clientSocket.Shutdown(SocketShutdown.Both);
+                }
+                catch (SocketException e)
+                {
+                    Debug.Log(e.Message);
+                }
 
                 m_clientSocket.Close();
 
@@ -158,6 +165,7 @@ public class TcpProcess : MonoBehaviour
         bool success = result.AsyncWaitHandle.WaitOne(5000, true);
         if (!success)
         {
+            m_clientSocket.Close();
             m_b_connecting = false;
 
             Debug.Log("[time=" + DateTime.Now + "]connect[" + m_srv_ip + ":" + m_srv_port + "] Time out!");
@@ -168,6 +176,15 @@ public class TcpProcess : MonoBehaviour
     //连接服务器回调函数
     private void connectCallback(IAsyncResult asyncConnect)
     {
+        try
+        {
+            ((Socket)asyncConnect.AsyncState).EndConnect(asyncConnect);
+        }
+        catch (Exception e)
+        {
+            Debug.Log("[time=" + DateTime.Now + "]connect[" + m_srv_ip + ":" + m_srv_port + "] " + e.Message);
+        }
+
         if (m_clientSocket.Connected)
         {
             Debug.Log("[time=" + DateTime.Now + "]connect[" + m_srv_ip + ":" + m_srv_port + "] OK!");
@@ -238,14 +255,29 @@ public class TcpProcess : MonoBehaviour
     //接收服务器消息
     private void receiveCallback(IAsyncResult asyncReceive)
     {
-        int iRecSize = m_clientSocket.EndReceive(asyncReceive);
+        int iRecSize;
+        try
+        {
+            iRecSize = m_clientSocket.EndReceive(asyncReceive);
+        }
+        catch (Exception e)
+        {
+            Debug.Log("[time=" + DateTime.Now + "][" + m_srv_ip + ":" + m_srv_port + "] " + e.Message);
+
+            m_clientSocket.Close();
+            m_buffer_rev_length = 0;
+
+            m_b_connected = false;
+            m_uid_check = false;
+            return;
+        }
 
         if (iRecSize > 0)
         {
             m_buffer_rev_length += iRecSize;
 
             //the data is too small, receive again
-            if (m_buffer_rev_length >= 10)
+            while (m_buffer_rev_length >= 10)
             {
                 pkg_head head = new pkg_head();
                 head.unpacket(m_buffer_rev);
@@ -279,10 +311,14 @@ public class TcpProcess : MonoBehaviour
                         m_buffer_rev_length -= head.length;
                     }
                 }
+                else
+                {
+                    break;
+                }
             }
 
             //begin next receive
-            m_clientSocket.BeginReceive(m_buffer_rev, m_buffer_rev_length, 2048 - m_buffer_rev_length, SocketFlags.None, new AsyncCallback(receiveCallback), m_clientSocket);
+            m_clientSocket.BeginReceive(m_buffer_rev, m_buffer_rev_length, m_buffer_rev.Length - m_buffer_rev_length, SocketFlags.None, new AsyncCallback(receiveCallback), m_clientSocket);
 
         }
         else
@@ -311,7 +347,14 @@ public class TcpProcess : MonoBehaviour
 
         if (m_clientSocket.Connected)
         {
-            ret = m_clientSocket.Send(send_buffer, length, SocketFlags.None);
+            try
+            {
+                ret = m_clientSocket.Send(send_buffer, length, SocketFlags.None);
+            }
+            catch (SocketException e)
+            {
+                Debug.Log("[time=" + DateTime.Now + "][" + m_srv_ip + ":" + m_srv_port + "] send " + e.Message);
+            }
         }
 
         if(ret <0)
@@ -336,7 +379,15 @@ public class TcpProcess : MonoBehaviour
 
         if (m_clientSocket.Connected)
         {
-            int ret =  m_clientSocket.Send(send_buffer, send_head.length, SocketFlags.None);
+            int ret = -1;
+            try
+            {
+                ret = m_clientSocket.Send(send_buffer, send_head.length, SocketFlags.None);
+            }
+            catch (SocketException e)
+            {
+                Debug.Log("[time=" + DateTime.Now + "][" + m_srv_ip + ":" + m_srv_port + "] heartbeat " + e.Message);
+            }
             if (ret < 0)
             {
                 m_b_connected = false;
