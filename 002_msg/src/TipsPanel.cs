@@ -79,7 +79,7 @@ public class TipsPanel : PanelLogic
     {
         if (tipsShowInfo == null)
         {
-            UIUtility.ShowPanel(2, "TipsPanel");
+            UIUtility.HidePanel(2, "TipsPanel");
             return;
         }
         if (tipsShowInfo.Type == ShowTipsTypes.Custom)
