@@ -49,7 +49,7 @@ public class TriggerEffectOnAttackPassiveSpell : TriggerEffectPassiveSpellBase
 			return;
 		}
 
-		if (checkAttackCount && attackCount <= checkAttackTimesNowCount) {
+		if (!checkAttackCount || attackCount <= checkAttackTimesNowCount) {
 			checkAttackTimesNowCount = 0;
 			this.TriggerEffect (dmgTargetEventParam.target);
 		}
