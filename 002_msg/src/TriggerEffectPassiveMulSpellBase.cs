@@ -73,7 +73,8 @@ public abstract class TriggerEffectPassiveMulSpellBase : MultiLevelPassiveSpell
                 guList.AddRange(caster.FindEnemiesInRadius(unit.transform.position, radius[si]));
                 var width1 = si >= width.Length ? 0f : width[si];
                 var length1 = si >= length.Length ? 0f : length[si];
-                guList.AddRange(caster.FindEnemiesInFrontRect(width1, length1));
+                foreach (GameUnit rectUnit in caster.FindEnemiesInFrontRect(width1, length1))
+                    if (!guList.Contains(rectUnit)) guList.Add(rectUnit);
 
                 foreach (GameUnit gu in guList)
                 {
