@@ -94,7 +94,9 @@ public abstract class TriggerEffectPassiveSpellBase : MultiLevelPassiveSpell
             GameUnit unit = target != null ? target : caster;
             List<GameUnit> targets=new List<GameUnit>();
             targets.AddRange(caster.FindEnemiesInRadius(unit.transform.position, radius));
-            targets.AddRange(caster.FindEnemiesInFrontRect(width, length));
+            foreach (GameUnit frontUnit in caster.FindEnemiesInFrontRect(width, length))
+                if (!targets.Contains(frontUnit))
+                    targets.Add(frontUnit);
             for (int i = 0; i < targets.Count; i++)
             {
                 for (int j = 0; j < spellEffects.Length; j++)
