@@ -109,8 +109,9 @@ public class UICardAction : MonoBehaviour {
         timeElapse = 0;
         endingPos = -1;
         if(onFinish != null){
-            onFinish(this);
+            Action<UICardAction> callback = onFinish;
             onFinish = null;
+            callback(this);
         }
     }
 }
