@@ -274,7 +274,7 @@ public class UIChatItem : MonoBehaviour
         Vector3 pos = GetChannelAndNameOffset();
 		objVoiceStyle.transform.localPosition = pos;
 
-        if (!wgtVoiceButton.gameObject.activeSelf)
+        if (wgtVoiceButton.gameObject.activeSelf)
             pos.x += wgtVoiceButton.width;
         wgtStatus.transform.localPosition = pos;
     }
