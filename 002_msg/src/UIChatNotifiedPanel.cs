@@ -27,7 +27,7 @@ public class UIChatNotifiedPanel : MonoBehaviour
             wgtNotifiedTextPanel.gameObject.SetActive(false);
         }));
 
-        lastGetNotifyStemp = Time.smoothDeltaTime;
+        lastGetNotifyStemp = Time.realtimeSinceStartup;
         wgtNotifiedTextPanel.gameObject.SetActive(false);
     }
 
