@@ -66,7 +66,7 @@ public class UIChatVoice : MonoBehaviour
         {
             ChatClientMessage message = ChatClientMessage.createMediaMessage();
             message.media.mediaType = ChatMediaData.MediaType.Audio;
-            message.media.playLength = (int)VoiceRecorder.instance.recordingTime * 10;
+            message.media.playLength = (int)(VoiceRecorder.instance.recordingTime * 10);
 
             ChatClient.instance.SendChatMediaMessage(receiver, message, VoiceRecorder.instance.GetCurrentCopiedData());
         }
