@@ -189,7 +189,7 @@ public class UIChatWhisperMsgExItem : MonoBehaviour
 
         if (chatPanel.currentChannel == ChatChannelType.World || chatPanel.currentChannel == ChatChannelType.ServerGroup)
             receiver = ChatReceiver.create(chatPanel.currentChannel);
-        else if (chatPanel.currentChannel == ChatChannelType.ServerGroup)
+        else if (chatPanel.currentChannel == ChatChannelType.Whisper)
             receiver = ChatReceiver.create(ChatClient.instance.currentForceActivePlayer.playerId);
 
         if (message.status == ChatClientMessage.Status.UploadFaild)
