@@ -154,7 +154,7 @@ public class UIChatWhisperMsgItem : MonoBehaviour
         ChatReceiver receiver = null;
         if (chatPanel.currentChannel == ChatChannelType.World || chatPanel.currentChannel == ChatChannelType.ServerGroup)
             receiver = ChatReceiver.create(chatPanel.currentChannel);
-        else if (chatPanel.currentChannel == ChatChannelType.ServerGroup)
+        else if (chatPanel.currentChannel == ChatChannelType.Whisper)
             receiver = ChatReceiver.create(ChatClient.instance.currentForceActivePlayer.playerId);
 
         if (message.status == ChatClientMessage.Status.UploadFaild)
