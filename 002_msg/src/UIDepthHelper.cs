@@ -164,7 +164,7 @@ public class UIDepthHelper : MonoBehaviour
 
                     if (orderY == 2)
                     {
-                        if ((v = r.position.y.CompareTo(l.position.y)) != 0)
+                        if ((v = l.position.y.CompareTo(r.position.y)) != 0)
                             return v;
                     }
                 }
