@@ -114,6 +114,12 @@ public class UIDrop : MonoBehaviour
                 OnLuaFinished = func;
                 OnClickMove();
             }
+            else if (OnFinished != null)
+            {
+                OnFinish finish = OnFinished;
+                OnFinished = null;
+                finish();
+            }
         }
         else
         {        
