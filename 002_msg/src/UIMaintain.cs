@@ -41,6 +41,9 @@ class PropertyEffectNode
 		if(propertyObject == null || node == null || parent == null) return false;
 		if(propertyObject.activeSelf || propertyObject.transform.parent != null) return false;
 		
+		propertyObject.transform.parent = parent;
+		propertyObject.transform.position = node.position;
+		propertyObject.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
 		propertyObject.SetActive(true);
 		UITweener[] utsObject = propertyObject.GetComponents<UITweener>();
 		foreach( UITweener ut in utsObject)
