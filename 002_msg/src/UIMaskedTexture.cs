@@ -57,14 +57,17 @@ public class UIMaskedTexture : UITexture
 		}
 		set
 		{
-			if (mMat != value)
+			if (mMaskedMat != value)
 			{
 				RemoveFromPanel();
 
 				mMaskedMat = value;
-				mMaskedMat.mainTexture = mTexture;
-				mMaskedMat.SetFloat("_GreyFillAmount", mGreyFillAmount);
-				mMaskedMat.SetTexture("_MaskTex", mMaskTexture);
+				if (mMaskedMat != null)
+				{
+					mMaskedMat.mainTexture = mTexture;
+					mMaskedMat.SetFloat("_GreyFillAmount", mGreyFillAmount);
+					mMaskedMat.SetTexture("_MaskTex", mMaskTexture);
+				}
 				mPMA = -1;
 				MarkAsChanged();
 			}
@@ -91,6 +94,12 @@ public class UIMaskedTexture : UITexture
 			if (mShader != value)
 			{
 				mShader = value;
+
+				if (mMaskedMat != null)
+				{
+					RemoveFromPanel();
+					mMaskedMat.shader = mShader;
+				}
 
 				if (mMat == null)
 				{
