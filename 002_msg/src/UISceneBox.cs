@@ -73,7 +73,7 @@ public class UISceneBox : MonoBehaviour {
                 {
                     foreach (Light light in lights)
                     {
-                        light.cullingMask = nUISBLayer;
+                        light.cullingMask = 1 << nUISBLayer;
                     }
                 }
                 go.SetLayerRecursively(nUISBLayer, false);
@@ -203,7 +203,7 @@ public class UISceneBox : MonoBehaviour {
 
             Vector2 curPos = UICamera.currentTouch.pos;
 
-            if ((beginPos - curPos).sqrMagnitude < clipDis 
+            if ((beginPos - curPos).sqrMagnitude < clipDis * clipDis 
                 || curPos == lastPos || lastPos == beginPos)
             {
                 this.lastPos = curPos;
