@@ -310,6 +310,9 @@ public sealed class UIScreen : MonoBehaviour {
         {
             Debug.LogError("PanelLogic must attach to the root gameobject of the panel " + panel.name);
             Debug.Break();
+            loadingPanels.Remove(panelName);
+            Destroy(panel);
+            return;
         }
         bool isShowing = loadingPanels[panelName];
         loadingPanels.Remove(panelName);
@@ -375,6 +378,10 @@ public sealed class UIScreen : MonoBehaviour {
                 {
                     GameObject panel = (GameObject)Instantiate(asset);
                     OnPanelAssetLoaded(panelName, panel, passiveCall, isNeedTop);
+                }
+                else
+                {
+                    loadingPanels.Remove(panelName);
                 }
             }
         }, GameAsset.AssetLoadPriority.High , null );        
@@ -696,7 +703,7 @@ public sealed class UIScreen : MonoBehaviour {
 
     public void DestroyAllHigherPanels()
     {
-        foreach (var p in hiddenPanel)
+        foreach (var p in new List<KeyValuePair<string, List<string>>>(hiddenPanel))
         {
             List<string> destroyPanels = p.Value;
             foreach (var panelName in destroyPanels)
