@@ -50,6 +50,7 @@ public class UIScrollbarDrager : MonoBehaviour
         lastScreenPos = UICamera.lastTouchPosition;
         Vector3 localPos = ScreenToLocal(lastScreenPos);
         Vector3 delta = localPos - lastLocalPos;
+        lastLocalPos = localPos;
 
         if (scrollbar.fillDirection == UIProgressBar.FillDirection.TopToBottom)
         {
