@@ -47,7 +47,7 @@ public class UISliderAnimation : MonoBehaviour
 	
 	private void ClearAnimation()
 	{
-		if (operatorSlider.foregroundWidget == null)
+		if (operatorSlider == null || operatorSlider.foregroundWidget == null)
 			return;
 		GameObject node = operatorSlider.foregroundWidget.gameObject;
 		TweenAlpha alpha = node.GetComponent<TweenAlpha>();
