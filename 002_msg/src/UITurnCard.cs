@@ -117,7 +117,8 @@ public class UITurnCard : MonoBehaviour
 			secondHaveMove = false;
 			secondCardDrop.Reset();
 			if(firstHaveMove == false && secondHaveMove == false){
-				if(selectObject == firstCard.gameObject){
+				GameObject obj = SelectNext();
+				if(obj == firstCard.gameObject){
 					firstCard.depth = firstDepth;
 					secondCard.depth = secondDepth;
 				}else{
@@ -127,7 +128,7 @@ public class UITurnCard : MonoBehaviour
 				firstCardDrop.Reset();
 				secondCardDrop.Reset();
 				if(RotFullCB != null)
-					RotFullCB(SelectNext());
+					RotFullCB(obj);
 			}
 		}
 	}
