@@ -58,13 +58,13 @@ public class UITweenerQueue  {
 			return;
 		}
 		
+		currentTween = null;
+		lastTimeByTween = 0f;
+		
 		if (AllFinish != null)
 		{
 			AllFinish();
 		}
-		
-		currentTween = null;
-		lastTimeByTween = 0f;
 	}
 	
 	/// <summary>
@@ -74,7 +74,7 @@ public class UITweenerQueue  {
 	{
 		if (currentTween == null) return;
 		
-		if (Time.time - lastTimeByTween < 1.2f) return;
+		if (Time.time - lastTimeByTween < currentTween.delay + currentTween.duration + 1.2f) return;
 		
 		OnFinishedByTween();
 		
