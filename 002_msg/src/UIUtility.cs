@@ -580,6 +580,10 @@ public class UIUtility : MonoBehaviour {
     public static void ShowHUDRoot(bool bShow)
     {
         HudPanelRoot hudroot = GetHUDRoot();
+        if (hudroot == null)
+        {
+            return;
+        }
         hudroot.gameObject.SetActive(bShow);
     }
     public static HudPanelRoot GetHUDRoot()
