@@ -178,6 +178,8 @@ public class VoiceRecorder : MonoBehaviour
         clip = Microphone.Start(deviceName, true, 60, 44100);
         isRecording = true;
         recordingTime = 0;
+        maxVolume = 0;
+        minVolume = 0;
 
         sampleIndex = 0;
         maxEncodedBlock = 0;
@@ -280,7 +282,7 @@ public class VoiceRecorder : MonoBehaviour
             dst[i] = src[(int)factor2] * vol;
             if (Mathf.Abs(dst[i]) > maxVolume)
             {
-                maxVolume = dst[i];
+                maxVolume = Mathf.Abs(dst[i]);
             }
 
             if (Mathf.Abs(dst[i]) < minVolume)
