@@ -20,7 +20,7 @@ public class VoiceoverLablePanel : PanelLogic
     {
         VoiceoverLablePanel.text = text;
         VoiceoverLablePanel.duration = duration;
-        VoiceoverLablePanel.onFinish = onFinish;
+        VoiceoverLablePanel.onFinish += onFinish;
 
         var go = UIUtility.GetPanelGameObject("VoiceoverLablePanel");
         if (go == null)
@@ -55,11 +55,12 @@ public class VoiceoverLablePanel : PanelLogic
 
     protected override void OnClose()
     {
-        if (onFinish != null)
-            onFinish();
+        var callback = onFinish;
         onFinish = null;
         text = string.Empty;
         duration = 0f;
+        if (callback != null)
+            callback();
     }
 
     void Reset()
