@@ -375,7 +375,7 @@ public class WarriorBasicSpellRule : SpellCastRuleBase
         }
 
         bool normalCoolTime = caster.tNormalColdTime.IsActive() && !caster.tNormalColdTime.IsTimeOut();
-        if (availableSpell.Count == 0 && spells != null)
+        if (spells != null)
         {
             if (normalCoolTime) return -1;
 
