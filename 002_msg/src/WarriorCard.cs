@@ -417,7 +417,7 @@ public class WarriorCard {
 			}
 			Transform mountMiddlePoint = mountObject.transform.FindRecursively("pc00");
 			Transform avatarMiddlePoint = avatar.transform.FindRecursively("Bip01 Pelvis");
-			var offset = avatarMiddlePoint != null ? avatarMiddlePoint.position - mountMiddlePoint.position : Vector3.zero;
+			var offset = avatarMiddlePoint != null ? avatar.transform.position - avatarMiddlePoint.position : Vector3.zero;
 			avatar.transform.position = mountMiddlePoint.position + offset;
 		
 			if (callback != null) {
