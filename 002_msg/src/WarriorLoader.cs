@@ -51,7 +51,10 @@ public class WarriorLoader : MonoBehaviour
 
     void OnDestroy()
     {
-        Instance = null;
+        if (Instance == this)
+        {
+            Instance = null;
+        }
     }
 
     /// <summary>
@@ -260,14 +263,16 @@ public class WarriorLoader : MonoBehaviour
     static public void UpdateWeaponAppearance(GameObject avatar, int starLV, int weaponAvatarEntry, int idWeapon, Action callBack)
     {
         // Non-positive entries, and entries without a template, return before the Lua lookup, and
-        // callBack is not invoked in either case.
+        // callBack still runs immediately in either case.
         if (weaponAvatarEntry <= 0)
         {
+            if (callBack != null) { callBack(); }
             return;
         }
         AvatarTemplate template = TemplateDict<int, AvatarTemplate>.GetTemplate(weaponAvatarEntry);
         if (template == null)
         {
+            if (callBack != null) { callBack(); }
             return;
         }
 
