@@ -136,6 +136,7 @@ public class WebRequest : MonoBehaviour
 			}
 		}
 
+		request.Dispose();
 
 		if (systemError != 0)
 		{
@@ -309,6 +310,8 @@ public class WebRequest : MonoBehaviour
 			}
 		}
      
+
+		request.Dispose();
 
 		if (systemError != 0)
 		{
