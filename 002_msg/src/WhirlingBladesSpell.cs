@@ -234,7 +234,7 @@ public class WhirlingBladesSpell : NormalSpellBase
 	protected override void HitTargetInServer (short hitMode = 0, int param1 = 0, int param2 = 0, int param3 = 0, int param4 = 0)
     {
 
-        GameUnit[] units = caster.FindEnemiesInSector(attackRange, 90f);
+        GameUnit[] units = caster.FindEnemiesInSector(attackRange, 360f);
         if (units.Length <= 0)
             return;
 
