@@ -34,6 +34,7 @@ public class WingCard {
 				return;
 			}
 			_level = value;
+			OnChangeLevel();
 		}
 	}
 
@@ -44,6 +45,7 @@ public class WingCard {
 				return;
 			}
 			_rank = value;	
+			OnChangeRank();
 		}
 	}
 

@@ -45,6 +45,8 @@ public class DataTableTests
         var consume = new[] { new KeyValuePair<int, int>(1001, 5) };
         Assert.Equal(consume, TemplateDict<int, WingCardLevelTemplate>.GetTemplate(1).upgradeConsumeList);
         Assert.Empty(TemplateDict<int, WingCardLevelTemplate>.GetTemplate(2).upgradeConsumeList);
+        // a wing given a level takes that level's row
+        Assert.Equal(consume, new WingCard { level = 1 }.upgradeConsumeList);
         Assert.Equal(consume, TemplateDict<int, MountCardTrainTemplate>.GetTemplate(1).trainConsumeList);
         Assert.Empty(TemplateDict<int, MountCardTrainTemplate>.GetTemplate(2).trainConsumeList);
     }
