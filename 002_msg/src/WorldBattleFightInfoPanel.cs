@@ -331,6 +331,7 @@ public class WorldBattleFightInfoPanel : PanelLogic
                 else
                 {
                    
+                    occupyList[i].gameObject.SetActive(true);
                     occupyList[i].MainTexture = new TextureEx((this.lastDatas[i] == 1 ? this.camp1IconPath : this.camp2IconPath), null);
                 }
             }
