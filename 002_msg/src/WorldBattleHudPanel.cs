@@ -17,6 +17,7 @@ public class WorldBattleHudPanel : HudPanelLogic
 	private float hideHpTimer = 2.5f;
 	private const float hideTime = 1.0f;
 	
+	private WorldBattleCard subscribedCard;
 	private Warrior _curWarrior;
 	private Warrior curWarrior 
 	{
@@ -39,6 +40,15 @@ public class WorldBattleHudPanel : HudPanelLogic
 		hpPercSlider.alpha = 1.0f;
     }
 
+	void OnDestroy()
+	{
+		if(subscribedCard != null)
+		{
+			subscribedCard.onCryStalChange -= OnCrystalChange;
+			subscribedCard = null;
+		}
+	}
+
 	private void InitShow ()
 	{
 		if(ControllerPKBattle.Instance == null)
@@ -60,6 +70,7 @@ public class WorldBattleHudPanel : HudPanelLogic
 	
 		WorldBattleCard wbCard = player.worldBattleCard;
 		wbCard.onCryStalChange += OnCrystalChange;
+		subscribedCard = wbCard;
 		
 		if(playerNameLabel != null)
 		{
