@@ -98,6 +98,8 @@ public class WorldBossFightPanel : PanelLogic
         }
         else
         {
+            if (FightMgr.Instance.activeWarrior == null)
+                return;
             int i = FightMgr.Instance.listSelfTeamEx.IndexOf(FightMgr.Instance.activeWarrior.warriorCard);
             if (i < 0)
                 return;
