@@ -254,6 +254,7 @@ namespace msg
                 {
                     if (ControllerPKBattle.Instance.maxSelfPlayerNum > 1 && ControllerPKBattle.Instance.curSelfPlayerNum >= ControllerPKBattle.Instance.maxSelfPlayerNum)
                     {
+                        FightMgr.Instance.RemoveLoadingPid(pid);
                         return;
                     }
                 }
@@ -261,6 +262,7 @@ namespace msg
                 {
                     if (ControllerPKBattle.Instance.maxEnemyPlayerNum > 1 && ControllerPKBattle.Instance.curEnemyPlayerNum >= ControllerPKBattle.Instance.maxEnemyPlayerNum)
                     {
+                        FightMgr.Instance.RemoveLoadingPid(pid);
                         return;
                     }
                 }   
@@ -315,7 +317,7 @@ namespace msg
                    return;
                 }
                 
-                if (Scene.IsInCity())
+                if (Scene.IsInCity() || ControllerPKBattle.Instance == null)
                 {
                     if (warrior.pet != null)
                     {
