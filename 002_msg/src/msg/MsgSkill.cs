@@ -60,7 +60,7 @@ namespace msg
         //------------------------------
         public bool AppendSkillDamage(long idBeattack, long creatureID, int hp, int damage, Int16 hitresult)
         {
-            if ((listSkillDamage.nNum + 1) >= 20)
+            if (listSkillDamage.nNum >= 20)
             {
                 return false;
             }
@@ -229,7 +229,7 @@ namespace msg
             req.creatureID = creatureID;
             req.skillID = skillID;
 
-            if (ConvertStruct(req))
+            if (!ConvertStruct(req))
             {
                 return false;
             }
@@ -247,7 +247,7 @@ namespace msg
             req.CD = CD;
             req.remain = remain;
 
-            if (ConvertStruct(req))
+            if (!ConvertStruct(req))
             {
                 return false;
             }
@@ -414,7 +414,7 @@ namespace msg
                 if (unitCaster.cmdMgr != null)
                 {
                     SkillCastCmds cmd = new SkillCastCmds();
-                    cmd.targetRotation = Quaternion.Euler(vRot);
+                    cmd.targetRotation = Quaternion.LookRotation(vRot);
                     cmd.vTargetPos = vPos;
                     cmd.idSkill = idSkill;
                     cmd.pidTarget = pidTarget;
