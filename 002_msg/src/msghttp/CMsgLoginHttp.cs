@@ -62,10 +62,18 @@ namespace msghttp
 
                             LuaSystem.Instance().CacheCall("OnLoginEnd");
                         }
+                        else if (onResponsed != null)
+                        {
+                            onResponsed(null);
+                        }
                     }
                     else
                     {
                         UnityEngine.Debug.Log("process player error.");
+                        if (onResponsed != null)
+                        {
+                            onResponsed(null);
+                        }
                     }
                 }
             );
