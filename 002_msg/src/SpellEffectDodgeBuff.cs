@@ -31,7 +31,7 @@ public class SpellEffectDodgeBuff : SpellEffectBase
         {
             return;
         }
-        string text = effectSource.name + "SpellEffectStunBuff" + this.id;
+        string text = effectSource.name + "SpellEffectDodgeBuff" + this.id;
         if (effectTarget.IsBuffExsit(text))
         {
             return;
