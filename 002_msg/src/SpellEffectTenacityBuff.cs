@@ -32,12 +32,12 @@ public class SpellEffectTenacityBuff : SpellEffectBase {
         string strID = string.Empty;
         if (isIndependent) {
             if (sourceSpell != null) {
-                strID = sourceSpell.skillentry + "_" + effectSource.name + "SpellEffectGetExtraDamageBuff" + id;
+                strID = sourceSpell.skillentry + "_" + effectSource.name + "SpellEffectTenacityBuff" + id;
                 if (id != -1 && effectTarget.IsBuffExsit(strID))
                     return;
             }
         } else {
-            strID = effectSource.name + "SpellEffectGetExtraDamageBuff" + id;
+            strID = effectSource.name + "SpellEffectTenacityBuff" + id;
             if (id != -1 && effectTarget.IsBuffExsit(strID))
                 return;
         }
