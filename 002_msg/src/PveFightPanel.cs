@@ -536,6 +536,10 @@ public class PveFightPanel : PanelLogic
 
         if (!FightMgr.Instance.canSwitchNow || controller == null || ((ControllerPvE.Instance != null && !GameMode.IsPveCanSwitchHero) || FightMgr.pause || controllerGvE != null || LevelGuardScript.IsInTDStage() || warriorCard == null || LevelLoader.Instance.CurLevel.GetWarriorCombatData(warriorCard, 1f).hp <= 0 || !FightMgr.Instance.SwitchWarrior(warriorCard, false, false)))
         {
+            if (FightMgr.Instance.activeWarrior == null)
+            {
+                return;
+            }
             int i = FightMgr.Instance.listSelfTeamEx.IndexOf(FightMgr.Instance.activeWarrior.warriorCard);
             if (i < 0)
             {
