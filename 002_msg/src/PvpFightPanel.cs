@@ -40,6 +40,10 @@ public class PvpFightPanel : PanelLogic
         }
         else
         {
+            if (FightMgr.Instance.activeWarrior == null)
+            {
+                return;
+            }
             int selectIndex = FightMgr.Instance.listSelfTeamEx.IndexOf(FightMgr.Instance.activeWarrior.warriorCard);
             if (selectIndex < 0)
             {
