@@ -150,11 +150,13 @@ public class LevelPvEMOBAScript : LevelScript {
         yield return new WaitForSeconds(0.2f);
         if (ControllerPvE.Instance != null) {
             ControllerPvE.Instance.cameraController.IsBreakLimit = true;
-            ControllerPvE.Instance.cameraController.UpdateTargetPosImmediate(FightMgr.Instance.activeWarrior.transform.position);
+            if (FightMgr.Instance.activeWarrior != null)
+                ControllerPvE.Instance.cameraController.UpdateTargetPosImmediate(FightMgr.Instance.activeWarrior.transform.position);
         }
         else if (ControllerGvE.Instance != null) {
             ControllerGvE.Instance.cameraController.IsBreakLimit = true;
-            ControllerGvE.Instance.cameraController.UpdateTargetPosImmediate(FightMgr.Instance.activeWarrior.transform.position);
+            if (FightMgr.Instance.activeWarrior != null)
+                ControllerGvE.Instance.cameraController.UpdateTargetPosImmediate(FightMgr.Instance.activeWarrior.transform.position);
         }
         PveFightBottomPanel.instance.OnKO();
         if (LevelScript.Instance != null) {
