@@ -583,7 +583,8 @@ public class ControllerGvE : MonoBehaviour
         FightMgr.StopAllUnits();
         yield return new WaitForSeconds(0.2f);
         cameraController.IsBreakLimit = true;
-        cameraController.UpdateTargetPosImmediate(FightMgr.Instance.activeWarrior.transform.position);
+        if (FightMgr.Instance.activeWarrior != null)
+            cameraController.UpdateTargetPosImmediate(FightMgr.Instance.activeWarrior.transform.position);
 
         PveFightBottomPanel.instance.OnKO();
         if (LevelScript.Instance != null)
