@@ -234,6 +234,15 @@ public class INetClient : MonoBehaviour
     /// </summary>
     private void connectCallback(IAsyncResult asyncConnect)
     {
+        try
+        {
+            ((Socket)asyncConnect.AsyncState).EndConnect(asyncConnect);
+        }
+        catch (Exception e)
+        {
+            Debug.Log("[time=" + System.DateTime.Now + "]connect[" + m_srv_ip + ":" + m_srv_port + "] " + e.Message);
+        }
+
         if (m_sock == null)
         {
             return;
