@@ -32,9 +32,9 @@ public class OnlineBattleTests
             if (!hero.isSpellProcessing)
                 hero.GetWarriorController().NormalSpell(null);
             return result["tournamentWin"] != null;
-            }, 3000));
-            Assert.Equal(true, result["tournamentWin"]);
-            Assert.False(hero.isDead);
+        }, 3000));
+        Assert.Equal(true, result["tournamentWin"]);
+        Assert.False(hero.isDead);
     }
 
     // the server stand-in on free ports, the player logged in to it over TCP and in the city as the login leaves it,
