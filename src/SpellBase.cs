@@ -93,64 +93,64 @@ public abstract class SpellBase : MonoBehaviour
 
     protected string GetDescriptionInternal(string descriptionText)
     {
-        List<string> list = new List<string>();
+        List<string> parts = new List<string>();
         string text = string.Empty;
-        char c = ' ';
-        bool flag = false;
+        char prevChar = ' ';
+        bool inBraces = false;
         for (int i = 0; i < descriptionText.Length; i++)
         {
-            char c2 = descriptionText[i];
-            if (c2 == '{' && !flag)
+            char ch = descriptionText[i];
+            if (ch == '{' && !inBraces)
             {
-                if (c == '\\')
+                if (prevChar == '\\')
                 {
                     text = text.Remove(text.Length - 1);
                     text += '{';
-                    c = '{';
+                    prevChar = '{';
                 }
                 else
                 {
-                    list.Add(text);
+                    parts.Add(text);
                     text = string.Empty;
-                    c = ' ';
-                    flag = true;
+                    prevChar = ' ';
+                    inBraces = true;
                 }
             }
-            else if (c2 == '}' && flag)
+            else if (ch == '}' && inBraces)
             {
-                if (c == '\\')
+                if (prevChar == '\\')
                 {
                     text = text.Remove(text.Length - 1);
                     text += '}';
-                    c = '}';
+                    prevChar = '}';
                 }
                 else
                 {
-                    list.Add(EvalExpr(text));
+                    parts.Add(EvalExpr(text));
                     text = string.Empty;
-                    c = ' ';
-                    flag = false;
+                    prevChar = ' ';
+                    inBraces = false;
                 }
             }
-            else if (c2 == '\\' && c == '\\')
+            else if (ch == '\\' && prevChar == '\\')
             {
                 text = text.Remove(text.Length - 1);
                 text += '\\';
-                c = ' ';
+                prevChar = ' ';
             }
             else
             {
-                text += c2;
-                c = c2;
+                text += ch;
+                prevChar = ch;
             }
         }
 
         if (!string.IsNullOrEmpty(text))
         {
-            list.Add(text);
+            parts.Add(text);
         }
 
-        return string.Join(string.Empty, list.ToArray());
+        return string.Join(string.Empty, parts.ToArray());
     }
 
     public string GetDescription()
@@ -160,8 +160,8 @@ public abstract class SpellBase : MonoBehaviour
 
     public string GetNextDescription()
     {
-        decimal @decimal = formulaContext.LocalVariables["lv"];
-        formulaContext.LocalVariables["lv"] = @decimal + 1;
+        decimal level = formulaContext.LocalVariables["lv"];
+        formulaContext.LocalVariables["lv"] = level + 1;
         string description;
         try
         {
@@ -169,7 +169,7 @@ public abstract class SpellBase : MonoBehaviour
         }
         finally
         {
-            formulaContext.LocalVariables["lv"] = @decimal;
+            formulaContext.LocalVariables["lv"] = level;
         }
 
         return description;
@@ -181,8 +181,8 @@ public abstract class SpellBase : MonoBehaviour
         try
         {
             string text = string.Empty;
-            int num = 0;
-            EvalNext(expr, out text, out num);
+            int skipLen = 0;
+            EvalNext(expr, out text, out skipLen);
             result = text;
         }
         catch (Exception ex)
@@ -197,64 +197,64 @@ public abstract class SpellBase : MonoBehaviour
     private void EvalNext(string expr, out string result, out int skipLen)
     {
         string text = string.Empty;
-        List<string> list = new List<string>();
-        bool flag = false;
-        bool flag2 = false;
+        List<string> args = new List<string>();
+        bool inParens = false;
+        bool hadParens = false;
         int i = 0;
         for (; i < expr.Length; i++)
         {
             char c = expr[i];
             if (c == '(')
             {
-                flag = true;
-                flag2 = true;
-                string text2 = string.Empty;
-                int num = 0;
-                EvalNext(expr.Substring(i + 1), out text2, out num);
-                list.Add(text2);
-                i += num;
+                inParens = true;
+                hadParens = true;
+                string argument = string.Empty;
+                int argLen = 0;
+                EvalNext(expr.Substring(i + 1), out argument, out argLen);
+                args.Add(argument);
+                i += argLen;
             }
             else if (c == ')')
             {
-                flag = false;
-                if (flag2)
+                inParens = false;
+                if (hadParens)
                 {
                     i++;
                 }
 
                 break;
             }
-            else if (c == ',' && flag != false)
+            else if (c == ',' && inParens != false)
             {
-                string text3 = string.Empty;
-                int num2 = 0;
-                EvalNext(expr.Substring(i + 1), out text3, out num2);
-                list.Add(text3);
-                i += num2;
+                string argument = string.Empty;
+                int argLen = 0;
+                EvalNext(expr.Substring(i + 1), out argument, out argLen);
+                args.Add(argument);
+                i += argLen;
             }
-            else if (c == ',' && !flag)
+            else if (c == ',' && !inParens)
             {
                 break;
             }
-            else if (!flag)
+            else if (!inParens)
             {
                 text += c;
             }
         }
 
-        if (flag)
+        if (inParens)
         {
             throw new Exception("Failed to parse expression " + expr);
         }
 
         skipLen = i;
-        if (list.Count == 0)
+        if (args.Count == 0)
         {
             result = text;
         }
         else
         {
-            result = CallBuiltInFunc(text, list.ToArray());
+            result = CallBuiltInFunc(text, args.ToArray());
         }
     }
 
@@ -290,44 +290,44 @@ public abstract class SpellBase : MonoBehaviour
 
     private string DescFunc_Sum(string[] args)
     {
-        float num = 0f;
+        float sum = 0f;
         foreach (string text in args)
         {
-            float num2;
-            if (!float.TryParse(text.Trim(), out num2))
+            float value;
+            if (!float.TryParse(text.Trim(), out value))
             {
                 throw new Exception("Invalid parameter of Sum(). " + text);
             }
-            num += num2;
+            sum += value;
         }
 
-        if (Mathf.Approximately(num, Mathf.Round(num)))
+        if (Mathf.Approximately(sum, Mathf.Round(sum)))
         {
-            return Mathf.RoundToInt(num).ToString();
+            return Mathf.RoundToInt(sum).ToString();
         }
 
-        return num.ToString();
+        return sum.ToString();
     }
 
     private string DescFunc_Mul(string[] args)
     {
-        float num = 1f;
+        float product = 1f;
         foreach (string text in args)
         {
-            float num2;
-            if (!float.TryParse(text.Trim(), out num2))
+            float value;
+            if (!float.TryParse(text.Trim(), out value))
             {
                 throw new Exception("Invalid parameter of Mul(). " + text);
             }
-            num *= num2;
+            product *= value;
         }
 
-        if (Mathf.Approximately(num, Mathf.Round(num)))
+        if (Mathf.Approximately(product, Mathf.Round(product)))
         {
-            return Mathf.RoundToInt(num).ToString();
+            return Mathf.RoundToInt(product).ToString();
         }
 
-        return num.ToString();
+        return product.ToString();
     }
 
     private string DescFunc_Int(string[] args)
@@ -343,10 +343,10 @@ public abstract class SpellBase : MonoBehaviour
             return result.ToString();
         }
 
-        float num;
-        if (float.TryParse(args[0], out num))
+        float value;
+        if (float.TryParse(args[0], out value))
         {
-            return Mathf.RoundToInt(num).ToString();
+            return Mathf.RoundToInt(value).ToString();
         }
 
         throw new Exception("Invalid parameter. DescFunc_Int().");
@@ -365,10 +365,10 @@ public abstract class SpellBase : MonoBehaviour
             return Mathf.Abs(result).ToString();
         }
 
-        float num;
-        if (float.TryParse(args[0], out num))
+        float value;
+        if (float.TryParse(args[0], out value))
         {
-            return Mathf.Abs(num).ToString();
+            return Mathf.Abs(value).ToString();
         }
 
         throw new Exception("Invalid parameter. DescFunc_Abs().");
@@ -384,13 +384,13 @@ public abstract class SpellBase : MonoBehaviour
         int result;
         if (int.TryParse(args[0], out result))
         {
-            return ((int)(-result)).ToString();
+            return (-result).ToString();
         }
 
-        float num;
-        if (float.TryParse(args[0], out num))
+        float value;
+        if (float.TryParse(args[0], out value))
         {
-            return (-num).ToString();
+            return (-value).ToString();
         }
 
         throw new Exception("Invalid parameter. DescFunc_Inv().");
@@ -433,13 +433,13 @@ public abstract class SpellBase : MonoBehaviour
             throw new Exception("Invalid parameter count of GetCasterField().");
         }
 
-        PropertyInfo property = ((object)caster).GetType().GetProperty(args[0]);
+        PropertyInfo property = caster.GetType().GetProperty(args[0]);
         if (property != null)
         {
             return property.GetValue(caster, null).ToString();
         }
 
-        FieldInfo field = ((object)caster).GetType().GetField(args[0]);
+        FieldInfo field = caster.GetType().GetField(args[0]);
         if (field != null)
         {
             return field.GetValue(caster).ToString();
@@ -470,18 +470,18 @@ public abstract class SpellBase : MonoBehaviour
         {
             if (property.PropertyType.IsArray)
             {
-                var array = property.GetValue(this, null) as SpellEffectBase[];
-                if (array != null)
+                var effects = property.GetValue(this, null) as SpellEffectBase[];
+                if (effects != null)
                 {
-                    var spellEffect = array[int.Parse(args[1])];
-                    return DescFunc_GetSpellEffectField_GetSpellEffectFieldOfField(spellEffect, args[2]);
+                    var indexedEffect = effects[int.Parse(args[1])];
+                    return DescFunc_GetSpellEffectField_GetSpellEffectFieldOfField(indexedEffect, args[2]);
                 }
                 throw new Exception("Invalid parameter of GetSpellEffectField(). Field " + args[0] + " type wrong.");
             }
-            var spellEffect2 = property.GetValue(this, null) as SpellEffectBase;
-            if (spellEffect2 != null)
+            var effect = property.GetValue(this, null) as SpellEffectBase;
+            if (effect != null)
             {
-                return DescFunc_GetSpellEffectField_GetSpellEffectFieldOfField(spellEffect2, args[2]);
+                return DescFunc_GetSpellEffectField_GetSpellEffectFieldOfField(effect, args[2]);
             }
             throw new Exception("Invalid parameter of GetSpellEffectField(). Field " + args[0] + " type wrong.");
         }
@@ -491,19 +491,19 @@ public abstract class SpellBase : MonoBehaviour
         {
             if (field.FieldType.IsArray)
             {
-                var array2 = field.GetValue(this) as SpellEffectBase[];
-                if (array2 != null)
+                var effects = field.GetValue(this) as SpellEffectBase[];
+                if (effects != null)
                 {
-                    var spellEffect3 = array2[int.Parse(args[1])];
-                    return DescFunc_GetSpellEffectField_GetSpellEffectFieldOfField(spellEffect3, args[2]);
+                    var indexedEffect = effects[int.Parse(args[1])];
+                    return DescFunc_GetSpellEffectField_GetSpellEffectFieldOfField(indexedEffect, args[2]);
                 }
                 throw new Exception("Invalid parameter of GetSpellEffectField(). Field " + args[0] + " type wrong.");
             }
 
-            var spellEffect4 = field.GetValue(this) as SpellEffectBase;
-            if (spellEffect4 != null)
+            var effect = field.GetValue(this) as SpellEffectBase;
+            if (effect != null)
             {
-                return DescFunc_GetSpellEffectField_GetSpellEffectFieldOfField(spellEffect4, args[2]);
+                return DescFunc_GetSpellEffectField_GetSpellEffectFieldOfField(effect, args[2]);
             }
             throw new Exception("Invalid parameter of GetSpellEffectField(). Field " + args[0] + " type wrong.");
         }
@@ -519,13 +519,13 @@ public abstract class SpellBase : MonoBehaviour
         }
 
         fieldName = fieldName.Trim();
-        FieldInfo field = ((object)effect).GetType().GetField(fieldName);
+        FieldInfo field = effect.GetType().GetField(fieldName);
         if (field != null)
         {
             return field.GetValue(effect).ToString();
         }
 
-        PropertyInfo property = ((object)effect).GetType().GetProperty(fieldName);
+        PropertyInfo property = effect.GetType().GetProperty(fieldName);
         if (property != null)
         {
             return property.GetValue(effect, null).ToString();
