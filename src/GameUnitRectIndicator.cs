@@ -14,17 +14,17 @@ public class GameUnitRectIndicator : GameUnitWarningIndicatorBase {
 
     public override void Redraw() {
         UpdateMat();
-        List<Vector3> list = new List<Vector3>();
-        Vector3[] array = new Vector3[4];
+        List<Vector3> vertices = new List<Vector3>();
+        Vector3[] corners = new Vector3[4];
         // The corners go round as back-left, back-right, front-right, front-left. With width 2,
         // length 5 and no offset, they sit at x = ±1 and z = ±2.5.
-        array[0] = new Vector3(0f - this.width / 2f + this.centerOffset.x, 0f, 0f - this.length / 2f + this.centerOffset.y);
-        array[1] = new Vector3(this.width / 2f + this.centerOffset.x, 0f, 0f - this.length / 2f + this.centerOffset.y);
-        array[2] = new Vector3(this.width / 2f + this.centerOffset.x, 0f, this.length / 2f + this.centerOffset.y);
-        array[3] = new Vector3(0f - this.width / 2f + this.centerOffset.x, 0f, this.length / 2f + this.centerOffset.y);
+        corners[0] = new Vector3(0f - this.width / 2f + this.centerOffset.x, 0f, 0f - this.length / 2f + this.centerOffset.y);
+        corners[1] = new Vector3(this.width / 2f + this.centerOffset.x, 0f, 0f - this.length / 2f + this.centerOffset.y);
+        corners[2] = new Vector3(this.width / 2f + this.centerOffset.x, 0f, this.length / 2f + this.centerOffset.y);
+        corners[3] = new Vector3(0f - this.width / 2f + this.centerOffset.x, 0f, this.length / 2f + this.centerOffset.y);
         // The two triangles, 0-3-1 and 1-3-2, split the rectangle along the diagonal from corner 1
         // to corner 3.
-        int[] array2 = new int[6]
+        int[] fillTriangles = new int[6]
         {
             0,
             3,
@@ -33,37 +33,37 @@ public class GameUnitRectIndicator : GameUnitWarningIndicatorBase {
             3,
             2
         };
-        list.AddRange(array);
+        vertices.AddRange(corners);
         // Four edges with four corners each give 16 outline vertices and 24 indices, all placed
         // after the 4 fill corners.
-        Vector3[] array3 = new Vector3[16];
-        for (int i = 0; i < array.Length; i++) {
-            Vector3 vector = array[i];
-            Vector3 vector2 = array[(i != array.Length - 1) ? (i + 1) : 0];
-            Vector3 vector3 = vector2 - vector;
-            vector3.Normalize();
-            Vector3 vector4 = Vector3.Cross(Vector3.up, vector3);
-            vector4.Normalize();
-            vector4 *= this.outlineWidth / 2f;
+        Vector3[] outlineVertices = new Vector3[16];
+        for (int i = 0; i < corners.Length; i++) {
+            Vector3 edgeStart = corners[i];
+            Vector3 edgeEnd = corners[(i != corners.Length - 1) ? (i + 1) : 0];
+            Vector3 edgeDir = edgeEnd - edgeStart;
+            edgeDir.Normalize();
+            Vector3 sideOffset = Vector3.Cross(Vector3.up, edgeDir);
+            sideOffset.Normalize();
+            sideOffset *= this.outlineWidth / 2f;
             // After scaling, y is forced to 0.001, so the corners on one side of each edge sit
             // slightly below the plane and those on the other side slightly above.
-            vector4.y = 0.001f;
-            array3[i * 4] = vector - vector4;
-            array3[i * 4 + 1] = vector + vector4;
-            array3[i * 4 + 2] = vector2 - vector4;
-            array3[i * 4 + 3] = vector2 + vector4;
+            sideOffset.y = 0.001f;
+            outlineVertices[i * 4] = edgeStart - sideOffset;
+            outlineVertices[i * 4 + 1] = edgeStart + sideOffset;
+            outlineVertices[i * 4 + 2] = edgeEnd - sideOffset;
+            outlineVertices[i * 4 + 3] = edgeEnd + sideOffset;
         }
-        int[] array4 = new int[24];
-        int num = array.Length;
+        int[] outlineTriangles = new int[24];
+        int outlineStart = corners.Length;
         for (int j = 0; j < 4; j++) {
-            array4[j * 6] = num + j * 4;
-            array4[j * 6 + 1] = num + j * 4 + 2;
-            array4[j * 6 + 2] = num + j * 4 + 1;
-            array4[j * 6 + 3] = num + j * 4 + 1;
-            array4[j * 6 + 4] = num + j * 4 + 2;
-            array4[j * 6 + 5] = num + j * 4 + 3;
+            outlineTriangles[j * 6] = outlineStart + j * 4;
+            outlineTriangles[j * 6 + 1] = outlineStart + j * 4 + 2;
+            outlineTriangles[j * 6 + 2] = outlineStart + j * 4 + 1;
+            outlineTriangles[j * 6 + 3] = outlineStart + j * 4 + 1;
+            outlineTriangles[j * 6 + 4] = outlineStart + j * 4 + 2;
+            outlineTriangles[j * 6 + 5] = outlineStart + j * 4 + 3;
         }
-        list.AddRange(array3);
-        UpdateMesh(list.ToArray(), array2, array4);
+        vertices.AddRange(outlineVertices);
+        UpdateMesh(vertices.ToArray(), fillTriangles, outlineTriangles);
     }
 }
