@@ -269,16 +269,16 @@ public class PveFightPanelBossInfo : MonoBehaviour
 		{
 			this.nBossHPNum = 1;
 		}
-		int num = 0;
+		int lostBarCount = 0;
 		if (!this.initialized)
 		{
-			this.bosshpleftnum.text = "X" + (this.nBossHPNum - num);
+			this.bosshpleftnum.text = "X" + (this.nBossHPNum - lostBarCount);
 			this.bossHpBar2.value = 1f;
 			this.bossHpBar.value = 1f;
 			this.bossHpCache2[this.boss.creatureEntry] = ((!this.bossHpCache2.ContainsKey(this.boss.creatureEntry)) ? 1f : this.bossHpCache2[this.boss.creatureEntry]);
 			this.initialized = true;
 		}
-		if (Mathf.Abs(this.lastHp[this.boss.creatureEntry] - this.boss.hp) > 1.401298E-45f || this.bSpider[this.boss.creatureEntry])
+		if (Mathf.Abs(this.lastHp[this.boss.creatureEntry] - this.boss.hp) > float.Epsilon || this.bSpider[this.boss.creatureEntry])
 		{
 			if (this.boss.isWeak)
 			{
@@ -286,15 +286,15 @@ public class PveFightPanelBossInfo : MonoBehaviour
 			}
 			float prevHp = this.lastHp[this.boss.creatureEntry];
 			this.lastHp[this.boss.creatureEntry] = this.boss.hp;
-			int num2 = (int)this.boss.maxHp / this.nBossHPNum;
-			float num3 = this.boss.maxHp - this.boss.hp;
-			if (num2 == 0)
+			int hpPerBar = (int)this.boss.maxHp / this.nBossHPNum;
+			float lostHp = this.boss.maxHp - this.boss.hp;
+			if (hpPerBar == 0)
 			{
 				return;
 			}
-			num = (int)num3 / num2;
-			float num4 = num3 - (float)(num * num2);
-			if (num >= this.nBossHPNum)
+			lostBarCount = (int)lostHp / hpPerBar;
+			float lostHpInBar = lostHp - (float)(lostBarCount * hpPerBar);
+			if (lostBarCount >= this.nBossHPNum)
 			{
 				this.bosshpbg3.color = ColorConstantTemplateData.GetValue("BOSSHP_FG_0");
 				if (this.bossHp != null)
@@ -303,12 +303,12 @@ public class PveFightPanelBossInfo : MonoBehaviour
 				}
 				this.bossHpBar.value = 0f;
 				base.StartCoroutine(this.PlayAni(0f));
-				this.bosshpleftnum.text = "X" + (this.nBossHPNum - num);
+				this.bosshpleftnum.text = "X" + (this.nBossHPNum - lostBarCount);
 				return;
 			}
-			if (num != this.lastHPIdx[this.boss.creatureEntry])
+			if (lostBarCount != this.lastHPIdx[this.boss.creatureEntry])
 			{
-				this.lastHPIdx[this.boss.creatureEntry] = num;
+				this.lastHPIdx[this.boss.creatureEntry] = lostBarCount;
 				this.ToZero();
 				return;
 			}
@@ -317,33 +317,33 @@ public class PveFightPanelBossInfo : MonoBehaviour
 				this.lastHp[this.boss.creatureEntry] = prevHp;
 				return;
 			}
-			this.bosshpbg.color = ColorConstantTemplateData.GetValue("BOSSHP_BG_" + (this.nBossHPNum - num));
-			this.bosshpfg.color = ColorConstantTemplateData.GetValue("BOSSHP_FG_" + (this.nBossHPNum - num));
-			if (num < this.nBossHPNum - 1)
+			this.bosshpbg.color = ColorConstantTemplateData.GetValue("BOSSHP_BG_" + (this.nBossHPNum - lostBarCount));
+			this.bosshpfg.color = ColorConstantTemplateData.GetValue("BOSSHP_FG_" + (this.nBossHPNum - lostBarCount));
+			if (lostBarCount < this.nBossHPNum - 1)
 			{
-				this.bosshpbg3.color = ColorConstantTemplateData.GetValue("BOSSHP_FG_" + (this.nBossHPNum - num - 1));
+				this.bosshpbg3.color = ColorConstantTemplateData.GetValue("BOSSHP_FG_" + (this.nBossHPNum - lostBarCount - 1));
 			}
 			else
 			{
 				this.bosshpbg3.color = ColorConstantTemplateData.GetValue("BOSSHP_FG_0");
 			}
-			float num5 = ((float)num2 - num4) / (float)num2;
-			if (num != this.lastHPIdx[this.boss.creatureEntry] || this.bSpider[this.boss.creatureEntry])
+			float barFill = ((float)hpPerBar - lostHpInBar) / (float)hpPerBar;
+			if (lostBarCount != this.lastHPIdx[this.boss.creatureEntry] || this.bSpider[this.boss.creatureEntry])
 			{
 				this.bSpider[this.boss.creatureEntry] = false;
 				this.bossHpBar2.value = 1f;
 				this.bossHpCache2[this.boss.creatureEntry] = 1f;
-				this.lastHPIdx[this.boss.creatureEntry] = num;
+				this.lastHPIdx[this.boss.creatureEntry] = lostBarCount;
 			}
-			this.bossHpBar.value = num5;
+			this.bossHpBar.value = barFill;
 			if (!this.bossHpCache2.ContainsKey(this.boss.creatureEntry))
 			{
-				this.bossHpCache2.Add(this.boss.creatureEntry, num5);
+				this.bossHpCache2.Add(this.boss.creatureEntry, barFill);
 			}
 			this.bossHpBar2.value = this.bossHpCache2[this.boss.creatureEntry];
-			this.bossHpCache2[this.boss.creatureEntry] = num5;
-			base.StartCoroutine(this.PlayAni(num5));
-			this.bosshpleftnum.text = "X" + (this.nBossHPNum - num);
+			this.bossHpCache2[this.boss.creatureEntry] = barFill;
+			base.StartCoroutine(this.PlayAni(barFill));
+			this.bosshpleftnum.text = "X" + (this.nBossHPNum - lostBarCount);
 		}
 		if (this.bossHp != null)
 		{
@@ -381,7 +381,7 @@ public class PveFightPanelBossInfo : MonoBehaviour
 
 	public void CheckUpdate()
 	{
-		int num = 0;
+		int lostBarCount = 0;
 		if (this.boss == null)
 		{
 			return;
@@ -395,15 +395,15 @@ public class PveFightPanelBossInfo : MonoBehaviour
 			this.lastHp[this.boss.creatureEntry] = this.boss.hp;
 		}
 		this.nBossHPNum = ((this.nBossHPNum != 0) ? this.nBossHPNum : 1);
-		int num2 = (int)this.boss.maxHp / this.nBossHPNum;
-		float num3 = this.boss.maxHp - this.boss.hp;
-		if (num2 == 0)
+		int hpPerBar = (int)this.boss.maxHp / this.nBossHPNum;
+		float lostHp = this.boss.maxHp - this.boss.hp;
+		if (hpPerBar == 0)
 		{
 			return;
 		}
-		num = (int)num3 / num2;
-		float num4 = num3 - (float)(num * num2);
-		if (num >= this.nBossHPNum)
+		lostBarCount = (int)lostHp / hpPerBar;
+		float lostHpInBar = lostHp - (float)(lostBarCount * hpPerBar);
+		if (lostBarCount >= this.nBossHPNum)
 		{
 			if (this.bosshpbg3 != null)
 			{
@@ -420,13 +420,13 @@ public class PveFightPanelBossInfo : MonoBehaviour
 			base.StartCoroutine(this.PlayAni(0f));
 			if (this.bosshpleftnum != null)
 			{
-				this.bosshpleftnum.text = "X" + (this.nBossHPNum - num);
+				this.bosshpleftnum.text = "X" + (this.nBossHPNum - lostBarCount);
 			}
 			return;
 		}
-		if (this.lastHPIdx.ContainsKey(this.boss.creatureEntry) && num != this.lastHPIdx[this.boss.creatureEntry])
+		if (this.lastHPIdx.ContainsKey(this.boss.creatureEntry) && lostBarCount != this.lastHPIdx[this.boss.creatureEntry])
 		{
-			this.lastHPIdx[this.boss.creatureEntry] = num;
+			this.lastHPIdx[this.boss.creatureEntry] = lostBarCount;
 			this.ToZero();
 			return;
 		}
@@ -436,48 +436,48 @@ public class PveFightPanelBossInfo : MonoBehaviour
 		}
 		if (this.bosshpbg != null)
 		{
-			this.bosshpbg.color = ColorConstantTemplateData.GetValue("BOSSHP_BG_" + (this.nBossHPNum - num));
+			this.bosshpbg.color = ColorConstantTemplateData.GetValue("BOSSHP_BG_" + (this.nBossHPNum - lostBarCount));
 		}
 		if (this.bosshpfg != null)
 		{
-			this.bosshpfg.color = ColorConstantTemplateData.GetValue("BOSSHP_FG_" + (this.nBossHPNum - num));
+			this.bosshpfg.color = ColorConstantTemplateData.GetValue("BOSSHP_FG_" + (this.nBossHPNum - lostBarCount));
 		}
-		if (num < this.nBossHPNum - 1)
+		if (lostBarCount < this.nBossHPNum - 1)
 		{
 			if (this.bosshpbg3 != null)
 			{
-				this.bosshpbg3.color = ColorConstantTemplateData.GetValue("BOSSHP_FG_" + (this.nBossHPNum - num - 1));
+				this.bosshpbg3.color = ColorConstantTemplateData.GetValue("BOSSHP_FG_" + (this.nBossHPNum - lostBarCount - 1));
 			}
 		}
 		else if (this.bosshpbg3 != null)
 		{
 			this.bosshpbg3.color = ColorConstantTemplateData.GetValue("BOSSHP_FG_0");
 		}
-		float num5 = ((float)num2 - num4) / (float)num2;
-		if (this.lastHPIdx.ContainsKey(this.boss.creatureEntry) && this.bSpider.ContainsKey(this.boss.creatureEntry) && (num != this.lastHPIdx[this.boss.creatureEntry] || this.bSpider[this.boss.creatureEntry]))
+		float barFill = ((float)hpPerBar - lostHpInBar) / (float)hpPerBar;
+		if (this.lastHPIdx.ContainsKey(this.boss.creatureEntry) && this.bSpider.ContainsKey(this.boss.creatureEntry) && (lostBarCount != this.lastHPIdx[this.boss.creatureEntry] || this.bSpider[this.boss.creatureEntry]))
 		{
 			this.bSpider[this.boss.creatureEntry] = false;
 			this.bossHpBar2.value = 1f;
 			this.bossHpCache2[this.boss.creatureEntry] = 1f;
-			this.lastHPIdx[this.boss.creatureEntry] = num;
+			this.lastHPIdx[this.boss.creatureEntry] = lostBarCount;
 		}
 		if (this.bossHpBar != null)
 		{
-			this.bossHpBar.value = num5;
+			this.bossHpBar.value = barFill;
 		}
 		if (!this.bossHpCache2.ContainsKey(this.boss.creatureEntry))
 		{
-			this.bossHpCache2.Add(this.boss.creatureEntry, num5);
+			this.bossHpCache2.Add(this.boss.creatureEntry, barFill);
 		}
 		if (this.bossHpBar2 != null && this.bossHpCache2.ContainsKey(this.boss.creatureEntry))
 		{
 			this.bossHpBar2.value = this.bossHpCache2[this.boss.creatureEntry];
-			this.bossHpCache2[this.boss.creatureEntry] = num5;
+			this.bossHpCache2[this.boss.creatureEntry] = barFill;
 		}
-		base.StartCoroutine(this.PlayAni(num5));
+		base.StartCoroutine(this.PlayAni(barFill));
 		if (this.bosshpleftnum != null)
 		{
-			this.bosshpleftnum.text = "X" + (this.nBossHPNum - num);
+			this.bosshpleftnum.text = "X" + (this.nBossHPNum - lostBarCount);
 		}
 	}
 }
