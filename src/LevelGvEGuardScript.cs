@@ -13,9 +13,9 @@ public class LevelGvEGuardScript : LevelPvEScript
 
     public override int GetSceneCreatureCount()
     {
-        CreatureLoader[] array = gameObject.GetComponentsInChildren<CreatureLoader>(true);
-        Creature[] array2 = gameObject.GetComponentsInChildren<Creature>(true);
-        return array.Length + array2.Length;
+        CreatureLoader[] creatureLoaders = gameObject.GetComponentsInChildren<CreatureLoader>(true);
+        Creature[] creatures = gameObject.GetComponentsInChildren<Creature>(true);
+        return creatureLoaders.Length + creatures.Length;
     }
 
     public override void Init()
