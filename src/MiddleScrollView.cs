@@ -258,20 +258,20 @@ public class MiddleScrollView : MonoBehaviour {
             } else {
                 int oldDataIndex = targetItem.dataIndex;
                 float posx = velPos.x;
-                float flag = this.size / 2.0f;
-                if(directOffset.x > 0 && posx > flag) {
+                float halfSize = this.size / 2.0f;
+                if(directOffset.x > 0 && posx > halfSize) {
                     if(targetItem.UpdateUserData(this.lstItems[0].dataIndex - 1)) {
                         targetItem.gameObject.SetActive(true);
-                        velPos.x = velPos.x - flag * 2;
+                        velPos.x = velPos.x - halfSize * 2;
                         resorted = true;
                     } else {
                         this.isOutOfBR = true;
                         targetItem.gameObject.SetActive(targetItem.UpdateUserData(oldDataIndex));
                     }
-                } else if(directOffset.x < 0 && posx < -flag) {
+                } else if(directOffset.x < 0 && posx < -halfSize) {
                     if(targetItem.UpdateUserData(this.lstItems[0].dataIndex + this.lstItems.Count)) {
                         targetItem.gameObject.SetActive(true);
-                        velPos.x = velPos.x + flag * 2;
+                        velPos.x = velPos.x + halfSize * 2;
                         resorted = true;
                     } else {
                         this.isOutOfTL = true;
