@@ -17,11 +17,10 @@ public class AddBuffLeftTimePassiveSpell : MultiLevelPassiveSpell
 
   private IEnumerator AddLeftTime()
   {
-    while (FightMgr.pause || (Object) FightMgr.Instance.activeWarrior == (Object) null)
-      yield return (object) null;
-    yield return (object) new WaitForSeconds(1f);
-    SpellEffectStunBuff spellEffectStunBuff = this.stunBuff;
-    spellEffectStunBuff.lifetime = (FormulaFloat) ((float) spellEffectStunBuff.lifetime + this.addTime);
-    yield return (object) null;
+    while (FightMgr.pause || FightMgr.Instance.activeWarrior == null)
+      yield return null;
+    yield return new WaitForSeconds(1f);
+    this.stunBuff.lifetime = (FormulaFloat) ((float) this.stunBuff.lifetime + this.addTime);
+    yield return null;
   }
 }

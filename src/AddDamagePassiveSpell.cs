@@ -41,49 +41,47 @@ public class AddDamagePassiveSpell : MultiLevelPassiveSpell
   protected override void OnApply()
   {
     this.effectActive = true;
-    if ((Object) this.caster == (Object) null)
+    if (this.caster == null)
       return;
-    GameUnit caster = this.caster;
-    caster.onPreDamageTarget = (System.Action<DamageTargetEventParam>) System.Delegate.Combine((System.Delegate) caster.onPreDamageTarget, (System.Delegate) new System.Action<DamageTargetEventParam>(this.OnPreDamageTarget));
+    this.caster.onPreDamageTarget += this.OnPreDamageTarget;
   }
 
   protected override void OnUnapply()
   {
     this.effectActive = false;
-    if ((Object) this.caster == (Object) null)
+    if (this.caster == null)
       return;
-    GameUnit caster = this.caster;
-    caster.onPreDamageTarget = (System.Action<DamageTargetEventParam>) System.Delegate.Remove((System.Delegate) caster.onPreDamageTarget, (System.Delegate) new System.Action<DamageTargetEventParam>(this.OnPreDamageTarget));
+    this.caster.onPreDamageTarget -= this.OnPreDamageTarget;
   }
 
   public void OnPreDamageTarget(DamageTargetEventParam dmgTargetEventParam)
   {
-    if (!this.effectActive || (double) dmgTargetEventParam.finalDmgAmount <= 0.0)
+    if (!this.effectActive || dmgTargetEventParam.finalDmgAmount <= 0f)
       return;
     if (!this.check || this.checkNotWarrior && !(dmgTargetEventParam.target is Warrior))
       dmgTargetEventParam.finalDmgAmount *= 1f + (float) this.dmgPerc;
-    if (this.checkWarriorNum && (bool) ((Object) ControllerPvE.Instance))
+    if (this.checkWarriorNum && (bool) ControllerPvE.Instance)
     {
-      int num = 0;
+      int deadWarriorCount = 0;
       foreach (Warrior warrior in ControllerPvE.Instance.selfWarriorsList)
       {
         if (warrior.isDead)
-          ++num;
+          ++deadWarriorCount;
       }
-      dmgTargetEventParam.finalDmgAmount *= 1f + (float) num * (float) this.dmgWarriorNumRate;
+      dmgTargetEventParam.finalDmgAmount *= 1f + (float) deadWarriorCount * (float) this.dmgWarriorNumRate;
     }
     if (this.checkLowHP)
     {
-      float num = this.caster.maxHp - this.caster.hp;
-      if (num > this.caster.maxHp * (float) this.maxDmgLowHPRate)
-        num = this.caster.maxHp * (float) this.maxDmgLowHPRate;
-      dmgTargetEventParam.finalDmgAmount += (float) this.dmgLowHPRate * num;
+      float lostHp = this.caster.maxHp - this.caster.hp;
+      if (lostHp > this.caster.maxHp * (float) this.maxDmgLowHPRate)
+        lostHp = this.caster.maxHp * (float) this.maxDmgLowHPRate;
+      dmgTargetEventParam.finalDmgAmount += (float) this.dmgLowHPRate * lostHp;
     }
     if (this.lowHpAdd && this.caster.hp / this.caster.maxHp < (float) this.lowHpRate)
       dmgTargetEventParam.finalDmgAmount *= 1f + (float) this.lowHpAddAttack;
     if (!this.checkHighHp)
       return;
-    float num1 = this.caster.hp / this.caster.maxHp;
-    dmgTargetEventParam.finalDmgAmount *= 1f + num1 * (float) this.highHpMaxRate;
+    float hpRate = this.caster.hp / this.caster.maxHp;
+    dmgTargetEventParam.finalDmgAmount *= 1f + hpRate * (float) this.highHpMaxRate;
   }
 }

@@ -27,27 +27,25 @@ public class AddPreDamagePassiveSpell : MultiLevelPassiveSpell
   protected override void OnApply()
   {
     this.effectActive = true;
-    if ((Object) this.caster == (Object) null)
+    if (this.caster == null)
       return;
-    GameUnit caster = this.caster;
-    caster.onPreDamageTarget = (System.Action<DamageTargetEventParam>) System.Delegate.Combine((System.Delegate) caster.onPreDamageTarget, (System.Delegate) new System.Action<DamageTargetEventParam>(this.OnPreDamageTarget));
+    this.caster.onPreDamageTarget += this.OnPreDamageTarget;
   }
 
   protected override void OnUnapply()
   {
     this.effectActive = false;
-    if ((Object) this.caster == (Object) null)
+    if (this.caster == null)
       return;
-    GameUnit caster = this.caster;
-    caster.onPreDamageTarget = (System.Action<DamageTargetEventParam>) System.Delegate.Remove((System.Delegate) caster.onPreDamageTarget, (System.Delegate) new System.Action<DamageTargetEventParam>(this.OnPreDamageTarget));
+    this.caster.onPreDamageTarget -= this.OnPreDamageTarget;
   }
 
   public void OnPreDamageTarget(DamageTargetEventParam dmgTargetEventParam)
   {
-    if (!this.effectActive || (double) dmgTargetEventParam.finalDmgAmount <= 0.0)
+    if (!this.effectActive || dmgTargetEventParam.finalDmgAmount <= 0f)
       return;
     GameUnit target = dmgTargetEventParam.target;
-    if ((Object) target == (Object) null)
+    if (target == null)
       return;
     if (this.checkSpellTimesNowCount.ContainsKey(target))
       this.checkSpellTimesNowCount[target] = this.checkSpellTimesNowCount[target] + 1;
@@ -57,24 +55,24 @@ public class AddPreDamagePassiveSpell : MultiLevelPassiveSpell
       this.checkAttackTimesNowCount[target] = this.checkAttackTimesNowCount[target] + 1;
     else
       this.checkAttackTimesNowCount[target] = 1;
-    bool flag = false;
+    bool applyDmgPerc = false;
     if (!this.check)
     {
-      flag = true;
+      applyDmgPerc = true;
     }
     else
     {
       if (this.checkLowHP && dmgTargetEventParam.target.hp / dmgTargetEventParam.target.maxHp < this.checkLowHPPerc)
-        flag = true;
-      else if (this.checkSpellTimes && (Object) dmgTargetEventParam.target != (Object) null && (this.checkSpellTimesNowCount.ContainsKey(dmgTargetEventParam.target) && this.checkSpellTimesNowCount[dmgTargetEventParam.target] >= this.checkSpellTimesCount))
+        applyDmgPerc = true;
+      else if (this.checkSpellTimes && dmgTargetEventParam.target != null && (this.checkSpellTimesNowCount.ContainsKey(dmgTargetEventParam.target) && this.checkSpellTimesNowCount[dmgTargetEventParam.target] >= this.checkSpellTimesCount))
       {
-        flag = true;
+        applyDmgPerc = true;
         this.checkSpellTimesNowCount[dmgTargetEventParam.target] = 0;
       }
       else if (this.checkStun && (dmgTargetEventParam.target.stun || dmgTargetEventParam.target.frozen || dmgTargetEventParam.target.entangling))
-        flag = true;
+        applyDmgPerc = true;
     }
-    if (flag)
+    if (applyDmgPerc)
       dmgTargetEventParam.finalDmgAmount *= 1f + (float) this.dmgPerc;
     if (!this.checkAttackTimesCrit || this.checkAttackTimesCritCount > this.checkAttackTimesNowCount[target])
       return;

@@ -25,19 +25,18 @@ public class AddPreModPropPassiveSpell : MultiLevelPassiveSpell
   protected override void OnApply()
   {
     this.effectActive = true;
-    if ((Object) this.caster == (Object) null)
+    if (this.caster == null)
       return;
-    GameUnit caster = this.caster;
-    caster.onGetDamage = (System.Action<GetDamageEventParam>) System.Delegate.Combine((System.Delegate) caster.onGetDamage, (System.Delegate) new System.Action<GetDamageEventParam>(this.OnGetDamage));
+    this.caster.onGetDamage += this.OnGetDamage;
   }
 
   protected override void OnUnapply()
   {
     this.effectActive = false;
-    if ((Object) this.caster == (Object) null)
+    if (this.caster == null)
       return;
     GameUnit caster = this.caster;
-    caster.onGetDamage = (System.Action<GetDamageEventParam>) System.Delegate.Remove((System.Delegate) caster.onGetDamage, (System.Delegate) new System.Action<GetDamageEventParam>(this.OnGetDamage));
+    caster.onGetDamage -= this.OnGetDamage;
     caster.ChangePropModValue(this.modField, -(float) this.lastValue, false);
     this.lastValue = (FormulaFloat) 0.0f;
   }
@@ -48,8 +47,8 @@ public class AddPreModPropPassiveSpell : MultiLevelPassiveSpell
       return;
     bool reCalculate = false;
     this.caster.ChangePropModValue(this.modField, -(float) this.lastValue, reCalculate);
-    float num = (this.caster.maxHp - this.caster.hp) / this.caster.maxHp;
-    float lowValue = num * (float) this.value;
+    float lostHpRate = (this.caster.maxHp - this.caster.hp) / this.caster.maxHp;
+    float lowValue = lostHpRate * (float) this.value;
     this.caster.ChangePropModValue(this.modField, lowValue, reCalculate);
     this.lastValue = (FormulaFloat) lowValue;
   }
