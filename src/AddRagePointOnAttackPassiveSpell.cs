@@ -17,27 +17,25 @@ public class AddRagePointOnAttackPassiveSpell : MultiLevelPassiveSpell
   protected override void OnApply()
   {
     this.effectActive = true;
-    if ((Object) this.caster == (Object) null)
+    if (this.caster == null)
       return;
-    GameUnit caster = this.caster;
-    caster.onDamageTarget = (System.Action<DamageTargetEventParam>) System.Delegate.Combine((System.Delegate) caster.onDamageTarget, (System.Delegate) new System.Action<DamageTargetEventParam>(this.OnDamageTarget));
+    this.caster.onDamageTarget += this.OnDamageTarget;
   }
 
   protected override void OnUnapply()
   {
     this.effectActive = false;
-    if ((Object) this.caster == (Object) null)
+    if (this.caster == null)
       return;
-    GameUnit caster = this.caster;
-    caster.onDamageTarget = (System.Action<DamageTargetEventParam>) System.Delegate.Remove((System.Delegate) caster.onDamageTarget, (System.Delegate) new System.Action<DamageTargetEventParam>(this.OnDamageTarget));
+    this.caster.onDamageTarget -= this.OnDamageTarget;
   }
 
   public void OnDamageTarget(DamageTargetEventParam dmgTargetEventParam)
   {
-    if (!this.effectActive || dmgTargetEventParam.hitResult == HitResult.Dodge || ((double) dmgTargetEventParam.finalDmgAmount <= 0.0 || (double) Random.Range(0.0f, 1f) > (double) (float) this.chance))
+    if (!this.effectActive || dmgTargetEventParam.hitResult == HitResult.Dodge || (dmgTargetEventParam.finalDmgAmount <= 0f || Random.Range(0.0f, 1f) > (float) this.chance))
       return;
     Warrior caster = this.caster as Warrior;
-    if ((Object) caster == (Object) null || (Object) caster.spellFilter == (Object) null || (Object) caster.spellFilter.ultimateSpell == (Object) null)
+    if (caster == null || caster.spellFilter == null || caster.spellFilter.ultimateSpell == null)
       return;
     for (int index = 0; (double) index < (double) (float) this.amount; ++index)
       GameUnit.DropRagePoint(dmgTargetEventParam.target, this.caster);

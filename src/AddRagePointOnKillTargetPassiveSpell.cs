@@ -17,19 +17,17 @@ public class AddRagePointOnKillTargetPassiveSpell : MultiLevelPassiveSpell
   protected override void OnApply()
   {
     this.effectActive = true;
-    if ((Object) this.caster == (Object) null)
+    if (this.caster == null)
       return;
-    GameUnit caster = this.caster;
-    caster.onKillTarget = (System.Action<GameUnit>) System.Delegate.Combine((System.Delegate) caster.onKillTarget, (System.Delegate) new System.Action<GameUnit>(this.OnKillTarget));
+    this.caster.onKillTarget += this.OnKillTarget;
   }
 
   protected override void OnUnapply()
   {
     this.effectActive = false;
-    if ((Object) this.caster == (Object) null)
+    if (this.caster == null)
       return;
-    GameUnit caster = this.caster;
-    caster.onKillTarget = (System.Action<GameUnit>) System.Delegate.Remove((System.Delegate) caster.onKillTarget, (System.Delegate) new System.Action<GameUnit>(this.OnKillTarget));
+    this.caster.onKillTarget -= this.OnKillTarget;
   }
 
   public void OnKillTarget(GameUnit target)
@@ -37,7 +35,7 @@ public class AddRagePointOnKillTargetPassiveSpell : MultiLevelPassiveSpell
     if (!this.effectActive)
       return;
     Warrior caster = this.caster as Warrior;
-    if ((Object) caster == (Object) null || (Object) caster.spellFilter == (Object) null || ((Object) caster.spellFilter.ultimateSpell == (Object) null || (double) Random.Range(0.0f, 1f) > (double) (float) this.chance))
+    if (caster == null || caster.spellFilter == null || (caster.spellFilter.ultimateSpell == null || Random.Range(0.0f, 1f) > (float) this.chance))
       return;
     for (int index = 0; (double) index < (double) (float) this.amount; ++index)
       GameUnit.DropRagePoint(target, this.caster);

@@ -18,19 +18,17 @@ public class ComboPassiveSpell : MultiLevelPassiveSpell
   protected override void OnApply()
   {
     this.effectActive = true;
-    if ((Object) this.caster == (Object) null)
+    if (this.caster == null)
       return;
-    GameUnit caster = this.caster;
-    caster.onPreDamageTarget = (System.Action<DamageTargetEventParam>) System.Delegate.Combine((System.Delegate) caster.onPreDamageTarget, (System.Delegate) new System.Action<DamageTargetEventParam>(this.OnPreDamageTarget));
+    this.caster.onPreDamageTarget += this.OnPreDamageTarget;
   }
 
   protected override void OnUnapply()
   {
     this.effectActive = false;
-    if ((Object) this.caster == (Object) null)
+    if (this.caster == null)
       return;
-    GameUnit caster = this.caster;
-    caster.onPreDamageTarget = (System.Action<DamageTargetEventParam>) System.Delegate.Remove((System.Delegate) caster.onPreDamageTarget, (System.Delegate) new System.Action<DamageTargetEventParam>(this.OnPreDamageTarget));
+    this.caster.onPreDamageTarget -= this.OnPreDamageTarget;
   }
 
   public void OnPreDamageTarget(DamageTargetEventParam dmgTargetEventParam)

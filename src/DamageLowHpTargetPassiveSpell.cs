@@ -16,24 +16,22 @@ public class DamageLowHpTargetPassiveSpell : MultiLevelPassiveSpell
   protected override void OnApply()
   {
     this.effectActive = true;
-    if ((Object) this.caster == (Object) null)
+    if (this.caster == null)
       return;
-    GameUnit caster = this.caster;
-    caster.onFinalDamageTarget = (System.Action<DamageTargetEventParam>) System.Delegate.Combine((System.Delegate) caster.onFinalDamageTarget, (System.Delegate) new System.Action<DamageTargetEventParam>(this.OnFinalDamageTarget));
+    this.caster.onFinalDamageTarget += this.OnFinalDamageTarget;
   }
 
   protected override void OnUnapply()
   {
     this.effectActive = false;
-    if ((Object) this.caster == (Object) null)
+    if (this.caster == null)
       return;
-    GameUnit caster = this.caster;
-    caster.onFinalDamageTarget = (System.Action<DamageTargetEventParam>) System.Delegate.Remove((System.Delegate) caster.onFinalDamageTarget, (System.Delegate) new System.Action<DamageTargetEventParam>(this.OnFinalDamageTarget));
+    this.caster.onFinalDamageTarget -= this.OnFinalDamageTarget;
   }
 
   public void OnFinalDamageTarget(DamageTargetEventParam dmgTargetEventParam)
   {
-    if (!this.effectActive || LevelBase.IsMultiPlayerLevel() || (Object) dmgTargetEventParam.target == (Object) null || 1f * dmgTargetEventParam.target.hp / dmgTargetEventParam.target.maxHp > (float) this.lowHpRate)
+    if (!this.effectActive || LevelBase.IsMultiPlayerLevel() || dmgTargetEventParam.target == null || 1f * dmgTargetEventParam.target.hp / dmgTargetEventParam.target.maxHp > (float) this.lowHpRate)
       return;
     dmgTargetEventParam.finalDmgAmount = dmgTargetEventParam.finalDmgAmount * (1f + (float) this.extraDamageRate);
   }

@@ -17,19 +17,17 @@ public class DamageTargetPassiveSpell : MultiLevelPassiveSpell
   protected override void OnApply()
   {
     this.effectActive = true;
-    if ((Object) this.caster == (Object) null)
+    if (this.caster == null)
       return;
-    GameUnit caster = this.caster;
-    caster.onFinalDamageTarget = (System.Action<DamageTargetEventParam>) System.Delegate.Combine((System.Delegate) caster.onFinalDamageTarget, (System.Delegate) new System.Action<DamageTargetEventParam>(this.OnFinalDamageTarget));
+    this.caster.onFinalDamageTarget += this.OnFinalDamageTarget;
   }
 
   protected override void OnUnapply()
   {
     this.effectActive = false;
-    if ((Object) this.caster == (Object) null)
+    if (this.caster == null)
       return;
-    GameUnit caster = this.caster;
-    caster.onFinalDamageTarget = (System.Action<DamageTargetEventParam>) System.Delegate.Remove((System.Delegate) caster.onFinalDamageTarget, (System.Delegate) new System.Action<DamageTargetEventParam>(this.OnFinalDamageTarget));
+    this.caster.onFinalDamageTarget -= this.OnFinalDamageTarget;
   }
 
   public void OnFinalDamageTarget(DamageTargetEventParam dmgTargetEventParam)
@@ -42,20 +40,20 @@ public class DamageTargetPassiveSpell : MultiLevelPassiveSpell
       return;
 		if (Random.Range(0f,1f) > (float) rate)
 			return;
-    bool flag = false;
+    bool spellMatched = false;
     for (int index = 0; index < this.spells.Length; ++index)
     {
-      if (!((Object) this.spells[index] == (Object) null) && (Object) this.spells[index] == (Object) this.caster.curNormalSpells)
+      if (!(this.spells[index] == null) && this.spells[index] == this.caster.curNormalSpells)
       {
-        flag = true;
+        spellMatched = true;
         break;
       }
     }
-    if (!flag)
+    if (!spellMatched)
       return;
     for (int index = 0; index < this.spellEffects.Length; ++index)
     {
-      if (!((Object) this.spellEffects[index] == (Object) null))
+      if (!(this.spellEffects[index] == null))
         this.spellEffects[index].DoEffect(!this.isToEnemy ? this.caster : dmgTargetEventParam.target, this.caster);
     }
   }

@@ -15,7 +15,7 @@ public class DodgeSpellBuffPassiveSpell : MultiLevelPassiveSpell
   {
     this.effectActive = true;
     Warrior caster = this.caster as Warrior;
-    if ((Object) caster == (Object) null)
+    if (caster == null)
       return;
     caster.triggerDodge += new System.Action(this.TriggerDodge);
   }
@@ -24,16 +24,16 @@ public class DodgeSpellBuffPassiveSpell : MultiLevelPassiveSpell
   {
     this.effectActive = false;
     Warrior caster = this.caster as Warrior;
-    if ((Object) caster == (Object) null)
+    if (caster == null)
       return;
     caster.triggerDodge -= new System.Action(this.TriggerDodge);
   }
 
   public void TriggerDodge()
   {
-    if (!this.effectActive || (Object) this.effect == (Object) null)
+    if (!this.effectActive || this.effect == null)
       return;
-    if ((Object) this.dodgeCondition != (Object) null && !this.dodgeCondition.Check(this.caster))
+    if (this.dodgeCondition != null && !this.dodgeCondition.Check(this.caster))
       return;
     this.effect.DoEffect(this.caster, this.caster);
   }

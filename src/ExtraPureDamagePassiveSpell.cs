@@ -30,29 +30,27 @@ public class ExtraPureDamagePassiveSpell : MultiLevelPassiveSpell
   protected override void OnApply()
   {
     this.effectActive = true;
-    if ((Object) this.caster == (Object) null)
+    if (this.caster == null)
       return;
-    GameUnit caster = this.caster;
-    caster.onFinalDamageTarget = (System.Action<DamageTargetEventParam>) System.Delegate.Combine((System.Delegate) caster.onFinalDamageTarget, (System.Delegate) new System.Action<DamageTargetEventParam>(this.OnFinalDamageTarget));
+    this.caster.onFinalDamageTarget += this.OnFinalDamageTarget;
   }
 
   protected override void OnUnapply()
   {
     this.effectActive = false;
-    if ((Object) this.caster == (Object) null)
+    if (this.caster == null)
       return;
-    GameUnit caster = this.caster;
-    caster.onFinalDamageTarget = (System.Action<DamageTargetEventParam>) System.Delegate.Remove((System.Delegate) caster.onFinalDamageTarget, (System.Delegate) new System.Action<DamageTargetEventParam>(this.OnFinalDamageTarget));
+    this.caster.onFinalDamageTarget -= this.OnFinalDamageTarget;
   }
 
   public void OnFinalDamageTarget(DamageTargetEventParam dmgTargetEventParam)
   {
-    if (!this.effectActive || this.timerExtraDamage.IsActive() && !this.timerExtraDamage.IsTimeOut() || (double) Random.Range(0.0f, 1f) > (double) (float) this.extraDamageRate)
+    if (!this.effectActive || this.timerExtraDamage.IsActive() && !this.timerExtraDamage.IsTimeOut() || Random.Range(0.0f, 1f) > (float) this.extraDamageRate)
       return;
     this.timerExtraDamage.StartUp((float) this.cd);
-    float num1 = dmgTargetEventParam.target.maxHp * (float) this.extraDamageHpRate;
-    float num2 = this.caster.GetBindingDamage() * (float) this.maxDamageRate;
-    float num3 = (double) num1 <= (double) num2 ? num1 : num2;
-    dmgTargetEventParam.finalDmgAmount += num3;
+    float hpDamage = dmgTargetEventParam.target.maxHp * (float) this.extraDamageHpRate;
+    float damageCap = this.caster.GetBindingDamage() * (float) this.maxDamageRate;
+    float extraDamage = hpDamage <= damageCap ? hpDamage : damageCap;
+    dmgTargetEventParam.finalDmgAmount += extraDamage;
   }
 }

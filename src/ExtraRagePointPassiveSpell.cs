@@ -12,8 +12,8 @@ public class ExtraRagePointPassiveSpell : MultiLevelPassiveSpell
 
   protected override void OnApply()
   {
-    int num = Mathf.Clamp(Mathf.RoundToInt((float) this.extraRagePoint), 0, 5);
-    this.caster.ragePoint += num;
+    int ragePointGain = Mathf.Clamp(Mathf.RoundToInt((float) this.extraRagePoint), 0, 5);
+    this.caster.ragePoint += ragePointGain;
   }
 
   protected override void OnUnapply()

@@ -19,13 +19,13 @@ public class PassiveSpellFilter : MonoBehaviour
 
     public void ClearUnusable(Dictionary<int, int> levelMap)
     {
-        int num;
+        int level;
         foreach (PassiveSpellFilterEntry entry in this.entries)
         {
             entry.passiveSpell = entry.savedPassiveSpell;
-            if (entry.passiveSpell != null && levelMap.TryGetValue(entry.entry, out num) && (num > 0))
+            if (entry.passiveSpell != null && levelMap.TryGetValue(entry.entry, out level) && (level > 0))
             {
-                entry.passiveSpell.level = num;
+                entry.passiveSpell.level = level;
                 entry.passiveSpell.enablePassiveSpell = true;
             }
             else
