@@ -39,8 +39,8 @@ public class ModNormalSpellPassiveSpell : MultiLevelPassiveSpell
 				NormalSpellBase normalSpell = normalSpellBaseArray [i];
 				decimal dCurrent = 0;
 				normalSpell.formulaContext.LocalVariables.TryGetValue ("modpassive" + this.customFormulaVarName, out dCurrent);
-				decimal dCurrent2 = dCurrent + (decimal)(float)this.modLevel;
-				normalSpell.formulaContext.LocalVariables ["modpassive" + this.customFormulaVarName] = dCurrent2;
+				decimal dUpdated = dCurrent + (decimal)(float)this.modLevel;
+				normalSpell.formulaContext.LocalVariables ["modpassive" + this.customFormulaVarName] = dUpdated;
 			}
 			this.modApplyed = true;
 		}

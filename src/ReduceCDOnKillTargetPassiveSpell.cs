@@ -30,8 +30,7 @@ public class ReduceCDOnKillTargetPassiveSpell : MultiLevelPassiveSpell
 	{
 		this.effectActive = true;
 		if (this.caster != null) {
-			GameUnit unit = this.caster;
-			unit.onKillTarget = (System.Action<GameUnit>)System.Delegate.Combine (unit.onKillTarget, new System.Action<GameUnit> (this.OnKillTarget));
+			this.caster.onKillTarget += this.OnKillTarget;
 		}
 	}
 
@@ -39,8 +38,7 @@ public class ReduceCDOnKillTargetPassiveSpell : MultiLevelPassiveSpell
 	{
 		this.effectActive = false;
 		if (this.caster != null) {
-			GameUnit unit = this.caster;
-			unit.onKillTarget = (System.Action<GameUnit>)System.Delegate.Remove (unit.onKillTarget, new System.Action<GameUnit> (this.OnKillTarget));
+			this.caster.onKillTarget -= this.OnKillTarget;
 		}
 		this.SetOff ();
 	}

@@ -36,8 +36,7 @@ public class ReduceCDOnSpellPassiveSpell : MultiLevelPassiveSpell
 	{
 		this.effectActive = true;
 		if (this.caster != null) {
-			GameUnit unit = this.caster;
-			unit.onSpell = (System.Action<NormalSpellBase>)System.Delegate.Combine (unit.onSpell, new System.Action<NormalSpellBase> (this.OnSpell));
+			this.caster.onSpell += this.OnSpell;
 		}
 	}
 
@@ -45,8 +44,7 @@ public class ReduceCDOnSpellPassiveSpell : MultiLevelPassiveSpell
 	{
 		this.effectActive = false;
 		if (this.caster != null) {
-			GameUnit unit = this.caster;
-			unit.onSpell = (System.Action<NormalSpellBase>)System.Delegate.Remove (unit.onSpell, new System.Action<NormalSpellBase> (this.OnSpell));
+			this.caster.onSpell -= this.OnSpell;
 		}
 	}
 }

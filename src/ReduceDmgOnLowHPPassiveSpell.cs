@@ -37,8 +37,7 @@ public class ReduceDmgOnLowHPPassiveSpell : MultiLevelPassiveSpell
 	{
 		this.effectActive = true;
 		if (this.caster != null) {
-			GameUnit unit = this.caster;
-			unit.onShieldTrigger = (System.Action<ShieldTriggerEventParam>)System.Delegate.Combine (unit.onShieldTrigger, new System.Action<ShieldTriggerEventParam> (this.OnShieldTrigger));
+			this.caster.onShieldTrigger += this.OnShieldTrigger;
 		}
 	}
 
@@ -46,8 +45,7 @@ public class ReduceDmgOnLowHPPassiveSpell : MultiLevelPassiveSpell
 	{
 		this.effectActive = false;
 		if (this.caster != null) {
-			GameUnit unit = this.caster;
-			unit.onShieldTrigger = (System.Action<ShieldTriggerEventParam>)System.Delegate.Remove (unit.onShieldTrigger, new System.Action<ShieldTriggerEventParam> (this.OnShieldTrigger));
+			this.caster.onShieldTrigger -= this.OnShieldTrigger;
 		}
 	}
 }

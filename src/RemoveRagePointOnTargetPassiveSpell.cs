@@ -22,8 +22,7 @@ public class RemoveRagePointOnTargetPassiveSpell : MultiLevelPassiveSpell
 	{
 		this.effectActive = true;
 		if (this.caster != null) {
-			GameUnit unit = this.caster;
-			unit.onDamageTarget = (System.Action<DamageTargetEventParam>)System.Delegate.Combine (unit.onDamageTarget, new System.Action<DamageTargetEventParam> (this.OnDamageTarget));
+			this.caster.onDamageTarget += this.OnDamageTarget;
 		}
 	}
 
@@ -31,8 +30,7 @@ public class RemoveRagePointOnTargetPassiveSpell : MultiLevelPassiveSpell
 	{
 		this.effectActive = false;
 		if (this.caster != null) {
-			GameUnit unit = this.caster;
-			unit.onDamageTarget = (System.Action<DamageTargetEventParam>)System.Delegate.Remove (unit.onDamageTarget, new System.Action<DamageTargetEventParam> (this.OnDamageTarget));
+			this.caster.onDamageTarget -= this.OnDamageTarget;
 		}
 	}
 

@@ -16,8 +16,7 @@ public class TriggerEffectOnAttackPassiveSpell : TriggerEffectPassiveSpellBase
 	{
 		base.OnApply ();
 		if (this.caster != null) {
-			GameUnit unit = this.caster;
-			unit.onDamageTarget = (System.Action<DamageTargetEventParam>)System.Delegate.Combine (unit.onDamageTarget, new System.Action<DamageTargetEventParam> (this.OnDamageTarget));
+			this.caster.onDamageTarget += this.OnDamageTarget;
 		}
 	}
 
@@ -25,8 +24,7 @@ public class TriggerEffectOnAttackPassiveSpell : TriggerEffectPassiveSpellBase
 	{
 		base.OnUnapply ();
 		if (this.caster != null) {
-			GameUnit unit = this.caster;
-			unit.onDamageTarget = (System.Action<DamageTargetEventParam>)System.Delegate.Remove (unit.onDamageTarget, new System.Action<DamageTargetEventParam> (this.OnDamageTarget));
+			this.caster.onDamageTarget -= this.OnDamageTarget;
 		}
 	}
 

@@ -11,8 +11,7 @@ public class TriggerEffectOnCritPassiveSpell : TriggerEffectPassiveSpellBase
 	{
 		base.OnApply ();
 		if (this.caster != null) {
-			GameUnit unit = this.caster;
-			unit.onDamageTarget = (System.Action<DamageTargetEventParam>)System.Delegate.Combine (unit.onDamageTarget, new System.Action<DamageTargetEventParam> (this.OnDamageTarget));
+			this.caster.onDamageTarget += this.OnDamageTarget;
 		}
 	}
 
@@ -20,8 +19,7 @@ public class TriggerEffectOnCritPassiveSpell : TriggerEffectPassiveSpellBase
 	{
 		base.OnUnapply ();
 		if (this.caster != null) {
-			GameUnit unit = this.caster;
-			unit.onDamageTarget = (System.Action<DamageTargetEventParam>)System.Delegate.Remove (unit.onDamageTarget, new System.Action<DamageTargetEventParam> (this.OnDamageTarget));
+			this.caster.onDamageTarget -= this.OnDamageTarget;
 		}
 	}
 

@@ -11,8 +11,7 @@ public class TriggerEffectOnDodgePassiveSpell : TriggerEffectPassiveSpellBase
 	{
 		base.OnApply ();
 		if (this.caster != null) {
-			GameUnit unit = this.caster;
-			unit.onGetDamage = (System.Action<GetDamageEventParam>)System.Delegate.Combine (unit.onGetDamage, new System.Action<GetDamageEventParam> (this.OnGetDamage));
+			this.caster.onGetDamage += this.OnGetDamage;
 		}
 	}
 
@@ -20,8 +19,7 @@ public class TriggerEffectOnDodgePassiveSpell : TriggerEffectPassiveSpellBase
 	{
 		base.OnUnapply ();
 		if (this.caster != null) {
-			GameUnit unit = this.caster;
-			unit.onGetDamage = (System.Action<GetDamageEventParam>)System.Delegate.Remove (unit.onGetDamage, new System.Action<GetDamageEventParam> (this.OnGetDamage));
+			this.caster.onGetDamage -= this.OnGetDamage;
 		}
 	}
 

@@ -20,8 +20,7 @@ public class TriggerEffectOnGetDamageMulPassiveSpell : TriggerEffectPassiveMulSp
 	{
 		base.OnApply ();
 		if (this.caster != null) {
-			GameUnit unit = this.caster;
-			unit.onGetDamage = (System.Action<GetDamageEventParam>)System.Delegate.Combine (unit.onGetDamage, new System.Action<GetDamageEventParam> (this.OnGetDamage));
+			this.caster.onGetDamage += this.OnGetDamage;
 		}
 	}
 
@@ -29,8 +28,7 @@ public class TriggerEffectOnGetDamageMulPassiveSpell : TriggerEffectPassiveMulSp
 	{
 		base.OnUnapply ();
 		if (this.caster != null) {
-			GameUnit unit = this.caster;
-			unit.onGetDamage = (System.Action<GetDamageEventParam>)System.Delegate.Remove (unit.onGetDamage, new System.Action<GetDamageEventParam> (this.OnGetDamage));
+			this.caster.onGetDamage -= this.OnGetDamage;
 		}
 	}
 
