@@ -13,7 +13,7 @@ public class AreaDamageAtTargetPositionSpellByPercent : AreaDamageAtTargetPositi
 		base.Init(caster);
 		if (caster != null)
 		{
-			caster.onPreDamageTarget = (Action<DamageTargetEventParam>)Delegate.Combine(caster.onPreDamageTarget, new Action<DamageTargetEventParam>(OnPreDamageTarget));
+			caster.onPreDamageTarget += OnPreDamageTarget;
 		}
 	}
 
@@ -52,8 +52,8 @@ public class AreaDamageAtTargetPositionSpellByPercent : AreaDamageAtTargetPositi
 	protected IEnumerator delayHitTargetByPercent(HIT_MODE hitmode = HIT_MODE.NORMAL, float time = 0f, float distance = 0f, float height = 0f, float height2 = 0f)
 	{
 		yield return new WaitForSeconds(delayhit);
-		GameUnit[] array = caster.FindEnemiesInRadius(vTargetPos, damageCircleRadius);
-		foreach (GameUnit u in array)
+		GameUnit[] enemies = caster.FindEnemiesInRadius(vTargetPos, damageCircleRadius);
+		foreach (GameUnit u in enemies)
 		{
 			if (hitmode != HIT_MODE.FLY && u.IsTooHigh())
 			{

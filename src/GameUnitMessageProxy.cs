@@ -12,12 +12,12 @@ public class GameUnitMessageProxy : MonoBehaviour
 
 	private void Start()
 	{
-		GameUnit component = GetComponent<GameUnit>();
-		if (component == null)
+		GameUnit unit = GetComponent<GameUnit>();
+		if (unit == null)
 		{
 			return;
 		}
-		component.onGetDamage = (Action<GetDamageEventParam>)Delegate.Combine(component.onGetDamage, new Action<GetDamageEventParam>(OnGetDamage));
+		unit.onGetDamage += OnGetDamage;
 	}
 
 	public void ExecuteAfter(Action callback, float time)
@@ -43,12 +43,12 @@ public class GameUnitMessageProxy : MonoBehaviour
 		this.onDeadEvent = null;
 		this.onDestroyEvent = null;
 		this.onGetDamageEvent = null;
-		GameUnit component = GetComponent<GameUnit>();
-		if (component == null)
+		GameUnit unit = GetComponent<GameUnit>();
+		if (unit == null)
 		{
 			return;
 		}
-		component.onGetDamage = (Action<GetDamageEventParam>)Delegate.Remove(component.onGetDamage, new Action<GetDamageEventParam>(OnGetDamage));
+		unit.onGetDamage -= OnGetDamage;
 	}
 
 	private void OnDead()

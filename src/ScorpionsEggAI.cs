@@ -44,7 +44,7 @@ public class ScorpionsEggAI : MonoBehaviour
 				    var mbProxy = NGUITools.AddMissingComponent<GameUnitMessageProxy>(creature.gameObject);
 				    mbProxy.onDeadEvent += () =>
 				    {
-				        mbProxy.ExecuteAfter(() => { Destroy(creature.gameObject); }, (float) creature.deadDisappearTime);
+				        mbProxy.ExecuteAfter(() => { Destroy(creature.gameObject); }, creature.deadDisappearTime);
 				    };
 				    creature.team = creSelf.team;
 				    creature.friendlyHpBar = creSelf.team == 0;

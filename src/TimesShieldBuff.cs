@@ -21,8 +21,7 @@ public class TimesShieldBuff : NormalBuff
         this.shieldActive = true;
         if (this.effected != null)
         {
-            GameUnit effected = this.effected;
-            effected.onShieldTrigger = (System.Action<ShieldTriggerEventParam>) System.Delegate.Combine(effected.onShieldTrigger, new System.Action<ShieldTriggerEventParam>(this.OnShieldTrigger));
+            this.effected.onShieldTrigger += this.OnShieldTrigger;
         }
     }
 
@@ -31,8 +30,7 @@ public class TimesShieldBuff : NormalBuff
         this.shieldActive = false;
         if (this.effected != null)
         {
-            GameUnit effected = this.effected;
-            effected.onShieldTrigger = (System.Action<ShieldTriggerEventParam>) System.Delegate.Remove(effected.onShieldTrigger, new System.Action<ShieldTriggerEventParam>(this.OnShieldTrigger));
+            this.effected.onShieldTrigger -= this.OnShieldTrigger;
         }
     }
 
@@ -42,8 +40,8 @@ public class TimesShieldBuff : NormalBuff
         {
             if (this.triggerEffectId != 0)
             {
-                SpecialEffectTarget component = base.GetComponent<SpecialEffectTarget>();
-                component.CreateEffect(this.triggerEffectId, string.Empty, null);
+                SpecialEffectTarget effectTarget = base.GetComponent<SpecialEffectTarget>();
+                effectTarget.CreateEffect(this.triggerEffectId, string.Empty, null);
             }
             if ((eventParam.dmgAmount > 0f) && (this.sheildTimes > 0))
             {
