@@ -45,29 +45,29 @@ public class FormulaFloat
 
     public static implicit operator float(FormulaFloat ff)
     {
-        float num;
+        float result;
         if (ff.formulaOn)
         {
             try
             {
-                num = (float) ff.context.Parse(ff.formulaStr);
+                result = (float) ff.context.Parse(ff.formulaStr);
             }
             catch (NullReferenceException)
             {
                 Debug.LogError("No formula context.");
-                num = 0f;
+                result = 0f;
             }
             catch (Exception exception)
             {
                 Debug.LogError("Wrong formula:" + ff.formulaStr + exception.Message);
-                num = 0f;
+                result = 0f;
             }
         }
         else
         {
             return ff.floatValue;
         }
-        return num;
+        return result;
     }
 
     public static implicit operator FormulaFloat(float val)
