@@ -44,10 +44,10 @@ public class AreaDamageAtTargetSpell : NormalSpellBase
 		}
 		if (EffectOnCasterFriend != null)
 		{
-			GameUnit[] array = caster.FindFriendsInRadius(rangeEffectOnCasterFriend);
-			for (int i = 0; i < array.Length; i++)
+			GameUnit[] friends = caster.FindFriendsInRadius(rangeEffectOnCasterFriend);
+			for (int i = 0; i < friends.Length; i++)
 			{
-				EffectOnCasterFriend.DoEffect(array[i], caster);
+				EffectOnCasterFriend.DoEffect(friends[i], caster);
 			}
 		}
 	}
@@ -84,9 +84,8 @@ public class AreaDamageAtTargetSpell : NormalSpellBase
 		{
 			curTarget.specialEffectTarget.CreateEffect(groundEffectId);
 		}
-		GameUnit[] array = caster.FindEnemiesInRadius(curTarget.transform.position, damageCircleRadius);
-		GameUnit[] array2 = array;
-		foreach (GameUnit gameUnit in array2)
+		GameUnit[] enemies = caster.FindEnemiesInRadius(curTarget.transform.position, damageCircleRadius);
+		foreach (GameUnit gameUnit in enemies)
 		{
 			if (!gameUnit.IsTooHigh())
 			{
@@ -104,12 +103,12 @@ public class AreaDamageAtTargetSpell : NormalSpellBase
 	{
 		if (!(curTarget == null))
 		{
-			GameUnit[] array = caster.FindEnemiesInRadius(curTarget.transform.position, damageCircleRadius);
-			for (int i = 0; i < array.Length; i++)
+			GameUnit[] enemies = caster.FindEnemiesInRadius(curTarget.transform.position, damageCircleRadius);
+			for (int i = 0; i < enemies.Length; i++)
 			{
-				if (!(array[i] == null))
+				if (!(enemies[i] == null))
 				{
-					array[i].HitBack(caster, v);
+					enemies[i].HitBack(caster, v);
 				}
 			}
 		}
@@ -123,8 +122,8 @@ public class AreaDamageAtTargetSpell : NormalSpellBase
 			{
 				curTarget.specialEffectTarget.CreateEffect(groundEffectId);
 			}
-			GameUnit[] array = caster.FindEnemiesInRadius(curTarget.transform.position, damageCircleRadius);
-			foreach (GameUnit gameUnit in array)
+			GameUnit[] enemies = caster.FindEnemiesInRadius(curTarget.transform.position, damageCircleRadius);
+			foreach (GameUnit gameUnit in enemies)
 			{
 				caster.DamageTarget(gameUnit, GetStandardDmgAmount(), false, 0f);
 				if (additionalEffect != null)
@@ -146,11 +145,11 @@ public class AreaDamageAtTargetSpell : NormalSpellBase
 				unit.GetDamageByServer(caster, vecSkillDamage[i].nDamage, vecSkillDamage[i].hitresult, vecSkillDamage[i].hp);
 				if (hitMode == 1)
 				{
-					float param5 = (float)param1 / 10000f;
-					float param6 = (float)param2 / 10000f;
-					float param7 = (float)param3 / 10000f;
-					float param8 = (float)param4 / 10000f;
-					unit.PlayHitFly(caster, param5, param6, param7, param8);
+					float time = (float)param1 / 10000f;
+					float distance = (float)param2 / 10000f;
+					float height = (float)param3 / 10000f;
+					float height2 = (float)param4 / 10000f;
+					unit.PlayHitFly(caster, time, distance, height, height2);
 					if (hurtEffectId != 0)
 					{
 						unit.specialEffectTarget.CreateEffect(hurtEffectId, "eff_hurt");
@@ -172,16 +171,16 @@ public class AreaDamageAtTargetSpell : NormalSpellBase
 			{
 				return;
 			}
-			GameUnit[] array = caster.FindEnemiesInRadius(curTarget.transform.position, damageCircleRadius);
-			if (array.Length > 0)
+			GameUnit[] flyEnemies = caster.FindEnemiesInRadius(curTarget.transform.position, damageCircleRadius);
+			if (flyEnemies.Length > 0)
 			{
 				int nNum = 0;
-				int[] vecHits = new int[array.Length];
-				for (int i = 0; i < array.Length; i++)
+				int[] vecHits = new int[flyEnemies.Length];
+				for (int i = 0; i < flyEnemies.Length; i++)
 				{
-					if (!array[i].IsTooHigh() && !array[i].invisible)
+					if (!flyEnemies[i].IsTooHigh() && !flyEnemies[i].invisible)
 					{
-						vecHits[nNum] = array[i].pid;
+						vecHits[nNum] = flyEnemies[i].pid;
 						nNum++;
 					}
 				}
@@ -199,17 +198,17 @@ public class AreaDamageAtTargetSpell : NormalSpellBase
 		{
 			curTarget.specialEffectTarget.CreateEffect(groundEffectId);
 		}
-		GameUnit[] array2 = caster.FindEnemiesInRadius(curTarget.transform.position, damageCircleRadius);
-		if (array2.Length > 0)
+		GameUnit[] enemies = caster.FindEnemiesInRadius(curTarget.transform.position, damageCircleRadius);
+		if (enemies.Length > 0)
 		{
 			int nNum2 = 0;
-			int[] vecHits2 = new int[array2.Length];
+			int[] vecHits2 = new int[enemies.Length];
 			int j;
-			for (j = 0; j < array2.Length; j++)
+			for (j = 0; j < enemies.Length; j++)
 			{
-				if (!array2[j].IsTooHigh())
+				if (!enemies[j].IsTooHigh())
 				{
-					vecHits2[nNum2] = array2[j].pid;
+					vecHits2[nNum2] = enemies[j].pid;
 					nNum2++;
 				}
 			}

@@ -86,10 +86,9 @@ public class AreaDamageRushToTargetSpell : NormalSpellBase
 		{
 			return;
 		}
-		bool flag = false;
-		GameUnit[] array = caster.FindEnemiesInRadius(caster.transform.position, damageCircleRadius);
-		GameUnit[] array2 = array;
-		foreach (GameUnit gameUnit in array2)
+		bool soundPlayed = false;
+		GameUnit[] enemies = caster.FindEnemiesInRadius(caster.transform.position, damageCircleRadius);
+		foreach (GameUnit gameUnit in enemies)
 		{
 			if (gameUnit.IsTooHigh())
 			{
@@ -100,10 +99,10 @@ public class AreaDamageRushToTargetSpell : NormalSpellBase
 			{
 				additionalEffect.DoEffect(gameUnit, caster);
 			}
-			if (!flag)
+			if (!soundPlayed)
 			{
 				caster.soundSource.PlaySound(soundId);
-				flag = true;
+				soundPlayed = true;
 			}
 			gameUnit.PlayHurt(hurtEffectId);
 		}
@@ -111,8 +110,8 @@ public class AreaDamageRushToTargetSpell : NormalSpellBase
 
 	protected override void OnHitBackTarget(float v)
 	{
-		GameUnit[] array = caster.FindEnemiesInRadius(caster.transform.position, damageCircleRadius);
-		foreach (GameUnit gameUnit in array)
+		GameUnit[] enemies = caster.FindEnemiesInRadius(caster.transform.position, damageCircleRadius);
+		foreach (GameUnit gameUnit in enemies)
 		{
 			gameUnit.HitBack(caster, v);
 		}
@@ -122,19 +121,19 @@ public class AreaDamageRushToTargetSpell : NormalSpellBase
 	{
 		if (!(curTarget == null))
 		{
-			bool flag = false;
-			GameUnit[] array = caster.FindEnemiesInRadius(caster.transform.position, damageCircleRadius);
-			foreach (GameUnit gameUnit in array)
+			bool soundPlayed = false;
+			GameUnit[] enemies = caster.FindEnemiesInRadius(caster.transform.position, damageCircleRadius);
+			foreach (GameUnit gameUnit in enemies)
 			{
 				caster.DamageTarget(gameUnit, GetStandardDmgAmount(), false, 0f);
 				if (additionalEffect != null)
 				{
 					additionalEffect.DoEffect(gameUnit, caster);
 				}
-				if (!flag)
+				if (!soundPlayed)
 				{
 					caster.soundSource.PlaySound(soundId);
-					flag = true;
+					soundPlayed = true;
 				}
 				gameUnit.PlayHitFly(caster, time, distance, height, height2);
 			}
@@ -152,11 +151,11 @@ public class AreaDamageRushToTargetSpell : NormalSpellBase
 				unit.GetDamageByServer(caster, vecSkillDamage[i].nDamage, vecSkillDamage[i].hitresult, vecSkillDamage[i].hp);
 				if (hitMode == 1)
 				{
-					float param5 = (float)param1 / 10000f;
-					float param6 = (float)param2 / 10000f;
-					float param7 = (float)param3 / 10000f;
-					float param8 = (float)param4 / 10000f;
-					unit.PlayHitFly(caster, param5, param6, param7, param8);
+					float time = (float)param1 / 10000f;
+					float distance = (float)param2 / 10000f;
+					float height = (float)param3 / 10000f;
+					float height2 = (float)param4 / 10000f;
+					unit.PlayHitFly(caster, time, distance, height, height2);
 					if (hurtEffectId != 0)
 					{
 						unit.specialEffectTarget.CreateEffect(hurtEffectId, "eff_hurt");
@@ -176,16 +175,16 @@ public class AreaDamageRushToTargetSpell : NormalSpellBase
 		{
 			if (!(curTarget == null))
 			{
-				GameUnit[] array = caster.FindEnemiesInRadius(caster.transform.position, damageCircleRadius);
-				if (array.Length > 0)
+				GameUnit[] enemies = caster.FindEnemiesInRadius(caster.transform.position, damageCircleRadius);
+				if (enemies.Length > 0)
 				{
 					int nNum = 0;
-					int[] vecHits = new int[array.Length];
-					for (int i = 0; i < array.Length; i++)
+					int[] vecHits = new int[enemies.Length];
+					for (int i = 0; i < enemies.Length; i++)
 					{
-						if (!array[i].IsTooHigh() && !array[i].invisible)
+						if (!enemies[i].IsTooHigh() && !enemies[i].invisible)
 						{
-							vecHits[nNum] = array[i].pid;
+							vecHits[nNum] = enemies[i].pid;
 							nNum++;
 						}
 					}
@@ -201,23 +200,23 @@ public class AreaDamageRushToTargetSpell : NormalSpellBase
 			{
 				return;
 			}
-			GameUnit[] array2 = caster.FindEnemiesInRadius(caster.transform.position, damageCircleRadius);
-			if (array2.Length > 0)
+			GameUnit[] enemies = caster.FindEnemiesInRadius(caster.transform.position, damageCircleRadius);
+			if (enemies.Length > 0)
 			{
-				int nNum2 = 0;
-				int[] vecHits2 = new int[array2.Length];
+				int nNum = 0;
+				int[] vecHits = new int[enemies.Length];
 				int j;
-				for (j = 0; j < array2.Length; j++)
+				for (j = 0; j < enemies.Length; j++)
 				{
-					if (!array2[j].IsTooHigh())
+					if (!enemies[j].IsTooHigh())
 					{
-						vecHits2[nNum2] = array2[j].pid;
-						nNum2++;
+						vecHits[nNum] = enemies[j].pid;
+						nNum++;
 					}
 				}
-				MsgSkill msgSkill2 = new MsgSkill();
-				msgSkill2.CreateSKillHit(caster.pid, caster.transform.position, skillentry, vecHits2, nNum2, hitMode, param1, param2, param3, param4);
-				msgSkill2.SendMsg();
+				MsgSkill msgSkill = new MsgSkill();
+				msgSkill.CreateSKillHit(caster.pid, caster.transform.position, skillentry, vecHits, nNum, hitMode, param1, param2, param3, param4);
+				msgSkill.SendMsg();
 			}
 		}
 	}
