@@ -56,10 +56,10 @@ public class AreaDamageAtTargetPositionSpell : NormalSpellBase
 		}
 		if (EffectOnCasterFriend != null)
 		{
-			GameUnit[] array = caster.FindFriendsInRadius(rangeEffectOnCasterFriend);
-			for (int i = 0; i < array.Length; i++)
+			GameUnit[] friends = caster.FindFriendsInRadius(rangeEffectOnCasterFriend);
+			for (int i = 0; i < friends.Length; i++)
 			{
-				EffectOnCasterFriend.DoEffect(array[i], caster);
+				EffectOnCasterFriend.DoEffect(friends[i], caster);
 			}
 		}
 	}
@@ -95,7 +95,7 @@ public class AreaDamageAtTargetPositionSpell : NormalSpellBase
 
 	public override void HitTargetFromServer(SkillDamage[] vecSkillDamage, short hitMode = 0, int param1 = 0, int param2 = 0, int param3 = 0, int param4 = 0)
 	{
-		bool flag = false;
+		bool isPlaySound = false;
 		for (int i = 0; i < vecSkillDamage.Length; i++)
 		{
 			GameUnit unit = FightMgr.Instance.GetUnit(vecSkillDamage[i].idbeattack);
@@ -104,11 +104,11 @@ public class AreaDamageAtTargetPositionSpell : NormalSpellBase
 				unit.GetDamageByServer(caster, vecSkillDamage[i].nDamage, vecSkillDamage[i].hitresult, vecSkillDamage[i].hp);
 				if (hitMode == 1)
 				{
-					float param5 = (float)param1 / 10000f;
-					float param6 = (float)param2 / 10000f;
-					float param7 = (float)param3 / 10000f;
-					float param8 = (float)param4 / 10000f;
-					unit.PlayHitFly(caster, param5, param6, param7, param8);
+					float time = (float)param1 / 10000f;
+					float distance = (float)param2 / 10000f;
+					float height = (float)param3 / 10000f;
+					float height2 = (float)param4 / 10000f;
+					unit.PlayHitFly(caster, time, distance, height, height2);
 					if (hurtEffectId != 0)
 					{
 						unit.specialEffectTarget.CreateMirrorEffect(hurtEffectId, "eff_hurt");
@@ -118,10 +118,10 @@ public class AreaDamageAtTargetPositionSpell : NormalSpellBase
 				{
 					unit.PlayHurt(hurtEffectId);
 				}
-				if (!flag)
+				if (!isPlaySound)
 				{
 					caster.soundSource.PlaySound(soundId);
-					flag = true;
+					isPlaySound = true;
 				}
 			}
 		}
@@ -182,12 +182,12 @@ public class AreaDamageAtTargetPositionSpell : NormalSpellBase
 	{
 		if (!(curTarget == null))
 		{
-			GameUnit[] array = caster.FindEnemiesInRadius(vTargetPos, damageCircleRadius);
-			for (int i = 0; i < array.Length; i++)
+			GameUnit[] enemies = caster.FindEnemiesInRadius(vTargetPos, damageCircleRadius);
+			for (int i = 0; i < enemies.Length; i++)
 			{
-				if (!(array[i] == null))
+				if (!(enemies[i] == null))
 				{
-					array[i].HitBack(caster, v);
+					enemies[i].HitBack(caster, v);
 				}
 			}
 		}

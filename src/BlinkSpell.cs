@@ -44,45 +44,45 @@ public class BlinkSpell : NormalSpellBase
 
     protected override void OnHitTarget()
     {
-        Vector3 vector;
+        Vector3 blinkPos;
         if (curTarget != null && curTarget != caster && blinkToTarget)
         {
-            Vector3 vector2 = curTarget.transform.position - caster.transform.position;
-            if (vector2.magnitude < 1.5f)
+            Vector3 toTarget = curTarget.transform.position - caster.transform.position;
+            if (toTarget.magnitude < 1.5f)
             {
-                vector = caster.transform.position;
+                blinkPos = caster.transform.position;
             }
             else
             {
-                vector2 = curTarget.transform.position - caster.transform.position;
-                vector2.Normalize();
-                vector = curTarget.transform.position - vector2 * 1.5f;
-                if ((vector - caster.transform.position).magnitude > maxBlinkDistance)
+                toTarget = curTarget.transform.position - caster.transform.position;
+                toTarget.Normalize();
+                blinkPos = curTarget.transform.position - toTarget * 1.5f;
+                if ((blinkPos - caster.transform.position).magnitude > maxBlinkDistance)
                 {
-                    vector = caster.transform.position + vector2 * maxBlinkDistance;
+                    blinkPos = caster.transform.position + toTarget * maxBlinkDistance;
                 }
             }
         }
         else if (forward)
         {
-            vector = caster.transform.position + caster.transform.forward * maxBlinkDistance;
+            blinkPos = caster.transform.position + caster.transform.forward * maxBlinkDistance;
         }
         else
         {
-            vector = caster.transform.position - caster.transform.forward * maxBlinkDistance;
+            blinkPos = caster.transform.position - caster.transform.forward * maxBlinkDistance;
         }
 
         NavMeshHit navMeshHit;
-        if (NavMesh.SamplePosition(vector, out navMeshHit, 10f, -1))
+        if (NavMesh.SamplePosition(blinkPos, out navMeshHit, 10f, -1))
         {
-            vector = navMeshHit.position;
+            blinkPos = navMeshHit.position;
         }
         else
         {
             return;
         }
 
-        caster.navAgent.Warp(vector);
+        caster.navAgent.Warp(blinkPos);
     }
 
     protected override void OnHitBackTarget(float v)

@@ -85,13 +85,13 @@ public class HeartMissile : MonoBehaviour
         {
             yield return null;
             stage1Timer += Time.deltaTime * this.initSpeed;
-            float num2 = (this.heartParams.a1 * (1f - (this.heartParams.b1 * Mathf.Cos(this.heartParams.c1 * stage1Timer)))) * Mathf.Cos(this.heartParams.d1 * stage1Timer);
-            float num3 = this.heartParams.a2 * Mathf.Sin(this.heartParams.c2 * stage1Timer) * (1f - (this.heartParams.b2 * Mathf.Cos(this.heartParams.d2 * stage1Timer)));
-            base.transform.position = (startPos + (startForward * num2)) + (startUp * num3);
+            float forwardOffset = (this.heartParams.a1 * (1f - (this.heartParams.b1 * Mathf.Cos(this.heartParams.c1 * stage1Timer)))) * Mathf.Cos(this.heartParams.d1 * stage1Timer);
+            float upOffset = this.heartParams.a2 * Mathf.Sin(this.heartParams.c2 * stage1Timer) * (1f - (this.heartParams.b2 * Mathf.Cos(this.heartParams.d2 * stage1Timer)));
+            base.transform.position = (startPos + (startForward * forwardOffset)) + (startUp * upOffset);
             base.transform.rotation = Quaternion.LookRotation(base.transform.position - lastPos);
             lastPos = base.transform.position;
             Debug.LogWarning(lastPos.x + " , " + lastPos.y + " , " + lastPos.z);
-            if (num2 < 0f)
+            if (forwardOffset < 0f)
             {
                 break;
             }
@@ -182,8 +182,8 @@ public class HeartMissile : MonoBehaviour
                 {
                     if (this.onTriggered != null)
                     {
-                        bool flag = this.onTriggered(component);
-                        if (flag)
+                        bool shouldDestroy = this.onTriggered(component);
+                        if (shouldDestroy)
                         {
                             this.destroyed = true;
                             base.gameObject.SetActive(false);

@@ -47,18 +47,18 @@ public class PeriodicAreaDamageTrap : MonoBehaviour
         if (byServer)
         {
             int[] hits = new int[enemies.Length];
-            int num = 0;
+            int hitCount = 0;
             foreach (GameUnit u in enemies)
             {
                 if (!u.IsTooHigh() && !u.invisible)
                 {
-                    hits[num++] = u.pid;
+                    hits[hitCount++] = u.pid;
                 }
             }
-            if (num > 0)
+            if (hitCount > 0)
             {
                 msg.MsgSkill msgSkill = new msg.MsgSkill();
-                msgSkill.CreateSKillHit(caster.pid, caster.transform.position, casterSpell.skillentry, hits, num, hitMode, hitParams[0], hitParams[1], hitParams[2], hitParams[3]);
+                msgSkill.CreateSKillHit(caster.pid, caster.transform.position, casterSpell.skillentry, hits, hitCount, hitMode, hitParams[0], hitParams[1], hitParams[2], hitParams[3]);
                 msgSkill.SendMsg();
             }
             return;

@@ -78,10 +78,9 @@ public class RangedNoTargetSpell : RangedSpellBase
 			return false;
 		};
 		float n = 0;
-		float[] array = shootAngles;
-		foreach (float f in array)
+		foreach (float f in shootAngles)
 		{
-			n = (float)f;
+			n = f;
 			float y = base.transform.rotation.eulerAngles.y + n;
 			Vector3 forward = base.transform.forward;
 			ShootMissile(missileName, GetDefaultMissileStartPosition(), forward * missileSpeed, func, null, MaxDist);
@@ -111,10 +110,9 @@ public class RangedNoTargetSpell : RangedSpellBase
 			return false;
 		};
 		float n = 0;
-		float[] array = shootAngles;
-		foreach (float f in array)
+		foreach (float f in shootAngles)
 		{
-			n = (float)f;
+			n = f;
 			float y = base.transform.rotation.eulerAngles.y + n;
 			Vector3 forward = base.transform.forward;
 			ShootMissile(missileName, GetDefaultMissileStartPosition(), forward * missileSpeed, func, null, MaxDist);
@@ -138,10 +136,9 @@ public class RangedNoTargetSpell : RangedSpellBase
 			return false;
 		};
 		float n = 0;
-		float[] array = shootAngles;
-		foreach (float f in array)
+		foreach (float f in shootAngles)
 		{
-			n = (float)f;
+			n = f;
 			float y = base.transform.rotation.eulerAngles.y + n;
 			Vector3 forward = base.transform.forward;
 			ShootMissile(missileName, GetDefaultMissileStartPosition(), forward * missileSpeed, func, null, MaxDist);
@@ -171,10 +168,9 @@ public class RangedNoTargetSpell : RangedSpellBase
 			return false;
 		};
 		float n = 0;
-		float[] array = shootAngles;
-		foreach (float f in array)
+		foreach (float f in shootAngles)
 		{
-			n = (float)f;
+			n = f;
 			float y = base.transform.rotation.eulerAngles.y + n;
 			Vector3 forward = base.transform.forward;
 			ShootMissile(missileName, GetDefaultMissileStartPosition(), forward * missileSpeed, func, null, MaxDist);
@@ -203,10 +199,9 @@ public class RangedNoTargetSpell : RangedSpellBase
 			return false;
 		};
 		float n = 0;
-		float[] array = shootAngles;
-		foreach (float f in array)
+		foreach (float f in shootAngles)
 		{
-			n = (float)f;
+			n = f;
 			float y = base.transform.rotation.eulerAngles.y + n;
 			Vector3 forward = caster.transform.forward;
 			forward.y = vAngle;
@@ -277,10 +272,9 @@ public class RangedNoTargetSpell : RangedSpellBase
 			return false;
 		};
 		float n = 0;
-		float[] array = shootAngles;
-		foreach (float f in array)
+		foreach (float f in shootAngles)
 		{
-			n = (float)f;
+			n = f;
 			float y = base.transform.rotation.eulerAngles.y + n;
 			Vector3 forward = caster.transform.forward;
 			forward.y = vAngle;

@@ -256,8 +256,8 @@ public class RangedParabolicSpell : RangedSpellBase
             GameUnit[] units = caster.FindEnemiesInRadius(other.position, damageCircleRadius);
             if (units.Length > 0)
             {
-                int num = 0;
-                int[] array = new int[units.Length];
+                int nNum = 0;
+                int[] vecHits = new int[units.Length];
                 for (int i = 0; i < units.Length; i++)
                 {
                     if (units[i].IsTooHigh())
@@ -278,11 +278,11 @@ public class RangedParabolicSpell : RangedSpellBase
                     {
                         units[i].PlayBack(caster, param1 / 10000.0f);
                     }
-                    array[num] = units[i].pid;
-                    num++;
+                    vecHits[nNum] = units[i].pid;
+                    nNum++;
                 }
                 msg.MsgSkill msg = new msg.MsgSkill();
-                msg.CreateSKillHit(caster.pid, caster.transform.position, skillentry, array, num, hitMode, param1, param2, param3, param4);
+                msg.CreateSKillHit(caster.pid, caster.transform.position, skillentry, vecHits, nNum, hitMode, param1, param2, param3, param4);
                 msg.SendMsg();
             }
             if (destroyOnTrigger)

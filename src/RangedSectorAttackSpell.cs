@@ -56,24 +56,24 @@ public class RangedSectorAttackSpell : RangedSpellBase
 
 	protected override void OnHitTarget()
 	{
-		int num = (int)((float)targetCount);
-		List<GameUnit> list = new List<GameUnit>(caster.FindEnemiesInSector(sectorRadius, sectorAngle));
-		list.Sort((GameUnit a, GameUnit b) => ((a.transform.position - base.transform.position).sqrMagnitude).CompareTo((b.transform.position - base.transform.position).sqrMagnitude));
+		int maxTargets = (int)((float)targetCount);
+		List<GameUnit> enemies = new List<GameUnit>(caster.FindEnemiesInSector(sectorRadius, sectorAngle));
+		enemies.Sort((GameUnit a, GameUnit b) => ((a.transform.position - base.transform.position).sqrMagnitude).CompareTo((b.transform.position - base.transform.position).sqrMagnitude));
 		if (curTarget != null)
 		{
-			list.Remove(curTarget);
-			list.Insert(0, curTarget);
+			enemies.Remove(curTarget);
+			enemies.Insert(0, curTarget);
 		}
-		List<GameUnit> list2 = new List<GameUnit>();
-		for (int i = 0; i < num; i++)
+		List<GameUnit> targets = new List<GameUnit>();
+		for (int i = 0; i < maxTargets; i++)
 		{
-			if (i >= list.Count)
+			if (i >= enemies.Count)
 			{
 				break;
 			}
-			list2.Add(list[i]);
+			targets.Add(enemies[i]);
 		}
-		foreach (GameUnit item in list2)
+		foreach (GameUnit item in targets)
 		{
 			GameUnit target = item;
 			Func<GameUnit, bool> func = delegate(GameUnit other)
@@ -136,28 +136,28 @@ public class RangedSectorAttackSpell : RangedSpellBase
 
 	protected override void HitTargetInServer(short hitMode = 0, int param1 = 0, int param2 = 0, int param3 = 0, int param4 = 0)
 	{
-		int num = (int)((float)targetCount);
-		List<GameUnit> list = new List<GameUnit>(caster.FindEnemiesInSector(sectorRadius, sectorAngle));
-		list.Sort(delegate(GameUnit a, GameUnit b)
+		int maxTargets = (int)((float)targetCount);
+		List<GameUnit> enemies = new List<GameUnit>(caster.FindEnemiesInSector(sectorRadius, sectorAngle));
+		enemies.Sort(delegate(GameUnit a, GameUnit b)
 			{
 				float sqrMagnitude = (a.transform.position - base.transform.position).sqrMagnitude;
 				return sqrMagnitude.CompareTo((b.transform.position - base.transform.position).sqrMagnitude);
 			});
 		if (curTarget != null)
 		{
-			list.Remove(curTarget);
-			list.Insert(0, curTarget);
+			enemies.Remove(curTarget);
+			enemies.Insert(0, curTarget);
 		}
-		List<GameUnit> list2 = new List<GameUnit>();
-		for (int i = 0; i < num; i++)
+		List<GameUnit> targets = new List<GameUnit>();
+		for (int i = 0; i < maxTargets; i++)
 		{
-			if (i >= list.Count)
+			if (i >= enemies.Count)
 			{
 				break;
 			}
-			list2.Add(list[i]);
+			targets.Add(enemies[i]);
 		}
-		foreach (GameUnit item in list2)
+		foreach (GameUnit item in targets)
 		{
 			GameUnit target = item;
 			Func<GameUnit, bool> func = delegate(GameUnit other)

@@ -238,18 +238,18 @@ public class WhirlingBladesSpell : NormalSpellBase
         if (units.Length <= 0)
             return;
 
-        int num = 0;
+        int hitCount = 0;
         int[] vec = new int[units.Length];
         
         int i = 0;
         for (; i < units.Length; ++i)
         {
-            vec[num] = units[i].pid;
-            num++;
+            vec[hitCount] = units[i].pid;
+            hitCount++;
         }
         //发击中协议给服务器
         MsgSkill msgSkill = new MsgSkill();
-        msgSkill.CreateSKillHit(caster.pid, caster.transform.position, skillentry, vec, num, hitMode, param1, param2, param3, param4);
+        msgSkill.CreateSKillHit(caster.pid, caster.transform.position, skillentry, vec, hitCount, hitMode, param1, param2, param3, param4);
         msgSkill.SendMsg();
     }
 
