@@ -76,7 +76,7 @@ public class LightningChainEffectSpell : NormalSpellBase {
 
     public override void HitTargetFromServer(SkillDamage[] vecSkillDamage, short hitMode = 0, int param1 = 0, int param2 = 0, int param3 = 0, int param4 = 0)
     {
-        bool flag = false;
+        bool soundPlayed = false;
 
         for (int i = 0; i < vecSkillDamage.Length; i++)
         {
@@ -106,10 +106,10 @@ public class LightningChainEffectSpell : NormalSpellBase {
             {
                 gameunit.PlayHurt(hurtEffectId);
             }
-            if (!flag)
+            if (!soundPlayed)
             {
                 caster.soundSource.PlaySound(soundId);
-                flag = true;
+                soundPlayed = true;
             }
         }
     }

@@ -91,7 +91,7 @@ public class MoveToPositionSpell : NormalSpellBase {
             return;
         }
 
-        bool flag = false;
+        bool soundPlayed = false;
         var enemies = caster.FindEnemiesInRadius(caster.transform.position, damageCircleRadius);
         foreach (var target in enemies)
         {
@@ -102,10 +102,10 @@ public class MoveToPositionSpell : NormalSpellBase {
             {
                 additionalEffect.DoEffect(target, caster);
             }
-            if (!flag)
+            if (!soundPlayed)
             {
                 caster.soundSource.PlaySound(soundId);
-                flag = true;
+                soundPlayed = true;
             }
             target.PlayHurt(hurtEffectId);
         }

@@ -110,9 +110,9 @@ public class ParabolaMissile : MonoBehaviour
             }
             if (this.onTriggered != null)
             {
-                bool flag = this.onTriggered(unit);
+                bool shouldDestroy = this.onTriggered(unit);
                 this.tCheckStayInterval.StartUp(1f);
-                if (flag)
+                if (shouldDestroy)
                 {
                     this.destroyDelay = this.minLifetime;
                     this.destroyed = true;
@@ -139,8 +139,8 @@ public class ParabolaMissile : MonoBehaviour
                 {
                     if (this.onTriggered != null)
                     {
-                        bool flag = this.onTriggered(component);
-                        if (flag)
+                        bool shouldDestroy = this.onTriggered(component);
+                        if (shouldDestroy)
                         {
                             this.destroyDelay = this.minLifetime;
                             this.destroyed = true;

@@ -20,10 +20,10 @@ public class SepllEffectDamageAndHealSource : SpellEffectDamage
     {
         float hp = effected.hp;
         base.DoEffect(effected, source);
-        float num = hp - effected.hp;
-        if (num > 0f && source != null)
+        float damageDealt = hp - effected.hp;
+        if (damageDealt > 0f && source != null)
         {
-            source.HealTarget(source, num * (float)this.healRatio);
+            source.HealTarget(source, damageDealt * (float)this.healRatio);
             if (!string.IsNullOrEmpty(this.healEffectId))
             {
                 source.specialEffectTarget.CreateEffect(this.healEffectId, null);

@@ -214,12 +214,12 @@ public class TrackTargetSpell : NormalSpellBase
                 }
 
                 //伤害计算在本地表现处。这里仅仅是检测。
-                int num = 0;
+                int hitCount = 0;
                 int[] vec = new int[units.Length];
                 for (int i = 0; i < units.Length; ++i)
                 {
                     vec[i] = units[i].pid;
-                    num++;
+                    hitCount++;
 
                     if (hurtEffectId > 0)
                     {
@@ -228,7 +228,7 @@ public class TrackTargetSpell : NormalSpellBase
                 }
                 //发击中协议给服务器
                 MsgSkill msgSkill = new MsgSkill();
-                msgSkill.CreateSKillHit(caster.pid, caster.transform.position, skillentry, vec, num, hitMode, param1, param2, param3, param4);
+                msgSkill.CreateSKillHit(caster.pid, caster.transform.position, skillentry, vec, hitCount, hitMode, param1, param2, param3, param4);
                 msgSkill.SendMsg();
             };
             StartCoroutine(ShootGroundMissle(onTriggerGround));
