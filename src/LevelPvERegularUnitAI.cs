@@ -65,30 +65,30 @@ public class LevelPvERegularUnitAI : MonoBehaviour
 			{
 				curChasingTarget = gameunit.FindNearestEnemy(attackAttackRadius);
 			}
-			GameUnit gameUnit = curChasingTarget;
-			if (gameUnit == null)
+			GameUnit chasingTarget = curChasingTarget;
+			if (chasingTarget == null)
 			{
 				SetAutoObjective();
 			}
-			else if (gameUnit is LevelPvP2Building)
+			else if (chasingTarget is LevelPvP2Building)
 			{
 				curChasingTarget = gameunit.FindNearestEnemy(attackAttackRadius);
 			}
-			else if ((gameUnit.transform.position - base.transform.position).magnitude > attackAttackRadius && Time.time - lastGetDmgFromTargetTime > 2.5f)
+			else if ((chasingTarget.transform.position - base.transform.position).magnitude > attackAttackRadius && Time.time - lastGetDmgFromTargetTime > 2.5f)
 			{
 				SetAutoObjective();
 			}
-			int num = spellCastRule.SelectSpell(gameunit, gameUnit);
-			if (num != -1)
+			int spellId = spellCastRule.SelectSpell(gameunit, chasingTarget);
+			if (spellId != -1)
 			{
-				GameUnit target = gameunit.SelectTarget(num, gameUnit);
-				if (gameunit.IsTargetInSpellRange(num, target))
+				GameUnit target = gameunit.SelectTarget(spellId, chasingTarget);
+				if (gameunit.IsTargetInSpellRange(spellId, target))
 				{
-					gameunit.Cast(num, target);
+					gameunit.Cast(spellId, target);
 				}
 				else
 				{
-					gameunit.RunTo(gameUnit.transform.position, 0.8f, false);
+					gameunit.RunTo(chasingTarget.transform.position, 0.8f, false);
 				}
 			}
 		}
@@ -101,16 +101,16 @@ public class LevelPvERegularUnitAI : MonoBehaviour
 
 	private bool SetAutoObjective()
 	{
-		GameUnit gameUnit = gameunit.FindNearestEnemy(attackAttackRadius);
-		if (gameUnit != null)
+		GameUnit nearestEnemy = gameunit.FindNearestEnemy(attackAttackRadius);
+		if (nearestEnemy != null)
 		{
-			gameunit.RunTo(gameUnit.transform.position, 0.8f, false);
+			gameunit.RunTo(nearestEnemy.transform.position, 0.8f, false);
 			return true;
 		}
-		GameUnit gameUnit2 = GetPrimaryObjective();
-		if (gameUnit2 != null)
+		GameUnit primaryObjective = GetPrimaryObjective();
+		if (primaryObjective != null)
 		{
-			gameunit.RunTo(gameUnit2.transform.position, 0.8f, false);
+			gameunit.RunTo(primaryObjective.transform.position, 0.8f, false);
 			return true;
 		}
 		return false;

@@ -127,18 +127,18 @@ public class LevelPvP2Tower : LevelPvP2Building
         indicator.transform.parent = null;
 		indicator.transform.localScale = Vector3.one;
 		
-		Color c0, c1, c2;
-		NormalSpellBase.GetDefaultWarningColor(warningType, out c0, out c1, out c2);
+		Color color0, color1, outlineColor;
+		NormalSpellBase.GetDefaultWarningColor(warningType, out color0, out color1, out outlineColor);
 		
 		GameUnitCircleIndicator ind = indicator.AddComponent<GameUnitCircleIndicator>();
 		ind.radius = radius;
-		ind.color = c0;
-        ind.outlineColor = c2;
+		ind.color = color0;
+        ind.outlineColor = outlineColor;
 		ind.width = 0.0f;
 		
 		GameUnitWarningIndicatorTween tween = indicator.AddComponent<GameUnitWarningIndicatorTween>();
-		tween.color0 = c0;
-		tween.color1 = c1;
+		tween.color0 = color0;
+		tween.color1 = color1;
         tween.tweenTime = 0.5f;
 		
 		warningIndicator = ind;

@@ -19,14 +19,14 @@ public class MercenaryTalentFilter : MonoBehaviour
 
     public void ClearUnusable(Dictionary<int, int> levelMap)
     {
-        int num;
+        int level;
         foreach (MercenaryTalentFilterEntry entry in this.entries)
         {
             if (entry.passiveSpell != null)
             {
-                if (levelMap.TryGetValue(entry.entry, out num) && num > 0)
+                if (levelMap.TryGetValue(entry.entry, out level) && level > 0)
                 {
-                    entry.passiveSpell.level = num;
+                    entry.passiveSpell.level = level;
                     entry.passiveSpell.enablePassiveSpell = true;
                 }
                 else

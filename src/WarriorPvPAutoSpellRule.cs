@@ -17,33 +17,33 @@ public class WarriorPvPAutoSpellRule : SpellCastRuleBase
             if (!this.manualUltimateSpell && filter.ultimateSpell != null && caster.ragePoint >= 5 && !GameUnit.anyUnitInUltimateSpeed && !filter.ultimateSpell.IsCooling())
             {
                 caster.ragePoint = 0;
-                int num = caster.normalSpells.IndexOf(filter.ultimateSpell);
-                return num;
+                int ultimateIndex = caster.normalSpells.IndexOf(filter.ultimateSpell);
+                return ultimateIndex;
             }
-            List<NormalSpellBase> list = new List<NormalSpellBase>();
+            List<NormalSpellBase> slotSpells = new List<NormalSpellBase>();
             if (filter.slot0 != null)
             {
-                list.Add(filter.slot0);
+                slotSpells.Add(filter.slot0);
             }
             if (filter.slot1 != null)
             {
-                list.Add(filter.slot1);
+                slotSpells.Add(filter.slot1);
             }
             if (filter.slot2 != null)
             {
-                list.Add(filter.slot2);
+                slotSpells.Add(filter.slot2);
             }
             if (ControllerPvP3.Instance != null && !ControllerPvP3.Instance.AnyUnitInTeamHealthBelow(caster, 0.6f))
             {
-                list.RemoveAll((NormalSpellBase s) => s.normalSpellType == NormalSpellType.Heal);
+                slotSpells.RemoveAll((NormalSpellBase s) => s.normalSpellType == NormalSpellType.Heal);
             }
             if (ControllerPvP3.Instance != null && !ControllerPvP3.Instance.AnyUnitInTeamHealthBelow(caster, 0.8f))
             {
-                list.RemoveAll((NormalSpellBase s) => s.normalSpellType == NormalSpellType.Control);
+                slotSpells.RemoveAll((NormalSpellBase s) => s.normalSpellType == NormalSpellType.Control);
             }
-            for (int i = list.Count - 1; i >= 0; i--)
+            for (int i = slotSpells.Count - 1; i >= 0; i--)
             {
-                NormalSpellBase normalSpellBase = list[i];
+                NormalSpellBase normalSpellBase = slotSpells[i];
                 if (normalSpellBase && !normalSpellBase.IsCooling())
                 {
                     GameUnit gameUnit = normalSpellBase.SelectTarget(target);
@@ -84,7 +84,7 @@ public class WarriorPvPAutoSpellRule : SpellCastRuleBase
 
     public override bool AllSpellInRange(GameUnit caster, GameUnit target)
     {
-        bool flag = true;
+        bool allInRange = true;
         for (int i = 0; i < caster.normalSpells.Count; i++)
         {
             NormalSpellBase normalSpellBase = caster.normalSpells[i];
@@ -97,14 +97,14 @@ public class WarriorPvPAutoSpellRule : SpellCastRuleBase
                     {
                         if (!normalSpellBase.IsTargetInRange(target))
                         {
-                            flag = false;
+                            allInRange = false;
                             break;
                         }
                     }
                 }
             }
         }
-        return flag;
+        return allInRange;
     }
 
 }
