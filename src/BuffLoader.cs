@@ -181,9 +181,9 @@ public class BuffLoader : MonoBehaviour
         }
     }
 
-    public void OnEnterBuff(int num)
+    public void OnEnterBuff(int collectNum)
     {
-        if (isCollectAllOver && num == fullNum)
+        if (isCollectAllOver && collectNum == fullNum)
         {
             LevelLoader.Instance.CurLevel.FinalTimes = LevelLoader.Instance.CurLevel.ElapsedTime;
             FightMgr.IsGameOver = true;
