@@ -149,7 +149,7 @@ public class FlyingEffect : MonoBehaviour
     /// </summary>
     public Vector3 Rotate2(Vector3 old, Vector3 point, float angle)
     {
-        angle *= 0.017453292f;
+        angle *= Mathf.Deg2Rad;
         return new Vector3
         {
             x = (point.x * point.x * (1f - Mathf.Cos(angle)) + Mathf.Cos(angle)) * old.x + (point.x * point.y * (1f - Mathf.Cos(angle)) - point.z * Mathf.Sin(angle)) * old.y + (point.x * point.z * (1f - Mathf.Cos(angle)) + point.y * Mathf.Sin(angle)) * old.z,

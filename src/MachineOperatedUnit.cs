@@ -154,7 +154,7 @@ public class MachineOperatedUnit : GameUnit
             GameUnitCombatData defaultCombatData = GameUnitCombatData.GetDefault();
             if (defaultCombatData != null)
             {
-                defaultCombatData.maxHp = 3.40282347E+38f;
+                defaultCombatData.maxHp = float.MaxValue;
                 defaultCombatData.hp = defaultCombatData.maxHp;
             }
             this.BindCombatData(defaultCombatData);

@@ -90,7 +90,7 @@ public class SpellParabolicMissile : MonoBehaviour
 			vTargetPosition = hit.point;
 		}
 
-		fVeticalSpeed = speed * Mathf.Sin(0.017453292f * Mathf.Abs(this.StartAngle));
+		fVeticalSpeed = speed * Mathf.Sin(Mathf.Deg2Rad * Mathf.Abs(this.StartAngle));
 
 		float fVecDis =  Vector3.Distance(this.startPosition, vTargetPosition);
 		tTotalTime = fVecDis / speed;
