@@ -12,7 +12,7 @@ public class ActionShowPveFightBottomPanel : SceneActionBase
         isBusy = true;
         if (PveFightBottomPanel.instance != null)
         {
-            UIUtility.SetScreenVisible(3, isShow);
+            UIUtility.SetScreenVisible(UIUtility.DEFAULT_SCREEN, isShow);
 
             KofJoystickEvent.isActionHide = !isShow;
         }

@@ -826,16 +826,16 @@ public class GameConfig : MonoBehaviour
         while (!w3.isDone)
         {
             requestTimer += Time.deltaTime;
-            if (!UIUtility.IsPanelShowing(2, "WaitPanel") && requestTimer >= 1.0f)
+            if (!UIUtility.IsPanelShowing(UIUtility.RESERVED_SCREEN, "WaitPanel") && requestTimer >= 1.0f)
             {
-                UIUtility.ShowPanel(2, "WaitPanel");
+                UIUtility.ShowPanel(UIUtility.RESERVED_SCREEN, "WaitPanel");
             }
             yield return null;
         }
 
-        if (UIUtility.IsPanelShowing(2, "WaitPanel"))
+        if (UIUtility.IsPanelShowing(UIUtility.RESERVED_SCREEN, "WaitPanel"))
         {
-            UIUtility.HidePanel(2, "WaitPanel");
+            UIUtility.HidePanel(UIUtility.RESERVED_SCREEN, "WaitPanel");
         }
 
         if (!string.IsNullOrEmpty(w3.error))
@@ -867,16 +867,16 @@ public class GameConfig : MonoBehaviour
         while (!w3.isDone)
         {
             requestTimer += Time.deltaTime;
-            if (!UIUtility.IsPanelShowing(2, "WaitPanel") && requestTimer >= 1.0f)
+            if (!UIUtility.IsPanelShowing(UIUtility.RESERVED_SCREEN, "WaitPanel") && requestTimer >= 1.0f)
             {
-                UIUtility.ShowPanel(2, "WaitPanel");
+                UIUtility.ShowPanel(UIUtility.RESERVED_SCREEN, "WaitPanel");
             }
             yield return null;
         }
 
-        if (UIUtility.IsPanelShowing(2, "WaitPanel"))
+        if (UIUtility.IsPanelShowing(UIUtility.RESERVED_SCREEN, "WaitPanel"))
         {
-            UIUtility.HidePanel(2, "WaitPanel");
+            UIUtility.HidePanel(UIUtility.RESERVED_SCREEN, "WaitPanel");
         }
 
         if (!string.IsNullOrEmpty(w3.error))

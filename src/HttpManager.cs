@@ -215,16 +215,16 @@ public class HttpManager : MonoBehaviour
 		WWW request = new WWW (requestObj.strURL);
 		while(!request.isDone) {
 			requestTimer += Time.deltaTime;
-			if(requestTimer >= ShowLoadingPanelDelay && !UIUtility.IsPanelShowing(2, "WaitPanel"))
+			if(requestTimer >= ShowLoadingPanelDelay && !UIUtility.IsPanelShowing(UIUtility.RESERVED_SCREEN, "WaitPanel"))
 			{
-				UIUtility.ShowPanel(2, "WaitPanel");
+				UIUtility.ShowPanel(UIUtility.RESERVED_SCREEN, "WaitPanel");
 			}	
 
 			yield return null;
 		}
 
-		if (UIUtility.IsPanelShowing(2, "WaitPanel")) {
-			UIUtility.HidePanel(2, "WaitPanel");
+		if (UIUtility.IsPanelShowing(UIUtility.RESERVED_SCREEN, "WaitPanel")) {
+			UIUtility.HidePanel(UIUtility.RESERVED_SCREEN, "WaitPanel");
 		}
 
 		// 请求出错

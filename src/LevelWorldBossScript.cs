@@ -309,14 +309,14 @@ public class LevelWorldBossScript : LevelScript
 
     void ShowUI()
     {
-        UIUtility.ShowPanel(2, "WorldBossFightPanel");
+        UIUtility.ShowPanel(UIUtility.RESERVED_SCREEN, "WorldBossFightPanel");
         ChatPanel.Show();
     }
 
     void HideUI()
     {
         UIUtility.HidePanel("ChatPanel");
-        UIUtility.HidePanel(2, "MainPanel");
+        UIUtility.HidePanel(UIUtility.RESERVED_SCREEN, "MainPanel");
         UIUtility.HidePanel("ToolbarPanel");
     }
 

@@ -69,15 +69,15 @@ public class PostPanel : PanelLogic
 		var www = new WWW(url);
 		while (!www.isDone)
 		{
-            if (UIUtility.IsPanelShowing(2, "WaitPanel") == false)
+            if (UIUtility.IsPanelShowing(UIUtility.RESERVED_SCREEN, "WaitPanel") == false)
             {
-                UIUtility.ShowPanel(2, "WaitPanel");
+                UIUtility.ShowPanel(UIUtility.RESERVED_SCREEN, "WaitPanel");
             }
             yield return null;
 		}
-        if (UIUtility.IsPanelShowing(2, "WaitPanel") == true)
+        if (UIUtility.IsPanelShowing(UIUtility.RESERVED_SCREEN, "WaitPanel") == true)
         {
-            UIUtility.HidePanel(2, "WaitPanel");
+            UIUtility.HidePanel(UIUtility.RESERVED_SCREEN, "WaitPanel");
         }
         if (!string.IsNullOrEmpty(www.error))
 		{

@@ -79,7 +79,7 @@ public class TipsPanel : PanelLogic
     {
         if (tipsShowInfo == null)
         {
-            UIUtility.HidePanel(2, "TipsPanel");
+            UIUtility.HidePanel(UIUtility.RESERVED_SCREEN, "TipsPanel");
             return;
         }
         if (tipsShowInfo.Type == ShowTipsTypes.Custom)
@@ -287,7 +287,7 @@ public class TipsPanel : PanelLogic
         }
         else
         {
-            UIUtility.HidePanel(2, "TipsPanel");
+            UIUtility.HidePanel(UIUtility.RESERVED_SCREEN, "TipsPanel");
         }
     }
 
@@ -388,20 +388,20 @@ public class TipsPanel : PanelLogic
     private static void ShowTipsInternal(ShowCustomTipsInfo.Para[] paras, bool clear)
     {
         tipsShowInfo = new ShowCustomTipsInfo(paras, clear);
-        UIUtility.ShowPanel(2, "TipsPanel");
+        UIUtility.ShowPanel(UIUtility.RESERVED_SCREEN, "TipsPanel");
     }
 
     public static Rect FixedRect = new Rect(0, 0, 0, 0);
     private static void ShowTipsInternal(ShowCustomTipsInfo.Para[] paras, bool clear, bool fixedPosition)
     {
         tipsShowInfo = new ShowCustomTipsInfo(paras, clear, fixedPosition);
-        UIUtility.ShowPanel(2, "TipsPanel");
+        UIUtility.ShowPanel(UIUtility.RESERVED_SCREEN, "TipsPanel");
     }
 
     public static void ShowSimpleTips(string[] paras, int width)
     {
         tipsShowInfo = new ShowSimpleTipsInfo(paras, width);
-        UIUtility.ShowPanel(2, "TipsPanel");
+        UIUtility.ShowPanel(UIUtility.RESERVED_SCREEN, "TipsPanel");
     }    
 
     public static void ShowTips(string name = "", object[] objs = null)
@@ -423,6 +423,6 @@ public class TipsPanel : PanelLogic
 	public static void HideTips()
 	{
         tipsShowInfo = null;
-        UIUtility.HidePanel(2, "TipsPanel");
+        UIUtility.HidePanel(UIUtility.RESERVED_SCREEN, "TipsPanel");
 	}
 }

@@ -190,9 +190,9 @@ namespace msg
 				{
 					if(LevelPKBattle.current != null)
 					{
-						if( UIUtility.IsPanelShowing(1, "NPCTalkPanel"))
+						if( UIUtility.IsPanelShowing(UIUtility.RESIDENT_SCREEN, "NPCTalkPanel"))
 						{
-							UIUtility.HidePanel(1, "NPCTalkPanel");
+							UIUtility.HidePanel(UIUtility.RESIDENT_SCREEN, "NPCTalkPanel");
 						}
 					
 						if( MessageBoxPanel.IsShowing())
