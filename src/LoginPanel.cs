@@ -198,11 +198,11 @@ public class LoginPanel : PanelLogic
             }));
         if (checkServerStatus == -1)
         {
-            if (GameConfig.Instance.currentServer.status == 0)
+            if (GameConfig.Instance.currentServer.status == (byte)GameConfig.ServerStatus.UnOpend)
             {
                 MessageBoxPanel.Show(string.Format(GameLocalization.GetValue("ui_server_status_open_time"), GameConfig.Instance.currentServer.openAt), string.Empty, MessageBoxButtonTypes.OK);
             }
-            else if (GameConfig.Instance.currentServer.status == 1)
+            else if (GameConfig.Instance.currentServer.status == (byte)GameConfig.ServerStatus.Maintenance)
             {
                 MessageBoxPanel.Show(GameLocalization.GetValue("ui_server_status_maintenance_time"), string.Empty, MessageBoxButtonTypes.OK);
             }

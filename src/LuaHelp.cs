@@ -979,7 +979,7 @@ public static class LuaHelp
 
 	public static void LeaveFight(int LeaveType)
 	{
-        if (LeaveType == 3)
+        if (LeaveType == (int)LevelBase.LeaveTypes.RetWBScene)
 		{
 			LevelWorldBossScript.Instance.ReEnter();
 			return;
