@@ -591,7 +591,7 @@ public class AreaDamageAtForwardOffset : NormalSpellBase
 
 
         }
-        else if (hitMode == 0)
+        else if (hitMode == (short)HIT_MODE.NORMAL)
         {
             vTargetPos = base.transform.position + base.transform.forward.normalized * forwardoffset;
             if (groundEffectId != 0)

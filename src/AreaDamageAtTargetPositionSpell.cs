@@ -102,7 +102,7 @@ public class AreaDamageAtTargetPositionSpell : NormalSpellBase
 			if (!(unit == null))
 			{
 				unit.GetDamageByServer(caster, vecSkillDamage[i].nDamage, vecSkillDamage[i].hitresult, vecSkillDamage[i].hp);
-				if (hitMode == 1)
+				if (hitMode == (short)HIT_MODE.FLY)
 				{
 					float time = (float)param1 / 10000f;
 					float distance = (float)param2 / 10000f;

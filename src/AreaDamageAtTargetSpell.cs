@@ -143,7 +143,7 @@ public class AreaDamageAtTargetSpell : NormalSpellBase
 			if (!(unit == null))
 			{
 				unit.GetDamageByServer(caster, vecSkillDamage[i].nDamage, vecSkillDamage[i].hitresult, vecSkillDamage[i].hp);
-				if (hitMode == 1)
+				if (hitMode == (short)HIT_MODE.FLY)
 				{
 					float time = (float)param1 / 10000f;
 					float distance = (float)param2 / 10000f;
@@ -165,7 +165,7 @@ public class AreaDamageAtTargetSpell : NormalSpellBase
 
 	protected override void HitTargetInServer(short hitMode = 0, int param1 = 0, int param2 = 0, int param3 = 0, int param4 = 0)
 	{
-		if (hitMode == 1)
+		if (hitMode == (short)HIT_MODE.FLY)
 		{
 			if (curTarget == null)
 			{
@@ -190,7 +190,7 @@ public class AreaDamageAtTargetSpell : NormalSpellBase
 			}
 			return;
 		}
-		if (hitMode != 0 || curTarget == null)
+		if (hitMode != (short)HIT_MODE.NORMAL || curTarget == null)
 		{
 			return;
 		}

@@ -149,7 +149,7 @@ public class AreaDamageRushToTargetSpell : NormalSpellBase
 			if (!(unit == null))
 			{
 				unit.GetDamageByServer(caster, vecSkillDamage[i].nDamage, vecSkillDamage[i].hitresult, vecSkillDamage[i].hp);
-				if (hitMode == 1)
+				if (hitMode == (short)HIT_MODE.FLY)
 				{
 					float time = (float)param1 / 10000f;
 					float distance = (float)param2 / 10000f;
@@ -171,7 +171,7 @@ public class AreaDamageRushToTargetSpell : NormalSpellBase
 
 	protected override void HitTargetInServer(short hitMode = 0, int param1 = 0, int param2 = 0, int param3 = 0, int param4 = 0)
 	{
-		if (hitMode == 1)
+		if (hitMode == (short)HIT_MODE.FLY)
 		{
 			if (!(curTarget == null))
 			{
@@ -196,7 +196,7 @@ public class AreaDamageRushToTargetSpell : NormalSpellBase
 		}
 		else
 		{
-			if (hitMode != 0 || curTarget == null)
+			if (hitMode != (short)HIT_MODE.NORMAL || curTarget == null)
 			{
 				return;
 			}

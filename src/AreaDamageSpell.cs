@@ -283,7 +283,7 @@ public class AreaDamageSpell : NormalSpellBase
                 this.additionalEffect.DoEffect(beattackObj, this.caster);
             }
 
-            if (hitMode == 1)
+            if (hitMode == (short)HIT_MODE.FLY)
             {
                 float v = (float)(param1 / 10000.0f);
                 float height = (float)(param2 / 10000.0f);
@@ -324,7 +324,7 @@ public class AreaDamageSpell : NormalSpellBase
         {
             if (this.judgeHighType == JudgeHighType.Local)
             {
-                if ((hitMode == 0) && targets[i].IsTooHigh())
+                if ((hitMode == (short)HIT_MODE.NORMAL) && targets[i].IsTooHigh())
                 {
                     continue;
                 }
@@ -352,7 +352,7 @@ public class AreaDamageSpell : NormalSpellBase
         {
             if (this.judgeHighType == JudgeHighType.Local)
             {
-                if ((hitMode == 0) && targets[i].IsTooHigh())
+                if ((hitMode == (short)HIT_MODE.NORMAL) && targets[i].IsTooHigh())
                 {
                     continue;
                 }
@@ -367,7 +367,7 @@ public class AreaDamageSpell : NormalSpellBase
                 this.additionalEffect.DoEffect(targets[i], this.caster);
             }
 
-            if (hitMode == 1)
+            if (hitMode == (short)HIT_MODE.FLY)
             {
                 targets[i].PlayHitFly(this.caster, param1, param2, param3, param4);
                 if (this.hurtEffectId > 0)

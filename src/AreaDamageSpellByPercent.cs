@@ -34,7 +34,7 @@ public class AreaDamageSpellByPercent : AreaDamageSpell
         GameUnit[] units = this.caster.FindEnemiesInRadius(this.dmgRadius);
         foreach (GameUnit u in units)
         {
-            if ((hitMode != 1) && u.IsTooHigh())
+            if ((hitMode != (short)HIT_MODE.FLY) && u.IsTooHigh())
             {
                 continue;
             }
@@ -45,7 +45,7 @@ public class AreaDamageSpellByPercent : AreaDamageSpell
                 this.additionalEffect.DoEffect(u, this.caster);
             }
 
-            if (hitMode == 1)
+            if (hitMode == (short)HIT_MODE.FLY)
             {
                 u.PlayHitFly(this.caster, param1, param2, param3, param4);
                 if (this.hurtEffectId > 0)

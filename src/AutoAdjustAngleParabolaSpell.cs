@@ -103,7 +103,7 @@ public class AutoAdjustAngleParabolaSpell : NormalCaptainSpell
                 additionalEffect.DoEffect(other, caster);
             }
 
-            if (hitMode == 1) //击飞请求
+            if (hitMode == (short)HIT_MODE.FLY) //击飞请求
             { 
                 other.PlayHitFly(caster, param1, param2, param3, param4);
                 if (hurtEffectId > 0)

@@ -92,7 +92,7 @@ public class ExplosionSpell  : NormalSpellBase
                 continue;
 
             gameunit.GetDamageByServer(caster, vecSkillDamage[i].nDamage, vecSkillDamage[i].hitresult, vecSkillDamage[i].hp);
-            if (hitMode == 1)
+            if (hitMode == (short)HIT_MODE.FLY)
             {
                 float x = ((float)param1) / 10000.0f;
                 float z = ((float)param2) / 10000.0f;

@@ -177,7 +177,7 @@ public class HeartSpell : NormalSpellBase
 
             gameunit.GetDamageByServer(caster, vecSkillDamage[i].nDamage, vecSkillDamage[i].hitresult, vecSkillDamage[i].hp);
             DoEnemyHitInLocalEnd(gameunit);
-            if (hitMode == 1)
+            if (hitMode == (short)HIT_MODE.FLY)
             {
                 float x = ((float)param1) / 10000.0f;
                 float z = ((float)param2) / 10000.0f;
@@ -219,7 +219,7 @@ public class HeartSpell : NormalSpellBase
 
             if (this.judgeHighType == JudgeHighType.Server)
             {
-                if (hitMode == 0 && arrUnits[i].IsTooHigh())
+                if (hitMode == (short)HIT_MODE.NORMAL && arrUnits[i].IsTooHigh())
                     continue;
             }
             else if (this.judgeHighType == JudgeHighType.Judge)

@@ -101,7 +101,7 @@ public class NormalParabolaSpell : NormalSpellBase
 
 			foreach (var unit in units) 
 			{
-				if (hitMode != 1 && unit.IsTooHigh())
+				if (hitMode != (short)HIT_MODE.FLY && unit.IsTooHigh())
 					continue;
 
 				caster.DamageTarget(unit, GetStandardDmgAmount());
@@ -109,7 +109,7 @@ public class NormalParabolaSpell : NormalSpellBase
 				if (additionalEffect != null)
 					additionalEffect.DoEffect(unit, caster);
 
-				if (hitMode == 1)
+				if (hitMode == (short)HIT_MODE.FLY)
 				{
 					unit.PlayHitFly(caster, param1, param2, param3, param4);
 

@@ -1200,11 +1200,11 @@ public abstract class NormalSpellBase : SpellBase {
 
 		// 检测是否在多人战斗中
 		if(LevelBase.IsMultiPlayerLevel()) {
-			HitTargetInServer(0, 0,0,0,0);
+			HitTargetInServer((short)HIT_MODE.NORMAL, 0,0,0,0);
 		}else if(LevelWorldBoss.current != null){
-			HitTargetInServer(0, 0,0,0,0);
+			HitTargetInServer((short)HIT_MODE.NORMAL, 0,0,0,0);
 		}else {
-        	HitTargetInLocal(0, 0.0f, 0.0f, 0.0f, 0.0f);//用技能动画的hit事件脱离与动画的动画时间;
+        	HitTargetInLocal((short)HIT_MODE.NORMAL, 0.0f, 0.0f, 0.0f, 0.0f);//用技能动画的hit事件脱离与动画的动画时间;
 		}
 
         _IsHitOver = true;
@@ -1282,11 +1282,11 @@ public abstract class NormalSpellBase : SpellBase {
         float.TryParse(vec.Dequeue().Trim(), out height);
 
 		if(LevelBase.IsMultiPlayerLevel()) {
-			HitTargetInServer(1, (int)(time * 10000), (int)(distance * 10000), (int)(height * 10000), 0);
+			HitTargetInServer((short)HIT_MODE.FLY, (int)(time * 10000), (int)(distance * 10000), (int)(height * 10000), 0);
 		}else if(LevelWorldBoss.current != null){
-			HitTargetInServer(1, (int)(time * 10000), (int)(distance * 10000), (int)(height * 10000), 0);
+			HitTargetInServer((short)HIT_MODE.FLY, (int)(time * 10000), (int)(distance * 10000), (int)(height * 10000), 0);
 		}else {
-			HitTargetInLocal(1, time * 1.0f, distance, height, 0.0f);
+			HitTargetInLocal((short)HIT_MODE.FLY, time * 1.0f, distance, height, 0.0f);
 		}
 
         _IsHitOver = true;
@@ -1326,11 +1326,11 @@ public abstract class NormalSpellBase : SpellBase {
         float.TryParse(vec.Dequeue().Trim(), out height2);
 
         if(LevelBase.IsMultiPlayerLevel()) {
-            HitTargetInServer(1, (int)(time * 10000), (int)(distance * 10000), (int)(height * 10000), (int)(height2 * 10000));
+            HitTargetInServer((short)HIT_MODE.FLY, (int)(time * 10000), (int)(distance * 10000), (int)(height * 10000), (int)(height2 * 10000));
         }else if(LevelWorldBoss.current != null) {
-            HitTargetInServer(1, (int)(time * 10000), (int)(distance * 10000), (int)(height * 10000), (int)(height2 * 10000));
+            HitTargetInServer((short)HIT_MODE.FLY, (int)(time * 10000), (int)(distance * 10000), (int)(height * 10000), (int)(height2 * 10000));
         }else {
-            HitTargetInLocal(1, time * 1.0f, distance, height, height2);
+            HitTargetInLocal((short)HIT_MODE.FLY, time * 1.0f, distance, height, height2);
         }
 
         _IsHitOver = true;
@@ -1658,11 +1658,11 @@ public abstract class NormalSpellBase : SpellBase {
     // 做伤害判定（子类做技能的具体伤害逻辑处理）
     protected virtual void HitTargetInLocal(short hitMode = 0, float param1 = 0.0f, float param2 = 0.0f, float param3 = 0.0f, float param4 = 0.0f)
     {
-        if (hitMode == 1)
+        if (hitMode == (short)HIT_MODE.FLY)
         {
             OnHitTargetFly(param1, param2, param3, param4);
         }
-        else if (hitMode == 0)
+        else if (hitMode == (short)HIT_MODE.NORMAL)
         {
             OnHitTarget();
         }

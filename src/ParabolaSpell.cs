@@ -126,7 +126,7 @@ public class ParabolaSpell : NormalSpellBase
 
 			foreach (var unit in units)
 			{
-				if (hitMode != 1 && unit.IsTooHigh())
+				if (hitMode != (short)HIT_MODE.FLY && unit.IsTooHigh())
 					continue;
 
 				caster.DamageTarget(unit, GetStandardDmgAmount());
@@ -134,7 +134,7 @@ public class ParabolaSpell : NormalSpellBase
 				if (additionalEffect!=null)
 					additionalEffect.DoEffect(unit, caster);
 
-				if (hitMode == 1)
+				if (hitMode == (short)HIT_MODE.FLY)
 				{
 					unit.PlayHitFly(caster, param1, param2, param3, param4);
                     if (hurtEffectId > 0)

@@ -387,7 +387,7 @@ public class RangedExplosionSpell : RangedSpellBase {
             {
                 additionalEffect.DoEffect(other, caster);
             }
-            if (hitMode == 1)
+            if (hitMode == (short)HIT_MODE.FLY)
             {
                 float v = param1 / 10000.0f;
                 float time = param2 / 10000.0f;
@@ -498,7 +498,7 @@ public class RangedExplosionSpell : RangedSpellBase {
                 {
                     continue;
                 }
-                if (hitMode != 1)
+                if (hitMode != (short)HIT_MODE.FLY)
                 {
                     if (units[i].IsTooHigh())
                     {
@@ -512,7 +512,7 @@ public class RangedExplosionSpell : RangedSpellBase {
                     additionalEffect.DoEffect(units[i], caster);
                 }
 
-                if (hitMode == 1)
+                if (hitMode == (short)HIT_MODE.FLY)
                 {
                     units[i].PlayHitFly(caster, param1, param2, param3, param4);
                     if (hurtEffectId > 0)

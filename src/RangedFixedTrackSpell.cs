@@ -344,7 +344,7 @@ public class RangedFixedTrackSpell : RangedSpellBase
 			}
 			target.GetDamageByServer(caster, vecSkillDamage[i].nDamage,vecSkillDamage[i].hitresult, vecSkillDamage[i].hp);
 			DoEnemyHitInLocalEnd(target);
-			if(hitMode == 1)
+			if(hitMode == (short)HIT_MODE.FLY)
 			{							
 				float v1 = param1 / 10000.0f;
 				float v2 = param2 / 10000.0f;
@@ -397,11 +397,11 @@ public class RangedFixedTrackSpell : RangedSpellBase
 						additionalEffect.DoEffect(targets[i], caster);
 					}
 					targets[i].PlayHurt(hurtEffectId);
-					if(hitMode == 1)
+					if(hitMode == (short)HIT_MODE.FLY)
 					{
 						targets[i].PlayHitFly(caster,param1 / 10000.0f, param2 / 10000.0f, param3 / 10000.0f, param4 / 10000.0f);
 					}
-					else if(hitMode == 2)
+					else if(hitMode == (short)HIT_MODE.BACK)
 					{
 						targets[i].PlayBack(caster, param1 / 10000.0f);
 					}

@@ -218,7 +218,7 @@ public class RangedNoTargetSpell : RangedSpellBase
 				continue;
 			}
 			unit.GetDamageByServer(caster, vecSkillDamage[i].nDamage, vecSkillDamage[i].hitresult, vecSkillDamage[i].hp);
-			if (hitMode == 1)
+			if (hitMode == (short)HIT_MODE.FLY)
 			{
 				float backDist = param1 / 10000.0f;
 				float distance = param2 / 10000.0f;
@@ -252,11 +252,11 @@ public class RangedNoTargetSpell : RangedSpellBase
 				additionalEffect.DoEffect(other, caster);
 			}
 			other.PlayHurt(hurtEffectId);
-			if (hitMode == 1)
+			if (hitMode == (short)HIT_MODE.FLY)
 			{
 				other.PlayHitFly(caster, param1 / 10000.0f, param2 / 10000.0f, param3 / 10000.0f, param4 / 10000.0f);
 			}
-			else if (hitMode == 2)
+			else if (hitMode == (short)HIT_MODE.BACK)
 			{
 				other.PlayBack(caster, param1 / 10000.0f);
 			}

@@ -228,7 +228,7 @@ public class RangedParabolicSpell : RangedSpellBase
                 continue;
             }
             unit.GetDamageByServer(caster, vecSkillDamage[i].nDamage, vecSkillDamage[i].hitresult, vecSkillDamage[i].hp);
-            if (hitMode == 1)
+            if (hitMode == (short)HIT_MODE.FLY)
             {
                 float backDist = param1 / 10000.0f;
                 float distance = param2 / 10000.0f;
@@ -270,11 +270,11 @@ public class RangedParabolicSpell : RangedSpellBase
                     }
                     units[i].PlayHurt(hurtEffectId);
                     OnRangedSpellHitTarget(units[i]);
-                    if (hitMode == 1)
+                    if (hitMode == (short)HIT_MODE.FLY)
                     {
                         units[i].PlayHitFly(caster, param1 / 10000.0f, param2 / 10000.0f, param3 / 10000.0f, param4 / 10000.0f);
                     }
-                    else if (hitMode == 2)
+                    else if (hitMode == (short)HIT_MODE.BACK)
                     {
                         units[i].PlayBack(caster, param1 / 10000.0f);
                     }

@@ -117,7 +117,7 @@ public class RangedSectorAttackSpell : RangedSpellBase
 				continue;
 			}
 			unit.GetDamageByServer(caster, vecSkillDamage[i].nDamage, vecSkillDamage[i].hitresult, vecSkillDamage[i].hp);
-			if (hitMode == 1)
+			if (hitMode == (short)HIT_MODE.FLY)
 			{
 				float backDist = param1 / 10000.0f;
 				float distance = param2 / 10000.0f;

@@ -219,7 +219,7 @@ public class RangedSimpleAttackSpell : RangedSpellBase
 			{
 				unit.GetDamageByServer(caster, vecSkillDamage[i].nDamage, vecSkillDamage[i].hitresult, vecSkillDamage[i].hp);
 				DoEnemyHitInLocalEnd(unit);
-				if (hitMode == 1)
+				if (hitMode == (short)HIT_MODE.FLY)
 				{
 					float time = (float)param1 / 10000f;
 					float distance = (float)param2 / 10000f;
@@ -262,7 +262,7 @@ public class RangedSimpleAttackSpell : RangedSpellBase
 					additionalEffect.DoEffect(other, caster);
 				}
 				other.PlayHurt(hurtEffectId);
-				if (hitMode == 1)
+				if (hitMode == (short)HIT_MODE.FLY)
 				{
 					other.PlayHitFly(caster, (float)param1 / 10000f, (float)param2 / 10000f, (float)param3 / 10000f, (float)param4 / 10000f);
 				}

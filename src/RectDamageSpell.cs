@@ -255,7 +255,7 @@ public class RectDamageSpell : NormalSpellBase
 					additionalEffect.isServerType = true;
 					additionalEffect.DoEffect(unit, caster);
 				}
-				if (hitMode == 1)
+				if (hitMode == (short)HIT_MODE.FLY)
 				{
 					float time = (float)param1 / 10000f;
 					float distance = (float)param2 / 10000f;
@@ -293,7 +293,7 @@ public class RectDamageSpell : NormalSpellBase
 		{
 			if (judgeHighType == JudgeHighType.TooHigh)
 			{
-				if (hitMode == 0 && enemies[i].IsTooHigh())
+				if (hitMode == (short)HIT_MODE.NORMAL && enemies[i].IsTooHigh())
 				{
 					continue;
 				}
@@ -325,7 +325,7 @@ public class RectDamageSpell : NormalSpellBase
 			}
 			if (judgeHighType == JudgeHighType.TooHigh)
 			{
-				if (hitMode == 0 && enemies[i].IsTooHigh())
+				if (hitMode == (short)HIT_MODE.NORMAL && enemies[i].IsTooHigh())
 				{
 					continue;
 				}
@@ -339,7 +339,7 @@ public class RectDamageSpell : NormalSpellBase
 			{
 				additionalEffect.DoEffect(enemies[i], caster);
 			}
-			if (hitMode == 1)
+			if (hitMode == (short)HIT_MODE.FLY)
 			{
 				enemies[i].PlayHitFly(caster, param1, param2, param3, param4);
 				if (hurtEffectId > 0)

@@ -121,7 +121,7 @@ public class SimpleAttackSpell : NormalSpellBase
             if (other == null) continue;
             other.GetDamageByServer(caster, vecSkillDamage[i].nDamage, vecSkillDamage[i].hitresult,vecSkillDamage[i].hp);
        
-            if (hitMode == 1)//击飞请求
+            if (hitMode == (short)HIT_MODE.FLY)//击飞请求
             {
                 float param11 = ((float)param1) / 10000;
                 float param21 = ((float)param2) / 10000;
@@ -144,15 +144,15 @@ public class SimpleAttackSpell : NormalSpellBase
     {
         float angleX = 0;
 
-        if (hitMode == 0)
+        if (hitMode == (short)HIT_MODE.NORMAL)
         {
             angleX = 180; //不区分UI的AI的攻击范围为180度，默认技能和AI的攻击范围都为180度。
         }
-        else if (hitMode == 1)//击飞
+        else if (hitMode == (short)HIT_MODE.FLY)//击飞
         {
             angleX = angle;
         }
-        else if (hitMode == 2)//击退
+        else if (hitMode == (short)HIT_MODE.BACK)//击退
         {
             angleX = 90;
         }

@@ -79,7 +79,7 @@ public class SingleTargetSpell : NormalSpellBase
             {
                 additionalEffect.DoEffect(other, caster);
             }
-            if (hitMode == 1)//击飞请求
+            if (hitMode == (short)HIT_MODE.FLY)//击飞请求
             {
                 float param11 = ((float)param1) / 10000;
                 float param21 = ((float)param2) / 10000;
@@ -132,7 +132,7 @@ public class SingleTargetSpell : NormalSpellBase
         {
             additionalEffect.DoEffect(curTarget, caster);
         }
-        if (hitMode == 1) //击飞请求
+        if (hitMode == (short)HIT_MODE.FLY) //击飞请求
         {
             curTarget.PlayHitFly(caster, param1, param2, param3, param4);
             if (hurtEffectId > 0)

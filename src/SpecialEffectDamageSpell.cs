@@ -102,7 +102,7 @@ public class SpecialEffectDamageSpell : NormalSpellBase
             p.GetDamageByServer(caster, vecSkillDamage[i].nDamage, vecSkillDamage[i].hitresult, vecSkillDamage[i].hp);
             DoEnemyHitInLocalEnd(p);
 
-            if (hitMode == 1)
+            if (hitMode == (short)HIT_MODE.FLY)
             {
                 float time = param1 / 10000f;
                 float distance = param2 / 10000f;
@@ -138,7 +138,7 @@ public class SpecialEffectDamageSpell : NormalSpellBase
         {
             if (judgeHighType == JudgeHighType.Default)
             {
-                if (hitMode == 0 && enemies[i].IsTooHigh())
+                if (hitMode == (short)HIT_MODE.NORMAL && enemies[i].IsTooHigh())
                     continue;
             }
             else if (judgeHighType == JudgeHighType.Judge)
@@ -175,7 +175,7 @@ public class SpecialEffectDamageSpell : NormalSpellBase
 
             if (judgeHighType == JudgeHighType.Default)
             {
-                if (hitMode == 0 && enemies[i].IsTooHigh())
+                if (hitMode == (short)HIT_MODE.NORMAL && enemies[i].IsTooHigh())
                     continue;
             }
             else if (judgeHighType == JudgeHighType.Judge)
@@ -185,7 +185,7 @@ public class SpecialEffectDamageSpell : NormalSpellBase
             }
 
             caster.DamageTarget(enemies[i], GetEffectedDmgAmount(enemies[i]));
-            if (hitMode == 1)
+            if (hitMode == (short)HIT_MODE.FLY)
             {
                 enemies[i].PlayHitFly(caster, param1, param2, param3, param4);
                 if (hurtEffectId > 0)

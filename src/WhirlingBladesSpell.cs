@@ -210,7 +210,7 @@ public class WhirlingBladesSpell : NormalSpellBase
 
             unit.GetDamageByServer(caster, vecSkillDamage[i].nDamage, vecSkillDamage[i].hitresult, vecSkillDamage[i].hp );
 
-            if (hitMode == 1)
+            if (hitMode == (short)HIT_MODE.FLY)
             {
                 float hitDir = param1 / 10000f;
                 float distance = param2 / 10000f;
