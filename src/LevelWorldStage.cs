@@ -276,12 +276,12 @@ public class LevelWorldStage : LevelPvE
 
             switch (tpls[0])
             {
-                case 1:
+                case (int)STAR_CONDITION.PASS:
                     {
                         ++starNum;
                         break;
                     }
-                case 2:
+                case (int)STAR_CONDITION.PASS_INTIME:
                     {
                         if (ElapsedTime < tpls[1])
                         {
@@ -290,7 +290,7 @@ public class LevelWorldStage : LevelPvE
 
                         break;
                     }
-                case 3:
+                case (int)STAR_CONDITION.MAIN_HP:
                     {
                         Warrior activeWarrior = FightMgr.Instance.activeWarrior;
                         float fMinHP = (tpls[1] * activeWarrior.maxHp) / 100.0f;
@@ -301,7 +301,7 @@ public class LevelWorldStage : LevelPvE
 
                         break;
                     }
-                case 4:
+                case (int)STAR_CONDITION.NO_DEATH:
                     {
                         if (FightMgr.revivetimes <= 0 && ControllerPvE.Instance.IsAllHeroAlive())
                         {
@@ -310,7 +310,7 @@ public class LevelWorldStage : LevelPvE
 
                         break;
                     }
-                case 5:
+                case (int)STAR_CONDITION.TOWER_HP:
                     {
                         if (LevelSelector.CurLevelSript is LevelGuardScript)
                         {
