@@ -191,7 +191,7 @@ public class LevelExpedition : LevelPvE
 		var firstScoreString = scoreTimeList[1] as string;
 		var firstScore = TypeParser.ParseArray<int>(firstScoreString, ',');
 		if (firstScore == null || firstScore.Length == 0) return;
-		if (firstScore[0] != 6) return;
+		if (firstScore[0] != (int)STAR_CONDITION.BOSS_INTIME) return;
 		bossStarEntry = firstScore[1];
 		bossStartTime = null;
 		bossEndTime = null;
@@ -248,27 +248,27 @@ public class LevelExpedition : LevelPvE
 				continue;
 			}
 			int lastRes = res;
-			if (starReq[0] == 1) 	// 消灭所有敌人
+			if (starReq[0] == (int)STAR_CONDITION.PASS) 	// 消灭所有敌人
 			{
 				res++;
 			}
-			else if (starReq[0] == 2)  // 通关时间限制
+			else if (starReq[0] == (int)STAR_CONDITION.PASS_INTIME)  // 通关时间限制
 			{
 				if (ElapsedTime < starReq[1])
 					res++;
 			}
-			else if (starReq[0] == 3)  // 主角残血通关
+			else if (starReq[0] == (int)STAR_CONDITION.MAIN_HP)  // 主角残血通关
 			{
 				Warrior warrior = FightMgr.Instance.activeWarrior;
 				float cond = starReq[1] * warrior.maxHp / 100.0f;
 				if (warrior.hp >= cond) res++;
 			}
-			else if (starReq[0] == 4)  // 不死通过关卡
+			else if (starReq[0] == (int)STAR_CONDITION.NO_DEATH)  // 不死通过关卡
 			{
 				if (FightMgr.revivetimes <= 0 && ControllerPvE.Instance.IsAllHeroAlive())
 					res++;
 			}
-			else if (starReq[0] == 5)  // 保留的血量存在
+			else if (starReq[0] == (int)STAR_CONDITION.TOWER_HP)  // 保留的血量存在
 			{
 				if (LevelSelector.CurLevelSript is LevelGuardScript)
 				{
@@ -277,20 +277,20 @@ public class LevelExpedition : LevelPvE
 					if (script.vecSelfTower[0].hp > cond) res++;
 				}
 			}
-			else if (starReq[0] == 6) // 指定怪物死亡时间
+			else if (starReq[0] == (int)STAR_CONDITION.BOSS_INTIME) // 指定怪物死亡时间
 			{
 				if (starReq[2] == -1)
 					res++;
 				else if (bossPassTime != null && bossPassTime.Value < starReq[2]) res++;
 			}
-			else if (starReq[0] == 7) // 解救人质
+			else if (starReq[0] == (int)STAR_CONDITION.COLLECTALL) // 解救人质
 			{
 				if (CollectionsTrap.collectNum >= starReq[1])
 				{
 					res++;
 				}
 			}
-			else if (starReq[0] == 8) // 我方单位不受伤
+			else if (starReq[0] == (int)STAR_CONDITION.NO_GETDAMAGE) // 我方单位不受伤
 			{
 				bool isSelfDamaged = FightMgr.IsExistEnemyDamage();
 				if (isSelfDamaged == false)

@@ -249,18 +249,18 @@ public class LevelGvEStage: LevelGvE
 
             int oldLv = curStarLv;
 
-            if (scoreParams[0] == 1)
+            if (scoreParams[0] == (int)STAR_CONDITION.PASS)
             {
                 curStarLv += 1;
             }
-            else if (scoreParams[0] == 2)
+            else if (scoreParams[0] == (int)STAR_CONDITION.PASS_INTIME)
             {
                 if (ElapsedTime < scoreParams[1])
                 {
                     curStarLv += 1;
                 }
             }
-            else if (scoreParams[0] == 3)
+            else if (scoreParams[0] == (int)STAR_CONDITION.MAIN_HP)
             {
                 Warrior hero = FightMgr.Instance.activeWarrior;
                 float param = scoreParams[1] * hero.maxHp / 100.0f;
@@ -269,14 +269,14 @@ public class LevelGvEStage: LevelGvE
                     curStarLv += 1;
                 }
             }
-            else if (scoreParams[0] == 4)
+            else if (scoreParams[0] == (int)STAR_CONDITION.NO_DEATH)
             {
                 if (FightMgr.revivetimes <= 0 && ControllerPvE.Instance.IsAllHeroAlive())
                 {
                     curStarLv += 1;
                 }
             }
-            else if (scoreParams[0] == 5)
+            else if (scoreParams[0] == (int)STAR_CONDITION.TOWER_HP)
             {
                 if (LevelSelector.CurLevelSript is LevelGuardScript)
                 {

@@ -241,18 +241,18 @@ public class LevelStage : LevelPvE
                 continue;
             }
 
-            if (codes[0] == 1)                //1: 无死亡
+            if (codes[0] == (int)STAR_CONDITION.PASS)                //1: 无死亡
             {
                 starLv++;
             }
-            else if (codes[0] == 2)           //2: 战斗时间 
+            else if (codes[0] == (int)STAR_CONDITION.PASS_INTIME)           //2: 战斗时间 
             {
                 if (ElapsedTime < codes[1])
                 {
                     starLv++;
                 }
             }
-            else if (codes[0] == 3)         //3:  玩家总血量
+            else if (codes[0] == (int)STAR_CONDITION.MAIN_HP)         //3:  玩家总血量
             {
                 Warrior activeWarrior = FightMgr.Instance.activeWarrior;
                 float hp = codes[1] * activeWarrior.maxHp / 100f;
@@ -261,14 +261,14 @@ public class LevelStage : LevelPvE
                     starLv++;
                 }
             }
-            else if (codes[0] == 4)         //4： 复活次数
+            else if (codes[0] == (int)STAR_CONDITION.NO_DEATH)         //4： 复活次数
             {
                 if (FightMgr.revivetimes <= 0 && ControllerPvE.Instance.IsAllHeroAlive())
                 {
                     starLv++;
                 }
             }
-            else if (codes[0] == 5)         //5: 主塔被攻击 (塔剩余血量比例)
+            else if (codes[0] == (int)STAR_CONDITION.TOWER_HP)         //5: 主塔被攻击 (塔剩余血量比例)
             {
                 if (LevelSelector.CurLevelSript is LevelGuardScript)
                 {
@@ -280,7 +280,7 @@ public class LevelStage : LevelPvE
                     }
                 }
             }
-            else if (codes[0] == 6)         //6: boss死前, 血量
+            else if (codes[0] == (int)STAR_CONDITION.BOSS_INTIME)         //6: boss死前, 血量
             {
                 //-1为必达成, 其他传回时间
                 if (codes[2] == -1)
@@ -291,7 +291,7 @@ public class LevelStage : LevelPvE
                 }
             }
 
-            else if(codes[0] == 7)          //7: 收集藐藐脚印
+            else if(codes[0] == (int)STAR_CONDITION.COLLECTALL)          //7: 收集藐藐脚印
             {
                 if(CollectionsTrap.collectNum >= codes[1])
                 {
@@ -299,7 +299,7 @@ public class LevelStage : LevelPvE
                 }
             }
 
-            else if(codes[0] == 8)          //8: 玩家没有受到伤害
+            else if(codes[0] == (int)STAR_CONDITION.NO_GETDAMAGE)          //8: 玩家没有受到伤害
             {
                 bool result = FightMgr.IsExistEnemyDamage();
 
@@ -369,7 +369,7 @@ public class LevelStage : LevelPvE
         {
             return;
         }
-        if (codes[0] !=6)
+        if (codes[0] !=(int)STAR_CONDITION.BOSS_INTIME)
         {
             return;
         }

@@ -145,17 +145,17 @@ public class LevelTreasureStage : LevelPvE
             if (scorefield.Length <= 0)
                 continue;
 
-            if (scorefield[0] == 1)
+            if (scorefield[0] == (int)STAR_CONDITION.PASS)
             {
                 starLv++;
             }
-            else if (scorefield[0] == 2)
+            else if (scorefield[0] == (int)STAR_CONDITION.PASS_INTIME)
             {
                 if (ElapsedTime < scorefield[1]) {
                     starLv++;
                 }
             }
-            else if (scorefield[0] == 3)
+            else if (scorefield[0] == (int)STAR_CONDITION.MAIN_HP)
             {
                 Warrior w = FightMgr.Instance.activeWarrior;
                 float hplimit = scorefield[1] * w.maxHp/100f;
@@ -163,7 +163,7 @@ public class LevelTreasureStage : LevelPvE
                     starLv++;
                 }
             }
-            else if (scorefield[0] == 4)
+            else if (scorefield[0] == (int)STAR_CONDITION.NO_DEATH)
             {
                 if (ControllerPvE.Instance.IsAllHeroAlive())
                 {
