@@ -44,19 +44,19 @@ public class Creature : GameUnit
     }
     public override bool IsElite
     {
-        get { return rank == 1; }
+        get { return rank == (int)Creature_Type.Elite; }
     }
     public override bool IsBoss
     {
-        get { return rank == 2; }
+        get { return rank == (int)Creature_Type.Boss; }
     }
     public override bool IsInvincibleType
     {
-        get { return rank == 3; }
+        get { return rank == (int)Creature_Type.Invincible; }
     }
     public override bool IsBuilding
     {
-        get { return rank == 4; }
+        get { return rank == (int)Creature_Type.Building; }
     }
 
     protected override void Awake()

@@ -106,7 +106,7 @@ public class CreatureLoader : MonoBehaviour {
 				normalCreatureAI.agroRadius = argAgroRadius;
 			}
 
-			if (template.rank >= 1 && template.rank <= 2 )
+			if (template.rank >= (int)Creature_Type.Elite && template.rank <= (int)Creature_Type.Boss )
 			{
                 if (FightMgr.boss == null)
                 {
@@ -118,7 +118,7 @@ public class CreatureLoader : MonoBehaviour {
                 }
 			}
 
-            if (template.rank == 3 || template.rank == 4)
+            if (template.rank == (int)Creature_Type.Invincible || template.rank == (int)Creature_Type.Building)
             {
 
             }
@@ -233,7 +233,7 @@ public class CreatureLoader : MonoBehaviour {
             newTrigger.CreatTrigger();
         }
 
-        if (template.rank >= 1 && template.rank <= 2)
+        if (template.rank >= (int)Creature_Type.Elite && template.rank <= (int)Creature_Type.Boss)
         {
             // 设置FightMgr.boss，这个东西用于Boss血条。记录个boss和次级boss
             if (FightMgr.boss == null)
@@ -246,7 +246,7 @@ public class CreatureLoader : MonoBehaviour {
             }
         }
 
-        if (template.rank == 3 || template.rank == 4)
+        if (template.rank == (int)Creature_Type.Invincible || template.rank == (int)Creature_Type.Building)
         {
 
         }

@@ -167,7 +167,7 @@ public class CreatureLoader2 : MonoBehaviour {
         cr.combatPropId = template.combatPropId;
         cr.mass = template.mass;
 		cr.bossPriority =template.bossPriority;
-        if (template.rank == 3)
+        if (template.rank == (int)Creature_Type.Invincible)
         {
             cr.invincible = true;
         }
@@ -195,7 +195,7 @@ public class CreatureLoader2 : MonoBehaviour {
         }
         anMove.Init(cr);
 
-        if (template.rank >= 1 && template.rank <= 2)
+        if (template.rank >= (int)Creature_Type.Elite && template.rank <= (int)Creature_Type.Boss)
         {
             if (template.alert >= 0)
             {
@@ -203,7 +203,7 @@ public class CreatureLoader2 : MonoBehaviour {
                 alert.alertRadius = 40;
             }
 
-            if (template.rank == 1)
+            if (template.rank == (int)Creature_Type.Elite)
             {
                 int entry = 0;
                 if (int.TryParse("2160070" + template.rank.ToString(), out entry))

@@ -140,7 +140,7 @@ public class CreaturePreLoader : MonoBehaviour {
 		}
 
         //防止因为BOSS死亡的时候没有恢复Invincible最后导致再次Spawn的时候复用该对象导致怪物不会掉血
-        if (ct.templateData.rank != 3 && ct.templateData.rank != 4)
+        if (ct.templateData.rank != (int)Creature_Type.Invincible && ct.templateData.rank != (int)Creature_Type.Building)
         {
             ct.invincible = true;
         }
@@ -164,7 +164,7 @@ public class CreaturePreLoader : MonoBehaviour {
                 
                 ct.SetPosition(position, true);
                 ct.transform.rotation = rotation;
-                if (ct.templateData.rank != 3 && ct.templateData.rank != 4)
+                if (ct.templateData.rank != (int)Creature_Type.Invincible && ct.templateData.rank != (int)Creature_Type.Building)
                 {
                     ct.invincible = false;
                 }

@@ -40,7 +40,7 @@ public class LevelGoScript : LevelPvEScript
 			{
 				continue;
 			}
-			if (tplLoader.rank != 3 && tplLoader.rank != 4)
+			if (tplLoader.rank != (int)Creature_Type.Invincible && tplLoader.rank != (int)Creature_Type.Building)
 			{
 				sceneCreaturenum += 1;
 			}
@@ -53,7 +53,7 @@ public class LevelGoScript : LevelPvEScript
 			{
 				continue;
 			}
-			if (tplLoader.rank != 3 && tplLoader.rank != 4)
+			if (tplLoader.rank != (int)Creature_Type.Invincible && tplLoader.rank != (int)Creature_Type.Building)
 			{
 				sceneBossNum += 1;
 			}
@@ -282,7 +282,7 @@ public class LevelGoScript : LevelPvEScript
 				continue;
 			}
 		
-			if(tpl.rank != 3 && tpl.rank != 4)
+			if(tpl.rank != (int)Creature_Type.Invincible && tpl.rank != (int)Creature_Type.Building)
 			{
 				player.AddPropertyByOut(tpl.combatPropId);
 				player.AddWarriorByOut( i );

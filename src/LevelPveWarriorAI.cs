@@ -214,7 +214,7 @@ public class LevelPveWarriorAI : MonoBehaviour
 						if (u is Creature)
 						{
 							var c = (u as Creature);
-							if (c.templateData.rank == 3 || c.templateData.rank == 4)
+							if (c.templateData.rank == (int)Creature_Type.Invincible || c.templateData.rank == (int)Creature_Type.Building)
 							{
 								return false;
 							}
@@ -240,7 +240,7 @@ public class LevelPveWarriorAI : MonoBehaviour
 						if (u is Creature)
 						{
 							var c = (u as Creature);
-							if (c.templateData.rank == 3 || c.templateData.rank == 4)
+							if (c.templateData.rank == (int)Creature_Type.Invincible || c.templateData.rank == (int)Creature_Type.Building)
 							{
 								return false;
 							}

@@ -199,7 +199,7 @@ public class LevelStageWaveScript : LevelPvEScript
                 else
                 {
                     var creatureTemplate = TemplateDict<int, CreatureTemplate>.GetTemplate(creatureEntry);
-                    if (creatureTemplate.rank != 3 && creatureTemplate.rank != 4)
+                    if (creatureTemplate.rank != (int)Creature_Type.Invincible && creatureTemplate.rank != (int)Creature_Type.Building)
                     {
                         units.Add(creature);
                     }
