@@ -103,7 +103,7 @@ public class FriendBossFightPanel : PanelLogic
 		var warriorSlot = controller.selfWarriors[i];
 		var warrior = warriorSlot.curWarrior;
 
-		if (warrior == null || warrior.isDead || warrior.ragePoint != 5)
+		if (warrior == null || warrior.isDead || warrior.ragePoint != GameUnit.MAX_RAGE_POINT)
 		{
 			return;
 		}
