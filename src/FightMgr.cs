@@ -1657,7 +1657,7 @@ public class FightMgr
 			{
 				AutoBtnState = AUTO_BTN_STATE.Tournament;
 			}
-			else if (LevelTournament.current.entry == 700005)
+			else if (LevelTournament.current.entry == LevelTournamentScript.ZYZD_ENTRY)
 			{
 				AutoBtnState = AUTO_BTN_STATE.Resources;
 			}	
