@@ -28,7 +28,7 @@ public class BOSSGuideSpeicalSpell : MonoBehaviour {
         if (cs == null)
             yield break ;
 
-        cs.team = 0;
+        cs.team = (int)CombatUnitTeams.MainPlayer;
         Creature target = null;
 
         Creature[] css = FindObjectsOfType<Creature>();
@@ -47,7 +47,7 @@ public class BOSSGuideSpeicalSpell : MonoBehaviour {
             yield return null;
         }
         
-        cs.team = 2;
+        cs.team = (int)CombatUnitTeams.Creature;
         cs.isPauseTurn = false;  //恢复
         yield return null;
     }

@@ -15,7 +15,7 @@ public class CreatureBomb : Creature
         base.Start();
         canRotate = false;
         navAgent.avoidancePriority = 40;
-        team = 2;
+        team = (int)CombatUnitTeams.Creature;
         alwaysHideHpBar = true;
 
         this.onShieldTrigger += OnShieldTrigger;

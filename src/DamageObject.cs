@@ -17,7 +17,7 @@ public class DamageObject: GameUnit
         set
         {
             _team = value;
-            friendlyHpBar = value != 2;
+            friendlyHpBar = value != (int)CombatUnitTeams.Creature;
         }
     }
 
@@ -45,9 +45,9 @@ public class DamageObject: GameUnit
         navAgent.obstacleAvoidanceType = UnityEngine.ObstacleAvoidanceType.NoObstacleAvoidance;
         autoHideHpBar = true;
         alwaysHideHpBar = false;
-        if (team == -1)
+        if (team == (int)CombatUnitTeams.Undefined)
         {
-            team = 2;
+            team = (int)CombatUnitTeams.Creature;
         }
 
         LevelScript.ReportGameUnitSpawn(this);

@@ -43,7 +43,7 @@ public class ElectricTrap : Doodad
         unit = gameObject.GetComponent<GameUnit>();
         if (unit != null)
         {
-            unit.team = 2;
+            unit.team = (int)CombatUnitTeams.Creature;
             unit.invincible = true;
         }
     }

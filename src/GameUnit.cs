@@ -44,7 +44,7 @@ public class GameUnit : MonoBehaviour
     public bool isControlled;
 
     [SerializeField]
-    protected int _team = -1;
+    protected int _team = (int)CombatUnitTeams.Undefined;
     public virtual int team
     {
         get { return _team; }

@@ -20,7 +20,7 @@ public class LevelPvEMOBABossSpawner : MonoBehaviour {
 				preCreature.team = team;
 				preCreature.combatPropId = 0;
 				preCreature.combatPropTemplate = combatPropTemplate;
-				preCreature.friendlyHpBar = team == 0;
+				preCreature.friendlyHpBar = team == (int)CombatUnitTeams.MainPlayer;
 				preCreature.ReActivate();
 				
 				var normalCreatureAI = preCreature.GetComponent<NormalCreatureAI>();
@@ -60,7 +60,7 @@ public class LevelPvEMOBABossSpawner : MonoBehaviour {
 			creature.team = team;
 			creature.combatPropId = 0;
 			creature.combatPropTemplate = combatPropTemplate;
-			creature.friendlyHpBar = team == 0;
+			creature.friendlyHpBar = team == (int)CombatUnitTeams.MainPlayer;
 			
 			var normalCreatureAI = creature.GetComponent<NormalCreatureAI>();
 			if (normalCreatureAI != null) {

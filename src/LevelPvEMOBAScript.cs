@@ -57,8 +57,8 @@ public class LevelPvEMOBAScript : LevelScript {
 
         ResetMapDifficulty();
         
-        InitBuildings(0, selfBase, selfTower0, selfTower1, selfSpawner, selfRegularUnitSpawner);
-        InitBuildings(1, enemyBase, enemyTower0, enemyTower1, enemySpawner, enemyRegularUnitSpawner);
+        InitBuildings((int)CombatUnitTeams.MainPlayer, selfBase, selfTower0, selfTower1, selfSpawner, selfRegularUnitSpawner);
+        InitBuildings((int)CombatUnitTeams.PvpTargetPlayer, enemyBase, enemyTower0, enemyTower1, enemySpawner, enemyRegularUnitSpawner);
         
         DefaultSpellCastRule.GetDefault();
 

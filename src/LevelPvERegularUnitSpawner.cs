@@ -20,7 +20,7 @@ public class LevelPvERegularUnitSpawner : MonoBehaviour
 				creature.team = team;
 				creature.combatPropId = 0;
 				creature.combatPropTemplate = combatPropTemplate;
-				creature.friendlyHpBar = team == 0;
+				creature.friendlyHpBar = team == (int)CombatUnitTeams.MainPlayer;
 				creature.ReActivate();
 				if (creature.cmpAI != null)
 				{
@@ -41,7 +41,7 @@ public class LevelPvERegularUnitSpawner : MonoBehaviour
 				creature.team = team;
 				creature.combatPropId = 0;
 				creature.combatPropTemplate = combatPropTemplate;
-				creature.friendlyHpBar = team == 0;
+				creature.friendlyHpBar = team == (int)CombatUnitTeams.MainPlayer;
 				NormalCreatureAI component = creature.GetComponent<NormalCreatureAI>();
 				if (component != null)
 				{

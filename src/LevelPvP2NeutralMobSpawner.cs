@@ -37,7 +37,7 @@ public class LevelPvP2NeutralMobSpawner : MonoBehaviour
 			creature.team = team;
 			creature.combatPropId = 0;
 			creature.combatPropTemplate = combatPropTemplate;
-			creature.friendlyHpBar = team == 0;
+			creature.friendlyHpBar = team == (int)CombatUnitTeams.MainPlayer;
 			NormalCreatureAI component = creature.GetComponent<NormalCreatureAI>();
 			if (component != null)
 			{

@@ -21,7 +21,7 @@ public class LevelPvP2RegularUnitSpawner : MonoBehaviour
                 creature.team = team;
                 creature.combatPropId = 0;
                 creature.combatPropTemplate = combatPropTemplate;
-                creature.friendlyHpBar = team == 0;
+                creature.friendlyHpBar = team == (int)CombatUnitTeams.MainPlayer;
 
             NormalCreatureAI ai = creature.GetComponent<NormalCreatureAI>();
             if (ai != null) UnityEngine.Object.Destroy(ai);

@@ -397,8 +397,8 @@ public class LevelPvP2Script : LevelScript {
 
 		this.regularMobSpawnCountdown = regularMobInitSpawnDelay;
 
-		InitBuildings(0, selfBase, selfTower0, selfTower1, selfSpawner, selfRegularUnitSpawner);
-		InitBuildings(1, enemyBase, enemyTower0, enemyTower1, enemySpawner, enemyRegularUnitSpawner);
+		InitBuildings((int)CombatUnitTeams.MainPlayer, selfBase, selfTower0, selfTower1, selfSpawner, selfRegularUnitSpawner);
+		InitBuildings((int)CombatUnitTeams.PvpTargetPlayer, enemyBase, enemyTower0, enemyTower1, enemySpawner, enemyRegularUnitSpawner);
 
 		InitTeleporters();
 
@@ -520,11 +520,11 @@ public class LevelPvP2Script : LevelScript {
 	public List<LevelPvP2NeutralMobSpawner> bossMobSpawners;
 	private void InitNeutralMobSpawners() {
 		neutralMobSpawners.ForEach(delegate(LevelPvP2NeutralMobSpawner t) {
-			t.team = 2;
+			t.team = (int)CombatUnitTeams.Creature;
 			t.respawnCountdown = neutralMobInitSpawnDelay;
 		});
 		bossMobSpawners.ForEach(delegate(LevelPvP2NeutralMobSpawner t) {
-			t.team = 2;
+			t.team = (int)CombatUnitTeams.Creature;
 			t.respawnCountdown = neutralMobInitSpawnDelay;
 		});
 	}

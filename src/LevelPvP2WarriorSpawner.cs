@@ -7,7 +7,7 @@ public class LevelPvP2WarriorSpawner : MonoBehaviour
     protected List<GameUnit> friendUnitsInRadius = new List<GameUnit>();//半径中的友方单位
 
     [HideInInspector]
-    public int team = 0;
+    public int team = (int)CombatUnitTeams.MainPlayer;
     protected void Start()//warrior出生点（城镇中）碰撞盒和初始化
     {
         if (collider == null)
@@ -44,7 +44,7 @@ public class LevelPvP2WarriorSpawner : MonoBehaviour
             warrior.team = team;
             warrior.BindCombatData(LevelLoader.Instance.CurLevel.GetWarriorCombatData(card));
             warrior.EnablePassiveSpells();
-            warrior.friendlyHpBar = team == 0;
+            warrior.friendlyHpBar = team == (int)CombatUnitTeams.MainPlayer;
             warrior.gameObject.AddComponent<LevelPvP2WarriorAI>();
             if (onSpawned != null)
             {

@@ -267,7 +267,7 @@ public class LevelPveWarriorAI : MonoBehaviour
 
 				if (target != null)
 				{
-					if (target.team == -1)
+					if (target.team == (int)CombatUnitTeams.Undefined)
 					{
 						target = null;
 						yield return null;

@@ -33,7 +33,7 @@ public class LevelStageWaveScript : LevelPvEScript
         {
             for (int i = 0; i < vecEnemyTower.Length; i++)
             {
-                vecEnemyTower[i].team = 2;
+                vecEnemyTower[i].team = (int)CombatUnitTeams.Creature;
             }
         }
 
@@ -41,7 +41,7 @@ public class LevelStageWaveScript : LevelPvEScript
         {
             for (int i = 0; i < vecSelfTower.Length; i++)
             {
-                vecSelfTower[i].team = 0;
+                vecSelfTower[i].team = (int)CombatUnitTeams.MainPlayer;
             }
         }
 

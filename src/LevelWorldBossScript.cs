@@ -48,7 +48,7 @@ public class LevelWorldBossScript : LevelScript
                 trigger.radius = 7f;
             }
             if(_worldBoss!=null){
-                _worldBoss.team = 10;
+                _worldBoss.team = (int)CombatUnitTeams.Peace;
             }
         }
 
@@ -129,7 +129,7 @@ public class LevelWorldBossScript : LevelScript
         {
             if(_worldBoss != null && FightMgr.Instance.activeWarrior != null)
             {
-                _worldBoss.team = 2;
+                _worldBoss.team = (int)CombatUnitTeams.Creature;
                 break;
             }
             yield return null;
@@ -170,7 +170,7 @@ public class LevelWorldBossScript : LevelScript
 
         if(worldBoss!=null)
         {
-            worldBoss.team = 10;
+            worldBoss.team = (int)CombatUnitTeams.Peace;
         }
         
         yield return new WaitForSeconds(1f);
@@ -375,7 +375,7 @@ public class LevelWorldBossScript : LevelScript
                 }
 
                 mainWarrior = warr;
-                mainWarrior.team = 10;
+                mainWarrior.team = (int)CombatUnitTeams.Peace;
                 WorldBossWarriorController wbWarriorCtrl = mainWarrior.gameObject.AddComponent<WorldBossWarriorController>();
                 wbWarriorCtrl.zPosition = zPosition;
                 wbWarriorCtrl.gameCamera = Camera.main;

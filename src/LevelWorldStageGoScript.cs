@@ -38,14 +38,14 @@ public class LevelWorldStageGoScript : LevelPvEScript
         {
             int length = vecEnemyTower.Length;
             for (int i = 0; i < length; ++i)
-                vecEnemyTower[i].team = 2;
+                vecEnemyTower[i].team = (int)CombatUnitTeams.Creature;
         }
 
         if (vecSelfTower != null)
         {
             int length = vecSelfTower.Length;
             for (int i = 0; i < length; ++i)
-                vecSelfTower[i].team = 0;
+                vecSelfTower[i].team = (int)CombatUnitTeams.MainPlayer;
         }
 
         curStage = (int)(double)LuaSystem.Instance().CacheCall("GetCurWorldStageIndex")[0];
