@@ -1713,12 +1713,12 @@ public class FightMgr
 		{
 			return;
 		}
-		if(fromUnit == null && state == 1)
+		if(fromUnit == null && state == (byte)EnumBuf.Show)
 		{
 			return;
 		}
 
-        if (state == 1)
+        if (state == (byte)EnumBuf.Show)
         {
             var list = fromUnit.GetComponents<SpellEffectBase>();
             for (int i = 0; i < list.Length; i++)
