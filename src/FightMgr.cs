@@ -273,7 +273,7 @@ public class FightMgr
 					sc.CenterOn(idxEx);
 				}
 			}
-			WorldBossFightPanel worldboss = UIUtility.GetPanelScript<WorldBossFightPanel>(2, "WorldBossFightPanel");
+			WorldBossFightPanel worldboss = UIUtility.GetPanelScript<WorldBossFightPanel>(UIUtility.RESERVED_SCREEN, "WorldBossFightPanel");
 			if (worldboss != null)
 			{
 				TeamChange sc = worldboss.GetComponentInChildren<TeamChange>();
@@ -610,7 +610,7 @@ public class FightMgr
 							sc.CenterOn(idxEx);
 						}
 					}
-					WorldBossFightPanel worldboss = UIUtility.GetPanelScript<WorldBossFightPanel>(2, "WorldBossFightPanel");
+					WorldBossFightPanel worldboss = UIUtility.GetPanelScript<WorldBossFightPanel>(UIUtility.RESERVED_SCREEN, "WorldBossFightPanel");
 					if (worldboss != null)
 					{
 						TeamChange sc = worldboss.GetComponentInChildren<TeamChange>();
