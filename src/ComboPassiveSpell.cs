@@ -51,7 +51,7 @@ public class ComboPassiveSpell : MultiLevelPassiveSpell
         for (int index = 0; index < this.spells.Length; ++index)
           this.spells[index].ClearCooldown();
       }
-      if (!this.bAddDodge || FightMgr.Instance.activeWarrior.dodgePoint >= 3)
+      if (!this.bAddDodge || FightMgr.Instance.activeWarrior.dodgePoint >= Warrior.MAX_DODGE_POINT)
         return;
       FightMgr.Instance.activeWarrior.dodgePoint = FightMgr.Instance.activeWarrior.dodgePoint + 1;
     }
@@ -76,7 +76,7 @@ public class ComboPassiveSpell : MultiLevelPassiveSpell
         msgSkill.SendMsg();
       }
     }
-    if (!this.bAddDodge || FightMgr.Instance.activeWarrior.dodgePoint >= 3)
+    if (!this.bAddDodge || FightMgr.Instance.activeWarrior.dodgePoint >= Warrior.MAX_DODGE_POINT)
       return;
     FightMgr.Instance.activeWarrior.dodgePoint = FightMgr.Instance.activeWarrior.dodgePoint + 1;
   }
