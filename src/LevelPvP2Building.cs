@@ -24,7 +24,7 @@ public class LevelPvP2Building : GameUnit
 		set
 		{
 			_team = value;
-			friendlyHpBar = (value == 0);
+			friendlyHpBar = (value == (int)CombatUnitTeams.MainPlayer);
 		}
 	}
 
