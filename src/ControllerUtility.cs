@@ -169,7 +169,7 @@ public static class ControllerUtility
                 float ragePointAdd = cardRagePointAdds[warrior.warriorCard];
                 if (hudTarget != null && hudTarget.hudPanel != null && ragePointAdd > 0f)
                 {
-                    hudTarget.hudPanel.AddFloatingText("+" + ((int)ragePointAdd).ToString(), 8);
+                    hudTarget.hudPanel.AddFloatingText("+" + ((int)ragePointAdd).ToString(), (int)GameUnitFloatingTextStyles.RagePointInc);
                 }
             }
         }
@@ -209,7 +209,7 @@ public static class ControllerUtility
                 float hpAdded = cardHpAdds[warrior.warriorCard];
                 if (hudTarget != null && hudTarget.hudPanel != null && hpAdded > 0f)
                 {
-                    hudTarget.hudPanel.AddFloatingText("+" + ((int)hpAdded).ToString(), 5);
+                    hudTarget.hudPanel.AddFloatingText("+" + ((int)hpAdded).ToString(), (int)GameUnitFloatingTextStyles.Heal);
                 }
             }
         }

@@ -109,7 +109,7 @@ public class FlyingGold : MonoBehaviour
         {
             if (target.hudTarget != null && isShowGold)
             {
-                target.hudTarget.hudPanel.AddFloatingText("+" + amount, 7);
+                target.hudTarget.hudPanel.AddFloatingText("+" + amount, (int)GameUnitFloatingTextStyles.Gold);
             }
             base.enabled = false;
             UnityEngine.Object.Destroy(base.gameObject);

@@ -63,7 +63,7 @@ public class LevelGoldStageBossSpawner : MonoBehaviour {
                     bgl.collectedGoldFunc = delegate(int goldAmount)
                     {
                         if (htarget != null)
-                            htarget.hudPanel.AddFloatingText("+" + goldAmount.ToString(), 7);
+                            htarget.hudPanel.AddFloatingText("+" + goldAmount.ToString(), (int)GameUnitFloatingTextStyles.Gold);
 
                         SoundManager.Play2DSound(55);
 

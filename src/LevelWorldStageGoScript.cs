@@ -216,7 +216,7 @@ public class LevelWorldStageGoScript : LevelPvEScript
         foreach (Warrior w in FightMgr.Instance.listSelfWarriorTeam)
         {
             if (w.hp <= 0) continue;
-            w.hudTarget.hudPanel.AddFloatingText("+" + (int)(w.maxHp * value), 0x5);
+            w.hudTarget.hudPanel.AddFloatingText("+" + (int)(w.maxHp * value), (int)GameUnitFloatingTextStyles.Heal);
         }
         hpAddTime.StartUp(0.3f);
     }
