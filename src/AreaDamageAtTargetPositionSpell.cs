@@ -70,7 +70,7 @@ public class AreaDamageAtTargetPositionSpell : NormalSpellBase
 		{
 			return tint;
 		}
-		return caster.FindNearestEnemy(100f);
+		return caster.FindNearestEnemy(MAX_SEARCH_TARGET_RANGE);
 	}
 
 	public override bool IsTargetInRange(GameUnit target)

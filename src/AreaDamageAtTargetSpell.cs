@@ -58,7 +58,7 @@ public class AreaDamageAtTargetSpell : NormalSpellBase
 		{
 			return tint;
 		}
-		return caster.FindNearestEnemy(100f);
+		return caster.FindNearestEnemy(MAX_SEARCH_TARGET_RANGE);
 	}
 
 	public override bool IsTargetInRange(GameUnit target)

@@ -64,7 +64,7 @@ public class AreaDamageRushToTargetSpell : NormalSpellBase
 		{
 			return tint;
 		}
-		return caster.FindNearestEnemy(100f);
+		return caster.FindNearestEnemy(MAX_SEARCH_TARGET_RANGE);
 	}
 
 	public override bool IsTargetInRange(GameUnit target)

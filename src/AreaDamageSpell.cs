@@ -223,7 +223,7 @@ public class AreaDamageSpell : NormalSpellBase
         }
         else
         {
-            return this.caster.FindNearestEnemy(100);
+            return this.caster.FindNearestEnemy(MAX_SEARCH_TARGET_RANGE);
         }
     }
 

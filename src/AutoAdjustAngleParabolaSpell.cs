@@ -45,7 +45,7 @@ public class AutoAdjustAngleParabolaSpell : NormalCaptainSpell
         }
         else
         {
-            return caster.FindNearestEnemy(100.0f);
+            return caster.FindNearestEnemy(MAX_SEARCH_TARGET_RANGE);
         }
     }
 
