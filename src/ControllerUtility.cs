@@ -156,7 +156,7 @@ public static class ControllerUtility
                 continue;
             }
             int crtRagePoint = warriorCombatData.ragePoint;
-            warriorCombatData.ragePoint = Mathf.Clamp(warriorCombatData.ragePoint + (int)card.finalProperty.ragePoint, 0, 5);
+            warriorCombatData.ragePoint = Mathf.Clamp(warriorCombatData.ragePoint + (int)card.finalProperty.ragePoint, 0, GameUnit.MAX_RAGE_POINT);
             cardRagePointAdds[card] = warriorCombatData.ragePoint - crtRagePoint;
         }
         // 更新HUD: 已出场人物
