@@ -32,7 +32,7 @@ namespace msg
             MSG_ACTION_LUA_DATA msgToLua = new MSG_ACTION_LUA_DATA();
             msgToLua.content = new byte[2048];
 
-            msgToLua.msgHead.usType = 14;
+            msgToLua.msgHead.usType = (ushort)MsgType.LUAINTER;
             msgToLua.msgHead.usSize = (UInt16)Marshal.SizeOf(msgToLua);
 
             msgToLua.usAction = (ushort)LUACMD.CMD_Lua;

@@ -19,9 +19,9 @@ namespace msg
             MSG_ACTION_LOGIN_INFO login;
 
             login = new MSG_ACTION_LOGIN_INFO();
-            login.msgHead.usType = 1;
+            login.msgHead.usType = (ushort)MsgType.ACTIVE;
             login.msgHead.usSize = (ushort)Marshal.SizeOf(login);
-            login.usAction = 1;
+            login.usAction = (ushort)LOGIN_CMD.LOGIN_CMD_LOGINGS;
             login.strAccount = strAccount;
             login.strVerify = strVerify;
             login.sceneEntry = Scene.entry;
@@ -41,9 +41,9 @@ namespace msg
             MSG_ACTION_LOGIN_INFO login;
 
             login = new MSG_ACTION_LOGIN_INFO();
-            login.msgHead.usType = 1;
+            login.msgHead.usType = (ushort)MsgType.ACTIVE;
             login.msgHead.usSize = (ushort)Marshal.SizeOf(login);
-            login.usAction = 2;
+            login.usAction = (ushort)LOGIN_CMD.LOGIN_CMD_RELOGINGS;
             login.strAccount = strAccount;
             login.strVerify = strVerify;
             login.sceneEntry = Scene.entry;
@@ -63,9 +63,9 @@ namespace msg
             MSG_ACTION_LOGIN_INFO login;
 
             login = new MSG_ACTION_LOGIN_INFO();
-            login.msgHead.usType = 1;
+            login.msgHead.usType = (ushort)MsgType.ACTIVE;
             login.msgHead.usSize = (ushort)Marshal.SizeOf(login);
-            login.usAction = 10;
+            login.usAction = (ushort)LOGIN_CMD.LOGIN_CMD_READY;
             login.strAccount = strAccount;
             login.strVerify = strVerify;
 

@@ -12,9 +12,9 @@ namespace msg
             PK_START start;
 
             start = new PK_START();
-            start.msgHead.usType = 18;
+            start.msgHead.usType = (ushort)MsgType.MSG_PK;
             start.msgHead.usSize = (ushort)Marshal.SizeOf(start);
-            start.usAction = 1;
+            start.usAction = (ushort)PK_CMD.START;
             start.userID = pid;
             start.creatureID = creatureID;
 
@@ -29,9 +29,9 @@ namespace msg
             PK_QUIT pk;
 
             pk = new PK_QUIT();
-            pk.msgHead.usType = 18;
+            pk.msgHead.usType = (ushort)MsgType.MSG_PK;
             pk.msgHead.usSize = (ushort)Marshal.SizeOf(pk);
-            pk.usAction = 2;
+            pk.usAction = (ushort)PK_CMD.QUIT;
             pk.userID = pid;
 
             if (!base.ConvertStruct(pk))
@@ -45,9 +45,9 @@ namespace msg
             PK_FINISH finish;
 
             finish = new PK_FINISH();
-            finish.msgHead.usType = 18;
+            finish.msgHead.usType = (ushort)MsgType.MSG_PK;
             finish.msgHead.usSize = (ushort)Marshal.SizeOf(finish);
-            finish.usAction = 5;
+            finish.usAction = (ushort)PK_CMD.READY;
             
             if (!base.ConvertStruct(finish))
                 return false;
@@ -60,9 +60,9 @@ namespace msg
             PK_FINISH finish;
 
             finish = new PK_FINISH();
-            finish.msgHead.usType = 18;
+            finish.msgHead.usType = (ushort)MsgType.MSG_PK;
             finish.msgHead.usSize = (ushort)Marshal.SizeOf(finish);
-            finish.usAction = 3;
+            finish.usAction = (ushort)PK_CMD.FINISH;
             
             if (!base.ConvertStruct(finish))
                 return false;
@@ -75,9 +75,9 @@ namespace msg
             PK_RUN run;
 
             run = new PK_RUN();
-            run.msgHead.usType = 18;
+            run.msgHead.usType = (ushort)MsgType.MSG_PK;
             run.msgHead.usSize = (ushort)Marshal.SizeOf(run);
-            run.usAction = 4;
+            run.usAction = (ushort)PK_CMD.RUN;
             run.userID = pid;
             run.creatureID = creatureID;
             run.run_id = run_id;
@@ -91,9 +91,9 @@ namespace msg
         public bool CreatePKSwitch(long pid, long warriorID)
         {
             PK_SWITCH pkSwitch = new PK_SWITCH();
-            pkSwitch.msgHead.usType = 18;
+            pkSwitch.msgHead.usType = (ushort)MsgType.MSG_PK;
             pkSwitch.msgHead.usSize = (ushort)Marshal.SizeOf(pkSwitch);
-            pkSwitch.usAction = 8;
+            pkSwitch.usAction = (ushort)PK_CMD.SWITCH;
             pkSwitch.userID = pid;
             pkSwitch.warriorID = warriorID;
             
