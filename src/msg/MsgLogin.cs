@@ -201,7 +201,7 @@ namespace msg
 						}
 					}
 
-					LuaHelp.LeaveFight(1);
+					LuaHelp.LeaveFight((int)LevelBase.LeaveTypes.Leave);
 				}
 			}
 			catch(Exception e)

@@ -170,7 +170,7 @@ namespace msg
                         if (ControllerPKBattle.Instance != null &&
                             ControllerPKBattle.Instance.isInMimeWar)
                         {
-                            LuaHelp.LeaveFight(1);
+                            LuaHelp.LeaveFight((int)LevelBase.LeaveTypes.Leave);
                         }
                     }
                     break;
