@@ -35,7 +35,7 @@ namespace msghttp
         public static void RequestLogin(string strAccount, Action<Player> onResponsed = null)
         {
             HttpManager.Instance().AddSendData("MsgType", _MSG_LOGINSERVER.ToString());
-            HttpManager.Instance().AddSendData("Action", 1.ToString());
+            HttpManager.Instance().AddSendData("Action", ((int)LOGINCMD.LOGINCMD_LOGINGS).ToString());
             HttpManager.Instance().AddSendData("account", strAccount);
             HttpManager.Instance().SendMsg(true,
                 delegate(int code, string result) {
