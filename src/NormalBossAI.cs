@@ -643,7 +643,7 @@ public class NormalBossAI : MonoBehaviour
 			{
 				chat = chatTpl.chat;
 			}
-			hudTarget.hudPanel.AddFloatingText(chat, 0);
+			hudTarget.hudPanel.AddFloatingText(chat, (int)GameUnitFloatingTextStyles.Chat);
 		}
 	}
 

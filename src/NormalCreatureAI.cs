@@ -1728,7 +1728,7 @@ public class NormalCreatureAI : MonoBehaviour
             {
                 chatContent = chatTemp.chat;
             }
-            hudTarget.hudPanel.AddFloatingText(chatContent, 0);
+            hudTarget.hudPanel.AddFloatingText(chatContent, (int)GameUnitFloatingTextStyles.Chat);
         }
     }
 

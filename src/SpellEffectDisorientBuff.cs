@@ -47,7 +47,7 @@ public class SpellEffectDisorientBuff : SpellEffectBase
             HudTarget hudTarget = effected.hudTarget;
             if (hudTarget != null && hudTarget.hudPanel != null)
             {
-                hudTarget.hudPanel.AddFloatingText(GameLocalization.GetValue("FloatText_Disorient"), 43);
+                hudTarget.hudPanel.AddFloatingText(GameLocalization.GetValue("FloatText_Disorient"), (int)GameUnitFloatingTextStyles.Disorient);
             }
         };
         Action<GameUnit, GameUnit> release = delegate (GameUnit effected, GameUnit source)

@@ -42,7 +42,7 @@ public class SpellEffectEntangling : SpellEffectBase
 			HudTarget ht = effected.hudTarget;
 			if (ht != null && ht.hudPanel != null)
 			{
-				ht.hudPanel.AddFloatingText(GameLocalization.GetValue("FloatText_Entangling"), 41);
+				ht.hudPanel.AddFloatingText(GameLocalization.GetValue("FloatText_Entangling"), (int)GameUnitFloatingTextStyles.Entangling);
 			}
 		};
 		Action<GameUnit, GameUnit> releaseaction = (effected, source) => {

@@ -42,7 +42,7 @@ public class SpellEffectFrozenBuff : SpellEffectBase
 			HudTarget ht = effected.hudTarget;
 			if (ht != null && ht.hudPanel != null)
 			{
-				ht.hudPanel.AddFloatingText(GameLocalization.GetValue("FloatText_Frozen"), 38);
+				ht.hudPanel.AddFloatingText(GameLocalization.GetValue("FloatText_Frozen"), (int)GameUnitFloatingTextStyles.Frozen);
 			}
 		};
 		Action<GameUnit, GameUnit> releaseaction = (effected, source) => {

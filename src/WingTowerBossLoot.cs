@@ -25,7 +25,7 @@ public class WingTowerBossLoot : MonoBehaviour
                 HudTarget target = GetComponent<HudTarget>();
                 if (target != null)
                 {
-                    target.hudPanel.AddFloatingText("+"+amount.ToString(), 7);
+                    target.hudPanel.AddFloatingText("+"+amount.ToString(), (int)GameUnitFloatingTextStyles.Gold);
                 }
 
                 collectedGoldFunc(amount);

@@ -50,15 +50,15 @@ public class WingTowerFeatherLoot : MonoBehaviour
                     {
                         if (featherType == FeatherType.FeatherType0)
                         {
-                            target.hudPanel.AddFloatingText("+" + amount.ToString(), 10);
+                            target.hudPanel.AddFloatingText("+" + amount.ToString(), (int)GameUnitFloatingTextStyles.Feather0);
                         }
                         else if (featherType == FeatherType.FeatherType1)
                         {
-                            target.hudPanel.AddFloatingText("+" + amount.ToString(), 11);
+                            target.hudPanel.AddFloatingText("+" + amount.ToString(), (int)GameUnitFloatingTextStyles.Feather1);
                         }
                         else
                         {
-                            target.hudPanel.AddFloatingText("+" + amount.ToString(), 12);
+                            target.hudPanel.AddFloatingText("+" + amount.ToString(), (int)GameUnitFloatingTextStyles.Feather2);
                         }
                     }
                 }
@@ -89,15 +89,15 @@ public class WingTowerFeatherLoot : MonoBehaviour
                 {
                     if (featherType == FeatherType.FeatherType0)
                     {
-                        target.hudPanel.AddFloatingText("+" + amount.ToString(), 10);
+                        target.hudPanel.AddFloatingText("+" + amount.ToString(), (int)GameUnitFloatingTextStyles.Feather0);
                     }
                     else if (featherType == FeatherType.FeatherType1)
                     {
-                        target.hudPanel.AddFloatingText("+" + amount.ToString(), 11);
+                        target.hudPanel.AddFloatingText("+" + amount.ToString(), (int)GameUnitFloatingTextStyles.Feather1);
                     }
                     else
                     {
-                        target.hudPanel.AddFloatingText("+" + amount.ToString(), 12);
+                        target.hudPanel.AddFloatingText("+" + amount.ToString(), (int)GameUnitFloatingTextStyles.Feather2);
                     }
                 }
 
