@@ -55,9 +55,9 @@ public class MachineOperatedUnit : GameUnit
         base.autoHideHpBar = true;
         this.alwaysHideHpBar = true;
         base.invincible = true;
-        if (base.team == -1)
+        if (base.team == (int)CombatUnitTeams.Undefined)
         {
-            base.team = 2;
+            base.team = (int)CombatUnitTeams.Creature;
         }
         this.Play();
     }

@@ -318,7 +318,7 @@ public class PlayerWalkManager
             if (obj.warrior != null)
                 DeleteWalkWarrior(obj.warrior);
             obj.warrior = warrior;
-            warrior.team = 10;
+            warrior.team = (int)CombatUnitTeams.Peace;
 
             warrior.transform.AttachTo(objWarriorRoot.transform, false);
             HudTarget hudTarget = warrior.hudTarget;

@@ -47,7 +47,7 @@ public class ScorpionsEggAI : MonoBehaviour
 				        mbProxy.ExecuteAfter(() => { Destroy(creature.gameObject); }, creature.deadDisappearTime);
 				    };
 				    creature.team = creSelf.team;
-				    creature.friendlyHpBar = creSelf.team == 0;
+				    creature.friendlyHpBar = creSelf.team == (int)CombatUnitTeams.MainPlayer;
 					creature.alwaysHideHpBar = creSelf.alwaysHideHpBar;
 				}
 				,0,true

@@ -87,7 +87,7 @@ public class ScorpionsSpawningSpell : NormalSpellBase {
 				};
 				// Temp fix team
 				creature.team = caster.team;
-				creature.friendlyHpBar = caster.team == 0;
+				creature.friendlyHpBar = caster.team == (int)CombatUnitTeams.MainPlayer;
 				creature.alwaysHideHpBar = caster.alwaysHideHpBar;
 				
 				ScorpionsEggAI bornAI = creature.gameObject.AddComponent<ScorpionsEggAI>();

@@ -67,7 +67,7 @@ public class SummonCreatureSpell : NormalSpellBase
                 };
 
                 creature.team = caster.team;
-                creature.friendlyHpBar = caster.team == 0;
+                creature.friendlyHpBar = caster.team == (int)CombatUnitTeams.MainPlayer;
                 creature.alwaysHideHpBar = caster.alwaysHideHpBar;
             });
         }

@@ -139,7 +139,7 @@ public class WarriorAutoObjectiveHandler : MonoBehaviour
             autoTarget = null;
             return;
         }
-        if (autoTarget.team == -1)
+        if (autoTarget.team == (int)CombatUnitTeams.Undefined)
         {
             autoTarget = null;
             return;
