@@ -44,7 +44,7 @@ public class MissileChainSpell : RangedSpellBase {
             return (tint);
         }
 
-        return caster.FindNearestEnemy(100);
+        return caster.FindNearestEnemy(MAX_SEARCH_TARGET_RANGE);
     }
 
     public override bool IsTargetInRange(GameUnit target)

@@ -48,7 +48,7 @@ public class NormalParabolaSpell : NormalSpellBase
 		{
 			return tint;
 		}
-		return caster.FindNearestEnemy(100);
+		return caster.FindNearestEnemy(MAX_SEARCH_TARGET_RANGE);
 	}
 
 	public override bool IsTargetInRange(GameUnit target)

@@ -79,7 +79,7 @@ public class PassiveChainSpell : NormalSpellBase
 		{
 			return tint;
 		}
-		return caster.FindNearestEnemy(100);
+		return caster.FindNearestEnemy(MAX_SEARCH_TARGET_RANGE);
 	}
 
 	protected override void HitTargetInServer(short hitMode = 0, int param1 = 0, int param2 = 0, int param3 = 0, int param4 = 0)

@@ -80,7 +80,7 @@ public class RandomCombinationSpell : NormalSpellBase
         {
             return tint;
         }
-        return caster.FindNearestEnemy(100);
+        return caster.FindNearestEnemy(MAX_SEARCH_TARGET_RANGE);
     }
 
     public override bool IsTargetInRange(GameUnit target)

@@ -146,7 +146,7 @@ public class RangedExplosionSpell : RangedSpellBase {
         if (tint != null && GameUnit.IsEnemy(caster, tint) && !tint.isDead) {
             return tint;
         }
-        return caster.FindNearestEnemy(100);
+        return caster.FindNearestEnemy(MAX_SEARCH_TARGET_RANGE);
     }
 
     public override bool IsTargetInRange(GameUnit target) {

@@ -42,7 +42,7 @@ public class RangedNoTargetSpell : RangedSpellBase
 		{
 			return tint;
 		}
-		return caster.FindNearestEnemy(100f);
+		return caster.FindNearestEnemy(MAX_SEARCH_TARGET_RANGE);
 	}
 
 	public override bool IsTargetInRange(GameUnit target)

@@ -46,7 +46,7 @@ public class RangedRndStateAttackSpell : RangedSpellBase
         {
             return tint;
         }
-        return caster.FindNearestEnemy(100f);
+        return caster.FindNearestEnemy(MAX_SEARCH_TARGET_RANGE);
     }
 
     public override bool IsTargetInRange(GameUnit target)

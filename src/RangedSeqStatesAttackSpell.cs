@@ -65,7 +65,7 @@ public class RangedSeqStatesAttackSpell : RangedSpellBase
 		{
 			return tint;
 		}
-		return caster.FindNearestEnemy(100f);
+		return caster.FindNearestEnemy(MAX_SEARCH_TARGET_RANGE);
 	}
 
 	public override bool IsTargetInRange(GameUnit target)

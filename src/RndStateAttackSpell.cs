@@ -41,7 +41,7 @@ public class RndStateAttackSpell : NormalSpellBase {
 		{
 			return tint;
 		}
-		return caster.FindNearestEnemy(100);
+		return caster.FindNearestEnemy(MAX_SEARCH_TARGET_RANGE);
 	}
 	
 	public override bool IsTargetInRange (GameUnit target)

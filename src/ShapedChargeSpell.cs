@@ -223,7 +223,7 @@ public class ShapedChargeSpell : NormalSpellBase
        }
        else
        {
-           return caster.FindNearestEnemy(100.0f);
+           return caster.FindNearestEnemy(MAX_SEARCH_TARGET_RANGE);
        }
    }
 

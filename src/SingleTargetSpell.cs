@@ -39,7 +39,7 @@ public class SingleTargetSpell : NormalSpellBase
         }
         else
         {
-            return caster.FindNearestEnemy(100.0f);
+            return caster.FindNearestEnemy(MAX_SEARCH_TARGET_RANGE);
         }
     }
 

@@ -28,7 +28,7 @@ public class SpinballSpell : NormalCaptainSpell
         }
         else
         {
-            return caster.FindNearestEnemy(100.0f);
+            return caster.FindNearestEnemy(MAX_SEARCH_TARGET_RANGE);
         }
     }
 

@@ -121,7 +121,7 @@ public class TrackTargetSpell : NormalSpellBase
         }
         else
         {
-            return caster.FindNearestEnemy(100f);
+            return caster.FindNearestEnemy(MAX_SEARCH_TARGET_RANGE);
         }
     }
     protected override void OnHitBackTarget(float v) {

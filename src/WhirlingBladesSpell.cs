@@ -68,7 +68,7 @@ public class WhirlingBladesSpell : NormalSpellBase
         }
         else
         {
-            return caster.FindNearestEnemy(100f);
+            return caster.FindNearestEnemy(MAX_SEARCH_TARGET_RANGE);
         }
     }
 
