@@ -327,7 +327,7 @@ public class PvpFightPanel2WarriorBtn : MonoBehaviour
     public void OnClickSpellBtn()
     {
         var warrior = curWarrior;
-        if (warrior == null || warrior.isDead || warrior.ragePoint != 5)
+        if (warrior == null || warrior.isDead || warrior.ragePoint != GameUnit.MAX_RAGE_POINT)
             return;
 
         if (!canClickUltimate)

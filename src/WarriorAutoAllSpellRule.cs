@@ -13,7 +13,7 @@ public class WarriorAutoAllSpellRule : SpellCastRuleBase
         List<NormalSpellBase> availableSpell = new List<NormalSpellBase>();
         if (filter != null)
         {
-            if (filter.ultimateSpell != null && caster.ragePoint >= 5 && !filter.ultimateSpell.IsCooling())
+            if (filter.ultimateSpell != null && caster.ragePoint >= GameUnit.MAX_RAGE_POINT && !filter.ultimateSpell.IsCooling())
             {
                 caster.ragePoint = 0;
                 return caster.normalSpells.IndexOf(filter.ultimateSpell);

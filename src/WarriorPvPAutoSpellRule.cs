@@ -14,7 +14,7 @@ public class WarriorPvPAutoSpellRule : SpellCastRuleBase
         SpellFilter filter = caster.spellFilter;
         if (filter != null)
         {
-            if (!this.manualUltimateSpell && filter.ultimateSpell != null && caster.ragePoint >= 5 && !GameUnit.anyUnitInUltimateSpeed && !filter.ultimateSpell.IsCooling())
+            if (!this.manualUltimateSpell && filter.ultimateSpell != null && caster.ragePoint >= GameUnit.MAX_RAGE_POINT && !GameUnit.anyUnitInUltimateSpeed && !filter.ultimateSpell.IsCooling())
             {
                 caster.ragePoint = 0;
                 int ultimateIndex = caster.normalSpells.IndexOf(filter.ultimateSpell);
