@@ -212,7 +212,7 @@ namespace msg
                 warrior.GetWarriorController().Reactive();
             }
             warrior.ClearAllSpellCD();
-            warrior.dodgePoint = 3;
+            warrior.dodgePoint = Warrior.MAX_DODGE_POINT;
         }
 
         // 战场角色形象信息
