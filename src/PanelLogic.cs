@@ -351,7 +351,7 @@ public class PanelLogic : MonoBehaviour {
     // 供lua调用
     public static bool SendEventToPanel(string panelName, string eventName)
     {
-        var script = UIUtility.GetPanelScript<PanelLogic>(3, panelName);
+        var script = UIUtility.GetPanelScript<PanelLogic>(UIUtility.DEFAULT_SCREEN, panelName);
 
         if (script != null)
         {
