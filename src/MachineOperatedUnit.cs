@@ -27,7 +27,7 @@ public class MachineOperatedUnit : GameUnit
         set
         {
             this._team = value;
-            this.friendlyHpBar = (value == 2);
+            this.friendlyHpBar = (value == (int)CombatUnitTeams.Creature);
         }
     }
 
