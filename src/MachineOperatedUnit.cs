@@ -189,7 +189,7 @@ public class MachineOperatedUnit : GameUnit
     {
         get
         {
-            return this.templateData.rank == 4;
+            return this.templateData.rank == (int)Creature_Type.Building;
         }
     }
 
@@ -198,7 +198,7 @@ public class MachineOperatedUnit : GameUnit
     {
         get
         {
-            return this.templateData.rank == 3;
+            return this.templateData.rank == (int)Creature_Type.Invincible;
         }
     }
 

@@ -648,7 +648,7 @@ public abstract class NormalSpellBase : SpellBase {
         GameUnit nearestUnit = caster.FindNearestEnemyWithFilter(fRange, (GameUnit u) => { 
             if(u is Creature) {
                 Creature c = (Creature)u;
-                if(c.templateData.rank == 3 || c.templateData.rank == 4) {
+                if(c.templateData.rank == (int)Creature_Type.Invincible || c.templateData.rank == (int)Creature_Type.Building) {
                     return false;
                 }
                 return true;

@@ -90,7 +90,7 @@ public class PveFightPanelBossInfo : MonoBehaviour
 				}
 				if (this.bossAlert != null)
 				{
-					if (creatureTemplate != null && creatureTemplate.alert > 0 && creatureTemplate.rank == 1)
+					if (creatureTemplate != null && creatureTemplate.alert > 0 && creatureTemplate.rank == (int)Creature_Type.Elite)
 					{
 						this.bossAlert.SetActive(true);
 						this.OnActiveBossAlert();

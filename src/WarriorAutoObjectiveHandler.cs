@@ -98,7 +98,7 @@ public class WarriorAutoObjectiveHandler : MonoBehaviour
                     if (u is Creature)
                     {
                         Creature tempC = (Creature)u;
-                        if (tempC.templateData.rank != 3 && tempC.templateData.rank != 4)
+                        if (tempC.templateData.rank != (int)Creature_Type.Invincible && tempC.templateData.rank != (int)Creature_Type.Building)
                         {
                             return true;
                         }
