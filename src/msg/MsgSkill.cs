@@ -480,7 +480,7 @@ namespace msg
                     }
                     unitTarget.GetDamageByServer(unitCaster, skillDamage[i].nDamage, skillDamage[i].hitresult, skillDamage[i].hp);
 
-                    if (nKnockBack != 1)
+                    if (nKnockBack != (short)HIT_MODE.FLY)
                         continue;
                     
                     float dirX = (float)nDirX / 10000;
