@@ -217,7 +217,7 @@ public class Player: PlayerBase
 
 	private int enemyPid = 0;
 
-	private static readonly int tournamentStageEntry = 700001;
+	private static readonly int tournamentStageEntry = LevelTournamentScript.JJC_ENTRY;
 	public Player tournamentSelfPlayer;
 	public PlayerBase tournamentEnemyPlayer;
 
