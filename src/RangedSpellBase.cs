@@ -162,7 +162,7 @@ public abstract class RangedSpellBase : NormalSpellBase
 	{
 	}
 
-	protected override void OnHitTargetFly(float time, float distance, float height, float height2 = (float)0)
+	protected override void OnHitTargetFly(float time, float distance, float height, float height2 = 0f)
 	{
 	}
 

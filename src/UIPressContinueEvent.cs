@@ -46,8 +46,8 @@ public class UIPressContinueEvent : MonoBehaviour {
 		if (OnLuaPressRelease != null)
 			OnLuaPressRelease.Call();
 		LuaSystem.Instance().RunUIScript(luaFunctionRelease,this);
-		enterLongPress = (float)0;
-		lastEventTime  = (float)0;
+		enterLongPress = 0f;
+		lastEventTime  = 0f;
 		triggerTime    = bornTraggerTime;
 	}
 	
