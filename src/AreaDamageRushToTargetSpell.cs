@@ -142,7 +142,6 @@ public class AreaDamageRushToTargetSpell : NormalSpellBase
 
 	public override void HitTargetFromServer(SkillDamage[] vecSkillDamage, short hitMode = 0, int param1 = 0, int param2 = 0, int param3 = 0, int param4 = 0)
 	{
-		bool flag = false;
 		for (int i = 0; i < vecSkillDamage.Length; i++)
 		{
 			GameUnit unit = FightMgr.Instance.GetUnit(vecSkillDamage[i].idbeattack);
