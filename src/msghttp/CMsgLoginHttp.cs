@@ -86,7 +86,7 @@ namespace msghttp
             HttpManager.Instance().AddSendData("account", strAccount);
             HttpManager.Instance().AddSendData("session", GameProcedure.GetSession());
             HttpManager.Instance().AddSendData("rolename", strName);
-            string strTime = "12345";
+            string strTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString();
             string strSign = GameProcedure.GetMd5String(GameProcedure.Instance().KEY + strAccount + strTime);
             HttpManager.Instance().AddSendData("time", strTime);
             HttpManager.Instance().AddSendData("sign", strSign);
