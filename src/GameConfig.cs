@@ -371,23 +371,23 @@ public class GameConfig : MonoBehaviour
             ConfigFileUrl = new string[2];
             if (urlType == "android2t1")
             {
-                ConfigFileUrl[0] = "http://primary1.config.example/game/android/gameconfig.php";
-                ConfigFileUrl[1] = "http://primary1b.config.example/game/android/gameconfig.php";
+                ConfigFileUrl[0] = "https://primary1.config.example/game/android/gameconfig.php";
+                ConfigFileUrl[1] = "https://primary1b.config.example/game/android/gameconfig.php";
             }
             else if (urlType == "hualu2")
             {
-                ConfigFileUrl[0] = "http://region2.config.example/game/android/gameconfig.php";
-                ConfigFileUrl[1] = "http://region2b.config.example/game/android/gameconfig.php";
+                ConfigFileUrl[0] = "https://region2.config.example/game/android/gameconfig.php";
+                ConfigFileUrl[1] = "https://region2b.config.example/game/android/gameconfig.php";
             }
             else if (urlType == "android2t2")
             {
-                ConfigFileUrl[0] = "http://primary2.config.example/game/android/gameconfig.php";
-                ConfigFileUrl[1] = "http://primary2b.config.example/game/android/gameconfig.php";
+                ConfigFileUrl[0] = "https://primary2.config.example/game/android/gameconfig.php";
+                ConfigFileUrl[1] = "https://primary2b.config.example/game/android/gameconfig.php";
             }
             else
             {
-                ConfigFileUrl[0] = string.Format("http://{0}.config.example/game/android/gameconfig.php", urlType);
-                ConfigFileUrl[1] = string.Format("http://{0}2.config.example/game/android/gameconfig.php", urlType);
+                ConfigFileUrl[0] = string.Format("https://{0}.config.example/game/android/gameconfig.php", urlType);
+                ConfigFileUrl[1] = string.Format("https://{0}2.config.example/game/android/gameconfig.php", urlType);
             }
         }
 
