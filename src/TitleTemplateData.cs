@@ -52,7 +52,6 @@ public class TitleTemplateData : TemplateDict<int, TitleTemplate>
         {
             TitleTemplate temp = temps[i];
 
-            level = temp.level;
             if (exp < temp.exp)
             {
                 break;
@@ -77,6 +76,8 @@ public class TitleTemplateData : TemplateDict<int, TitleTemplate>
             {
                 break;
             }
+
+            level = temp.level;
         }
 
         return GetTitleByLevel(Mathf.Min(level, maxLevel));
