@@ -251,6 +251,7 @@ public class ControllerGvE : MonoBehaviour
         SpawnWarriorNum ++;
         if (isReviveFriend)
         {
+            waitForRevive = false;
             return;
         }
         if (waitForRevive)
@@ -265,9 +266,10 @@ public class ControllerGvE : MonoBehaviour
             var spellFilter = warrior.spellFilter;
             if (spellFilter != null && spellFilter.prologueSpell != null)
             {
+                bool pause = FightMgr.pause;
                 FightMgr.pause = false;
                 warrior.GetWarriorController().SetSpell(spellFilter.prologueSpell, null, false, false);
-                FightMgr.pause = true;
+                FightMgr.pause = pause;
             }
         }
         if (SpawnWarriorNum == warriorsAttending.Count)
