@@ -131,8 +131,8 @@ public class GameLaunch : MonoBehaviour
             yield return null;
         }
 
-        updatePanel.SetLocalText(GetText("InitNet"));
-        updatePanel.SetVersion(GameConfig.Instance.sAppVersion.ToString());
+        SetUpdateText("InitNet");
+        if (updatePanel != null) updatePanel.SetVersion(GameConfig.Instance.sAppVersion.ToString());
 
         // On mobile, the no-network alert repeats until the network is reachable. Any answer just
         // re-checks.
@@ -148,7 +148,7 @@ public class GameLaunch : MonoBehaviour
         while (true)
         {
             yield return StartCoroutine(GameConfig.Instance.LoadGameConfig());
-            updatePanel.SetVersion(GameConfig.Instance.sAppVersion.ToString());
+            if (updatePanel != null) updatePanel.SetVersion(GameConfig.Instance.sAppVersion.ToString());
 
            if (GameConfig.Instance.errorType == GameConfig.ConfigErrorType.Err_invalid_gameconfig_url &&
                 updatePanel != null)
@@ -164,9 +164,10 @@ public class GameLaunch : MonoBehaviour
         if (!GameConfig.Instance.IsInitComplete)
         {
             yield return StartCoroutine(ShowMobileAlert(null, string.Empty, GetErrorText("ErrLaunchGame"), GetErrorText("OK"), string.Empty));
+            yield break;
         }
 
-        updatePanel.SetLocalText(GetText("CheckUpdate"));
+        SetUpdateText("CheckUpdate");
         // A true result stops the launch here.
         if (GameConfig.Instance.CheckAndUpdateApplication())
             yield break;
@@ -180,7 +181,7 @@ public class GameLaunch : MonoBehaviour
             FullPackageReleaser.CheckAndReleaseAssetbundleFromApp();
             FullPackageReleaser.onProcess = (sub,main,msg) =>
                 {
-                    updatePanel.SetProgress(sub / (float)main, UnityEngine.Random.Range(0.4f, 0.9f), msg);
+                    if (updatePanel != null) updatePanel.SetProgress(sub / (float)main, UnityEngine.Random.Range(0.4f, 0.9f), msg);
                 };
             while (FullPackageReleaser.isRunning)
                 yield return null;
@@ -224,14 +225,14 @@ public class GameLaunch : MonoBehaviour
 
         // 显示正在读取资源
         LuaHelp.AddTalkingLog("加载");
-        updatePanel.SetLocalText(GetText("LoadRes"));
+        SetUpdateText("LoadRes");
 
         LuaSystem.Instance();
 
         yield return StartCoroutine(GameConfig.Instance.InitAssetsCatalog());
 
         if (!string.IsNullOrEmpty(GameConfig.Instance.errMessage))
-            updatePanel.ShowError(GameConfig.Instance.errMessage); // 通用素材读取
+            if (updatePanel != null) updatePanel.ShowError(GameConfig.Instance.errMessage); // 通用素材读取
 
         // Shared data loads at high priority. The instance is hidden from the hierarchy and kept
         // across scene loads.

@@ -52,6 +52,18 @@ public class BootTests
         Assert.True(PlayerLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<LoginScript>() != null, 600));
     }
 
+    // a boot scene whose config carries no asset updater launches without the update panel
+    [Fact]
+    public void ABootWithoutTheAssetUpdaterStillOpensTheLoginScene()
+    {
+        FreshGame.Reset("GameBootTests");
+        GameLaunch launch = Launcher.Program.BuildBootScene();
+        UnityEngine.Object.DestroyImmediate(AssetsUpdater.Current.gameObject);
+
+        Assert.True(PlayerLoop.RunUntil(() => UIUtility.IsPanelShowing(UIUtility.DEFAULT_SCREEN, "LoginPanel") && !LoadingPanel.isLoading, 3000));
+        Assert.Equal(Scene.LOGIN_ID, Scene.entry);
+    }
+
     [Fact]
     public void AConfigThatDoesNotParseShowsTheLaunchErrorAlertInstead()
     {
@@ -67,6 +79,12 @@ public class BootTests
 
             Assert.Equal(GameConfig.ConfigErrorType.Err_invalid_gameconfig, GameConfig.Instance.errorType);
             Assert.Equal(GameLaunch.GetErrorText("ErrLaunchGame"), GameObject.Find("_Alert").GetComponent<UILabel>().text);
+            Assert.Equal(launch.GetText("InitNet"), launch.updatePanel.lblTips.text);
+            Assert.False(LuaSystem.IsInit());
+
+            // the player's OK ends the launch there, before the update check
+            GameObject.Find("_Alert/btnOK").SendMessage("OnClick");
+            PlayerLoop.Run(100);
             Assert.Equal(launch.GetText("InitNet"), launch.updatePanel.lblTips.text);
             Assert.False(LuaSystem.IsInit());
         }
