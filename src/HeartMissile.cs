@@ -16,7 +16,7 @@ public class HeartMissile : MonoBehaviour
     private string targetBp = "eff_hurt";
     private float width;
 
-    private GameUnit target
+    public GameUnit target
     {
         get
         {
@@ -112,7 +112,7 @@ public class HeartMissile : MonoBehaviour
         {
             if ((frontTargets != null) && (frontTargets.Length > 0))
             {
-                Transform desTransform = frontTargets[Random.Range(0, frontTargets.Length)].transform;
+                Transform desTransform = (this.target != null ? this.target : frontTargets[Random.Range(0, frontTargets.Length)]).transform;
                 while (true)
                 {
                     yield return null;

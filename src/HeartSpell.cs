@@ -395,6 +395,7 @@ public class HeartSpell : NormalSpellBase
                     if (heart == null)
                         heart = missleObj.AddComponent<HeartMissile>();
 
+                    heart.target = curTarget;
                     heart.Launch(
                         caster, width, length, initSpeed, differentialAcceleration, -caster.transform.forward.normalized, heartParams,
                         onTriggered);
