@@ -88,9 +88,9 @@ public class INetClient : MonoBehaviour
     }
 
     /// <summary>
-    /// Each pass stops when the exit flag is set, idles 10 s while connected, and otherwise calls
-    /// connectSrv and waits 10 s. An exception from connectSrv is logged and the loop retries at
-    /// once, without the sleep.
+    /// Each pass stops when the exit flag is set or a later Init has started another thread, idles
+    /// 10 s while connected, and otherwise calls connectSrv and waits 10 s. An exception from
+    /// connectSrv is logged and the loop retries at once, without the sleep.
     /// </summary>
     static void ThreadChild(object obj)
     {
@@ -98,7 +98,7 @@ public class INetClient : MonoBehaviour
 
         while (true)
         {
-            if(pThis.m_needExit)
+            if(pThis.m_needExit || pThis.m_th != Thread.CurrentThread)
             {
                 break;
             }
