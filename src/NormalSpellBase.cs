@@ -8,7 +8,7 @@ public abstract class NormalSpellBase : SpellBase {
     // 最大搜寻目标范围
     public const float MAX_SEARCH_TARGET_RANGE = 100.0f;
     
-    public float cooldown = 1.0f;
+    public FormulaFloat cooldown = 1.0f;
     private float commonCD = -1.0f;
 
     [HideInInspector]

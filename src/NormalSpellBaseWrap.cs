@@ -249,7 +249,7 @@ public class NormalSpellBaseWrap {
 			}
 		}
 
-		LuaScriptMgr.Push(L, obj.cooldown);
+		LuaScriptMgr.Push(L, (float)obj.cooldown);
 		return 1;
 	}
 
