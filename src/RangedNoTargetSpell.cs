@@ -82,7 +82,7 @@ public class RangedNoTargetSpell : RangedSpellBase
 		{
 			n = f;
 			float y = base.transform.rotation.eulerAngles.y + n;
-			Vector3 forward = base.transform.forward;
+			Vector3 forward = Quaternion.Euler(0f, y, 0f) * Vector3.forward;
 			ShootMissile(missileName, GetDefaultMissileStartPosition(), forward * missileSpeed, func, null, MaxDist);
 		}
 	}
@@ -114,7 +114,7 @@ public class RangedNoTargetSpell : RangedSpellBase
 		{
 			n = f;
 			float y = base.transform.rotation.eulerAngles.y + n;
-			Vector3 forward = base.transform.forward;
+			Vector3 forward = Quaternion.Euler(0f, y, 0f) * Vector3.forward;
 			ShootMissile(missileName, GetDefaultMissileStartPosition(), forward * missileSpeed, func, null, MaxDist);
 		}
 	}
@@ -140,7 +140,7 @@ public class RangedNoTargetSpell : RangedSpellBase
 		{
 			n = f;
 			float y = base.transform.rotation.eulerAngles.y + n;
-			Vector3 forward = base.transform.forward;
+			Vector3 forward = Quaternion.Euler(0f, y, 0f) * Vector3.forward;
 			ShootMissile(missileName, GetDefaultMissileStartPosition(), forward * missileSpeed, func, null, MaxDist);
 		}
 	}
@@ -172,7 +172,7 @@ public class RangedNoTargetSpell : RangedSpellBase
 		{
 			n = f;
 			float y = base.transform.rotation.eulerAngles.y + n;
-			Vector3 forward = base.transform.forward;
+			Vector3 forward = Quaternion.Euler(0f, y, 0f) * Vector3.forward;
 			ShootMissile(missileName, GetDefaultMissileStartPosition(), forward * missileSpeed, func, null, MaxDist);
 		}
 	}
@@ -203,8 +203,9 @@ public class RangedNoTargetSpell : RangedSpellBase
 		{
 			n = f;
 			float y = base.transform.rotation.eulerAngles.y + n;
-			Vector3 forward = caster.transform.forward;
+			Vector3 forward = Quaternion.Euler(0f, y, 0f) * Vector3.forward;
 			forward.y = vAngle;
+			ShootMissile(missileName, GetDefaultMissileStartPosition(), forward * missileSpeed, func, null, MaxDist);
 		}
 	}
 
@@ -276,7 +277,7 @@ public class RangedNoTargetSpell : RangedSpellBase
 		{
 			n = f;
 			float y = base.transform.rotation.eulerAngles.y + n;
-			Vector3 forward = caster.transform.forward;
+			Vector3 forward = Quaternion.Euler(0f, y, 0f) * Vector3.forward;
 			forward.y = vAngle;
 			ShootMissile(missileName, GetDefaultMissileStartPosition(), forward * missileSpeed, func, null, MaxDist);
 		}
