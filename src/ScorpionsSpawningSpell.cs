@@ -22,7 +22,7 @@ public class ScorpionsSpawningSpell : NormalSpellBase {
 	
 	private int spawmCount = 0;
 	
-	public int eggDelayTime = 1000;
+	public int eggDelayTime = 1;
 	
 	public int eggCreateEntry;
 
