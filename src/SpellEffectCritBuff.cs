@@ -26,10 +26,6 @@ public class SpellEffectCritBuff : SpellEffectBase
         {
             return;
         }
-        if (!effectTarget.isWeak && effectTarget.resistStun)
-        {
-            return;
-        }
         string text = effectSource.name + "SpellEffectCritBuff" + this.id;
         if (effectTarget.IsBuffExsit(text))
         {

@@ -27,10 +27,6 @@ public class SpellEffectDodgeBuff : SpellEffectBase
         {
             return;
         }
-        if (!effectTarget.isWeak && effectTarget.resistStun)
-        {
-            return;
-        }
         string text = effectSource.name + "SpellEffectDodgeBuff" + this.id;
         if (effectTarget.IsBuffExsit(text))
         {
