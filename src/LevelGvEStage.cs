@@ -278,9 +278,9 @@ public class LevelGvEStage: LevelGvE
             }
             else if (scoreParams[0] == (int)STAR_CONDITION.TOWER_HP)
             {
-                if (LevelSelector.CurLevelSript is LevelGuardScript)
+                if (LevelSelector.CurLevelSript is LevelGvEGuardScript)
                 {
-                    LevelGuardScript tmpGuardScript = LevelSelector.CurLevelSript as LevelGuardScript;
+                    LevelGvEGuardScript tmpGuardScript = LevelSelector.CurLevelSript as LevelGvEGuardScript;
                     float param = scoreParams[1] * tmpGuardScript.vecSelfTower[0].maxHp / 100.0f;
                     if (tmpGuardScript.vecSelfTower[0].hp > param)
                     {
