@@ -145,7 +145,7 @@ public class ShipMovement : IMovementController
 
     public bool IsStop()
 	{
-		return corners == null;
+		return targetPosition == transform.position;
 	}
 
 	public void Stop()
