@@ -54,6 +54,7 @@ public class SpellEffectSilenceBuff : SpellEffectBase {
         buff.effectId = effectId;
         buff.effectId2 = effectId2;
         buff.disappearEffectId = disappearEffectId;
+        buff.ClearType = ClearType;
         buff.Init(lifetime, effect, undoEffect);
     }  
 }
