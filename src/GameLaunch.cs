@@ -231,8 +231,8 @@ public class GameLaunch : MonoBehaviour
 
         yield return StartCoroutine(GameConfig.Instance.InitAssetsCatalog());
 
-        if (!string.IsNullOrEmpty(GameConfig.Instance.errMessage))
-            if (updatePanel != null) updatePanel.ShowError(GameConfig.Instance.errMessage); // 通用素材读取
+        if (!string.IsNullOrEmpty(GameConfig.Instance.errMessage) && updatePanel != null)
+            updatePanel.ShowError(GameConfig.Instance.errMessage); // 通用素材读取
 
         // Shared data loads at high priority. The instance is hidden from the hierarchy and kept
         // across scene loads.
